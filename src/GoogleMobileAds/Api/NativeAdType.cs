@@ -1,0 +1,10 @@
+/*
+ * Native ad kinds; CustomTemplate is the only value.
+ */
+namespace GoogleMobileAds.Api
+{
+    public enum NativeAdType
+    {
+        CustomTemplate
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Empty abstract base type that declares no members and adds nothing beyond inheritance.
+ */
+namespace  RENRINEX
+{
+    public abstract class DrawableDictionary
+    {
+    }
+}

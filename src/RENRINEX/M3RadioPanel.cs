@@ -1,0 +1,9 @@
+namespace RENRINEX
+{
+    /// <summary>
+    /// Panel with no behaviour of its own beyond MPanelBase.
+    /// </summary>
+    public class M3RadioPanel : MPanelBase
+    {
+    }
+}

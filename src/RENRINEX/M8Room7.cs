@@ -1,0 +1,41 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace RENRINEX
+{
+    /// <summary>
+    /// Same flow as the other mission 8 rooms, with dialogue "8009" and achievement "120" on answer
+    /// "L_S".
+    /// </summary>
+    public class M8Room7 : NormalRoomBase
+    {
+        public GameObject m_Tip;
+        public override void Open()
+        {
+            base.Open();
+            if (GetRoleDie() == false)
+            {
+                // The tip is shown on any answer other than "L_S", and on every later visit.
+                if (!DataMgr.IsDo("8009"))
+                {
+                    StartChat("8009", (x) =>
+                    {
+                        if (x.AnswerID == "L_S")
+                        {
+                            ShowGun();
+                            AchievementMgr.Instance.ShowAchievement("120");
+                        }
+                        else if (x.AnswerID != "L_S")
+                        {
+                            m_Tip.SetActive(true);
+                        }
+                    });
+                }
+                else
+                {
+                    m_Tip.SetActive(true);
+                }
+            }
+        }
+    }
+}

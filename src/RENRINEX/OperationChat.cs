@@ -1,0 +1,55 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace RENRINEX
+{
+    /// <summary>
+    /// Click spot that optionally plays a chat and then applies its own bag changes before
+    /// completing.
+    /// </summary>
+    public class OperationChat : OperationItem, IPointerClickHandler
+    {
+        public string m_ChatID;
+
+        public override void OnPointerClick(PointerEventData eventData)
+        {
+            if (!IsNeedItemSelect())
+            {
+                return;
+            }
+
+            if (!string.IsNullOrEmpty(m_ChatID))
+            {
+                Window_Chat.StartChat(m_ChatID, c => { OperationOk(Bag); });
+            }
+            else
+            {
+                OperationOk(Bag);
+            }
+        }
+
+        /// <summary>
+        /// The bag changes here come before CompleteTween, and CompleteEnd applies them again
+        /// through GetDeleteItem.
+        /// </summary>
+        private void OperationOk(Window_Bag Bag)
+        {
+            for (var i = 0; i < m_GetItemNames.Length; i++)
+            {
+                Bag.GetItem(GameDataManager.GetItemInfo(m_GetItemNames[i]));
+            }
+
+            for (var i = 0; i < m_DeleteItemNames.Length; i++)
+            {
+                Bag.DeleteItem(m_DeleteItemNames[i]);
+            }
+
+            CompleteTween();
+            // Saved after CompleteTween starts. Any synchronous callbacks in that chain already
+            // saved 1 through CompleteEnd.
+            m_Value = 1;
+        }
+    }
+}

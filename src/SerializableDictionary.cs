@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public static class SerializableDictionary
+{
+#if !NETFX_CORE
+	public class Storage<T> : SerializableDictionaryBase.Storage
+	{
+		public T data;
+	}
+#endif
+}
