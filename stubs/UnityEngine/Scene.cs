@@ -15,7 +15,7 @@ namespace UnityEngine.SceneManagement
         public bool isLoaded => true;
         public bool IsValid() => m_Name != null;
         public int rootCount => GetRootGameObjects().Length;
-        public GameObject[] GetRootGameObjects() => Engine.SceneObjects().Where(g => g.transform.m_Parent == null).ToArray();
+        public GameObject[] GetRootGameObjects() => Engine.SceneObjects().Where(g => g.transform.m_Parent == null && (g.hideFlags & HideFlags.HideInHierarchy) == 0).ToArray();
     }
 
     public static class SceneManager
