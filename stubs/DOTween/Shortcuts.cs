@@ -10,22 +10,12 @@ namespace DG.Tweening
     {
         public static Sequence Sequence() => TweenManager.Add(new Sequence());
 
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
-            TweenManager.Add(new Tweener(() => { float s = getter(); return e => setter(s + (endValue - s) * e); }) { duration = duration });
-
-        /// <summary>Kills the tweens whose target or id is targetOrId; returns how many.</summary>
+        /// <summary>Kills the tweens whose target is targetOrId; returns how many.</summary>
         public static int Kill(object targetOrId, bool complete = false)
         {
             var found = TweenManager.Find(targetOrId);
             foreach (var t in found) t.Kill(complete);
             return found.Count;
-        }
-
-        public static int KillAll(bool complete = false)
-        {
-            var all = TweenManager.tweens.ToArray();
-            foreach (var t in all) t.Kill(complete);
-            return all.Length;
         }
 
         /// <summary>Drops every tween without callbacks; also run by PlayerLoop.Reset.</summary>
@@ -39,16 +29,11 @@ namespace DG.Tweening
         { if (t.parent == null) { t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; } return t; }
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.independentUpdate = isIndependentUpdate; return t; }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { t.onPlay = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }
         public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { t.onRewind = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
     }
 
     public static class TweenExtensions

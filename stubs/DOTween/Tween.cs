@@ -18,10 +18,10 @@ namespace DG.Tweening
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal bool autoKill = true, isPlaying = true, isBackwards, active = true, isComplete, started, playedOnce, independentUpdate;
-        internal object target, id;
+        internal bool autoKill = true, isPlaying = true, isBackwards, active = true, isComplete, started, playedOnce;
+        internal object target;
         internal Sequence parent;
-        internal TweenCallback onStart, onPlay, onUpdate, onComplete, onStepComplete, onRewind, onKill;
+        internal TweenCallback onStart, onComplete, onStepComplete, onRewind;
 
         internal float FullDuration => loops < 0 ? float.PositiveInfinity : duration * Math.Max(loops, 1);
         int Done(float t) => duration > 0 ? (int)Math.Min(t / duration, loops < 0 ? int.MaxValue : Math.Max(loops, 1)) : (t >= FullDuration ? Math.Max(loops, 1) : 0);
@@ -70,20 +70,13 @@ namespace DG.Tweening
                 dt = delayElapsed - delay;
                 delayElapsed = delay;
             }
-            if (!playedOnce) { playedOnce = true; Fire(onStart); Fire(onPlay); }
+            if (!playedOnce) { playedOnce = true; Fire(onStart); }
             Seek(elapsed + (isBackwards ? -dt : dt), true);
             if (!active) return;
-            Fire(onUpdate);
             if (isBackwards && elapsed <= 0 && isPlaying) { isPlaying = false; Fire(onStepComplete); Fire(onRewind); }
         }
 
-        void SetPlaying(bool play)
-        {
-            if (play && !isPlaying) { isPlaying = true; if (playedOnce) Fire(onPlay); }
-            else if (!play) isPlaying = false;
-        }
-
-        internal void DoPlay() { if (active && parent == null) SetPlaying(isBackwards ? elapsed > 0 : !isComplete); }
+        internal void DoPlay() { if (active && parent == null) isPlaying = isBackwards ? elapsed > 0 : !isComplete; }
         public void PlayForward() { if (!active || parent != null) return; isBackwards = false; DoPlay(); }
         public void PlayBackwards() { if (!active || parent != null) return; isBackwards = true; DoPlay(); }
 
@@ -102,9 +95,7 @@ namespace DG.Tweening
         {
             if (!active || parent != null) return;
             if (complete) Complete();
-            if (!active) return;
-            Deactivate();
-            Fire(onKill);
+            if (active) Deactivate();
         }
 
         internal virtual void Deactivate() { active = false; isPlaying = false; TweenManager.tweens.Remove(this); }
@@ -115,7 +106,7 @@ namespace DG.Tweening
             Seek(0, false);
             isComplete = false; isBackwards = false;
             delayElapsed = includeDelay ? 0 : delay;
-            SetPlaying(true);
+            isPlaying = true;
         }
 
         public void Rewind(bool includeDelay = true)
@@ -127,25 +118,7 @@ namespace DG.Tweening
             Fire(onRewind);
         }
 
-        public bool IsActive() => active;
-        public bool IsPlaying() => active && isPlaying;
         public bool IsComplete() => isComplete;
-        public float Duration(bool includeLoops = true) => includeLoops ? FullDuration : duration;
-        public float Elapsed(bool includeLoops = true) => includeLoops ? elapsed : isComplete ? duration : elapsed - Done(elapsed) * duration;
-        public float ElapsedPercentage(bool includeLoops = true)
-        {
-            float d = Duration(includeLoops);
-            return d > 0 && !float.IsInfinity(d) ? Elapsed(includeLoops) / d : (isComplete ? 1 : 0);
-        }
-
-        /// <summary>A coroutine yield that waits until the tween completes or is killed.</summary>
-        public CustomYieldInstruction WaitForCompletion() => new Wait(this);
-        sealed class Wait : CustomYieldInstruction
-        {
-            readonly Tween t;
-            public Wait(Tween t) { this.t = t; }
-            public override bool keepWaiting => t.active && !t.isComplete;
-        }
     }
 
     /// <summary>A tween of one value: setup captures the start value when the tween starts and gives
@@ -170,7 +143,7 @@ namespace DG.Tweening
             public float End => t == null ? at : Start + t.duration * Math.Max(t.loops, 1);
         }
         readonly List<Item> items = new List<Item>();
-        float pos, cbFrom = -1, lastAppend;
+        float pos, cbFrom = -1;
 
         internal Sequence() { ease = Ease.Linear; }
 
@@ -191,13 +164,10 @@ namespace DG.Tweening
             return this;
         }
 
-        public Sequence Append(Tween t) { lastAppend = duration; return Add(duration, t, null); }
-        public Sequence Join(Tween t) => Add(lastAppend, t, null);
+        public Sequence Append(Tween t) => Add(duration, t, null);
         public Sequence Insert(float atPosition, Tween t) => Add(atPosition, t, null);
         public Sequence AppendCallback(TweenCallback callback) => Add(duration, null, callback);
-        public Sequence InsertCallback(float atPosition, TweenCallback callback) => Add(atPosition, null, callback);
         public Sequence AppendInterval(float interval) => Add(duration + interval, null, null);
-        public Sequence PrependInterval(float interval) { foreach (var it in items) it.at += interval; duration += interval; return this; }
 
         internal override void Startup() { foreach (var it in items) duration = Math.Max(duration, it.End); }
 
@@ -235,9 +205,6 @@ namespace DG.Tweening
 
 namespace DG.Tweening.Core
 {
-    public delegate T DOGetter<out T>();
-    public delegate void DOSetter<in T>(T pNewValue);
-
     /// <summary>The running top-level tweens, advanced once a frame by the engine's PlayerLoop.Tweens.</summary>
     internal static class TweenManager
     {
@@ -258,13 +225,13 @@ namespace DG.Tweening.Core
                 if (!t.active || t.parent != null) { tweens.Remove(t); continue; }
                 // Safe mode: a tween whose target was destroyed is killed silently.
                 if (t.target is UnityEngine.Object o && o == null) { t.Deactivate(); continue; }
-                try { t.Update(t.independentUpdate ? Time.unscaledDeltaTime : Time.deltaTime); }
+                try { t.Update(Time.deltaTime); }
                 catch (Exception e) { Debug.LogException(e); t.Deactivate(); }
             }
         }
 
-        /// <summary>Top-level tweens whose target or id is the given object.</summary>
+        /// <summary>Top-level tweens whose target is the given object.</summary>
         internal static List<Tween> Find(object targetOrId) =>
-            tweens.FindAll(t => t.active && t.parent == null && (Equals(t.target, targetOrId) || Equals(t.id, targetOrId)));
+            tweens.FindAll(t => t.active && t.parent == null && Equals(t.target, targetOrId));
     }
 }
