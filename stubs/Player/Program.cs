@@ -1,8 +1,93 @@
-// The host example: stands in for the Unity player. It is filled in with the start (see README).
+// The host example: does the Unity player's part and no more. It points Application at src/ and a save
+// folder, creates the start scene's one GameObject with GameManager, runs frames and reads typed commands.
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
 public static class Program
 {
+    const float FrameTime = 1f / 60f;
+
     public static int Main(string[] args)
     {
+        string data = args.Length > 0 ? args[0] : FindDataRoot();
+        string save = args.Length > 1 ? args[1]
+            : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "renrinex-save");
+        Start(data, save);
+        Console.WriteLine("commands: tree | click <path> | wait <seconds> | quit");
+        string line;
+        while (!Application.IsQuitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] parts = line.Trim().Split(' ', 2);
+            switch (parts[0])
+            {
+                case "tree": Console.Write(Tree()); break;
+                case "click": Console.WriteLine(Click(parts.Length > 1 ? parts[1] : "") ? "clicked" : "no such object"); break;
+                case "wait": Wait(parts.Length > 1 ? float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 1f); break;
+                case "quit": Application.Quit(); break;
+                case "": break;
+                default: Console.WriteLine("unknown command: " + parts[0]); break;
+            }
+        }
         return 0;
+    }
+
+    /// <summary>Sets the paths and creates the scene's GameObject with GameManager, whose Awake starts the game.</summary>
+    public static GameObject Start(string dataRoot, string saveFolder)
+    {
+        Directory.CreateDirectory(saveFolder);
+        Application.SetPaths(dataRoot, Path.Combine(dataRoot, "StreamingAssets"), saveFolder);
+        GameObject go = new GameObject("GameManager");
+        go.AddComponent<RENRINEX.GameManager>();
+        return go;
+    }
+
+    public static void Wait(float seconds)
+    {
+        for (float t = 0; t < seconds && !Application.IsQuitRequested; t += FrameTime)
+            PlayerLoop.RunFrame(FrameTime);
+    }
+
+    /// <summary>Sends a pointer click to the active object at the path, then runs one frame.</summary>
+    public static bool Click(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null) return false;
+        PointerEventData data = new PointerEventData(EventSystem.current);
+        data.pointerCurrentRaycast.gameObject = go;
+        ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
+        PlayerLoop.RunFrame(FrameTime);
+        return true;
+    }
+
+    /// <summary>The screen: every active object as a path-indented line, with its text where it has one.</summary>
+    public static string Tree()
+    {
+        StringBuilder sb = new StringBuilder();
+        foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
+            Print(root.transform, 0, sb);
+        return sb.ToString();
+    }
+
+    static void Print(Transform t, int depth, StringBuilder sb)
+    {
+        if (!t.gameObject.activeSelf) return;
+        sb.Append(' ', depth * 2).Append(t.name);
+        Text text = t.GetComponent<Text>();
+        if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+        if (t.GetComponent<Button>() != null) sb.Append(" [button]");
+        sb.AppendLine();
+        for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
+    }
+
+    static string FindDataRoot()
+    {
+        for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            if (Directory.Exists(Path.Combine(d.FullName, "src", "StreamingAssets"))) return Path.Combine(d.FullName, "src");
+        return Path.Combine(Directory.GetCurrentDirectory(), "src");
     }
 }

@@ -21,6 +21,7 @@ public class TDGAAccount
     public static TDGAAccount SetAccount(string accountId) { Debug.Log("[TalkingData] SetAccount " + accountId); return new TDGAAccount(); }
     public void SetAccountType(AccountType type) { Debug.Log("[TalkingData] SetAccountType " + type); }
     public void SetGameServer(string gameServer) { Debug.Log("[TalkingData] SetGameServer " + gameServer); }
+    public void SetLevel(int level) { Debug.Log("[TalkingData] SetLevel " + level); }
 }
 
 public static class TDGAVirtualCurrency
