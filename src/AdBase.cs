@@ -65,7 +65,7 @@ public class AdBase : IAdInterface
         T config = null;
 
         string rootFloder = "EVVANOR/" + Tools.GetPlatformName();
-        string channelName = EVVANOR.ChannelName;
+        string channelName = EVVANORSDK.ChannelName;
 
         if (string.IsNullOrEmpty(channelName))
         {

@@ -1,7 +1,7 @@
 /*
  * Editor asset holding crash-report, analytics and attribution IDs. It is loaded from Resources by
  * platform and channel, then cached in static fields after the first successful load. GetConfig
- * builds the load path from the platform name and EVVANOR.ChannelName. The three Check methods take
+ * builds the load path from the platform name and EVVANORSDK.ChannelName. The three Check methods take
  * that asset and return true when their IDs are all empty. When any of their IDs is set, they show
  * a native warning that the build switch is off and return false. Callers gate their start-up on
  * these results.
@@ -63,7 +63,7 @@ public class AnalyzeAsset : ScriptableObject
         // Example: if GetPlatformName returned Android and the channel were ch1, an Android build
         // would load EVVANOR/Android/ch1/AnalyzeAsset.
         string platformName = "EVVANOR/" + Tools.GetPlatformName();
-        string _channel = EVVANOR.ChannelName;
+        string _channel = EVVANORSDK.ChannelName;
         // An empty channel skips loading entirely, so _asset stays null and the method returns
         // null.
         if (!string.IsNullOrEmpty(_channel))

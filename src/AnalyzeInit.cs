@@ -4,8 +4,6 @@
  * is set.
  */
 using UnityEngine;
-using Framework;
-using Umeng;
 
 using EVVANOR;
 
@@ -36,12 +34,12 @@ public class AnalyzeInit
             }
             else
             {
-                Debug.LogWarning("渠道 [" + EVVANOR.ChannelName + "] ===未设置 [Bugly] 宏定义 跳过加载");
+                Debug.LogWarning("渠道 [" + EVVANORSDK.ChannelName + "] ===未设置 [Bugly] 宏定义 跳过加载");
             }
         }
         else
         {
-            Debug.LogWarning("渠道 [" + EVVANOR.ChannelName + "] ===AnalyzeAsset 中未发现 [Bugly] ID 跳过加载");
+            Debug.LogWarning("渠道 [" + EVVANORSDK.ChannelName + "] ===AnalyzeAsset 中未发现 [Bugly] ID 跳过加载");
         }
     }
 }

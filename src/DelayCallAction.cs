@@ -31,6 +31,13 @@ public class DelayCallAction : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Calling this does nothing except force the static constructor to run.
+    /// </summary>
+    public static void Create()
+    {
+    }
+
     public void AddCoroutine(string name, IEnumerator action)
     {
         // Stopping any routine under the same name first keeps each name unique, so the Add below

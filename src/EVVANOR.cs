@@ -11,15 +11,14 @@ using UnityEngine;
 using EVVANOR;
 
 using System;
-using EVVANOR.IAP;
 
 
-public class EVVANOR : MonoBehaviour
+public class EVVANORSDK : MonoBehaviour
 {
     [HideInInspector]
     public bool m_IsInitAd = true;//广告是否初始化
 
-    static EVVANOR m_Instance;//SDK实例
+    static EVVANORSDK m_Instance;//SDK实例
     //原画布
     [HideInInspector]
     public Canvas m_RootCanvas;
@@ -34,19 +33,19 @@ public class EVVANOR : MonoBehaviour
     /// builds a GameObject named EVVANOR with this component and keeps it across scenes; outside play
     /// it constructs the component directly.
     /// </summary>
-    static EVVANOR()
+    static EVVANORSDK()
     {
         try
         {
             if (UnityEngine.Application.isPlaying)
             {
                 GameObject go = new GameObject("EVVANOR");
-                m_Instance = go.AddComponent<EVVANOR>();
+                m_Instance = go.AddComponent<EVVANORSDK>();
                 GameObject.DontDestroyOnLoad(go);
             }
             else
             {
-                m_Instance = new EVVANOR();
+                m_Instance = new EVVANORSDK();
             }
         }
         catch (UnityEngine.UnityException)
@@ -58,7 +57,7 @@ public class EVVANOR : MonoBehaviour
     /// <summary>
     /// 获取SDK实例
     /// </summary>
-    public static EVVANOR Instance
+    public static EVVANORSDK Instance
     {
         get
         {

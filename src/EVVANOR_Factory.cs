@@ -5,7 +5,6 @@
  * GetServerData.HaveNetWork and picks alert text by system language. PointConfiglist is a plain
  * recharge record.
  */
-using DG.Tweening.Plugins;
 using EVVANOR;
 using System;
 using System.Collections.Generic;
@@ -155,7 +154,7 @@ public static class EVVANOR_Factory
             GetServerData.HaveNetWork = true;
         }
 
-        if (EVVANOR.Instance.StartNetWorkCheck == true && Application.internetReachability == NetworkReachability.NotReachable)
+        if (EVVANORSDK.Instance.StartNetWorkCheck == true && Application.internetReachability == NetworkReachability.NotReachable)
         {
             alertIsShow = true;
             string title = "Network error";

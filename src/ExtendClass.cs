@@ -1,10 +1,10 @@
 /*
- * Extension shortcuts for Unity UI elements: text colour comes from the SDK's Tools.GetColor, and
+ * Extension shortcuts for Unity UI elements: text colour comes from the SDK's Tools.GetColor255, and
  * image alpha can be given on a 0–255 or a 0–1 scale. The position helpers read, set or swap
  * anchored positions. They work only when the element's transform is a RectTransform, and they log
  * an error instead of throwing when it is not.
  */
-using Norvario.SDK;
+using EVVANOR;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,7 +12,7 @@ public static class ExtendClass
 {
     public static void SetColor(this Text Text,int r,int g,int b, int a)
     {
-        Text.color = Tools.GetColor(r, g, b, a);
+        Text.color = Tools.GetColor255(r, g, b, a);
     }
 
     public static void SetActive(this Graphic componet, bool active)

@@ -256,7 +256,7 @@ public class FBAD : IAdInterface
             Currency = "sample_user_Reward"
         };
         RewardedVideoAd rewardVideoAd = new RewardedVideoAd(RewardVideoCodeID, rewardData);
-        rewardedVideoAd.Register(EVVANOR.Instance.gameObject);
+        rewardedVideoAd.Register(EVVANORSDK.Instance.gameObject);
 
         // A successful load resets didClose, so the destroyed handler judges only the current ad.
         rewardedVideoAd.RewardedVideoAdDidLoad = delegate ()
@@ -272,7 +272,7 @@ public class FBAD : IAdInterface
         {
             Debug.Log("==Facebook 激励加载失败: " + error);
             // A failed load retries after 30 seconds and keeps retrying with no limit.
-            DelayCallAction.Instance.DelayStart(30,
+            DelayCallAction.Instance.DelayStart(30f,
             delegate ()
             {
                 LoadRewardedVideo();
@@ -314,7 +314,7 @@ public class FBAD : IAdInterface
             }
             EventCenter.SendEvent(EventCenterName.RewardClose, null);
             // After close, a fresh ad object is loaded 3 seconds later.
-            DelayCallAction.Instance.DelayStart(3,
+            DelayCallAction.Instance.DelayStart(3f,
             delegate ()
             {
                 LoadRewardedVideo();
@@ -366,7 +366,7 @@ public class FBAD : IAdInterface
         Debug.Log("==Facebook 插页开始加载:" + InterteristalCodeID);
 
         interstitialAd = new InterstitialAd(InterteristalCodeID);
-        interstitialAd.Register(EVVANOR.Instance.gameObject);
+        interstitialAd.Register(EVVANORSDK.Instance.gameObject);
 
         interstitialAd.InterstitialAdDidLoad = delegate ()
         {
@@ -381,7 +381,7 @@ public class FBAD : IAdInterface
         {
             Debug.Log("== Facebook 插页加载失败: " + error);
             // A failed interstitial load retries after 5 seconds, with no limit.
-            DelayCallAction.Instance.DelayStart(5,
+            DelayCallAction.Instance.DelayStart(5f,
             delegate ()
             {
                 LoadInterstitial();
@@ -406,7 +406,7 @@ public class FBAD : IAdInterface
                 interstitialAd.Dispose();
             }
             EventCenter.SendEvent(EventCenterName.InterstitialClose, null);
-            DelayCallAction.Instance.DelayStart(3,
+            DelayCallAction.Instance.DelayStart(3f,
             delegate ()
             {
                 LoadInterstitial();

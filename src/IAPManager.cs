@@ -71,7 +71,7 @@ public class IAPManager : MonoBehaviour
         Dictionary<string, string> dic = null;
         try
         {
-            dic = JsonUtility.FromJson<Dictionary<string, string>>(FileUtil.ReadFile("IAPSetting"));
+            dic = JsonUtil.FromJson<Dictionary<string, string>>(FileUtil.ReadFile("IAPSetting"));
         }
         catch (Exception e)
         {

@@ -38,8 +38,7 @@ public class OPPOAdsMgr : AdBase
             androidCall = new AndroidJavaClass("com.mobadb.mpaydemo.AndroidCallUnity");
             androidCall.CallStatic("initGameCallBack");
 
-            Instance = new OPPOAdsMgr();
-            Instance.Init(adType, ref dic);
+            Instance = CreateObj<OPPOAdsMgr>(adType, ref dic);
         }
 #endif
     }

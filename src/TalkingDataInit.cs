@@ -16,12 +16,12 @@ public class TalkingDataInit
         if (configData != null) { appId = configData.TalkingDataAppId; }
         if (string.IsNullOrEmpty(appId))
         {
-            Debug.LogWarning("渠道 [" + EVVANOR.ChannelName + "] ===AnalyzeAsset 中未发现 TalkingData 未配置跳过加载");
+            Debug.LogWarning("渠道 [" + EVVANORSDK.ChannelName + "] ===AnalyzeAsset 中未发现 TalkingData 未配置跳过加载");
             return;
         }
         string channel = EVVANOR.Tools.GetChannelStr();
         if (channel == "C_Other" || channel == "C_None")
-        { channel = EVVANOR.ChannelName; }
+        { channel = EVVANORSDK.ChannelName; }
         // configData cannot be null here, because a null config leaves appId empty and the method
         // has already returned.
         if (!string.IsNullOrEmpty(configData.TalkingDataChannel))
@@ -41,6 +41,6 @@ public class TalkingDataInit
             account.SetGameServer(EVVANOR.Tools.GetAppVersion());
             Debug.Log("=== TalkingData SetGameServer: " + EVVANOR.Tools.GetAppVersion() + " ");
         }
-        else { Debug.LogWarning("渠道 [" + EVVANOR.ChannelName + "] ===未设置 [TalkingData] 宏定义 跳过加载"); }
+        else { Debug.LogWarning("渠道 [" + EVVANORSDK.ChannelName + "] ===未设置 [TalkingData] 宏定义 跳过加载"); }
     }
 }

@@ -20,7 +20,7 @@ public class UmengInit
             appKey = configData.UmengAppKey;  channel = configData.UmengChannel;
             if (string.IsNullOrEmpty(appKey))
             {
-                Debug.LogWarning("渠道 [" + EVVANOR.ChannelName + "] ===AnalyzeAsset 中未发现 [友盟] 未配置跳过加载");
+                Debug.LogWarning("渠道 [" + EVVANORSDK.ChannelName + "] ===AnalyzeAsset 中未发现 [友盟] 未配置跳过加载");
                 return;
             }
             if (EVVANOR.Platform.IsUmeng)
@@ -33,7 +33,7 @@ public class UmengInit
                 }
                 Debug.Log("=======Umeng========初始化:" + appKey + "  " + channel);
             }
-            else { Debug.LogWarning("渠道 [" + EVVANOR.ChannelName + "] ===未设置 [友盟] 宏定义 跳过加载"); }
+            else { Debug.LogWarning("渠道 [" + EVVANORSDK.ChannelName + "] ===未设置 [友盟] 宏定义 跳过加载"); }
         }
     }    
 }

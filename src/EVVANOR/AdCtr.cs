@@ -195,7 +195,7 @@ false;
         }
         private bool IsRewardAdOk2(ADTYPE adtype = ADTYPE.A_Auto)
         {
-            return AdReward.IsRewardAdReady(adtype, m_AdDic).state;
+            return AdReward.IsRewardAdReady(adtype, m_AdDic).Item1;
         }
 
         public void ShowRewardAd(ADTYPE adtype = ADTYPE.A_Auto)

@@ -125,7 +125,7 @@ namespace EVVANOR
                 }
                 return isbreak;
             }
-            EVVANOR.Instance.Init(IsBreakUser());
+            EVVANORSDK.Instance.Init(IsBreakUser());
 
             IAPManager.Instance.OnExtraGameData = (bool isSuc, IAPResult iAPResult) =>
             {
@@ -190,7 +190,7 @@ namespace EVVANOR
 
         public static void ShowPrivacy()
         {
-            EVVANOR.Instance.ShowPrivacy(null, () =>
+            EVVANORSDK.Instance.ShowPrivacy(null, () =>
             {
                 Debug.Log("你同意了用户协议!");
             }, false);
@@ -198,7 +198,7 @@ namespace EVVANOR
 
         public static void ShowWeb(string Url)
         {
-            EVVANOR.Instance.ShowWeb(Url);
+            EVVANORSDK.Instance.ShowWeb(Url);
         }
 
         public static void Btn_ShowInter()

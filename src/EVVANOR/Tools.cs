@@ -5,7 +5,7 @@
  * alerts and permissions, and recursive folder delete and copy. The channel ID and app version
  * strings are cached in static fields on first lookup, and later calls reuse them until
  * SetChannelID overrides the channel. Device queries go to AndroidJavaClassMgr.Instance, and alert
- * replies come back through EVVANOR.Instance.OnAlertCallBack.
+ * replies come back through EVVANORSDK.Instance.OnAlertCallBack.
  */
 using System;
 using System.Collections.Generic;
@@ -557,9 +557,9 @@ namespace EVVANOR
             packename = AndroidJavaClassMgr.Instance.GetPackageName();
             // A ChannelName of "GooglePlay" or "TapTap" replaces the package name; after
             // lowercasing, these match the exact checks near the end.
-            if (EVVANOR.ChannelName== "GooglePlay")
+            if (EVVANORSDK.ChannelName== "GooglePlay")
                 packename = "GooglePlay";
-            else if (EVVANOR.ChannelName == "TapTap")
+            else if (EVVANORSDK.ChannelName == "TapTap")
                 packename = "TapTap";
 
             // Lowercasing makes every check below case-insensitive.
@@ -753,7 +753,7 @@ namespace EVVANOR
             // Replaces the shared callback on every call, so a reply reaches only the buttons of
             // the most recent alert; it is set before ShowAlert so the handler is already in place
             // when the reply arrives.
-            EVVANOR.Instance.OnAlertCallBack = (btnID) => {
+            EVVANORSDK.Instance.OnAlertCallBack = (btnID) => {
 
                 // The reply is matched against the strings "1" and "2"; any other ID, or a missing
                 // callback for the pressed button, does nothing.

@@ -26,7 +26,7 @@ namespace RENRINEX
         {   
             // The Huawei channel unlocks with gold, every other channel with a rewarded ad, so
             // only one unlock button is shown.
-            if(Tools.GetChannelID()==ChannelID.C_HuaWei)
+            if(Tools.GetChannelID()==EVVANOR.ChannelID.C_HuaWei)
             {
                 m_GoldBtnGo.SetActive(true);
                 m_ADBtnGo.SetActive(false);
@@ -77,7 +77,7 @@ namespace RENRINEX
         public void Btn_LockAd() 
         {
             //广告解锁
-            if(Tools.GetChannelID()==ChannelID.C_HuaWei)
+            if(Tools.GetChannelID()==EVVANOR.ChannelID.C_HuaWei)
             {
                 // Gold is taken before the unlock is saved; with less than 1 gold nothing changes
                 // and the not-enough-gold window opens.

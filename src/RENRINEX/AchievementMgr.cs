@@ -174,7 +174,7 @@ namespace RENRINEX
         private bool isShowing = false;
         /// <summary>
         /// Shows the oldest queued text. The panel slides to y 256 over 0.5 s, waits through
-        /// DelayStart(2), and slides back to 425 over 0.5 s; then isShowing is cleared and Show
+        /// DelayStart(2f), and slides back to 425 over 0.5 s; then isShowing is cleared and Show
         /// calls itself for the next entry. isShowing stops a second call from starting a parallel
         /// tween in the middle of a banner.
         /// </summary>
@@ -187,7 +187,7 @@ namespace RENRINEX
                 m_AchievementIDList.RemoveAt(0);
                 m_AchievementText.text = tempID;
                 m_AchievementRt.DOAnchorPosY(256, 0.5f).OnComplete(() => {
-                    DelayCallAction.Instance.DelayStart(2,()=> {
+                    DelayCallAction.Instance.DelayStart(2f,()=> {
                         m_AchievementRt.DOAnchorPosY(425, 0.5f).OnComplete(() =>
                         {
                             isShowing = false;

@@ -26,7 +26,7 @@ namespace RENRINEX
 				m_anim = GetComponent<Animation>();
 			}
 		}
-		public void PlayAnim(Action callback)
+		public void PlayAnim(Action callback = null)
 		{
 			isPlaying = true;
 			gameObject.SetActive(true);

@@ -112,7 +112,7 @@ namespace RENRINEX
                             {
                                 // Each step's callback runs right after its tween, before the next
                                 // step begins.
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             });
                         }
 
@@ -127,7 +127,7 @@ namespace RENRINEX
                             int index = i;
                             m_Tweener.AppendCallback(() =>
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             });
                         }
                         break;
@@ -141,7 +141,7 @@ namespace RENRINEX
                             int index = i;
                             m_Tweener.AppendCallback(() =>
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             });
                         }
                         break;
@@ -154,7 +154,7 @@ namespace RENRINEX
                             int index = i;
                             m_Tweener.AppendCallback(() =>
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             });
                         }
                         break;
@@ -166,7 +166,7 @@ namespace RENRINEX
                             int index = i;
                             m_Tweener.AppendCallback(() =>
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             });
                         }
                         break;
@@ -179,7 +179,7 @@ namespace RENRINEX
                             int index = i;
                             m_Tweener.AppendCallback(() =>
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             });
                         }
                         break;
@@ -202,7 +202,7 @@ namespace RENRINEX
                         {
                             if (m_AnimInfos[index].m_CallBack != null)
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             }
                             index++;
                             Debug.Log("Tweener Move OnComplete");
@@ -214,7 +214,7 @@ namespace RENRINEX
                         {
                             if (m_AnimInfos[index].m_CallBack != null)
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             }
                             index++;
                             Debug.Log("Tweener Rotate OnComplete");
@@ -227,7 +227,7 @@ namespace RENRINEX
                         {
                             if (m_AnimInfos[index].m_CallBack != null)
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             }
                             index++;
                             Debug.Log("Tweener Jump OnComplete");
@@ -240,7 +240,7 @@ namespace RENRINEX
                         {
                             if (m_AnimInfos[index].m_CallBack != null)
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             }
                             index++;
                             Debug.Log("Tweener Fade OnComplete");
@@ -251,7 +251,7 @@ namespace RENRINEX
                         {
                             if (m_AnimInfos[index].m_CallBack != null)
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             }
                             index++;
                             Debug.Log("Tweener Fade OnComplete");
@@ -263,7 +263,7 @@ namespace RENRINEX
                         {
                             if (m_AnimInfos[index].m_CallBack != null)
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             }
                             index++;
                             Debug.Log("Tweener Fade OnComplete");
@@ -283,7 +283,7 @@ namespace RENRINEX
             CanTouch = true;
             if (m_CompleteCall != null && m_CompleteCall.m_CallBackEvent != null)
             {
-                m_CompleteCall.m_CallBackEvent();
+                m_CompleteCall.m_CallBackEvent.Invoke();
             } 
             if (OnEndCall != null)
             {

@@ -1,4 +1,3 @@
-using PCGame;
 using UnityEngine;
 using UnityEngine.UI;
 

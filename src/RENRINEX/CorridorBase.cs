@@ -372,7 +372,7 @@ namespace RENRINEX
             if (info.m_EndCall != null && info.m_EndCall.m_CallBackEvent != null)
             {
                 //EventTrigger
-                info.m_EndCall.m_CallBackEvent();
+                info.m_EndCall.m_CallBackEvent.Invoke();
             }
 
             // The operation is saved after the end callback runs, so the callback still sees it as

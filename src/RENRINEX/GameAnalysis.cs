@@ -131,7 +131,7 @@ namespace RENRINEX
             TDGAVirtualCurrency.OnChargeRequest(nowBuyOrderId, key, money, "CNY", coinAmount, paymentType);
             Debug.Log("-----发起充值请求统计-------");
             // The amount is cut to a whole number here, so a price of 6.5 is reported as 6.
-            RENRINEX.BDTrackAdapter.checkoutEvent("gold", key, iAPItem.ID.ToString(), coinAmount, (int)money);
+            BDTrackAdapter.checkoutEvent("gold", key, iAPItem.ID.ToString(), coinAmount, (int)money);
 
         }
 
@@ -169,7 +169,7 @@ namespace RENRINEX
                 // reported.
                 if (int.TryParse(iPData.Price, out num))
                 {
-                    RENRINEX.BDTrackAdapter.purchaseEvent("gold", iPData.CN_Describe, ProductId.ToString(), coinAmount, "IAP", num);
+                    BDTrackAdapter.purchaseEvent("gold", iPData.CN_Describe, ProductId.ToString(), coinAmount, "IAP", num);
                 }
             }
 
@@ -830,7 +830,7 @@ namespace RENRINEX
         static void EventBDTrack(string sEventID, Dictionary<string, string> param)
         {
 
-            RENRINEX.BDTrackAdapter.EventV3(sEventID, param);
+            BDTrackAdapter.EventV3(sEventID, param);
         }
 
 

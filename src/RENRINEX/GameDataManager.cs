@@ -291,14 +291,14 @@ namespace RENRINEX
         }
 
         /// <summary>
-        /// The file names here come from the MissionName enum name plus "Bag". They are not built
-        /// from the "RENRINEX_" prefix that GetMissionDatas uses.
+        /// Deletes the files GetMissionDatas saves outside review, e.g. "RENRINEX_1_Mission3" and
+        /// "RENRINEX_1_Mission3_Bag".
         /// </summary>
         public static void ClearMissionDatas(int MissionIndex)
         {
-            string key = ((MissionName)MissionIndex).ToString();
+            string key = "RENRINEX_1_Mission" + MissionIndex;
             string m_MissionFileName = key;
-            string m_BagFileName = key + "Bag";
+            string m_BagFileName = key + "_Bag";
             FileManager.DeleteFile(m_MissionFileName);
             FileManager.DeleteFile(m_BagFileName);
         }
@@ -830,7 +830,7 @@ namespace RENRINEX
             }
             set
             {
-                SaveSetting("BuyItem", value.ToString());
+                SaveSetting("BuyItem", value ? "1" : "0");
             }
 
         }

@@ -42,12 +42,12 @@ namespace RENRINEX
 
             // Without ASTC support Awake stops here. No bundles load, CheckInit never reaches 2,
             // Init never runs, and IsGameStart stays false.
-            if (EVVANOR.Instance.CheckSupportASTC() == false)
+            if (EVVANORSDK.Instance.CheckSupportASTC() == false)
             {
                 return;
             }
 
-            EVVANOR.Instance.Init(false);
+            EVVANORSDK.Instance.Init(false);
 
             if (Platform.IsiOS)
             {
@@ -170,7 +170,7 @@ namespace RENRINEX
 
             GameDataManager.ServerBackInfo = true;
             //默认赠送信息
-            if (GameDataManager.GetSetttingData("SaveInstallTime") == false)
+            if (GameDataManager.GetSetttingData("SaveInstallTime", false) == false)
             {
                 GameDataManager.SaveSetting("InstallTime", nowTime.ToString());
                 GameDataManager.SaveSetting("SaveInstallTime", 1.ToString());

@@ -241,6 +241,10 @@ namespace RENRINEX
         StoreTitle = 121,//购买
         DeleteSaveContent = 122,    //删除存档
         TipTitle = 123, //提示
+        AppraiseSucContent = 124,
+        ADConfirmContent = 125,
+        AppraiseConfirmContent = 127,
+        SkipConfirmContent = 128,
         BtnRestorePurchase = 200,//恢复内容
         BtnRemoveAd = 201,
         /// <summary>
@@ -257,6 +261,13 @@ namespace RENRINEX
         BtnAppraise,
         BtnRestry,
         BtnBackToStart,
+    }
+
+    /// <summary>
+    /// Ids of language-dependent sprites: the value is the sprite's id in the language data.
+    /// </summary>
+    public enum SpriteTextId
+    {
     }
     #endregion
 
@@ -374,7 +385,8 @@ namespace RENRINEX
         /// </summary>
         Pop,
         WindowCommon,
-        Custom
+        Custom,
+        UICommon
     }
 #endregion
 }

@@ -32,7 +32,7 @@ namespace RENRINEX
             // (Ch). Google Play follows the system language.
             if (GameDataManager.Language == -1)
             {
-                if (Tools.GetChannelID() != ChannelID.C_GooglePlay)
+                if (Tools.GetChannelID() != EVVANOR.ChannelID.C_GooglePlay)
                 {
                     GameDataManager.Language = 1;
                 }

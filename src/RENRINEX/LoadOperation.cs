@@ -64,6 +64,10 @@ namespace RENRINEX {
             return m_Request.progress;
         }
 
+        public override T GetAsset<T>() {
+            return m_Request.asset as T;
+        }
+
         /// <summary>
         /// The callback runs inside this check. Through MoveNext it runs once, as the wait ends,
         /// but any other call made after completion runs it again.

@@ -15,6 +15,7 @@ namespace RENRINEX
         /// </summary>
         public override void Init()
         {
+            m_Bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
             for (int i = 0; i < m_Parts.Length; i++)
             {
                 m_Parts[i].Init();
@@ -34,7 +35,7 @@ namespace RENRINEX
                 if (m_Bag.m_SelectedItem.m_Info.m_ItemName.StartsWith(m_PartName))
                 {
                     var index = int.Parse(m_Bag.m_SelectedItem.m_Info.m_ItemName.Replace(m_PartName, string.Empty)) - 1;
-                    DataMgr.SaveDo("Set" + gameObject.name + m_Parts[index]);
+                    DataMgr.SaveDo("Set" + gameObject.name + m_Parts[index].gameObject.name);
                     m_Bag.UseItem(true);
                     m_Parts[index].m_Trigger.Show(true);
                     m_Parts[index].m_trans.SetAsLastSibling();

@@ -202,7 +202,7 @@ namespace RENRINEX {
             }
             if(m_CompleteCall != null && m_CompleteCall.m_CallBackEvent != null)
             {
-                m_CompleteCall.m_CallBackEvent();
+                m_CompleteCall.m_CallBackEvent.Invoke();
             }
         }
     }

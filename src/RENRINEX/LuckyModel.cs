@@ -5,7 +5,7 @@
  * value is empty or malformed, it refills the spin count, resets the free ad counts and saves
  * today.
  */
-using Papabox.SDK;
+using EVVANOR;
 using System;
 using UnityEngine;
 namespace RENRINEX
@@ -57,11 +57,11 @@ namespace RENRINEX
         }
 
         /// <summary>
-        /// Tools.Timestamp is cast to int to match the int fields it is compared against.
+        /// Tools.GetNowTimeStamp is cast to int to match the int fields it is compared against.
         /// </summary>
         public static int Timestamp()
         {
-            return (int)Tools.Timestamp();
+            return (int)Tools.GetNowTimeStamp();
         }
 
         public static string FormatTime(int time) 
@@ -93,7 +93,7 @@ namespace RENRINEX
         {
             // Each new day resets the spin count to 5.
             int luckyCount = 5;
-            int time = (int)Tools.Timestamp();
+            int time = (int)Tools.GetNowTimeStamp();
             // Once the saved time has passed it becomes -1, and since now minus -1 stays positive,
             // every later call writes "0" to the four settings again.
             if( time - LuckyDoubleBuyTime > 0)

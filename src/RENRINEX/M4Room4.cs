@@ -1,5 +1,4 @@
 using DG.Tweening;
-using RuleBasedAlgorithm;
 using UnityEngine;
 using UnityEngine.UI;
 

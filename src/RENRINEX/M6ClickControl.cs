@@ -1,4 +1,3 @@
-using Pathfinding.Serialization.JsonFx;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -20,7 +19,7 @@ namespace RENRINEX
 			// Touch stays off here. Nothing in this method turns it back on.
 			CanTouch = false;
 			m_DoorGo.SetActive(true);
-			m_AlarmImg.RunBlink(frequency:10,repeatCount:40,null);
+			m_AlarmImg.RunBlink(duration:10,blinks:40,null);
 			StartChat1("6022", () =>
 			{
 				DelayStart(0.3f, () =>

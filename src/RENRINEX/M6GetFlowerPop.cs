@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI; 
-using Lean.Localization;
 using DG.Tweening;
 
 namespace RENRINEX

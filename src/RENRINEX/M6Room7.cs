@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Spine.Unity;
-using Spine;
 namespace RENRINEX
 {
     public class M6Room7 : NormalRoomBase

@@ -8,7 +8,7 @@ namespace RENRINEX
 {
     /// <summary>
     /// Tile-swap lock on a turntable. Tiles with ID 0 are empty cells that a selected tile can move
-    /// into, and items is kept in on-screen grid order so that items[i].ID can be read against
+    /// into, and items is kept in on-screen grid order so that items[i].index can be read against
     /// m_StrKey[i].
     /// </summary>
     public class M7BoxDownGame : OperationBase
@@ -16,10 +16,10 @@ namespace RENRINEX
 
         public string m_StrKey;
         public Image[] m_Dots;
-        public List<LockChessItem> items;
+        public List<M6LockSwapItem> items;
         public List<Transform> m_Grids;
         public RectTransform m_TurntableRt;
-        private LockChessItem m_NowSelectItem;
+        private M6LockSwapItem m_NowSelectItem;
         Sequence m_Sequence;
         bool isRotateing;
         bool isRotate;
@@ -57,8 +57,8 @@ namespace RENRINEX
             {
                 // In the solved state only the tiles at list positions 1 and 3 trade places. Their
                 // parents, positions and list slots are swapped the same way SkipRest does it.
-                LockChessItem item2 = items[1];
-                LockChessItem item4 = items[3];
+                M6LockSwapItem item2 = items[1];
+                M6LockSwapItem item4 = items[3];
 
                 RectTransform rt2 = item2.transform as RectTransform;
                 RectTransform rt4 = item4.transform as RectTransform;
@@ -124,29 +124,29 @@ namespace RENRINEX
 
                 // Swaps change items while this loop reads it, so a tile can be visited twice or
                 // skipped. The result depends on the starting order.
-                if (items[i].ID == 1)
+                if (items[i].index == 1)
                 {
-                    LockChessItem item1 = items[i];
-                    LockChessItem item2 = items[0];
+                    M6LockSwapItem item1 = items[i];
+                    M6LockSwapItem item2 = items[0];
                     SkipRest(item1, item2);
 
                 }
-                else if (items[i].ID == 2)
+                else if (items[i].index == 2)
                 {
-                    LockChessItem item1 = items[i];
-                    LockChessItem item2 = items[1];
+                    M6LockSwapItem item1 = items[i];
+                    M6LockSwapItem item2 = items[1];
                     SkipRest(item1, item2);
                 }
-                else if (items[i].ID == 3)
+                else if (items[i].index == 3)
                 {
-                    LockChessItem item1 = items[i];
-                    LockChessItem item2 = items[2];
+                    M6LockSwapItem item1 = items[i];
+                    M6LockSwapItem item2 = items[2];
                     SkipRest(item1, item2);
                 }
-                else if (items[i].ID == 4)
+                else if (items[i].index == 4)
                 {
-                    LockChessItem item1 = items[i];
-                    LockChessItem item2 = items[3];
+                    M6LockSwapItem item1 = items[i];
+                    M6LockSwapItem item2 = items[3];
                     SkipRest(item1, item2);
                 }
 
@@ -165,7 +165,7 @@ namespace RENRINEX
         /// Swaps the two tiles' parents and anchored positions, then swaps their slots in items so
         /// the list keeps matching grid order.
         /// </summary>
-        void SkipRest(LockChessItem item1, LockChessItem item2)
+        void SkipRest(M6LockSwapItem item1, M6LockSwapItem item2)
         {
             RectTransform rt1 = item1.transform as RectTransform;
             RectTransform rt2 = item2.transform as RectTransform;
@@ -197,12 +197,12 @@ namespace RENRINEX
         /// Tiles with ID &gt; 0 can be selected. Clicking a tile with ID 0 while another tile is
         /// selected tries to move the selected tile there.
         /// </summary>
-        public void OnItemClick(LockChessItem item)
+        public void OnItemClick(M6LockSwapItem item)
         {
             if (m_NowSelectItem == null)
             {
                 // The first click on an empty cell does nothing.
-                if (item.ID != 0)
+                if (item.index != 0)
                 {
                     item.Select();
                     m_NowSelectItem = item;
@@ -217,7 +217,7 @@ namespace RENRINEX
                 }
                 else
                 {
-                    if (item.ID > 0)
+                    if (item.index > 0)
                     {
                         item.Select();
                         if (m_NowSelectItem != null)
@@ -264,7 +264,7 @@ namespace RENRINEX
         /// Swaps the selected tile with the given empty cell and then checks the code. The
         /// selection is always cleared afterwards.
         /// </summary>
-        void Swap(LockChessItem item)
+        void Swap(M6LockSwapItem item)
         {
             RectTransform rt1 = m_NowSelectItem.transform as RectTransform;
             RectTransform rt2 = item.transform as RectTransform;
@@ -293,7 +293,7 @@ namespace RENRINEX
             // single-digit IDs and at least that many items.
             for (int i = 0; i < m_StrKey.Length; i++)
             {
-                result = result + items[i].ID;
+                result = result + items[i].index;
             }
             if (result == m_StrKey)
             {
@@ -315,7 +315,7 @@ namespace RENRINEX
         {
             for (int i = 0; i < m_StrKey.Length; i++)
             {
-                if (items[i].ID.ToString() == m_StrKey[i].ToString())
+                if (items[i].index.ToString() == m_StrKey[i].ToString())
                 {
                     m_Dots[i].SetSprite("M7GreenDot");
                 }

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI; 
 
 using System.Collections.Generic;
-using Lean.Localization;
 using DG.Tweening;
 /// <summary>
 /// M6木板拼图

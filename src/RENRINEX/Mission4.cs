@@ -1,4 +1,3 @@
-using RuleBasedAlgorithm;
 
 namespace RENRINEX
 {

@@ -90,7 +90,7 @@ namespace RENRINEX
                         {
                             if (m_AnimInfos[index].m_CallBack != null)
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             }
                             index++;
                             Debug.Log("Tweener Move OnComplete");
@@ -104,7 +104,7 @@ namespace RENRINEX
                         {
                             if (m_AnimInfos[index].m_CallBack != null)
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             }
                             index++;
                             Debug.Log("Tweener PunchRotate OnComplete");
@@ -117,7 +117,7 @@ namespace RENRINEX
                         {
                             if (m_AnimInfos[index].m_CallBack != null)
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             }
                             index++;
                             Debug.Log("Tweener Rotate OnComplete");
@@ -130,7 +130,7 @@ namespace RENRINEX
                         {
                             if (m_AnimInfos[index].m_CallBack != null)
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             }
                             index++;
                             Debug.Log("Tweener Jump OnComplete");
@@ -143,7 +143,7 @@ namespace RENRINEX
                         {
                             if (m_AnimInfos[index].m_CallBack != null)
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent();
+                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
                             }
                             index++;
                             Debug.Log("Tweener Fade OnComplete");

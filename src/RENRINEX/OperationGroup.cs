@@ -1,5 +1,4 @@
 using DG.Tweening;
-using RENRINEX.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Norvario.SDK;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

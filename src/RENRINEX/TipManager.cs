@@ -1,4 +1,3 @@
-using Norvario.SDK;
 using UnityEngine;
 using System.Collections.Generic;
 using System;

@@ -1,5 +1,3 @@
-using CSJSONParser;
-using Norvario.SDK;
 using System;
 using System.Collections.Generic;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using EVVANOR;
-using Norvario.SDK;
 
 namespace RENRINEX
 {
@@ -243,7 +242,7 @@ namespace RENRINEX
 			// HideBlack clears it only when its fade completes.
 			m_LoadingBg.raycastTarget = true;
 			m_LoadText.SetActive(true);
-			m_LoadText.color = Tools.GetColor(255, 255, 255, 0);
+			m_LoadText.color = Tools.GetColor255(255, 255, 255, 0);
 			m_LoadText.DOFade(1.0f, t).SetAutoKill(true);
 			if (t <= 0)
 			{
@@ -251,7 +250,7 @@ namespace RENRINEX
 				{
 					m_LoadText.text = strText;
 					m_LoadText.SetActive(true);
-					m_LoadText.color = Tools.GetColor(255, 255, 255, 0);
+					m_LoadText.color = Tools.GetColor255(255, 255, 255, 0);
 					m_LoadText.DOFade(1f, 0.5f).SetAutoKill(true).OnComplete(() =>
 					{
 						DelayCallAction.Instance.DelayStart(1f, () =>
@@ -260,7 +259,7 @@ namespace RENRINEX
 							{
 								m_LoadText.text = "";
 								m_LoadText.SetActive(false);
-								m_LoadText.color = Tools.GetColor(255, 255, 255, 0);
+								m_LoadText.color = Tools.GetColor255(255, 255, 255, 0);
 								if (FinishCallBack != null)
 								{
 									FinishCallBack();
@@ -283,7 +282,7 @@ namespace RENRINEX
 					{
 						m_LoadText.text = strText;
 						m_LoadText.SetActive(true);
-						m_LoadText.color = Tools.GetColor(255, 255, 255, 0);
+						m_LoadText.color = Tools.GetColor255(255, 255, 255, 0);
 						m_LoadText.DOFade(1f, 0.5f).SetAutoKill(true).OnComplete(() =>
 						{
 							DelayCallAction.Instance.DelayStart(1f, () =>
@@ -292,7 +291,7 @@ namespace RENRINEX
 								{
 									m_LoadText.text = "";
 									m_LoadText.SetActive(false);
-									m_LoadText.color = Tools.GetColor(255, 255, 255, 0);
+									m_LoadText.color = Tools.GetColor255(255, 255, 255, 0);
 									if (FinishCallBack != null)
 									{
 										FinishCallBack();
@@ -326,7 +325,7 @@ namespace RENRINEX
 		{
 			m_LoadingImageEx.raycastTarget = true;
 			m_LoadText.SetActive(true);
-			m_LoadText.color = Tools.GetColor(255, 255, 255, 0);
+			m_LoadText.color = Tools.GetColor255(255, 255, 255, 0);
 			m_LoadText.DOFade(1.0f, t).SetAutoKill(true);
 			if (t <= 0)
 			{
@@ -355,7 +354,7 @@ namespace RENRINEX
 			{
 				m_LoadText.text = "";
 				m_LoadText.SetActive(false);
-				m_LoadText.color = Tools.GetColor(255, 255, 255, 0);
+				m_LoadText.color = Tools.GetColor255(255, 255, 255, 0);
 			});
 			m_LoadingImageEx.DOFade(0f, t).OnComplete(() =>
 			{

@@ -1,4 +1,3 @@
-using Norvario.SDK;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,8 +32,8 @@ namespace RENRINEX
             {
                 m_OverTime.gameObject.SetActive(true);
             }
-            var tt = LuckyModel.LuckyDoubleBuyTime - (int)Norvario.SDK.Tools.Timestamp();
-            var timeCount = Norvario.SDK.Tools.FormatTime(tt);
+            var tt = LuckyModel.LuckyDoubleBuyTime - (int)EVVANOR.Tools.GetNowTimeStamp();
+            var timeCount = EVVANOR.Tools.FormatTime(tt);
             m_OverTime.text = timeCount;
         }
 

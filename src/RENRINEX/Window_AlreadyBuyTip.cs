@@ -2,10 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using DG.Tweening;
-using BestHTTP.SocketIO.JsonEncoders;
 using System;
-using UnityEngine.Video;
-using Spine.Unity;
 
 namespace RENRINEX
 {

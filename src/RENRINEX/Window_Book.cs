@@ -212,7 +212,7 @@ namespace RENRINEX
         /// </summary>
         public static void CloseWindow()
         {
-            WindowManager.Instance.CloseWindow(WindowName.Window_Book,IsDestroy:false);
+            WindowManager.Instance.CloseWindow(WindowName.Window_Book,destroy:false);
         }
         /// <summary>
         /// 开启窗口.

@@ -1,4 +1,3 @@
-using Norvario.SDK;
 using System;
 using DG.Tweening;
 using UnityEngine;
@@ -243,7 +242,7 @@ namespace RENRINEX
 
         void OnStopClick()
         {
-            UnityEngine.Random.InitState((int)Norvario.SDK.Tools.Timestamp());
+            UnityEngine.Random.InitState((int)EVVANOR.Tools.GetNowTimeStamp());
 
             float f = UnityEngine.Random.Range(0f, 100f);
             int a = 0;

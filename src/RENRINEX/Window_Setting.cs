@@ -359,11 +359,11 @@ namespace RENRINEX
 
         public void Btn_Privacy()
         {
-            EVVANOR.Instance.ShowPrivacyWeb("http://legal.example/terms_cn.html");
+            EVVANORSDK.Instance.ShowPrivacyWeb("http://legal.example/terms_cn.html");
         }
         public void Btn_Terms()
         {
-            EVVANOR.Instance.ShowPrivacyWeb("http://legal.example/privacy_cn.html");
+            EVVANORSDK.Instance.ShowPrivacyWeb("http://legal.example/privacy_cn.html");
         }
 
         #endregion

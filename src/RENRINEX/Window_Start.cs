@@ -101,7 +101,7 @@ namespace RENRINEX
                 SoundManager.Instance.PlayBGM(SoundName.bgm1);
             });
 
-            EVVANOR.Instance.ShowPrivacy(null, () =>
+            EVVANORSDK.Instance.ShowPrivacy(null, () =>
             {
             }, false);
 
@@ -270,7 +270,7 @@ namespace RENRINEX
             // survives the wipe.
             bool isOpenSound = GameDataManager.IsOpenSound;
 
-            FileManager.DeleteFile("Setting");
+            FileManager.DeleteFile("RENRINEX_Setting");
 
             foreach (int item in System.Enum.GetValues(typeof(MissionName)))
             {
@@ -447,7 +447,7 @@ namespace RENRINEX
 
 
             FileManager.DeleteFile("RENRINEX_Setting");
-            FileManager.DeleteFile("SaveAchievement");
+            FileManager.DeleteFile("RENRINEX_SaveAchievement");
 
             WindowManager.Instance.CloseWindow(WindowName.Window_Bag, true);
             // This removes the whole persistent data directory, on top of the named files deleted
@@ -489,7 +489,7 @@ namespace RENRINEX
 
             for (int i = 0; i < num; i++)
             {
-                GameDataManager.SaveSetting(GameDataManager.ENDING_PANEL_KEY + i, "1");
+                GameDataManager.SaveSetting("EndPuzzle" + i, "1");
             }
         }
 

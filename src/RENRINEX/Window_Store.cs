@@ -1,4 +1,4 @@
-using Norvario.SDK;
+using EVVANOR;
 using UnityEngine.UI;
 using UnityEngine;
 using System;
@@ -91,7 +91,7 @@ namespace RENRINEX
                 }
             }
 
-            string timeString = Tools.FormatTime((GameDataManager.LuckyDoubleBuyTime - (int)Tools.Timestamp()));
+            string timeString = Tools.FormatTime((GameDataManager.LuckyDoubleBuyTime - (int)Tools.GetNowTimeStamp()));
             m_OneBuyOneTxt.text = timeString;
         }
 
