@@ -84,7 +84,7 @@ public static class Program
         for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
     }
 
-    static string FindDataRoot()
+    public static string FindDataRoot()
     {
         for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
             if (Directory.Exists(Path.Combine(d.FullName, "src", "StreamingAssets"))) return Path.Combine(d.FullName, "src");

@@ -1,0 +1,31 @@
+using System;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game started once, as the host example starts it: the engine and the game keep static state,
+    /// so every test runs on this one game, one after another.
+    /// </summary>
+    public sealed class GameFixture : IDisposable
+    {
+        public readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "renrinex-tests-" + Guid.NewGuid().ToString("N"));
+
+        public GameFixture()
+        {
+            Program.Start(Program.FindDataRoot(), SaveFolder);
+            Program.Wait(5);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(SaveFolder, true); } catch (IOException) { }
+        }
+    }
+
+    [CollectionDefinition("game")]
+    public class GameCollection : ICollectionFixture<GameFixture> { }
+}
