@@ -14,10 +14,15 @@ namespace Game.Tests
     {
         public readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "renrinex-tests-" + Guid.NewGuid().ToString("N"));
 
+        /// <summary>Whether the game had started one second in: the logo's tweens take longer than that.</summary>
+        public readonly bool StartedAfterOneSecond;
+
         public GameFixture()
         {
             Program.Start(Program.FindDataRoot(), SaveFolder);
-            Program.Wait(5);
+            Program.Wait(1);
+            StartedAfterOneSecond = RENRINEX.GameManager.Instance.IsGameStart;
+            Program.Wait(4);
         }
 
         public void Dispose()
