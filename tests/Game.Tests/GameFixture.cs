@@ -14,15 +14,15 @@ namespace Game.Tests
     {
         public readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "renrinex-tests-" + Guid.NewGuid().ToString("N"));
 
-        /// <summary>Whether the game had started one second in: the logo's tweens take longer than that.</summary>
-        public readonly bool StartedAfterOneSecond;
+        /// <summary>Whether the game had started 2.5 s in: the logo's fade, shine and pause take 2.8 s.</summary>
+        public readonly bool StartedBeforeTheLogoEnded;
 
         public GameFixture()
         {
             Program.Start(Program.FindDataRoot(), SaveFolder);
-            Program.Wait(1);
-            StartedAfterOneSecond = RENRINEX.GameManager.Instance.IsGameStart;
-            Program.Wait(4);
+            Program.Wait(2.5f);
+            StartedBeforeTheLogoEnded = RENRINEX.GameManager.Instance.IsGameStart;
+            Program.Wait(2.5f);
         }
 
         public void Dispose()

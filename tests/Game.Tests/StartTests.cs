@@ -14,8 +14,9 @@ namespace Game.Tests
         [Fact]
         public void StartOpensWindowStartWithTheDataLoadedAndTheSavesWritten()
         {
-            Assert.False(game.StartedAfterOneSecond);
+            Assert.False(game.StartedBeforeTheLogoEnded);
             Assert.True(GameManager.Instance.IsGameStart);
+            Assert.Null(GameObject.Find("LogoTransition(Clone)"));
             Window_Start start = WindowManager.Instance.GetWindow<Window_Start>(WindowName.Window_Start);
             Assert.NotNull(start);
             Assert.True(start.IsOpen);
