@@ -85,7 +85,6 @@ namespace StandIns
         static int GiftGolds(string code)
         {
             string file = Path.Combine(AppContext.BaseDirectory, "Android", "giftcodes.txt");
-            if (!File.Exists(file)) file = Path.Combine(Application.dataPath, "..", "stubs", "Android", "giftcodes.txt");
             if (string.IsNullOrEmpty(code) || !File.Exists(file)) return 0;
             foreach (string line in File.ReadAllLines(file))
             {

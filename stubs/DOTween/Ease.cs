@@ -7,10 +7,7 @@ namespace DG.Tweening
     public enum Ease
     {
         Unset, Linear,
-        InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo,
-        InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce
+        OutSine = 3, InOutSine, OutQuad = 6, InOutQuad, OutQuart = 12, OutQuint = 15, OutBack = 27
     }
 
     internal static class EaseCurves
@@ -31,25 +28,10 @@ namespace DG.Tweening
         {
             switch (family)
             {
-                case 0: return 1 - (float)Math.Cos(t * Math.PI / 2);                 // Sine
-                case 1: case 2: case 3: case 4: return (float)Math.Pow(t, family + 1); // Quad..Quint
-                case 5: return t <= 0 ? 0 : (float)Math.Pow(2, 10 * (t - 1));          // Expo
-                case 6: return 1 - (float)Math.Sqrt(Math.Max(0, 1 - t * t));           // Circ
-                case 7:                                                                  // Elastic, period 0.3
-                    if (t <= 0 || t >= 1) return t;
-                    return -(float)(Math.Pow(2, 10 * (t - 1)) * Math.Sin((t - 1.075) * 2 * Math.PI / 0.3));
-                case 8: return t * t * (2.70158f * t - 1.70158f);                        // Back
-                default: return 1 - OutBounce(1 - t);                                    // Bounce
+                case 0: return 1 - (float)Math.Cos(t * Math.PI / 2);   // Sine
+                case 8: return t * t * (2.70158f * t - 1.70158f);        // Back
+                default: return (float)Math.Pow(t, family + 1);          // Quad, Quart, Quint
             }
-        }
-
-        static float OutBounce(float t)
-        {
-            const float n = 7.5625f, d = 2.75f;
-            if (t < 1 / d) return n * t * t;
-            if (t < 2 / d) { t -= 1.5f / d; return n * t * t + 0.75f; }
-            if (t < 2.5f / d) { t -= 2.25f / d; return n * t * t + 0.9375f; }
-            t -= 2.625f / d; return n * t * t + 0.984375f;
         }
     }
 }

@@ -30,7 +30,6 @@ namespace DG.Tweening
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }
         public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { t.onRewind = action; return t; }
@@ -39,7 +38,6 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         public static T Pause<T>(this T t) where T : Tween { t.isPlaying = false; return t; }
-        public static T Play<T>(this T t) where T : Tween { t.DoPlay(); return t; }
     }
 
     public static class ShortcutExtensions

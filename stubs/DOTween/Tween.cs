@@ -9,7 +9,7 @@ namespace DG.Tweening
     public delegate void TweenCallback();
     public enum LoopType { Restart, Yoyo, Incremental }
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum ScrambleMode { None, All, Uppercase, Lowercase, Numerals, Custom }
+    public enum ScrambleMode { None, All }
 
     /// <summary>A timed animation: time runs over delay, then loops of duration; subclasses render a position.</summary>
     public abstract class Tween
@@ -108,17 +108,6 @@ namespace DG.Tweening
             delayElapsed = includeDelay ? 0 : delay;
             isPlaying = true;
         }
-
-        public void Rewind(bool includeDelay = true)
-        {
-            if (!active || parent != null) return;
-            Seek(0, false);
-            isComplete = false; isBackwards = false; isPlaying = false;
-            delayElapsed = includeDelay ? 0 : delay;
-            Fire(onRewind);
-        }
-
-        public bool IsComplete() => isComplete;
     }
 
     /// <summary>A tween of one value: setup captures the start value when the tween starts and gives

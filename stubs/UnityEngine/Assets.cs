@@ -11,20 +11,15 @@ using UnityEngine.Events;
 namespace UnityEngine
 {
     public class ResourceRequest : AsyncOperation { internal Object m_Asset; public Object asset => m_Asset; }
-    public class AssetBundleRequest : ResourceRequest { public Object[] allAssets => m_Asset == null ? new Object[0] : new[] { m_Asset }; }
+    public class AssetBundleRequest : ResourceRequest { }
     public class AssetBundleCreateRequest : AsyncOperation { internal AssetBundle m_Bundle; public AssetBundle assetBundle => m_Bundle; }
 
     public static class Resources
     {
         internal static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type type) => AssetFiles.Load(s_Cache, Path.Combine(Application.dataPath, "Resources"), path, type);
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { m_Asset = Load(path, type) };
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 
     public class AssetBundle : Object
@@ -34,7 +29,6 @@ namespace UnityEngine
         string m_Dir;
 
         public static AssetBundle LoadFromFile(string path) => LoadFromFile(path, 0, 0);
-        public static AssetBundle LoadFromFile(string path, uint crc) => LoadFromFile(path, crc, 0);
         public static AssetBundle LoadFromFile(string path, uint crc, ulong offset)
         {
             var dir = Path.GetFullPath(path);
@@ -44,23 +38,12 @@ namespace UnityEngine
             return s_Loaded[dir] = b;
         }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest { m_Bundle = LoadFromFile(path) };
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc) => LoadFromFileAsync(path);
-        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => s_Loaded.Values.ToArray();
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in s_Loaded.Values.ToArray()) b.Unload(unloadAllObjects); }
 
-        public bool isStreamedSceneAssetBundle => false;
         public Object mainAsset => File.Exists(Path.Combine(m_Dir, "AssetBundleManifest.json")) ? LoadAsset("AssetBundleManifest", typeof(AssetBundleManifest)) : null;
-        public bool Contains(string name) => AssetFiles.Find(m_Dir, name).Length > 0;
-        public string[] GetAllAssetNames() => Directory.GetFiles(m_Dir).Select(f => Path.GetFileName(f).ToLowerInvariant()).ToArray();
-        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
         public Object LoadAsset(string name, Type type) => AssetFiles.Load(m_Cache, m_Dir, name, type);
-        public AssetBundleRequest LoadAssetAsync(string name) => LoadAssetAsync(name, typeof(Object));
         public AssetBundleRequest LoadAssetAsync<T>(string name) => LoadAssetAsync(name, typeof(T));
         public AssetBundleRequest LoadAssetAsync(string name, Type type) => new AssetBundleRequest { m_Asset = LoadAsset(name, type) };
-        public Object[] LoadAllAssets() => LoadAllAssets(typeof(Object));
-        public T[] LoadAllAssets<T>() where T : Object => LoadAllAssets(typeof(T)).OfType<T>().ToArray();
-        public Object[] LoadAllAssets(Type type) => Directory.GetFiles(m_Dir).Select(f => LoadAsset(Path.GetFileNameWithoutExtension(f), type)).Where(o => o != null).ToArray();
         public void Unload(bool unloadAllLoadedObjects)
         {
             s_Loaded.Remove(m_Dir);
@@ -73,17 +56,7 @@ namespace UnityEngine
     public class AssetBundleManifest : Object
     {
         internal Dictionary<string, string[]> m_Bundles = new Dictionary<string, string[]>();
-        public string[] GetAllAssetBundles() => m_Bundles.Keys.ToArray();
-        public string[] GetDirectDependencies(string name) => m_Bundles.TryGetValue(name, out var d) ? d.ToArray() : new string[0];
-        public string[] GetAllDependencies(string name)
-        {
-            var seen = new List<string>(); var todo = new Stack<string>(GetDirectDependencies(name));
-            while (todo.Count > 0) { var n = todo.Pop(); if (n == name || seen.Contains(n)) continue; seen.Add(n); foreach (var d in GetDirectDependencies(n)) todo.Push(d); }
-            return seen.ToArray();
-        }
-        public Hash128 GetAssetBundleHash(string name) => new Hash128();
     }
-    public struct Hash128 { public bool isValid => false; }
 
     // One file per asset: <dir>/<name>.<ext>. TextAsset = the file, ScriptableObject = its JSON,
     // GameObject = a .prefab view file, anything else a blank placeholder named as asked.

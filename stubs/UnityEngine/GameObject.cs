@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { RequireReceiver }
 
     public sealed class GameObject : Object
     {
@@ -29,7 +29,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool CompareTag(string t) => tag == t;
         public bool activeSelf => m_Active;
         public bool activeInHierarchy
         {
@@ -44,7 +43,6 @@ namespace UnityEngine
             }
         }
         internal bool InScene { get { var r = transform.root.gameObject; return !r.m_Template && !m_Destroyed; } }
-        public UnityEngine.SceneManagement.Scene scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene();
 
         public void SetActive(bool value)
         {
@@ -72,11 +70,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => m_Components.FirstOrDefault(type.IsInstanceOfType);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(string type) => m_Components.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-        public Component[] GetComponents(Type type) => m_Components.Where(type.IsInstanceOfType).ToArray();
         public T[] GetComponents<T>() => m_Components.OfType<T>().ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(m_Components.OfType<T>()); }
 
         internal IEnumerable<GameObject> Subtree(bool includeInactive)
         {
@@ -87,17 +81,8 @@ namespace UnityEngine
                     foreach (var g in ch.m_GameObject.Subtree(true)) if (includeInactive || g.ActiveChain) yield return g;
         }
         internal bool ActiveChain { get { for (var t = transform; t != null; t = t.m_Parent) if (!t.m_GameObject.m_Active) return false; return !m_Destroyed; } }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Subtree(includeInactive).SelectMany(g => g.m_Components.Where(type.IsInstanceOfType)).ToArray();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Subtree(includeInactive).SelectMany(g => g.m_Components.OfType<T>()).ToArray();
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        IEnumerable<GameObject> Ancestors() { for (var t = transform; t != null; t = t.m_Parent) yield return t.m_GameObject; }
-        public T GetComponentInParent<T>() => GetComponentsInParent<T>().FirstOrDefault();
-        public Component GetComponentInParent(Type type) => Ancestors().Where(g => g.ActiveChain).SelectMany(g => g.m_Components.Where(type.IsInstanceOfType)).FirstOrDefault();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => Ancestors().Where(g => includeInactive || g.ActiveChain).SelectMany(g => g.m_Components.OfType<T>()).ToArray();
 
         public static GameObject Find(string name)
         {
@@ -115,18 +100,9 @@ namespace UnityEngine
             }
             return Engine.SceneObjects().FirstOrDefault(g => g.m_Name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) => Engine.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => Engine.Send(new[] { this }, methodName, value, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(Subtree(false), methodName, parameter, options);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(Ancestors(), methodName, value, options);
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => SendMessageUpwards(methodName, null, options);
     }
 
     public class Component : Object
@@ -134,31 +110,9 @@ namespace UnityEngine
         internal GameObject m_GameObject;
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject?.transform;
-        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-        public bool CompareTag(string t) => m_GameObject.tag == t;
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(string type) => m_GameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
-        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
-        public Component GetComponentInChildren(Type t, bool includeInactive = false) => m_GameObject.GetComponentInChildren(t, includeInactive);
-        public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>(false);
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => m_GameObject.GetComponentsInChildren(t, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => m_GameObject.GetComponentsInChildren(includeInactive, results);
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-        public Component GetComponentInParent(Type t) => m_GameObject.GetComponentInParent(t);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_GameObject.BroadcastMessage(methodName, parameter, options);
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_GameObject.SendMessageUpwards(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -177,7 +131,6 @@ namespace UnityEngine
         internal bool m_Awoken, m_Started, m_OnEnabled;
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
         internal readonly List<Engine.Invocation> m_Invokes = new List<Engine.Invocation>();
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -208,10 +161,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => m_Invokes.Add(new Engine.Invocation(methodName, Time.time + Math.Max(0, time), -1));
         public void InvokeRepeating(string methodName, float time, float repeatRate) => m_Invokes.Add(new Engine.Invocation(methodName, Time.time + Math.Max(0, time), repeatRate));
-        public void CancelInvoke() => m_Invokes.Clear();
         public void CancelInvoke(string methodName) => m_Invokes.RemoveAll(i => i.Method == methodName);
-        public bool IsInvoking() => m_Invokes.Count > 0;
-        public bool IsInvoking(string methodName) => m_Invokes.Exists(i => i.Method == methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 }

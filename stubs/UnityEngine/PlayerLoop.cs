@@ -25,19 +25,13 @@ namespace UnityEngine
         public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float timeSinceLevelLoad => time;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedTime => time;
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
     }
 
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -46,41 +40,22 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
     }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_Until = -1;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_Until < 0) m_Until = Time.realtimeSinceStartup + waitTime;
-                if (Time.realtimeSinceStartup < m_Until) return true;
-                m_Until = -1; return false;
-            }
-        }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> m_P; public WaitUntil(Func<bool> predicate) { m_P = predicate; } public override bool keepWaiting => !m_P(); }
-    public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> m_P; public WaitWhile(Func<bool> predicate) { m_P = predicate; } public override bool keepWaiting => m_P(); }
 
     public class AsyncOperation : YieldInstruction
     {
         internal Func<bool> m_Poll;
-        bool m_Done; int m_StartFrame = Time.frameCount; Action<AsyncOperation> m_Completed;
+        bool m_Done; int m_StartFrame = Time.frameCount;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         // Done on a frame after the start, once the work behind it reports done.
         public bool isDone
         {
             get
             {
-                if (!m_Done && Time.frameCount > m_StartFrame && (m_Poll == null || m_Poll()) && allowSceneActivation) { m_Done = true; OnDone(); m_Completed?.Invoke(this); }
+                if (!m_Done && Time.frameCount > m_StartFrame && (m_Poll == null || m_Poll()) && allowSceneActivation) { m_Done = true; OnDone(); }
                 return m_Done;
             }
         }
         public float progress => isDone ? 1f : allowSceneActivation ? 0f : 0.9f;
-        public event Action<AsyncOperation> completed { add { if (isDone) value(this); else { m_Completed += value; Engine.s_Pending.Add(this); } } remove => m_Completed -= value; }
         internal virtual void OnDone() { }
     }
 
@@ -146,7 +121,6 @@ namespace UnityEngine
         static readonly object Keep = new object();
 
         internal static IEnumerable<GameObject> SceneObjects() => s_Objects.ToArray().Where(g => !g.m_Destroyed && g.InScene);
-        internal static int RootIndex(Transform t) => SceneObjects().Where(g => g.transform.m_Parent == null).Select(g => g.transform).ToList().IndexOf(t);
 
         internal static void RunFrame(float dt)
         {

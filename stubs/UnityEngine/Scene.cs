@@ -4,17 +4,11 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         internal string m_Name;
-        public string name => m_Name;
-        public string path => "Assets/Scenes/" + m_Name + ".unity";
-        public int buildIndex => 0;
-        public bool isLoaded => true;
-        public bool IsValid() => m_Name != null;
-        public int rootCount => GetRootGameObjects().Length;
         public GameObject[] GetRootGameObjects() => Engine.SceneObjects().Where(g => g.transform.m_Parent == null && (g.hideFlags & HideFlags.HideInHierarchy) == 0).ToArray();
     }
 
@@ -24,13 +18,10 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
-        public static int sceneCount => 1;
         public static Scene GetActiveScene() => s_Active;
         // As in Unity, the load happens on the next frame.
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(sceneBuildIndex, mode);
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(sceneName, mode);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => new SceneLoad(() => Load(sceneName, mode));
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync("Scene" + sceneBuildIndex, mode);
         static void Load(string sceneName, LoadSceneMode mode)
         {
             var old = s_Active;

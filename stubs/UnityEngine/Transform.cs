@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
+    public enum Space { Self = 1 }
 
     public class Transform : Component, IEnumerable
     {
@@ -32,8 +32,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -47,26 +45,17 @@ namespace UnityEngine
             return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
 
-        public void Translate(Vector3 t, Space relativeTo = Space.Self) => position += relativeTo == Space.World ? t : TransformDirection(t);
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
             var q = Quaternion.Euler(eulers);
             if (relativeTo == Space.Self) localRotation = m_LocalRotation * q; else rotation = q * rotation;
         }
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
         {
             var q = Quaternion.AngleAxis(angle, axis);
             if (relativeTo == Space.Self) localRotation = m_LocalRotation * q; else rotation = q * rotation;
         }
-        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
-        public void LookAt(Transform target) => LookAt(target.position);
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
         public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
@@ -91,7 +80,6 @@ namespace UnityEngine
             if (m_GameObject != null) Engine.Refresh(m_GameObject);
         }
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (var c in m_Children.ToArray()) c.SetParent(null); }
 
         public Transform Find(string n)
         {
@@ -105,8 +93,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string n) => Find(n);
-        public int GetSiblingIndex() => m_Parent == null ? Engine.RootIndex(this) : m_Parent.m_Children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null) return;
@@ -119,36 +105,12 @@ namespace UnityEngine
     // Plain values: anchoredPosition is the local position (anchors do not offset it); rect size = sizeDelta + anchor span of the parent.
     public sealed class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
-        public enum Edge { Left, Right, Top, Bottom }
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f), sizeDelta = new Vector2(100, 100);
 
         public Vector2 anchoredPosition { get => m_LocalPosition; set => m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
-        public Vector3 anchoredPosition3D { get => m_LocalPosition; set => m_LocalPosition = value; }
         Vector2 ParentSize => m_Parent is RectTransform p ? p.rect.size : new Vector2(Screen.width, Screen.height);
         Vector2 Size => sizeDelta + Vector2.Scale(anchorMax - anchorMin, ParentSize);
         public Rect rect { get { var s = Size; return new Rect(-pivot.x * s.x, -pivot.y * s.y, s.x, s.y); } }
-        public Vector2 offsetMin
-        {
-            get => anchoredPosition - Vector2.Scale(sizeDelta, pivot);
-            set { var d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
-        }
-        public Vector2 offsetMax
-        {
-            get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
-            set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
-        }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var s = sizeDelta; s[(int)axis] = size - (anchorMax[(int)axis] - anchorMin[(int)axis]) * ParentSize[(int)axis]; sizeDelta = s;
-        }
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Left || edge == Edge.Right ? 0 : 1; bool end = edge == Edge.Right || edge == Edge.Top;
-            var a = anchorMin; a[axis] = end ? 1 : 0; anchorMin = a; a = anchorMax; a[axis] = end ? 1 : 0; anchorMax = a;
-            var s = sizeDelta; s[axis] = size; sizeDelta = s;
-            var p = anchoredPosition; p[axis] = end ? -inset - size * (1 - pivot[axis]) : inset + size * pivot[axis]; anchoredPosition = p;
-        }
         public void GetLocalCorners(Vector3[] corners)
         {
             var r = rect;
@@ -156,7 +118,6 @@ namespace UnityEngine
             corners[2] = new Vector3(r.xMax, r.yMax); corners[3] = new Vector3(r.xMax, r.yMin);
         }
         public void GetWorldCorners(Vector3[] corners) { GetLocalCorners(corners); for (int i = 0; i < 4; i++) corners[i] = TransformPoint(corners[i]); }
-        public void ForceUpdateRectTransforms() { }
     }
 
     public static class RectTransformUtility
@@ -166,12 +127,5 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(screenPoint);
             return true;
         }
-        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
-        {
-            worldPoint = screenPoint;
-            return true;
-        }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam = null) => rect.rect.Contains((Vector2)rect.InverseTransformPoint(screenPoint));
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => worldPoint;
     }
 }

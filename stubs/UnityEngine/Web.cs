@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's WWW and WWWForm: a real HTTP request through System.Net.Http (Unity engine, not on this machine).
+// Stand-in for UnityEngine's WWW: a real HTTP request through System.Net.Http (Unity engine, not on this machine).
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -7,15 +7,6 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWWForm
-    {
-        readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
-        public void AddField(string fieldName, string value) => m_Fields.Add(new KeyValuePair<string, string>(fieldName, value));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
-        public byte[] data => new FormUrlEncodedContent(m_Fields).ReadAsByteArrayAsync().Result;
-    }
-
     // Done on a frame after the request task ends; on a machine without network it ends in an error.
     public class WWW : CustomYieldInstruction, IDisposable
     {
@@ -24,8 +15,6 @@ namespace UnityEngine
         readonly int m_StartFrame = Time.frameCount;
 
         public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -51,14 +40,10 @@ namespace UnityEngine
 
         public string url { get; }
         public bool isDone => m_Task.IsCompleted && Time.frameCount > m_StartFrame;
-        public float progress => isDone ? 1 : 0;
         public string error => isDone ? m_Task.Result.error : null;
         public byte[] bytes => isDone ? m_Task.Result.body : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
-        public Dictionary<string, string> responseHeaders => isDone ? m_Task.Result.headers : new Dictionary<string, string>();
         public override bool keepWaiting => !isDone;
         public void Dispose() { }
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s);
-        public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s);
     }
 }

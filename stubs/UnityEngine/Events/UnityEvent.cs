@@ -28,8 +28,6 @@ namespace UnityEngine.Events
         /// <summary>Stand-in only: binds target's public method by name, as Unity's inspector does (the view loader calls it).</summary>
         public void AddPersistentListener(Object target, string methodName) => Persistent.Add(new PersistentCall { target = target, methodName = methodName });
         public int GetPersistentEventCount() => Persistent.Count;
-        public string GetPersistentMethodName(int index) => Persistent[index].methodName;
-        public Object GetPersistentTarget(int index) => Persistent[index].target;
         public void RemoveAllListeners() => Calls.Clear();
 
         // Persistent listeners run first, then the runtime ones; listeners on destroyed objects are skipped, as in Unity.
@@ -60,15 +58,12 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Calls.Add(call);
-        public void RemoveListener(UnityAction call) => Calls.Remove(call);
         public void Invoke() { InvokePersistent(); foreach (UnityAction a in LiveCalls<UnityAction>()) a(); }
     }
 
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) => Calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Calls.Remove(call);
         public void Invoke(T0 arg0) { InvokePersistent(arg0); foreach (UnityAction<T0> a in LiveCalls<UnityAction<T0>>()) a(arg0); }
     }
 }

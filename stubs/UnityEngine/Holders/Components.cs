@@ -57,7 +57,6 @@ namespace UnityEngine
     /// <summary>No clips: Play starts nothing and fires no animation events.</summary>
     public class Animation : Behaviour
     {
-        public bool isPlaying => false;
         public bool Play() => false;
     }
 

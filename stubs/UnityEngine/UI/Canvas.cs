@@ -55,7 +55,7 @@ namespace UnityEngine.UI
 
     public class ContentSizeFitter : UIBehaviour
     {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+        public enum FitMode { MinSize = 1 }
         [field: SerializeField] public FitMode horizontalFit { get; set; }
         [field: SerializeField] public FitMode verticalFit { get; set; }
     }

@@ -70,7 +70,6 @@ namespace UnityEngine.UI
     {
         readonly List<UIVertex> m_Verts = new List<UIVertex>();
         public int currentVertCount => m_Verts.Count;
-        public void AddVert(UIVertex v) => m_Verts.Add(v);
         public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = m_Verts[i];
     }
 }

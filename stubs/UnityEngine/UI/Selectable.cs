@@ -56,7 +56,7 @@ namespace UnityEngine.UI
     /// <summary>Drags move the content by the pointer's delta along the enabled axes; no inertia or clamping.</summary>
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
+        public enum MovementType { Elastic = 1, Clamped }
 
         [field: SerializeField] public RectTransform content { get; set; }
         [field: SerializeField] public bool horizontal { get; set; } = true;
