@@ -29,6 +29,10 @@ namespace RENRINEX
         public static long ServerTime;
         private float attackTimer;
         private static string NormalName;
+        /// <summary>
+        /// Prefix of the settings key flagging a mission's ending puzzle as solved, e.g. "EndPuzzle3".
+        /// </summary>
+        public const string ENDING_PANEL_KEY = "EndPuzzle";
 
         #region SaveData
         public static Dictionary<string, BagInfo> m_BagItemDic { get; private set; }//道具配置数据

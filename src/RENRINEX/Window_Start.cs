@@ -489,7 +489,7 @@ namespace RENRINEX
 
             for (int i = 0; i < num; i++)
             {
-                GameDataManager.SaveSetting("EndPuzzle" + i, "1");
+                GameDataManager.SaveSetting(GameDataManager.ENDING_PANEL_KEY + i, "1");
             }
         }
 
