@@ -46,8 +46,7 @@ namespace UnityEngine
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
         /// <summary>Stand-in-only: set by Quit; the host stops when it sees it.</summary>
         public static bool IsQuitRequested { get; private set; }
-        public static string LastOpenedURL { get; private set; }
-        public static void OpenURL(string url) { LastOpenedURL = url; Debug.Log("Application.OpenURL: " + url); }
+        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
         public static void Quit() => Quit(0);
         public static void Quit(int exitCode)
         {
@@ -56,7 +55,7 @@ namespace UnityEngine
             Engine.BroadcastAll("OnApplicationQuit");
             quitting?.Invoke();
         }
-        internal static void ResetState() { IsQuitRequested = false; LastOpenedURL = null; }
+        internal static void ResetState() { IsQuitRequested = false; }
         internal static void RaiseLog(string msg, string trace, LogType t) { try { logMessageReceived?.Invoke(msg, trace, t); } catch { } }
     }
 

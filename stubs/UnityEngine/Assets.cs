@@ -53,10 +53,7 @@ namespace UnityEngine
         }
     }
 
-    public class AssetBundleManifest : Object
-    {
-        internal Dictionary<string, string[]> m_Bundles = new Dictionary<string, string[]>();
-    }
+    public class AssetBundleManifest : Object { }
 
     // One file per asset: <dir>/<name>.<ext>. TextAsset = the file, ScriptableObject = its JSON,
     // GameObject = a .prefab view file, anything else a blank placeholder named as asked.
@@ -91,10 +88,7 @@ namespace UnityEngine
                 }
                 else if (type == typeof(AssetBundleManifest))
                 {
-                    var jo = JObject.Parse(File.ReadAllText(Path.Combine(dir, "AssetBundleManifest.json")));
-                    var m = new AssetBundleManifest { m_Name = "AssetBundleManifest" };
-                    foreach (var kv in (JObject)jo["bundles"]) m.m_Bundles[kv.Key] = kv.Value.Select(x => (string)x).ToArray();
-                    o = m;
+                    o = new AssetBundleManifest { m_Name = "AssetBundleManifest" };
                 }
                 else if (type.IsAssignableFrom(typeof(TextAsset)))
                     o = other == null ? null : new TextAsset(File.ReadAllBytes(other)) { m_Name = baseName };
