@@ -18,7 +18,7 @@ public static class Program
         string save = args.Length > 1 ? args[1]
             : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "renrinex-save");
         Start(data, save);
-        Console.WriteLine("commands: tree | click <path> | wait <seconds> | quit");
+        Console.WriteLine("commands: tree | click <path> | wait <seconds> | key <KeyCode> | quit");
         string line;
         while (!Application.IsQuitRequested && (line = Console.ReadLine()) != null)
         {
@@ -28,6 +28,7 @@ public static class Program
                 case "tree": Console.Write(Tree()); break;
                 case "click": Console.WriteLine(Click(parts.Length > 1 ? parts[1] : "") ? "clicked" : "no such object"); break;
                 case "wait": Wait(parts.Length > 1 ? float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 1f); break;
+                case "key": Console.WriteLine(Enum.TryParse(parts.Length > 1 ? parts[1] : "", out KeyCode key) ? Press(key) : "no such key"); break;
                 case "quit": Application.Quit(); break;
                 case "": break;
                 default: Console.WriteLine("unknown command: " + parts[0]); break;
@@ -52,16 +53,28 @@ public static class Program
             PlayerLoop.RunFrame(FrameTime);
     }
 
-    /// <summary>Sends a pointer click to the active object at the path, then runs one frame.</summary>
+    /// <summary>A tap on the active object at the path, at its position: pointer down, up and click, as the input module sends them; then one frame.</summary>
     public static bool Click(string path)
     {
         GameObject go = GameObject.Find(path);
         if (go == null) return false;
         PointerEventData data = new PointerEventData(EventSystem.current);
+        data.position = go.transform.position;
         data.pointerCurrentRaycast.gameObject = go;
+        ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
         ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
         PlayerLoop.RunFrame(FrameTime);
         return true;
+    }
+
+    /// <summary>Presses the key: down on one frame, up on the next.</summary>
+    public static string Press(KeyCode key)
+    {
+        Input.PressKey(key);
+        PlayerLoop.RunFrame(FrameTime);
+        PlayerLoop.RunFrame(FrameTime);
+        return "pressed " + key;
     }
 
     /// <summary>The screen: every active object as a path-indented line, with its text where it has one.</summary>

@@ -25,6 +25,8 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
         public static event Action quitting;
+        /// <summary>Asked before quitting; a handler that answers false cancels the quit.</summary>
+        public static event Func<bool> wantsToQuit;
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isPlaying => true;
         public static bool isEditor => false;
@@ -51,6 +53,7 @@ namespace UnityEngine
         public static void Quit(int exitCode)
         {
             if (IsQuitRequested) return;
+            if (wantsToQuit != null) foreach (Func<bool> ask in wantsToQuit.GetInvocationList()) if (!ask()) return;
             IsQuitRequested = true;
             Engine.BroadcastAll("OnApplicationQuit");
             quitting?.Invoke();
@@ -74,13 +77,22 @@ namespace UnityEngine
         public static bool SupportsTextureFormat(TextureFormat format) => true;
     }
 
-    // No input device: nothing is pressed or touched.
+    // The pointer is where the last pointer event was sent; keys are pressed by the host.
     public static class Input
     {
-        public static Vector3 mousePosition => Vector3.zero;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
+        static int s_MouseDownFrame = -1;
+        static readonly Dictionary<KeyCode, int> s_KeyDownFrame = new Dictionary<KeyCode, int>();
+        public static Vector3 mousePosition { get; private set; }
+        public static bool GetMouseButtonDown(int button) => button == 0 && s_MouseDownFrame == Time.frameCount;
+        public static bool GetKeyDown(KeyCode key) => s_KeyDownFrame.TryGetValue(key, out int f) && f == Time.frameCount;
+        public static bool GetKeyUp(KeyCode key) => s_KeyDownFrame.TryGetValue(key, out int f) && f + 1 == Time.frameCount;
+        /// <summary>Stand-in-only: the host presses a key, down on the next frame and up on the one after.</summary>
+        public static void PressKey(KeyCode key) => s_KeyDownFrame[key] = Time.frameCount + 1;
+        internal static void Point(Vector2 position, bool press)
+        {
+            mousePosition = position;
+            if (press) s_MouseDownFrame = Time.frameCount + 1;
+        }
     }
 
     public static class Debug

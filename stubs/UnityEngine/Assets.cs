@@ -201,7 +201,8 @@ namespace UnityEngine
                     return t == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(t) ? go.transform : (object)go.GetComponent(t);
                 }
                 if (t.IsAbstract) return null;
-                var o = (Object)Activator.CreateInstance(t, true); o.m_Name = (string)v;
+                var o = (Object)Activator.CreateInstance(t, true);
+                if (v is JObject asset) JsonUtility.FromJsonOverwrite(asset.ToString(), o); else o.m_Name = (string)v;
                 return o;
             }
             var et = JsonUtility.ElementType(t);

@@ -63,7 +63,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
             m_Components.Add(c);
-            if (c is MonoBehaviour mb) Engine.s_Behaviours.Add(mb);
+            if (c is MonoBehaviour mb) { JsonUtility.FillSerialized(mb); Engine.s_Behaviours.Add(mb); }
             Engine.Refresh(this, false);
             return c;
         }

@@ -90,6 +90,25 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A new script's serialized fields as Unity's serializer leaves them: no null string, array, list or nested class.</summary>
+        internal static void FillSerialized(object obj, int depth = 0)
+        {
+            for (var t = obj.GetType(); depth < 7 && t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var ft = f.FieldType;
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                    bool nested = !ft.IsArray && !IsList(ft) && IsSerializableType(ft) && !ft.IsPrimitive && !ft.IsEnum && !ft.IsValueType && ft != typeof(string);
+                    var v = f.GetValue(obj);
+                    if (v == null)
+                    {
+                        v = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : IsList(ft) || nested ? Create(ft) : null;
+                        if (v != null) f.SetValue(obj, v);
+                    }
+                    if (nested && v != null) FillSerialized(v, depth + 1);
+                }
+        }
+
         // Before writing: OnBeforeSerialize. After reading: missing arrays, lists and nested classes become empty ones, then OnAfterDeserialize.
         static void Walk(object obj, int depth, bool before)
         {

@@ -142,6 +142,7 @@ namespace UnityEngine
                 }
             }
             foreach (var op in s_Pending.ToArray()) if (op.isDone) s_Pending.Remove(op);
+            Animation.AdvanceAll(Time.deltaTime);
             foreach (var mb in mbs) if (mb.m_OnEnabled && mb.m_Started && !mb.m_Destroyed) Call(mb, "LateUpdate");
             PlayerLoop.RunTweens();
             foreach (var d in s_DestroyQueue.ToArray())
@@ -151,7 +152,7 @@ namespace UnityEngine
         internal static void ResetAll()
         {
             foreach (var g in s_Objects.ToArray()) if (g.transform.m_Parent == null) DestroyNow(g);
-            s_Objects.Clear(); s_Behaviours.Clear(); s_Pending.Clear(); s_DestroyQueue.Clear(); s_Destroying.Clear();
+            s_Objects.Clear(); s_Behaviours.Clear(); s_Pending.Clear(); s_DestroyQueue.Clear(); Animation.s_Playing.Clear(); s_Destroying.Clear();
             Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1;
             Application.ResetState(); PlayerPrefs.s_Path = null; Resources.s_Cache.Clear(); AssetBundle.s_Loaded.Clear();
         }

@@ -6,19 +6,19 @@ namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { }
-    public interface IPointerUpHandler : IEventSystemHandler { }
-    public interface IInitializePotentialDragHandler : IEventSystemHandler { }
-    public interface IBeginDragHandler : IEventSystemHandler { }
-    public interface IDragHandler : IEventSystemHandler { }
-    public interface IEndDragHandler : IEventSystemHandler { }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
     public class UIBehaviour : MonoBehaviour
     {
         public virtual bool IsActive() => isActiveAndEnabled;
     }
 
-    /// <summary>The scene's event system; one is made on first use when the scene has none. No raycasts hit anything.</summary>
+    /// <summary>The scene's event system; one is made on first use when the scene has none. Raycasts go through the scene's GraphicRaycasters.</summary>
     public class EventSystem : UIBehaviour
     {
         static EventSystem s_Current;
@@ -29,7 +29,12 @@ namespace UnityEngine.EventSystems
             set => s_Current = value;
         }
 
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            foreach (UI.GraphicRaycaster r in Object.FindObjectsOfType<UI.GraphicRaycaster>())
+                if (r.isActiveAndEnabled) r.Raycast(eventData, raycastResults);
+        }
     }
 
     public class BaseEventData
@@ -57,11 +62,19 @@ namespace UnityEngine.EventSystems
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
+        public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown((PointerEventData)d);
+        public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp((PointerEventData)d);
+        public static EventFunction<IInitializePotentialDragHandler> initializePotentialDrag { get; } = (h, d) => h.OnInitializePotentialDrag((PointerEventData)d);
+        public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, d) => h.OnBeginDrag((PointerEventData)d);
+        public static EventFunction<IDragHandler> dragHandler { get; } = (h, d) => h.OnDrag((PointerEventData)d);
+        public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, d) => h.OnEndDrag((PointerEventData)d);
 
         /// <summary>Calls the handler on every active, enabled component of target that implements T; true when there was one.</summary>
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             if (target == null || !target.activeInHierarchy) return false;
+            // The pointer is where the event says: Input reads it, and a press is the mouse button going down.
+            if (eventData is PointerEventData p) Input.Point(p.position, (object)functor == pointerDownHandler);
             var handlers = new List<T>();
             foreach (Component c in target.GetComponents<Component>())
                 if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) handlers.Add(h);

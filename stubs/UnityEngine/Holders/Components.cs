@@ -1,5 +1,6 @@
 // Stand-in for Unity's audio, camera, rendering, animation, particle and 2D physics components (Unity engine, not on this machine): plain holders.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -54,10 +55,71 @@ namespace UnityEngine
         public void SetInteger(string name, int value) => m_Params[name] = value;
     }
 
-    /// <summary>No clips: Play starts nothing and fires no animation events.</summary>
+    /// <summary>A clip as a view holds it: its length and its events.</summary>
+    public class AnimationClip : Object
+    {
+        public float length;
+        public AnimationEvent[] events = new AnimationEvent[0];
+    }
+
+    /// <summary>A clip's event: the method called at its time, with its optional argument.</summary>
+    [System.Serializable]
+    public class AnimationEvent
+    {
+        public string functionName, stringParameter;
+        public int intParameter;
+        public float time;
+    }
+
+    /// <summary>Plays its default clip over the frame loop while active, firing each event at its time by SendMessage to the object's scripts.</summary>
     public class Animation : Behaviour
     {
-        public bool Play() => false;
+        internal static readonly List<Animation> s_Playing = new List<Animation>();
+        [field: SerializeField] public AnimationClip clip { get; set; }
+        float m_Time;
+        int m_NextEvent;
+
+        /// <summary>Starts the default clip from its beginning unless it is already playing; false when there is none to play.</summary>
+        public bool Play()
+        {
+            if (clip == null || !isActiveAndEnabled) return false;
+            if (s_Playing.Contains(this)) return true;
+            m_Time = 0; m_NextEvent = 0;
+            s_Playing.Add(this);
+            return true;
+        }
+
+        internal static void AdvanceAll(float deltaTime)
+        {
+            foreach (Animation a in s_Playing.ToArray())
+            {
+                if (a.m_Destroyed || a.clip == null) { s_Playing.Remove(a); continue; }
+                if (a.isActiveAndEnabled) a.Advance(deltaTime);
+            }
+        }
+
+        void Advance(float deltaTime)
+        {
+            m_Time += deltaTime;
+            AnimationEvent[] events = clip.events.OrderBy(e => e.time).ToArray();
+            while (m_NextEvent < events.Length && events[m_NextEvent].time <= m_Time && s_Playing.Contains(this))
+                Fire(events[m_NextEvent++]);
+            if (m_Time >= clip.length && m_NextEvent >= events.Length) s_Playing.Remove(this);
+        }
+
+        // Each script with the method gets the argument its parameter takes, as Unity passes it.
+        void Fire(AnimationEvent e)
+        {
+            bool found = false;
+            foreach (Component c in m_GameObject.m_Components.ToArray())
+            {
+                if (!(c is MonoBehaviour) || c.m_Destroyed) continue;
+                System.Reflection.MethodInfo m = Engine.FindMethod(c.GetType(), e.functionName, 1);
+                object arg = m == null ? null : m.GetParameters()[0].ParameterType == typeof(string) ? e.stringParameter : (object)e.intParameter;
+                found |= Engine.Call(c, e.functionName, arg, m != null);
+            }
+            if (!found) Debug.LogError($"AnimationEvent '{e.functionName}' on animation '{clip.name}' has no receiver!");
+        }
     }
 
     public class ParticleSystem : Component

@@ -24,10 +24,27 @@ namespace UnityEngine.UI
         [field: SerializeField] public float matchWidthOrHeight { get; set; }
     }
 
-    /// <summary>Finds no graphics under a point: there is nothing drawn.</summary>
+    /// <summary>Finds the raycast-target graphics of its canvas whose rect holds the point (screen pixels are world units), the top one first.</summary>
     public class GraphicRaycaster : UIBehaviour
     {
-        public virtual void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { }
+        public virtual void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        {
+            var hits = new List<RaycastResult>();
+            foreach (Graphic g in GetComponentsInChildren<Graphic>())
+            {
+                if (!g.raycastTarget || !g.isActiveAndEnabled || g.rectTransform == null || !BlocksRaycasts(g.transform)) continue;
+                RectTransformUtility.ScreenPointToLocalPointInRectangle(g.rectTransform, eventData.position, null, out Vector2 p);
+                Rect r = g.rectTransform.rect;
+                if (p.x >= r.xMin && p.x <= r.xMax && p.y >= r.yMin && p.y <= r.yMax) hits.Insert(0, new RaycastResult { gameObject = g.gameObject });
+            }
+            resultAppendList.AddRange(hits);
+        }
+
+        static bool BlocksRaycasts(Transform t)
+        {
+            for (; t != null; t = t.parent) { CanvasGroup g = t.GetComponent<CanvasGroup>(); if (g != null && g.isActiveAndEnabled && !g.blocksRaycasts) return false; }
+            return true;
+        }
     }
 
     public class RectMask2D : UIBehaviour { }
