@@ -54,9 +54,10 @@ public static class Program
     }
 
     /// <summary>A tap on the active object at the path, at its position: pointer down, up and click, as the input module sends them; then one frame.</summary>
-    public static bool Click(string path)
+    public static bool Click(string path) => Click(GameObject.Find(path));
+
+    public static bool Click(GameObject go)
     {
-        GameObject go = GameObject.Find(path);
         if (go == null) return false;
         PointerEventData data = new PointerEventData(EventSystem.current);
         data.position = go.transform.position;

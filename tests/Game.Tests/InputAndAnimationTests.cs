@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using RENRINEX;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -36,14 +35,13 @@ namespace Game.Tests
         [Fact]
         public void DraggedTowerDiscLandsOnThePegItIsDroppedOn()
         {
-            GameObject root = new GameObject("Hanoi", typeof(RectTransform));
+            GameObject root = Scene.Ui("Hanoi");
             LockHanoiTowerBase tower = root.AddComponent<LockHanoiTowerBase>();
             tower.m_OpreationName = "TestHanoiDrag";
             tower.m_Infos = new LockHaoiTowerInfo[3];
             for (int i = 0; i < 3; i++)
             {
-                RectTransform peg = (RectTransform)new GameObject("Peg" + i, typeof(RectTransform)).transform;
-                peg.SetParent(root.transform);
+                RectTransform peg = (RectTransform)Scene.Ui("Peg" + i, root.transform).transform;
                 peg.anchoredPosition = new Vector2(-200 + 200 * i, 0);
                 peg.sizeDelta = new Vector2(100, 200);
                 tower.m_Infos[i] = new LockHaoiTowerInfo { m_VerticalLayout = peg, m_Key = i == 2 ? new[] { 0, 1 } : new int[0], m_MyKey = new List<HanoiTowerPart>() };
@@ -51,9 +49,7 @@ namespace Game.Tests
             tower.m_Parts = new HanoiTowerPart[2];
             for (int i = 0; i < 2; i++)
             {
-                GameObject disc = new GameObject("Disc" + i, typeof(RectTransform), typeof(LayoutElement));
-                disc.transform.SetParent(tower.m_Infos[0].m_VerticalLayout);
-                HanoiTowerPart part = disc.AddComponent<HanoiTowerPart>();
+                HanoiTowerPart part = Scene.Ui("Disc" + i, tower.m_Infos[0].m_VerticalLayout, typeof(LayoutElement), typeof(HanoiTowerPart)).GetComponent<HanoiTowerPart>();
                 part.m_Key = i;
                 part.m_Lock = tower;
                 tower.m_Parts[i] = part;
@@ -62,11 +58,7 @@ namespace Game.Tests
             tower.Init();
 
             HanoiTowerPart top = tower.m_Parts[1];
-            PointerEventData data = new PointerEventData(EventSystem.current) { position = top.transform.position };
-            ExecuteEvents.Execute(top.gameObject, data, ExecuteEvents.beginDragHandler);
-            data.position = tower.m_Infos[1].m_VerticalLayout.position;
-            ExecuteEvents.Execute(top.gameObject, data, ExecuteEvents.dragHandler);
-            ExecuteEvents.Execute(top.gameObject, data, ExecuteEvents.endDragHandler);
+            Scene.Drag(top.gameObject, top.transform.position, tower.m_Infos[1].m_VerticalLayout.position);
 
             Assert.Equal(new[] { tower.m_Parts[0] }, tower.m_Infos[0].m_MyKey);
             Assert.Equal(new[] { top }, tower.m_Infos[1].m_MyKey);
