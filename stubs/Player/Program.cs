@@ -18,7 +18,7 @@ public static class Program
         string save = args.Length > 1 ? args[1]
             : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "renrinex-save");
         Start(data, save);
-        Console.WriteLine("commands: tree | click <path> | wait <seconds> | quit");
+        Console.WriteLine("commands: tree | click <path> | type <path> <text> | wait <seconds> | quit");
         string line;
         while (!Application.IsQuitRequested && (line = Console.ReadLine()) != null)
         {
@@ -27,6 +27,7 @@ public static class Program
             {
                 case "tree": Console.Write(Tree()); break;
                 case "click": Console.WriteLine(Click(parts.Length > 1 ? parts[1] : "") ? "clicked" : "no such object"); break;
+                case "type": Console.WriteLine(Type(parts.Length > 1 ? parts[1] : "") ? "typed" : "no such field"); break;
                 case "wait": Wait(parts.Length > 1 ? float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 1f); break;
                 case "quit": Application.Quit(); break;
                 case "": break;
@@ -61,6 +62,17 @@ public static class Program
         data.pointerCurrentRaycast.gameObject = go;
         ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
         PlayerLoop.RunFrame(FrameTime);
+        return true;
+    }
+
+    /// <summary>Types into the active InputField at the path ("&lt;path&gt; &lt;text&gt;"; no text empties it), as the keyboard does.</summary>
+    public static bool Type(string pathAndText)
+    {
+        string[] parts = pathAndText.Split(' ', 2);
+        GameObject go = GameObject.Find(parts[0]);
+        InputField field = go == null ? null : go.GetComponent<InputField>();
+        if (field == null) return false;
+        field.text = parts.Length > 1 ? parts[1] : "";
         return true;
     }
 
