@@ -277,9 +277,9 @@ namespace EVVANOR
             {
                 timeStr = h.ToString("00") + ":";
             }
-            // Minutes are written only when hours are at least 1 and minutes are at least 1;
+            // Minutes are written when there are hours or minutes, e.g. 600 gives "10:00";
             // seconds are always written as two digits.
-            if (h >= 1 && m >= 1)
+            if (h >= 1 || m >= 1)
             {
                 timeStr = timeStr + m.ToString("00") + ":";
             }

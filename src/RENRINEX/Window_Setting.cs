@@ -59,6 +59,10 @@ namespace RENRINEX
                 m_SoundIcon.sprite = m_SoundSpr[1];
             }
 
+            // The icon dims when sound is off: the click plays this fade forward, or back to full.
+            m_SoundTweener = m_SoundIcon.DOFade(0.5f, 0.2f).SetAutoKill(false).Pause();
+            if (!GameDataManager.IsOpenSound) m_SoundTweener.Complete();
+
             // The mask starts fully transparent so the fade in OpenDo runs from 0 up to 200/255.
             m_MaskImg.SetAlpha255(0);
         }
@@ -359,11 +363,11 @@ namespace RENRINEX
 
         public void Btn_Privacy()
         {
-            EVVANORSDK.Instance.ShowPrivacyWeb("http://legal.example/terms_cn.html");
+            EVVANORSDK.Instance.ShowPrivacyWeb("http://legal.example/privacy_cn.html");
         }
         public void Btn_Terms()
         {
-            EVVANORSDK.Instance.ShowPrivacyWeb("http://legal.example/privacy_cn.html");
+            EVVANORSDK.Instance.ShowPrivacyWeb("http://legal.example/terms_cn.html");
         }
 
         #endregion
