@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using RENRINEX;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Gold: the store, the 1+1 offer, pending purchases, the lucky wheel, free gold for an ad.</summary>
+    [Collection("game")]
+    public class GoldTests
+    {
+        const string Panels = "GameManager/UIRoot(Clone)/Region/Panels/";
+        const string Store = Panels + "Depth2/Window_Store(Clone)/";
+        const string Lucky = Panels + "Depth2/Window_Lucky(Clone)/";
+
+        public GoldTests(GameFixture game) { }
+
+        static string TextAt(string path) => GameObject.Find(path).GetComponent<Text>().text;
+
+        static List<string> Logs(Action act)
+        {
+            var logs = new List<string>();
+            Application.LogCallback cb = (text, trace, type) => logs.Add(type + " " + text);
+            Application.logMessageReceived += cb;
+            try { act(); } finally { Application.logMessageReceived -= cb; }
+            return logs;
+        }
+
+        /// <summary>Purchase flags a paid answer saves, put back so that other tests see an unpaid player.</summary>
+        static void ForgetPurchases()
+        {
+            WindowManager.Instance.CloseWindow(WindowName.Window_Store, true);
+            IAPManager.SaveIAPSetting("IAPBuy", "0");
+            GameDataManager.SaveSetting("BuyItem", "0");
+            GameDataManager.LuckyDoubleBuyTime = -1;
+            Program.Wait(0.1f);
+        }
+
+        [Fact]
+        public void StoreBuyIsAnsweredUnpaidAndAPaidAnswerAddsTheGoldWithEachBonusOnce()
+        {
+            GameDataManager.Gold = 5;
+            GameDataManager.SaveSetting("FirstBuy1", "");
+            GameDataManager.LuckyDoubleBuyTime = -1;
+            Text floating = UIRoot.Instance.m_FloatingText;
+            try
+            {
+                Assert.True(Program.Click(Panels + "Depth0/Window_Start(Clone)/BtnStore"));
+                Assert.Equal(("6金币", "¥6.00", "70金币", "¥50.00", "5"), (TextAt(Store + "Items/Item1/Title"), TextAt(Store + "Items/Item1/Price"),
+                    TextAt(Store + "Items/Item4/Title"), TextAt(Store + "Items/Item4/Price"), TextAt(Store + "Gold/Count")));
+                Assert.Equal("首次购买加送3个", TextAt(Store + "Items/Item1/FirstBuy/Text"));
+
+                for (int i = 0; i < 2; i++)
+                {
+                    floating.text = "";
+                    var logs = Logs(() => { Program.Click(Store + "Items/Item1"); Program.Wait(0.2f); });
+                    Assert.Contains("Log [QuickSDK] pay 1", logs);
+                    Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+                    Assert.Equal(LanguageManager.GetText("103"), floating.text);
+                    Assert.Equal(5, GameDataManager.Gold);
+                }
+                GameDataManager.Gold = 7;
+                Assert.Equal("7", TextAt(Store + "Gold/Count"));
+                Program.Click(Store + "BtnClose");
+
+                GameDataManager.LuckyDoubleBuyTime = LuckyModel.Timestamp() + 7200;
+                LuckyModel.Open1Buy1();
+                Assert.Matches("^(02:00:00|01:59:5)", TextAt(Panels + "Depth2/Window_1Buy1(Clone)/Offer/Time"));
+                Program.Click(Panels + "Depth2/Window_1Buy1(Clone)/Offer/BtnGoShop");
+                Window_Store store = Window_Store.GetWindow();
+                Assert.False(WindowManager.Instance.GetWindow<Window_1Buy1>(WindowName.Window_1Buy1).IsOpen);
+                Assert.True(store.IsOpen && store.m_OneBuyOneObj.activeSelf);
+                Assert.Matches("^(02:00:00|01:59:5)", store.m_OneBuyOneTxt.text);
+                Assert.Equal("限时特惠加送3个", TextAt(Store + "Items/Item1/Double/Text"));
+
+                foreach (var (item, gold) in new[] { (2, 7 + 14 + 14), (1, 35 + 6 + 3) })
+                {
+                    store.m_StoreItems[item - 1].GetComponent<Button>().onClick.Invoke();
+                    // The channel's paid answer, given by the test before the stand-in's unpaid one comes a frame later.
+                    VALDERIXQuickAdapter.Adapter.onPayResult(0, item.ToString(), "test-order");
+                    Program.Wait(0.2f);
+                    Assert.Equal(gold, GameDataManager.Gold);
+                    Assert.Equal(gold.ToString(), store.m_GoldCount.text);
+                }
+                Assert.Equal(LanguageManager.GetText("110").Replace("[num]", "9"), floating.text);
+                Assert.Equal((-1, "1"), (GameDataManager.LuckyDoubleBuyTime, GameDataManager.GetSetttingData("FirstBuy1", "")));
+                Assert.False(store.m_OneBuyOneObj.activeSelf || store.m_StoreItems[0].gameObject.activeSelf);
+                Assert.True(IAPManager.Instance.IsIAPBuy);
+            }
+            finally
+            {
+                ForgetPurchases();
+            }
+        }
+    }
+}
