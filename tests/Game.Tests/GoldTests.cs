@@ -94,5 +94,66 @@ namespace Game.Tests
                 ForgetPurchases();
             }
         }
+
+        [Fact]
+        public void PendingPurchaseIsDeliveredThroughTheClosedStoreAndGiftRewardsTakeEachBonusOnce()
+        {
+            ForgetPurchases();
+            GameDataManager.Gold = 5;
+            GameDataManager.SaveSetting("FirstBuy2", "1");
+            try
+            {
+                // The channel hands on an order paid while no buy was waiting for it.
+                VALDERIXQuickAdapter.Adapter.OnExtraGameData(false, "2");
+                Window_Store store = Window_Store.GetWindow();
+                Assert.False(store == null || store.IsOpen || store.gameObject.activeSelf);
+                Assert.Equal(19, GameDataManager.Gold);
+                Assert.Equal(LanguageManager.GetText("110").Replace("[num]", "14"), UIRoot.Instance.m_FloatingText.text);
+
+                GameDataManager.SaveSetting("FirstBuy1", "");
+                GameDataManager.LuckyDoubleBuyTime = LuckyModel.Timestamp() + 60;
+                StoreFactory.UpdateData(new IAPResult(1));
+                StoreFactory.UpdateData(new IAPResult(1));
+                Assert.Equal(19 + 6 + 3 + 3 + 6, GameDataManager.Gold);
+                Assert.Equal(-1, GameDataManager.LuckyDoubleBuyTime);
+            }
+            finally
+            {
+                ForgetPurchases();
+            }
+        }
+
+        [Fact]
+        public void LuckySpinAfterTheVideoUnlockGivesItsPrizeAndUsesTheLastCount()
+        {
+            GameDataManager.Gold = 5;
+            GameDataManager.LuckyCount = 1;
+            Text floating = UIRoot.Instance.m_FloatingText;
+            Window_Lucky lucky = WindowManager.Instance.OpenWindow<Window_Lucky>(WindowName.Window_Lucky);
+            Assert.True(lucky.m_LockVidoBtn.gameObject.activeSelf && !lucky.m_BtnStart.gameObject.activeSelf);
+            Assert.Equal("剩余抽奖次数:1", lucky.m_SyCountText.text);
+
+            Program.Click(Lucky + "BtnLockVideo");
+            Program.Wait(0.2f);
+            Assert.True(lucky.m_BtnStart.gameObject.activeSelf && !lucky.m_LockVidoBtn.gameObject.activeSelf);
+
+            var logs = Logs(() =>
+            {
+                Program.Click(Lucky + "BtnStart");
+                Assert.False(lucky.m_BtnStart.gameObject.activeSelf || lucky.m_CloseBtn.gameObject.activeSelf);
+                Assert.Equal(0, GameDataManager.LuckyCount);
+                Program.Wait(12);
+            });
+            Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+            int prize = GameDataManager.Gold - 5;
+            Assert.Contains(prize, new[] { 1, 2, 5, 10 });
+            Assert.Equal("获得" + prize + "金币", floating.text);
+            Assert.True(lucky.m_CloseBtn.gameObject.activeSelf);
+            Assert.False(lucky.m_BtnStart.gameObject.activeSelf || lucky.m_LockVidoBtn.gameObject.activeSelf || lucky.m_SyCountText.gameObject.activeSelf);
+            Assert.Equal("抽奖次数已用完（每日0点刷新）", lucky.m_NotCountText.text);
+
+            Program.Click(Lucky + "BtnClose");
+            Assert.False(lucky.IsOpen);
+        }
     }
 }
