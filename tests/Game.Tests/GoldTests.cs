@@ -155,5 +155,48 @@ namespace Game.Tests
             Program.Click(Lucky + "BtnClose");
             Assert.False(lucky.IsOpen);
         }
+
+        [Fact]
+        public void FreeGoldAdAddsTheGoldItNamesAndWithNoFreeAdsLeftShowsTheCooldownOrTheConnectionFailure()
+        {
+            const string Dialog = Panels + "Depth3/Window_CW(Clone)/Dialog/";
+            GameObject go = Scene.Ui("Window_Common", UIRoot.Instance.m_WindowPanels[1]);
+            Window_Common common = go.AddComponent<Window_Common>();
+            common.enabled = false;
+            bool serverTime = EVVANOR.GetServerData.IsGetServerTime;
+            GameDataManager.Gold = 5;
+            GameDataManager.FreeAdCount = 1;
+            try
+            {
+                common.Btn_FreeGold();
+                Window_CW cw = WindowManager.Instance.GetWindow<Window_CW>(WindowName.Window_CW);
+                Assert.Equal(string.Format(LanguageManager.GetText("New13"), 1), cw.m_CWContent.text);
+                Assert.Equal((LanguageManager.GetText("205"), LanguageManager.GetText("215")), (cw.m_CWTitleText.text, cw.m_CWYesText.text));
+                var logs = Logs(() => { Program.Click(Dialog + "YesNo/BtnYes"); Program.Wait(0.2f); });
+                Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+                Assert.Contains(logs, l => l.Contains("recieveMessageFromUnity(2,"));
+                Assert.Equal((6, 0), (GameDataManager.Gold, GameDataManager.FreeAdCount));
+                Assert.Equal(LanguageManager.GetText("110").Replace("[num]", "1"), UIRoot.Instance.m_FloatingText.text);
+                Assert.InRange(GameDataManager.LastWatchAdTime - LuckyModel.Timestamp(), 12 * 3600 - 1, 12 * 3600);
+
+                EVVANOR.GetServerData.IsGetServerTime = false;
+                common.Btn_FreeGold();
+                Assert.Equal(LanguageManager.GetText("112"), cw.m_CWTitleText.text);
+                Program.Click(Dialog + "BtnClose");
+                EVVANOR.GetServerData.IsGetServerTime = true;
+                common.Btn_FreeGold();
+                Program.Wait(0.1f);
+                Assert.Equal(LanguageManager.GetText("126"), cw.m_CWTitleText.text);
+                Assert.Matches("^(11:59:5|12:00:00)", cw.m_CWContent.text);
+                Program.Click(Dialog + "BtnClose");
+                Assert.Equal(6, GameDataManager.Gold);
+            }
+            finally
+            {
+                EVVANOR.GetServerData.IsGetServerTime = serverTime;
+                GameDataManager.ResetFreeAdCount();
+                UnityEngine.Object.Destroy(go);
+            }
+        }
     }
 }
