@@ -1125,19 +1125,17 @@ namespace RENRINEX
                 AchievementMgr.Instance.ShowTopTip(campName);
             }
 
-            // The count includes entries saved by SaveBook with IsGet 0. The achievement fires on
-            // every call while the list holds exactly 7 entries.
+            // The achievement fires on every call while exactly 7 books are owned.
             CheckGetAllBook();
 
         }
 
         /// <summary>
-        /// Counts all photo entries, owned or not. The achievement fires each time the count is
-        /// exactly 5.
+        /// Counts the owned photos. The achievement fires each time the count is exactly 5.
         /// </summary>
         static void CheckGetAllPhoto()
         {
-            if (GetPhotos().Count == 5)
+            if (GetPhotos().FindAll(p => p.IsGet > 0).Count == 5)
             {
                 AchievementMgr.Instance.ShowAchievement("113");
             }
@@ -1145,7 +1143,7 @@ namespace RENRINEX
 
         static void CheckGetAllBook()
         {
-            if(GetBooks().Count == 7)
+            if(GetBooks().FindAll(b => b.IsGet > 0).Count == 7)
             {
                 AchievementMgr.Instance.ShowAchievement("112");
             }

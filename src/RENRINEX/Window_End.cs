@@ -49,11 +49,11 @@ namespace RENRINEX
 			m_Text2.text = LanguageManager.GetText("New22") + "(" + OkAchieve + "/" + AllAchieve + ")";
 
 			int AllPhotos = 5;
-			int haveList = GameDataManager.GetPhotos().Count;
+			int haveList = GameDataManager.GetPhotos().FindAll(p => p.IsGet > 0).Count;
 			m_Text3.text = LanguageManager.GetText("New23") + "(" + haveList + "/" + AllPhotos + ")";
 
 			int AllBooks = 7;
-			int havedBook = GameDataManager.GetBooks().Count;
+			int havedBook = GameDataManager.GetBooks().FindAll(b => b.IsGet > 0).Count;
 			m_Text4.text = LanguageManager.GetText("New24") + "(" + havedBook + "/" + AllBooks + ")";
 		}
 

@@ -213,7 +213,12 @@ namespace UnityEngine
                 if (t.IsArray) { var r = Array.CreateInstance(et, items.Length); for (int i = 0; i < items.Length; i++) r.SetValue(items[i], i); return r; }
                 var l = (IList)Activator.CreateInstance(t); foreach (var x in items) l.Add(x); return l;
             }
-            return JsonUtility.FromJson(v.ToString(), t);
+            if (!(v is JObject jo)) return JsonUtility.FromJson(v.ToString(), t);
+            // A nested serialized class: its fields as the other fields, so its object references resolve too.
+            var nested = JsonUtility.Create(t);
+            foreach (var kv in jo) Apply(nested, kv.Key, kv.Value, root);
+            (nested as ISerializationCallbackReceiver)?.OnAfterDeserialize();
+            return nested;
         }
     }
 }

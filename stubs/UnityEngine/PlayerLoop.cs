@@ -196,6 +196,7 @@ namespace UnityEngine
             foreach (var g in subtree ? go.Subtree(true).ToArray() : new[] { go })
                 foreach (var c in g.m_Components.ToArray())
                 {
+                    if (c is Animation an && !an.m_Destroyed) an.SetOn(an.m_Enabled && g.activeInHierarchy);
                     if (!(c is MonoBehaviour mb) || mb.m_Destroyed || mb.m_GameObject != g) continue;
                     if (!mb.m_Awoken && g.activeInHierarchy) { mb.m_Awoken = true; Call(mb, "Awake"); }
                     if (mb.m_Destroyed || !mb.m_Awoken) continue;

@@ -76,8 +76,17 @@ namespace UnityEngine
     {
         internal static readonly List<Animation> s_Playing = new List<Animation>();
         [field: SerializeField] public AnimationClip clip { get; set; }
+        [field: SerializeField] public bool playAutomatically { get; set; } = true;
         float m_Time;
         int m_NextEvent;
+        bool m_On;
+
+        // As Unity does, the default clip starts by itself each time the component becomes active and enabled.
+        internal void SetOn(bool on)
+        {
+            if (on && !m_On && playAutomatically) Play();
+            m_On = on;
+        }
 
         /// <summary>Starts the default clip from its beginning unless it is already playing; false when there is none to play.</summary>
         public bool Play()
