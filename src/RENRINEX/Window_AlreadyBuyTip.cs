@@ -354,7 +354,7 @@ namespace RENRINEX
         public override void Open()
         {
             base.Open();
-            int misId = (int)MissionManager.Instance.m_MissionNow.m_MissionName;
+            int misId = (int)MissionManager.Instance.m_NowMissionName;
             m_MissionId = misId;
             // Tips are sorted before ShowTyep so both the first-purchase pick and CheckBuy see
             // them in the sorted order.
@@ -430,7 +430,7 @@ namespace RENRINEX
             {
                 string ID = nowMisAreadyBuyTipIDs[index];
                 TipsInfo info = TipManager.Instance.GetTipInfoByID(ID);
-                var mis = MissionManager.Instance.m_MissionNow.m_MissionName;
+                var mis = MissionManager.Instance.m_NowMissionName;
                 string assetbundle = AssetBundleNames.renrinex_textures.ToString();
                 
                 Sprite sprite = AssetBundleManager.Instance.LoadAssetStr<Sprite>(assetbundle, info.PicName);

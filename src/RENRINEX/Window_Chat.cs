@@ -247,7 +247,7 @@ namespace RENRINEX
             // Only role IDs longer than two characters that are not "0" count as a named speaker.
             if (roleId != null && !roleId.Equals("0") && roleId.Length > 2)
             {
-                GameDataManager.Instance.GetRoleNameByID(roleId);
+                roleName = LanguageManager.GetText(GameDataManager.Instance.GetRoleNameByID(roleId));
             }
             string content = LanguageManager.GetText(sonChatID);
             // The portrait is rebuilt only when the speaker changes. The same speaker on

@@ -14,6 +14,7 @@ namespace UnityEngine.Events
     {
         public Object target;
         public string methodName;
+        public object argument;   // the inspector's static argument (int, float, string, bool), null for none
     }
 
     [Serializable]
@@ -26,7 +27,7 @@ namespace UnityEngine.Events
         protected List<Delegate> Calls => m_Calls ??= new List<Delegate>();
 
         /// <summary>Stand-in only: binds target's public method by name, as Unity's inspector does (the view loader calls it).</summary>
-        public void AddPersistentListener(Object target, string methodName) => Persistent.Add(new PersistentCall { target = target, methodName = methodName });
+        public void AddPersistentListener(Object target, string methodName, object argument = null) => Persistent.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         public int GetPersistentEventCount() => Persistent.Count;
         public void RemoveAllListeners() => Calls.Clear();
 
@@ -36,9 +37,10 @@ namespace UnityEngine.Events
             foreach (PersistentCall call in Persistent.ToArray())
             {
                 if (call.target == null || string.IsNullOrEmpty(call.methodName)) continue;
-                MethodInfo m = FindMethod(call.target.GetType(), call.methodName, args);
+                object[] a = call.argument == null ? args : new[] { call.argument };
+                MethodInfo m = FindMethod(call.target.GetType(), call.methodName, a);
                 if (m == null) { Debug.LogWarning("UnityEvent: no public method " + call.methodName + " on " + call.target.GetType().Name); continue; }
-                m.Invoke(call.target, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : args, null);
+                m.Invoke(call.target, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : a, null);
             }
         }
 
