@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using RENRINEX;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>A chapter started from the start screen, and what its windows do for the mission code.</summary>
+    [Collection("game")]
+    public class ChapterTests
+    {
+        const string Panels = "GameManager/UIRoot(Clone)/Region/Panels/";
+        readonly GameFixture game;
+        public ChapterTests(GameFixture game) { this.game = game; }
+
+        /// <summary>Starts chapter <paramref name="mission"/> with BtnStart, runs the test, then goes home and clears what the chapter saved.</summary>
+        void InChapter(int mission, Action test)
+        {
+            int gold = GameDataManager.Gold, last = GameDataManager.LastMission;
+            GameDataManager.ClearMissionDatas(mission);
+            GameDataManager.LastMission = mission;
+            try
+            {
+                Assert.True(Program.Click(Panels + "Depth0/Window_Start(Clone)/Center/BtnStart"));
+                Program.Wait(1.5f);
+                test();
+            }
+            finally
+            {
+                GameManager.Instance.BackToStart();
+                Program.Wait(0.1f);
+                GameDataManager.ClearMissionDatas(mission);
+                GameDataManager.LastMission = last;
+                GameDataManager.Gold = gold;
+            }
+        }
+
+        static void ClickItem(Window_Bag bag, string name) => bag.GetChooseItemForName(name).GetComponent<Button>().onClick.Invoke();
+
+        [Fact]
+        public void StartingAChapterOpensTheCommonBarAndTheBagWhoseItemsAreSavedUnderTheChapter()
+        {
+            InChapter(2, () =>
+            {
+                Window_Common common = Window_Common.GetWindow();
+                Window_Bag bag = Window_Bag.GetWindow();
+                Assert.True(common.IsOpen && bag.IsOpen);
+                Assert.False(WindowManager.Instance.GetWindow<Window_Start>(WindowName.Window_Start).IsOpen);
+                Assert.Equal(string.Format(LanguageManager.GetText("New6"), 2), GameObject.Find(Panels + "Depth0/Window_Common(Clone)/Top/Day").GetComponent<Text>().text);
+                Assert.Equal(GameDataManager.Gold.ToString(), GameObject.Find(Panels + "Depth0/Window_Common(Clone)/Top/Gold").GetComponent<Text>().text);
+
+                bag.GetItem("RENRINEX_M1_Orange");
+                Program.Wait(0.5f);
+                Assert.Contains("RENRINEX_M1_Orange", File.ReadAllText(Path.Combine(game.SaveFolder, "RENRINEX_1_Mission2_Bag")));
+
+                // Opened again, the chapter's bag comes back from its save.
+                GameManager.Instance.BackToStart();
+                Assert.True(Program.Click(Panels + "Depth0/Window_Start(Clone)/Center/BtnStart"));
+                Program.Wait(1.5f);
+                Assert.True(Window_Bag.GetWindow().HasItem("RENRINEX_M1_Orange"));
+            });
+        }
+
+        [Fact]
+        public void TwoItemsCombinedBecomeTheCompoundItemAndTheBagSavesIt()
+        {
+            var items = new Dictionary<string, BagInfo>
+            {
+                ["T_Host"] = new BagInfo { Name = "T_Host", Type = "3", HostCompound = 1, SecondaryCompound = new[] { "T_Part" }, CompoundName = "T_Made" },
+                ["T_Part"] = new BagInfo { Name = "T_Part", SecondaryCompound = new[] { "T_Host" } },
+                ["T_Made"] = new BagInfo { Name = "T_Made", SecondaryCompound = new string[0] },
+            };
+            foreach (var i in items) GameDataManager.m_BagItemDic.Add(i.Key, i.Value);
+            try
+            {
+                InChapter(3, () =>
+                {
+                    Window_Bag bag = Window_Bag.GetWindow();
+                    bag.GetItem("T_Host");
+                    bag.GetItem("T_Part");
+                    Program.Wait(0.5f);
+
+                    ClickItem(bag, "T_Host");
+                    Assert.True(Program.Click(Panels + "Depth0/Window_Bag(Clone)/Compound/BtnCompound"));
+                    Assert.Equal(LanguageManager.GetText("585"), bag.m_TopText.text);
+                    ClickItem(bag, "T_Part");
+                    Assert.True(bag.IsSelect("T_Part"));
+                    Assert.True(Program.Click(Panels + "Depth0/Window_Bag(Clone)/Compound/BtnCompound"));
+                    Program.Wait(1.5f);
+                    Assert.True(Program.Click(Panels + "Depth0/Window_Bag(Clone)/CompoundComplete/BtnClose"));
+
+                    Assert.True(bag.HasItem("T_Made"));
+                    Assert.False(bag.HasItem("T_Host") || bag.HasItem("T_Part"));
+                    Assert.Equal(new[] { "T_Made" }, GameDataManager.m_BagData);
+                    Assert.True(DataMgr.IsDo("Combine_T_Made"));
+                    Assert.Contains("T_Made", File.ReadAllText(Path.Combine(game.SaveFolder, "RENRINEX_1_Mission3_Bag")));
+                });
+            }
+            finally
+            {
+                foreach (var i in items) GameDataManager.m_BagItemDic.Remove(i.Key);
+            }
+        }
+
+        [Fact]
+        public void ChatAnswerGivesItsItemRunsTheCallbackAndTheSavedChatDoesNotStartAgain()
+        {
+            var chats = new[]
+            {
+                new ChatDataItem { ID = "T_Ask", ChatIDS = new[] { "10_1" }, OverChoose = new[] { "L_1003:T_After" }, ChooseLeftTipText = new string[0], ChooseGetSetItem = new[] { "G_RENRINEX_Pills" } },
+                new ChatDataItem { ID = "T_After", ChatIDS = new[] { "14_1" }, OverChoose = new string[0], ChooseLeftTipText = new string[0], ChooseGetSetItem = new string[0] },
+            };
+            foreach (var c in chats) GameDataManager.m_ChatParagraphDic.Add(c.ID, c);
+            try
+            {
+                InChapter(4, () =>
+                {
+                    string chat = Panels + "Depth2/Window_Chat(Clone)/";
+                    var ends = new List<string>();
+                    Window_Chat.CanStart("T_Ask", e => ends.Add(e.AnswerID + (e.IsLast ? " last" : "")));
+                    Program.Wait(1);
+                    Assert.Equal(LanguageManager.GetText("10_1"), GameObject.Find(chat + "Content").GetComponent<Text>().text);
+                    Assert.True(Program.Click(chat + "Mask"));
+                    Assert.Equal(LanguageManager.GetText("L_1003"), GameObject.Find(chat + "Answer/Answer0/Text").GetComponent<Text>().text);
+                    Assert.Null(GameObject.Find(chat + "Answer/Answer1"));
+
+                    Assert.True(Program.Click(chat + "Answer/Answer0"));
+                    Assert.True(Window_Bag.GetWindow().HasItem("RENRINEX_Pills"));
+                    Assert.Equal(new[] { "L_1003" }, ends);
+                    Program.Wait(1);
+                    Assert.Equal(LanguageManager.GetText("14_1"), GameObject.Find(chat + "Content").GetComponent<Text>().text);
+                    Assert.True(Program.Click(chat + "Mask"));
+
+                    Assert.Equal(new[] { "L_1003", " last" }, ends);
+                    Assert.False(Window_Chat.GetWindow().IsOpen);
+                    Assert.True(DataMgr.IsDo("T_Ask") && DataMgr.IsDo("L_1003"));
+                    Assert.Null(Window_Chat.CanStart("T_Ask"));
+                });
+            }
+            finally
+            {
+                foreach (var c in chats) GameDataManager.m_ChatParagraphDic.Remove(c.ID);
+            }
+        }
+
+        [Fact]
+        public void HintBoughtFromTheCommonBarCostsItsGoldAndStaysBought()
+        {
+            TipManager.Instance.ClearDataByMission(0);
+            try
+            {
+                InChapter(0, () =>
+                {
+                    string tip = Panels + "Depth1/Window_AlreadyBuyTip(Clone)/";
+                    GameDataManager.Gold = 3;
+                    Assert.True(Program.Click(Panels + "Depth0/Window_Common(Clone)/Top/BtnHelp"));
+                    Assert.Null(GameObject.Find(tip + "TipsPanel"));
+                    Assert.Equal(LanguageManager.GetText("105").Replace("[consume]", "1"), GameObject.Find(tip + "FirstBuyPanel/Content").GetComponent<Text>().text);
+
+                    Assert.True(Program.Click(tip + "FirstBuyPanel/BtnBuy"));
+                    Assert.Equal(2, GameDataManager.Gold);
+                    Assert.Null(GameObject.Find(tip + "FirstBuyPanel"));
+                    Assert.Equal(TipManager.Instance.GetTipWord("0_1"), GameObject.Find(tip + "TipsPanel/TipText").GetComponent<Text>().text);
+                    Assert.True(Program.Click(tip + "Mask"));
+                    Assert.False(Window_AlreadyBuyTip.GetWindow().IsOpen);
+
+                    // Read again from the save, as the next start does.
+                    TipManager.Instance.Init("TipConfig", "Tipsword", "RENRINEX_GameTips");
+                    Assert.True(TipManager.Instance.IsUnLock("0_1"));
+                    Assert.True(Program.Click(Panels + "Depth0/Window_Common(Clone)/Top/BtnHelp"));
+                    Assert.NotNull(GameObject.Find(tip + "TipsPanel/TipText"));
+                    Assert.Equal(2, GameDataManager.Gold);
+                    Program.Click(tip + "Mask");
+                });
+            }
+            finally
+            {
+                TipManager.Instance.ClearDataByMission(0);
+            }
+        }
+    }
+}
