@@ -168,11 +168,9 @@ namespace UnityEngine
                 var go = Resolve(root, (string)l["target"] ?? "");
                 var method = (string)l["method"];
                 var target = go?.m_Components.FirstOrDefault(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Any(m => m.Name == method));
-                // "argument": the static value the inspector passes to a one-parameter method
-                var param = l["argument"] == null ? null : target?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                    .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == 1)?.GetParameters()[0];
                 if (target == null) Debug.LogWarning($"View '{root.name}': no component on '{l["target"]}' has a public method {method}");
-                else ev.AddPersistentListener(target, method, param == null ? null : l["argument"].ToObject(param.ParameterType));
+                else ev.AddPersistentListener(target, method, l["argument"] is JValue arg
+                    ? arg.ToObject(target.GetType().GetMethods().First(m => m.Name == method && m.GetParameters().Length == 1).GetParameters()[0].ParameterType) : null);
             }
         }
 

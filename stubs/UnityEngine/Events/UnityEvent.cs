@@ -14,7 +14,7 @@ namespace UnityEngine.Events
     {
         public Object target;
         public string methodName;
-        public object argument;   // the inspector's static argument (int, float, string, bool), null for none
+        public object argument;   // the inspector's static argument (int, float, string, bool), or null
     }
 
     [Serializable]
@@ -37,7 +37,7 @@ namespace UnityEngine.Events
             foreach (PersistentCall call in Persistent.ToArray())
             {
                 if (call.target == null || string.IsNullOrEmpty(call.methodName)) continue;
-                object[] a = call.argument == null ? args : new[] { call.argument };
+                object[] a = call.argument != null ? new[] { call.argument } : args;
                 MethodInfo m = FindMethod(call.target.GetType(), call.methodName, a);
                 if (m == null) { Debug.LogWarning("UnityEvent: no public method " + call.methodName + " on " + call.target.GetType().Name); continue; }
                 m.Invoke(call.target, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : a, null);
