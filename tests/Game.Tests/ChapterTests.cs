@@ -38,7 +38,7 @@ namespace Game.Tests
             }
         }
 
-        static void ClickItem(Window_Bag bag, string name) => bag.GetChooseItemForName(name).GetComponent<Button>().onClick.Invoke();
+        static void ClickItem(Window_Bag bag, string name) => Assert.True(Program.Click(bag.GetChooseItemForName(name).gameObject));
 
         [Fact]
         public void StartingAChapterOpensTheCommonBarAndTheBagWhoseItemsAreSavedUnderTheChapter()
