@@ -22,14 +22,20 @@ namespace Game.Tests
             int gold = GameDataManager.Gold, last = GameDataManager.LastMission;
             GameDataManager.ClearMissionDatas(mission);
             GameDataManager.LastMission = mission;
+            var exceptions = new List<string>();
+            Application.LogCallback log = (message, trace, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            Application.logMessageReceived += log;
             try
             {
                 Assert.True(Program.Click(Panels + "Depth0/Window_Start(Clone)/Center/BtnStart"));
                 Program.Wait(1.5f);
                 test();
+                // The only exception on the way: the mission scene, an engine scene that is not written here.
+                Assert.All(exceptions, e => Assert.Contains("MissionManager.OpenMission", e));
             }
             finally
             {
+                Application.logMessageReceived -= log;
                 GameManager.Instance.BackToStart();
                 Program.Wait(0.1f);
                 GameDataManager.ClearMissionDatas(mission);
