@@ -62,6 +62,13 @@ namespace Game.Tests
                 Program.Wait(0.5f);
                 Assert.Contains("RENRINEX_M1_Orange", File.ReadAllText(Path.Combine(game.SaveFolder, "RENRINEX_1_Mission2_Bag")));
 
+                int resets = 0;
+                common.ShowResetBtn(() => resets++);
+                Assert.True(Program.Click(Panels + "Depth0/Window_Common(Clone)/Reset"));
+                common.HideReset();
+                Assert.Equal(1, resets);
+                Assert.Null(GameObject.Find(Panels + "Depth0/Window_Common(Clone)/Reset"));
+
                 // Opened again, the chapter's bag comes back from its save.
                 GameManager.Instance.BackToStart();
                 Assert.True(Program.Click(Panels + "Depth0/Window_Start(Clone)/Center/BtnStart"));
