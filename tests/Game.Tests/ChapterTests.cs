@@ -194,5 +194,43 @@ namespace Game.Tests
                 TipManager.Instance.ClearDataByMission(0);
             }
         }
+
+        [Fact]
+        public void SkipPaysItsPriceAfterTheCallbackAndSkipOrHintWithTooLittleGoldShowGoldNotEnough()
+        {
+            TipManager.Instance.ClearDataByMission(0);
+            InChapter(0, () =>
+            {
+                string cw = Panels + "Depth3/Window_CW(Clone)/Dialog/";
+                int price = GameDataManager.GetSkipGoldByID("T_Skip"), skips = 0;
+                Window_Common common = Window_Common.GetWindow();
+                // As ComponentSkip shows the bar's skip for its lock.
+                common.ShowSkipBtn(price, () => { skips++; common.HideSkipBtn(); });
+
+                GameDataManager.Gold = price - 1;
+                Assert.True(Program.Click(Panels + "Depth0/Window_Common(Clone)/Skip"));
+                Assert.Contains(price.ToString(), GameObject.Find(cw + "Content").GetComponent<Text>().text);
+                Assert.True(Program.Click(cw + "YesNo/BtnYes"));
+                Assert.Equal(LanguageManager.GetText(((int)TextID.GoldNotEnough).ToString()), GameObject.Find(cw + "Content").GetComponent<Text>().text);
+                Assert.Equal((0, price - 1), (skips, GameDataManager.Gold));
+                Assert.True(Program.Click(cw + "BtnClose"));
+
+                GameDataManager.Gold = price + 1;
+                Assert.True(Program.Click(Panels + "Depth0/Window_Common(Clone)/Skip"));
+                Assert.True(Program.Click(cw + "YesNo/BtnYes"));
+                Assert.Equal((1, 1), (skips, GameDataManager.Gold));
+                Assert.False(common.m_SkipText.enabled);
+
+                // The tip bought with too little gold: gold-not-enough instead, nothing charged or unlocked.
+                GameDataManager.Gold = 0;
+                Assert.True(Program.Click(Panels + "Depth0/Window_Common(Clone)/Top/BtnHelp"));
+                Assert.True(Program.Click(Panels + "Depth1/Window_AlreadyBuyTip(Clone)/FirstBuyPanel/BtnBuy"));
+                Assert.False(Window_AlreadyBuyTip.GetWindow().IsOpen);
+                Assert.Equal(LanguageManager.GetText(((int)TextID.GoldNotEnough).ToString()), GameObject.Find(cw + "Content").GetComponent<Text>().text);
+                Assert.Equal(0, GameDataManager.Gold);
+                Assert.False(TipManager.Instance.IsUnLock("0_1"));
+                Assert.True(Program.Click(cw + "BtnClose"));
+            });
+        }
     }
 }
