@@ -71,37 +71,39 @@ namespace Game.Tests
         public void ReviewReplaysAFinishedChapterOnly()
         {
             using var saves = new Saves(game);
-            FileManager.WriteFile("RENRINEX_1_Mission2", "{\"keys\":[\"M2_EndPuzzle\"],\"values\":[\"1\"]}");
-            FileManager.WriteFile("Review_RENRINEX_1_Mission2", "{\"keys\":[\"M2_EndPuzzle\"],\"values\":[\"1\"]}");
+            FileManager.WriteFile("RENRINEX_1_Mission5", "{\"keys\":[\"M5_EndPuzzle\"],\"values\":[\"1\"]}");
+            FileManager.WriteFile("Review_RENRINEX_1_Mission5", "{\"keys\":[\"M5_EndPuzzle\"],\"values\":[\"1\"]}");
             int last = GameDataManager.LastMission;
             const string review = Panels + "Depth1/Window_Review(Clone)/";
             try
             {
                 Program.Click(Start + "Center/BtnReview");
                 Window_Review window = Window<Window_Review>(WindowName.Window_Review);
-                Assert.True(window.m_Images[2].gameObject.activeSelf);
-                Assert.False(window.m_Images[3].gameObject.activeSelf);
+                Assert.True(window.m_Images[5].gameObject.activeSelf);
+                Assert.False(window.m_Images[6].gameObject.activeSelf);
 
-                Program.Click(review + "Chapters/Lv3");
+                Program.Click(review + "Chapters/Lv6");
                 Assert.False(GameDataManager.IsReview);
                 Assert.Equal(LanguageManager.GetText("New2"), UIRoot.Instance.m_FloatingText.text);
 
                 GameDataManager.m_BadgeDataTemp["4"] = "1";
-                Program.Click(review + "Chapters/Lv2");
+                Program.Click(review + "Chapters/Lv5");
                 Assert.True(GameDataManager.IsReview);
-                Assert.Equal(2, GameDataManager.LastMission);
+                Assert.Equal(5, GameDataManager.LastMission);
                 Assert.Empty(GameDataManager.m_BadgeDataTemp);
-                Assert.False(File.Exists(Path.Combine(game.SaveFolder, "Review_RENRINEX_1_Mission2")));
+                Assert.False(File.Exists(Path.Combine(game.SaveFolder, "Review_RENRINEX_1_Mission5")));
                 DataMgr.SaveDo("Door");
-                Assert.True(File.Exists(Path.Combine(game.SaveFolder, "Review_RENRINEX_1_Mission2")));
-                Assert.Equal("{\"keys\":[\"M2_EndPuzzle\"],\"values\":[\"1\"]}", FileManager.ReadFile("RENRINEX_1_Mission2"));
+                Assert.True(File.Exists(Path.Combine(game.SaveFolder, "Review_RENRINEX_1_Mission5")));
+                Assert.Equal("{\"keys\":[\"M5_EndPuzzle\"],\"values\":[\"1\"]}", FileManager.ReadFile("RENRINEX_1_Mission5"));
 
                 Program.Wait(1.1f);
-                Assert.False(Window<Window_Start>(WindowName.Window_Start).IsOpen);
+                Assert.False(Window<Window_Start>(WindowName.Window_Start).IsOpen || window.IsOpen);
+                Assert.True(Window_Common.GetWindow().IsOpen && Window_Bag.GetWindow().IsOpen);
+                Assert.Equal(string.Format(LanguageManager.GetText("New6"), 5), Window_Common.GetWindow().m_DayText.text);
+                Assert.Equal(MissionName.Mission5, MissionManager.Instance.m_NowMissionName);
             }
             finally
             {
-                Window_Review.CloseWindow();
                 GameManager.Instance.BackToStart();
                 UIRoot.Instance.HideBlack(0);
                 Program.Wait(0.1f);
@@ -155,6 +157,65 @@ namespace Game.Tests
             CloseArchive();
             Program.Wait(3f);
             Assert.Equal(425f, mgr.m_AchievementRt.anchoredPosition.y, 1);
+        }
+
+        /// <summary>A book page found in a chapter through OperationGetBook, built as its scene holds it, then read in Window_Book.</summary>
+        [Fact]
+        public void FoundBookPageIsShownInTheBookViewer()
+        {
+            using var saves = new Saves(game);
+            GameDataManager.GetBooks().Clear();
+            GameDataManager.DiaryDot = 0;
+            GameDataManager.GetMissionDatas(GameDataManager.LastMission);
+            Window_Bag.OpenWindow();
+            GameObject spot = Scene.Ui("BookSpot", UIRoot.Instance.m_MissionPanel);
+            OperationGetBook op = spot.AddComponent<OperationGetBook>();
+            op.m_OperationName = "TestGetReport";
+            op.m_BookName = "RENRINEX_Report";
+            op.m_NoCluesTipID = "Top1001";
+            try
+            {
+                op.Init();
+                Program.Click(spot);
+                Program.Wait(0.1f);
+                Assert.True(GameDataManager.HaveBookByName("RENRINEX_Report"));
+                Assert.Contains("RENRINEX_Report", FileManager.ReadFile("RENRINEX_GetBook"));
+                Program.Click(spot);
+                Assert.Equal(1, GameDataManager.DiaryDot);
+                Assert.Equal(LanguageManager.GetText("Top1001"), UIRoot.Instance.m_TopText.text);
+
+                OpenArchive();
+                Window_Setting setting = Window<Window_Setting>(WindowName.Window_Setting);
+                Assert.True(setting.m_DiaryDot.activeSelf);
+                Program.Click(Setting + "Archive/BtnBook");
+                const string book = Panels + "Depth2/Window_Book(Clone)/";
+                Window_Book window = Window<Window_Book>(WindowName.Window_Book);
+                Assert.Equal(0, GameDataManager.DiaryDot);
+                Assert.False(setting.m_DiaryDot.activeSelf);
+                for (int i = 0; i < 6; i++) Program.Click(book + "BtnPre");
+                for (int i = 0; i < 5; i++) Program.Click(book + "BtnNext");
+                Program.Wait(0.4f);
+                Assert.False(window.m_TipGo.activeSelf || window.m_WatchBtn.activeSelf);
+                BookItem report = window.m_BooksGo[5];
+                Assert.Equal(("RENRINEX_Report", Color.white), (report.m_Img.sprite.name, report.m_Img.color));
+                Assert.False(report.m_Text.gameObject.activeSelf);
+                Assert.True(window.m_BooksGo[4].m_Text.gameObject.activeSelf);
+                Program.Click(report.gameObject);
+                Assert.Equal(LanguageManager.GetText("RENRINEX_Report"), window.m_Text.text);
+                Assert.True(window.m_TextMask.gameObject.activeSelf);
+
+                Program.Click(book + "BtnPre");
+                Program.Wait(0.4f);
+                Assert.True(window.m_TipGo.activeSelf);
+                Program.Click(book + "BtnClose");
+                Assert.False(window.IsOpen || window.m_TextMask.gameObject.activeSelf);
+            }
+            finally
+            {
+                CloseArchive();
+                Window_Bag.CloseWindow();
+                UnityEngine.Object.Destroy(spot);
+            }
         }
 
         [Fact]
