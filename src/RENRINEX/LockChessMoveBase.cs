@@ -33,16 +33,14 @@ namespace RENRINEX
         protected override void OpenInit()
         {
             base.OpenInit();
-            int j = 0;
             for (int i = 0; i < m_Key.Length; i++)
             {
-                // Here row and col are placed into x and y the other way round from the click move
-                // below, with no minus sign on y.
+                // Each tile goes to its solved cell, placed as the click move below places it.
                 if (m_Key[i] != -1 && m_Key[i] != 0)
                 {
-                    int row = m_Key[i] / m_ColCount;
-                    int col = m_Key[i] % m_ColCount;
-                    m_MoveTrans[j++].anchoredPosition = new Vector2(row * m_Distance.x, col * m_Distance.y) + m_RegionPos;
+                    int row = i / m_ColCount;
+                    int col = i % m_ColCount;
+                    m_MoveTrans[m_Key[i] - 1].anchoredPosition = new Vector2(col * m_Distance.x, -row * m_Distance.y) + m_RegionPos;
                 }
             }
 

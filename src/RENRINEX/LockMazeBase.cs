@@ -137,7 +137,7 @@ namespace RENRINEX
             {
                 if (!string.IsNullOrEmpty(m_SetFloatingTextId))
                 {
-                    UIRoot.Instance.ShowTopText(m_SetFloatingTextId);
+                    UIRoot.Instance.ShowTopID(m_SetFloatingTextId);
                 }
             }
         }

@@ -77,7 +77,6 @@ namespace RENRINEX
                 }
             }
             LockOpen();
-            OpenInit();
         }
 
         public override void LockReset()

@@ -20,6 +20,7 @@ namespace RENRINEX
 
         public override void Init()
         {
+            base.Init();
             m_MagnifierRegionPos = m_trans.anchoredPosition;
             // The big picture's half-overhang past the mask, divided by the rate, sets m_Min and
             // m_Max around the start. For example, widths of 800 and 200 at rate 3 give 100 on

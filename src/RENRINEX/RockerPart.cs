@@ -151,15 +151,16 @@ namespace RENRINEX
         }
 
         /// <summary>
-        /// Restores the cell indices and the position captured in Init and turns raycasting back
-        /// on, without tweening or reporting a key.
+        /// Restores the cell indices, the position captured in Init and the drag limits around it and
+        /// turns raycasting back on, without tweening or reporting a key.
         /// </summary>
         public void ResetRocker()
         {   
                 m_Trigger.raycastTarget = true; 
                 m_NowColIndex= m_DefaultColIndex;
                 m_NowRowIndex = m_DefaultRowIndex;
-                m_trans.anchoredPosition = m_DefaultPos;
+                m_trans.anchoredPosition = m_RegionPos = m_DefaultPos;
+                CalculateMinMax();
         }
         /// <summary>
         /// Sets m_Min and m_Max one step away from the current cell only on sides where a
