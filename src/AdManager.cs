@@ -38,8 +38,8 @@ public class AdManager : MonoBehaviour
     //will reset after show and close ad ,wati time
     private float waitTime = 5;
     /// <summary>
-    /// The first countdown starts at 180 seconds, so the first timed interstitial is allowed about
-    /// three minutes after creation.
+    /// Init sets the countdown and its reset value from the ad config's InterstitialAdTime, so the
+    /// first timed interstitial is allowed that many seconds after creation.
     /// </summary>
     private float interstitialAdWaitTime = 180;
 
@@ -76,6 +76,7 @@ public class AdManager : MonoBehaviour
         // ad network starts loading.
         NativeCallBack.Create();
         AdRandomCtr.InitRandomConfig();
+        SetInterstitialAdWaitTime(AdRandomCtr.InterstitialAdWaitTime);
         m_AdCtr = new AdCtr();
         m_AdCtr.Init();
         EventCenter.AddEvent(this, EventCenterName.RewardComplete, new System.Action<object>(OnRewardComplete));

@@ -10,7 +10,7 @@ namespace UnityEngine
     public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, WebGLPlayer = 17 }
     public enum SystemLanguage
     {
-        Chinese = 6, English = 10, Japanese = 22, ChineseSimplified = 40, ChineseTraditional
+        Chinese = 6, English = 10, Japanese = 22, ChineseSimplified = 40, ChineseTraditional, Unknown
     }
     public enum NetworkReachability { NotReachable }
     public enum ThreadPriority { BelowNormal = 1, High = 4 }
@@ -40,7 +40,15 @@ namespace UnityEngine
         }
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.company.product";
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        /// <summary>The device's language, as the machine's locale (LANG) gives it; English when it names none.</summary>
+        public static SystemLanguage systemLanguage { get; set; } = LanguageOf(Environment.GetEnvironmentVariable("LANG"));
+        static SystemLanguage LanguageOf(string locale)
+        {
+            string l = (locale ?? "").ToLowerInvariant();
+            if (l == "" || l == "c" || l.StartsWith("c.") || l == "posix" || l.StartsWith("en")) return SystemLanguage.English;
+            if (l.StartsWith("zh")) return l.StartsWith("zh_tw") || l.StartsWith("zh_hk") || l.StartsWith("zh_mo") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
+            return l.StartsWith("ja") ? SystemLanguage.Japanese : SystemLanguage.Unknown;
+        }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
         public static int targetFrameRate { get; set; } = -1;
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
