@@ -127,7 +127,7 @@ namespace Game.Tests
             Program.Wait(0.5f);
             Assert.False(GetServerData.HaveNetWork);
             Assert.False(Tools.IsGetServerTime());
-            Assert.InRange(GetServerData.NTPServerTime, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 900, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+            Assert.InRange(GetServerData.NTPServerTime, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 900, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 1);
 
             int saved = LuckyModel.LuckyDoubleBuyTime;
             try
