@@ -115,7 +115,7 @@ namespace RENRINEX
 	/// Three linked turntables: 0 and 1 share a ball (0's position 1 is 1's position 3), and 1 and
 	/// 2 share another (1's position 1 is 2's position 3).
 	/// </summary>
-	public class M7SlateLock : LockBase
+	public class M6SlateLock : LockBase
 	{
 
 		public SlateBallInfo[] m_slateBallInfo;

@@ -335,6 +335,10 @@ namespace RENRINEX
                 m_SaveChatIDs.Clear();
             }
 
+            // The callback is copied and cleared before it runs, so a callback that starts another
+            // chat can register its own callback without it being wiped here.
+            Action action = m_FinishedCallBack2;
+            m_FinishedCallBack2 = null;
             // A caller-supplied endItem is passed through with IsLast set. Otherwise the shared
             // chatEndItem is reset and filled.
             if (m_FinishedCallBack != null)
@@ -352,10 +356,6 @@ namespace RENRINEX
                     m_FinishedCallBack(chatEndItem);
                 }
             }
-            // The callback is copied and cleared before it runs, so a callback that starts another
-            // chat can register its own callback without it being wiped here.
-            Action action = m_FinishedCallBack2;
-            m_FinishedCallBack2 = null;
             if (action != null)
             {
                 action();
