@@ -52,11 +52,9 @@ namespace RENRINEX
                                 m_ImgBadges2[index - 2].Visiable();
                             }
                         }
-                        // In the restored state, a partial set opens the right door, while
-                        // Btn_PutBadge opens the left door for a partial set.
-                        m_DoorRight.raycastTarget = true;
-                        m_DoorRight.InVisiable();
-                        m_DoorBtnRightGo.SetActive(true);
+                        m_DoorLeft.raycastTarget = true;
+                        m_DoorLeft.InVisiable();
+                        m_DoorBtnLeftGo.SetActive(true);
                     }
                 }
                 else
