@@ -49,7 +49,7 @@ namespace Game.Tests
         /// <summary>
         /// Starts chapter <paramref name="mission"/> from the start screen's BtnStart, the built prefabs standing where the
         /// preload puts the mission prefabs (they are engine scenes, not written here); runs the test; then goes back to the
-        /// start and clears what the chapters saved. No exception may be logged on the way.
+        /// start and puts the saves (files, settings, badges, achievements) back as they were. No exception may be logged on the way.
         /// </summary>
         public static void Play(int mission, Action test, params GameObject[] prefabs)
         {
@@ -115,6 +115,7 @@ namespace Game.Tests
             Assert.Fail("the chat does not end");
         }
 
+        /// <summary>Whether a chat is on screen.</summary>
         public static bool Chatting => Window_Chat.GetWindow()?.IsOpen == true;
 
         /// <summary>Whether the chat on screen, its first line typed out, is the paragraph <paramref name="chat"/>.</summary>
