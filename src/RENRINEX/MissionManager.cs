@@ -153,6 +153,14 @@ namespace RENRINEX
             // inside OpenPanel, during the fade when there is one.
             closeList.Clear();
 
+            PanelBase panelBase;
+            if (!MissionManagerEx.Instance.m_PanelDic.TryGetValue(name, out panelBase))
+            {
+
+                Debug.LogError("----当前关卡没有Panel面板:" + name.ToString());
+                return;
+            }
+
             PanelBase panelNow;
             MissionManagerEx.Instance.m_PanelDic.TryGetValue("MainPanel", out panelNow);
             for (int i = m_PanelCloseStacks.Count - 1; i > -1; i--)
@@ -162,14 +170,6 @@ namespace RENRINEX
                     closeList.Add(m_PanelCloseStacks[i]);
                     m_PanelCloseStacks.RemoveAt(i);
                 }
-            }
-
-            PanelBase panelBase;
-            if (!MissionManagerEx.Instance.m_PanelDic.TryGetValue(name, out panelBase))
-            {
-
-                Debug.LogError("----当前关卡没有Panel面板:" + name.ToString());
-                return;
             }
             OpenPanel(panelBase);
         }

@@ -1,0 +1,475 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using RENRINEX;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The parts of a chapter's scene built as its prefab holds them, and the chapter data they save into.</summary>
+    public static class Chapter
+    {
+        /// <summary>A mission prefab's root: built inactive, as a prefab stands outside the scene until it is instantiated.</summary>
+        public static GameObject Prefab(string name)
+        {
+            GameObject go = new GameObject(name, typeof(RectTransform));
+            go.SetActive(false);
+            return go;
+        }
+
+        /// <summary>A UI object under the parent with the component T.</summary>
+        public static T Add<T>(string name, Transform parent, params Type[] more) where T : Component
+        {
+            GameObject go = Scene.Ui(name, parent, more);
+            return go.GetComponent<T>() ?? go.AddComponent<T>();
+        }
+
+        /// <summary>Chapter <paramref name="mission"/>'s saves emptied and loaded, as the start button loads them.</summary>
+        public static void Fresh(int mission)
+        {
+            GameDataManager.ClearMissionDatas(mission);
+            GameDataManager.GetMissionDatas(mission);
+        }
+
+        /// <summary>The game restarted as far as the chapter's saves go: read back from their files.</summary>
+        public static void Reload(int mission) => GameDataManager.GetMissionDatas(mission);
+
+        static Dictionary<string, GameObject> Prefabs => (Dictionary<string, GameObject>)typeof(MissionManager)
+            .GetField("m_MissionPrefabDic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MissionManager.Instance);
+
+        /// <summary>
+        /// Opens the built mission as the game opens a chapter: MissionManager holds the prefab its preload would have
+        /// loaded (the Mission prefabs are engine scenes, not written here) and OpenMission instantiates, inits and opens it.
+        /// </summary>
+        public static MissionBase Open(MissionName name, GameObject prefab)
+        {
+            lock (Prefabs) Prefabs[name.ToString()] = prefab;
+            MissionManager.Instance.OpenMission(name);
+            return MissionManager.Instance.m_MissionNow;
+        }
+
+        /// <summary>Closes the open mission, drops the built prefabs and the chapter's saves, and puts LastMission back.</summary>
+        public static void Leave(int lastMission, params GameObject[] prefabs)
+        {
+            MissionManager.Instance.CloseMissionNow();
+            MissionManager.Instance.ClearAll();
+            MissionManagerEx.Instance.ClearAll();
+            foreach (GameObject prefab in prefabs)
+            {
+                lock (Prefabs) Prefabs.Remove(prefab.name);
+                UnityEngine.Object.Destroy(prefab);
+            }
+            Program.Wait(0.1f);
+            for (int i = 0; i < 9; i++) GameDataManager.ClearMissionDatas(i);
+            GameDataManager.LastMission = lastMission;
+            GameDataManager.GetMissionDatas(lastMission);
+        }
+
+        /// <summary>The button calls target's public method, as the inspector binds it.</summary>
+        public static Button Bind(GameObject go, UnityEngine.Object target, string method)
+        {
+            Button b = go.GetComponent<Button>() ?? go.AddComponent<Button>();
+            b.onClick.AddPersistentListener(target, method);
+            return b;
+        }
+
+        /// <summary>The exceptions logged while act runs.</summary>
+        public static List<string> Exceptions(Action act)
+        {
+            var list = new List<string>();
+            Application.LogCallback cb = (text, trace, type) => { if (type == LogType.Exception) list.Add(text + "\n" + trace); };
+            Application.logMessageReceived += cb;
+            try { act(); } finally { Application.logMessageReceived -= cb; }
+            return list;
+        }
+
+        /// <summary>A tap at a screen point as the input module sends it: to the top raycast hit.</summary>
+        public static GameObject Tap(Vector2 point)
+        {
+            PointerEventData data = new PointerEventData(EventSystem.current) { position = point };
+            var hits = new List<RaycastResult>();
+            EventSystem.current.RaycastAll(data, hits);
+            if (hits.Count == 0) return null;
+            data.pointerCurrentRaycast = hits[0];
+            ExecuteEvents.Execute(hits[0].gameObject, data, ExecuteEvents.pointerClickHandler);
+            Program.Wait(0.02f);
+            return hits[0].gameObject;
+        }
+    }
+
+    /// <summary>Moves between a chapter's scenes, panels and pops through MissionManager; the corridor; the chapter's end; the guide.</summary>
+    [Collection("game")]
+    public class SceneMoveTests
+    {
+        const string Region = "GameManager/UIRoot(Clone)/Region/";
+
+        public SceneMoveTests(GameFixture game) { }
+
+        /// <summary>Mission 2 with its first scene, a room, two panels and two pops, as its prefab holds them.</summary>
+        static GameObject BuildMission2()
+        {
+            GameObject prefab = Chapter.Prefab("Mission2");
+            Mission2 mission = prefab.AddComponent<Mission2>();
+            mission.m_UIScene = Chapter.Add<MissionSceneBase>("Hall", prefab.transform);
+            Chapter.Add<NormalRoomBase>("Room3", prefab.transform).m_OperationName = "Room3Visited";
+            Chapter.Add<PanelBase>("Drawer", prefab.transform);
+            Chapter.Add<PanelBase>("Closet", prefab.transform).m_IsDrakOpenClose = new[] { true, true };
+            MPanelBase safe = Chapter.Add<MPanelBase>("Safe", prefab.transform);
+            safe.m_OperationName = "SafeSeen";
+            safe.m_ObjActiveTrue = new[] { Scene.Ui("Inside", safe.transform) };
+            safe.m_ObjActiveTrue[0].SetActive(false);
+            safe.m_CompleteOpenTip.m_OperationName = new[] { "SafeEmptied" };
+            safe.m_CompleteOpenTip.m_TipID = "Top1001";
+            Chapter.Add<PopBase>("Note", prefab.transform).m_OpenName = "ReadNote";
+            PopBase box = Chapter.Add<PopBase>("Box", prefab.transform);
+            box.m_CompleteOpenTip.m_OperationName = new[] { "BoxEmptied" };
+            box.m_CompleteOpenTip.m_TipID = "Top1001";
+            foreach (Transform t in prefab.transform) if (t.name != "Hall") t.gameObject.SetActive(false);
+            return prefab;
+        }
+
+        static T Part<T>(string name) where T : Component => MissionManager.Instance.m_MissionNow.transform.Find(name)?.GetComponent<T>()
+            ?? GameObject.Find(Region + "Pop/" + name).GetComponent<T>();
+
+        [Fact]
+        public void ScenesChangeUnderTheFadeAndTheMissionResumesTheSceneItWasLeftIn()
+        {
+            int last = GameDataManager.LastMission;
+            GameObject prefab = BuildMission2();
+            var errors = Chapter.Exceptions(() =>
+            {
+                try
+                {
+                    Chapter.Fresh(2);
+                    MissionBase mission = Chapter.Open(MissionName.Mission2, prefab);
+                    MissionSceneBase hall = Part<MissionSceneBase>("Hall"), room = Part<NormalRoomBase>("Room3");
+                    Assert.Same(GameObject.Find(Region + "MissionPanel/Mission2(Clone)"), mission.gameObject);
+                    Assert.Equal(2, GameDataManager.LastMission);
+                    Assert.Same(hall, MissionManager.Instance.NowOpenScene);
+                    Assert.True(hall.IsOpen && !room.gameObject.activeSelf);
+                    Assert.Equal("Hall", DataMgr.ExitSceneName);
+
+                    // A room opens behind the black: the old scene closes while the screen is dark, the new one opens as it clears.
+                    Assert.Same(room, MissionManager.Instance.OpenMissionSceneByName("Room3"));
+                    Program.Wait(0.5f);
+                    Assert.True(hall.IsOpen);
+                    Program.Wait(0.3f);
+                    Assert.False(hall.gameObject.activeSelf);
+                    Assert.True(room.gameObject.activeSelf && !room.IsOpen);
+                    Program.Wait(0.6f);
+                    Assert.True(room.IsOpen);
+                    Assert.Equal("Room3", DataMgr.ExitSceneName);
+                    Assert.True(DataMgr.IsDo("Room3Visited"));
+
+                    // No scene by that name: nothing moves.
+                    Assert.Null(MissionManager.Instance.OpenMissionSceneByName("Attic"));
+                    Program.Wait(1.5f);
+                    Assert.Same(room, MissionManager.Instance.NowOpenScene);
+
+                    // Closed and opened again, the cached mission comes back in the room it was left in.
+                    MissionManager.Instance.CloseMissionNow();
+                    Assert.False(mission.gameObject.activeSelf);
+                    Assert.Same(mission, Chapter.Open(MissionName.Mission2, prefab));
+                    Assert.True(room.IsOpen && !hall.IsOpen);
+
+                    // A mission destroyed on close is made again from its prefab after a restart, and resumes from the save.
+                    mission.m_CloseDestroy = true;
+                    MissionManager.Instance.CloseMissionNow();
+                    Assert.True(mission == null);
+                    Chapter.Reload(2);
+                    MissionBase again = Chapter.Open(MissionName.Mission2, prefab);
+                    Assert.NotSame(mission, again);
+                    Assert.True(Part<NormalRoomBase>("Room3").IsOpen);
+                    Assert.False(Part<MissionSceneBase>("Hall").IsOpen);
+                }
+                finally { Chapter.Leave(last, prefab); }
+            });
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void PanelsStackAndCloseTheTopOneFirst()
+        {
+            int last = GameDataManager.LastMission;
+            GameObject prefab = BuildMission2();
+            var errors = Chapter.Exceptions(() =>
+            {
+                try
+                {
+                    Chapter.Fresh(2);
+                    Chapter.Open(MissionName.Mission2, prefab);
+                    PanelBase drawer = Part<PanelBase>("Drawer"), closet = Part<PanelBase>("Closet");
+
+                    // Without a fade a panel opens at once; with one it opens once the screen is black.
+                    drawer.Btn_Open();
+                    Assert.True(drawer.IsOpen && drawer.gameObject.activeSelf);
+                    closet.Btn_Open();
+                    Assert.False(closet.IsOpen);
+                    Program.Wait(0.8f);
+                    Assert.True(closet.IsOpen && drawer.IsOpen);
+
+                    // The close button shuts the top panel (behind its fade), then the one under it; an empty stack is left alone.
+                    MissionManager.Instance.m_MissionNow.Btn_ClosePanel();
+                    Program.Wait(0.8f);
+                    Assert.False(closet.IsOpen || closet.gameObject.activeSelf);
+                    Assert.True(drawer.IsOpen);
+                    MissionManager.Instance.ClosePanel();
+                    Assert.False(drawer.IsOpen || drawer.gameObject.activeSelf);
+                    MissionManager.Instance.ClosePanel();
+
+                    // Opened by name, a panel replaces the stacked ones; an unknown name changes nothing.
+                    drawer.Btn_Open();
+                    MissionManager.Instance.OpenPanelByName("Closet");
+                    Assert.True(drawer.IsOpen);
+                    Program.Wait(0.8f);
+                    Assert.True(closet.IsOpen && !drawer.IsOpen);
+                    MissionManager.Instance.OpenPanelByName("Attic");
+                    Assert.True(closet.IsOpen);
+
+                    // A scene change closes every panel.
+                    MissionManager.Instance.OpenMissionSceneByName("Room3");
+                    Program.Wait(0.8f);
+                    Assert.False(closet.IsOpen || closet.gameObject.activeSelf);
+
+                    // A mission panel sets its finished state when it first opens, and holds it after a restart before it opens.
+                    MPanelBase safe = Part<MPanelBase>("Safe");
+                    GameObject inside = safe.transform.Find("Inside").gameObject;
+                    Assert.False(inside.activeSelf);
+                    safe.Btn_Open();
+                    Assert.True(safe.IsOpen && inside.activeSelf);
+                    Assert.Equal("1", DataMgr.GetString("SafeSeen"));
+                    MissionManager.Instance.m_MissionNow.m_CloseDestroy = true;
+                    MissionManager.Instance.CloseMissionNow();
+                    Chapter.Reload(2);
+                    Chapter.Open(MissionName.Mission2, prefab);
+                    safe = Part<MPanelBase>("Safe");
+                    Assert.True(!safe.IsOpen && safe.transform.Find("Inside").gameObject.activeSelf);
+
+                    // Once what it holds is done, the panel doesn't open again: it says so instead.
+                    DataMgr.SaveDo("SafeEmptied");
+                    safe.Btn_Open();
+                    Assert.False(safe.IsOpen || safe.gameObject.activeSelf);
+                    Assert.Equal(LanguageManager.GetText("Top1001"), UIRoot.Instance.m_TopText.text);
+                }
+                finally { Chapter.Leave(last, prefab); }
+            });
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void PopsOpenOverTheSceneAndTheMaskClosesTheNewestOne()
+        {
+            int last = GameDataManager.LastMission;
+            GameObject prefab = BuildMission2();
+            var errors = Chapter.Exceptions(() =>
+            {
+                try
+                {
+                    Chapter.Fresh(2);
+                    Chapter.Open(MissionName.Mission2, prefab);
+                    PopBase note = Part<PopBase>("Note"), box = Part<PopBase>("Box");
+                    Image mask = GameObject.Find(Region + "Pop/CloseMask").GetComponent<Image>();
+
+                    note.Btn_Open();
+                    Assert.True(note.gameObject.activeSelf && mask.enabled);
+                    Assert.Same(UIRoot.Instance.m_PopPanel, note.transform.parent);
+                    Assert.True(DataMgr.IsDo("ReadNote"));
+                    box.Btn_Open();
+                    Assert.True(box.gameObject.activeSelf);
+
+                    // The mask takes no tap while a pop scales in; then each tap closes the newest pop.
+                    Program.Click(mask.gameObject);
+                    Assert.True(box.gameObject.activeSelf);
+                    Program.Wait(0.4f);
+                    Program.Click(mask.gameObject);
+                    Assert.False(box.gameObject.activeSelf);
+                    Assert.True(note.gameObject.activeSelf && mask.enabled);
+                    Program.Click(mask.gameObject);
+                    Assert.False(note.gameObject.activeSelf || mask.enabled);
+
+                    // A pop whose contents are all taken doesn't open: it shows its tip.
+                    DataMgr.SaveDo("BoxEmptied");
+                    box.Btn_Open();
+                    Assert.False(box.gameObject.activeSelf);
+                    Assert.Equal(LanguageManager.GetText("Top1001"), UIRoot.Instance.m_TopText.text);
+                }
+                finally { Chapter.Leave(last, prefab); }
+            });
+            Assert.Empty(errors);
+        }
+
+        /// <summary>Mission 2 with its hall, two rooms and the corridor whose doors lead to them, as the prefab holds them.</summary>
+        static GameObject BuildCorridorMission()
+        {
+            GameObject prefab = Chapter.Prefab("Mission2");
+            prefab.AddComponent<Mission2>().m_UIScene = Chapter.Add<MissionSceneBase>("MainPanel", prefab.transform);
+            Chapter.Add<NormalRoomBase>("Room2", prefab.transform);
+            Chapter.Add<NormalRoomBase>("Room3", prefab.transform);
+            CorridorBase corridor = Chapter.Add<CorridorBase>("过道Corridor", prefab.transform);
+            corridor.m_NextDoorShowOperName = "NextDoorShown";
+            DoorClass doors = Chapter.Add<DoorClass>("DoorClass", corridor.transform);
+            doors.m_DoorItems = new DoorItem[3];
+            for (int i = 0; i < 3; i++)
+            {
+                DoorItem door = Chapter.Add<DoorItem>("Door" + (i + 1), doors.transform, typeof(Image), typeof(OperationBase));
+                door.index = i;
+                door.m_Operation = door.GetComponent<OperationBase>();
+                door.m_Operation.m_OperationName = "Door" + (i + 1) + "Opened";
+                Chapter.Bind(door.gameObject, door, "Btn_GoRoom");
+                doors.m_DoorItems[i] = door;
+            }
+            ScrollRect scroll = Chapter.Add<ScrollRect>("Scroll View", corridor.transform, typeof(CorridorScrollView));
+            Transform viewport = Scene.Ui("Viewport", scroll.transform).transform;
+            Scene.Ui("FgGroup", viewport);
+            scroll.content = (RectTransform)Scene.Ui("Content", viewport).transform;
+            ((RectTransform)Scene.Ui("BgGroup", scroll.content, typeof(ContentSizeFitter), typeof(ContentImmediate)).transform).sizeDelta = new Vector2(3840, 640);
+            GameObject lamp = Scene.Ui("Lamp", corridor.transform);
+            lamp.SetActive(false);
+            corridor.m_CorridorRun = new[]
+            {
+                new CorridorRun { m_Name = "doors", m_InitRun = true, m_DoorState = new[]
+                {
+                    new DoorState { doorID = 2, canOpen = true, OpenCondition = "Room2Key", ConditionChatID = "", tipID = "Top1002" },
+                    new DoorState { doorID = 3, canOpen = false, tipID = "Top2004" },
+                } },
+                new CorridorRun { m_Name = "lit", m_RunOperationName = "Room2Key", m_OperationName = "CorridorLit", m_BeginChatID = "", m_EndChatID = "",
+                    m_ObjActiveTrue = new[] { lamp }, m_ObjActiveFalse = new GameObject[0],
+                    m_DoorState = new[] { new DoorState { doorID = 3, defaultOpen = true } } },
+            };
+            corridor.m_CorridorRun[0].m_ObjActiveTrue = corridor.m_CorridorRun[0].m_ObjActiveFalse = new GameObject[0];
+            corridor.m_CorridorRun[0].m_RunOperationName = corridor.m_CorridorRun[0].m_OperationName = "";
+            foreach (Transform t in prefab.transform) t.gameObject.SetActive(false);
+            return prefab;
+        }
+
+        static GameObject Door(int n) => GameObject.Find(Region + "MissionPanel/Mission2(Clone)/过道Corridor/DoorClass/Door" + n);
+
+        [Fact]
+        public void CorridorDoorsLeadToTheirRoomsOnceTheirConditionIsMet()
+        {
+            int last = GameDataManager.LastMission;
+            GameObject prefab = BuildCorridorMission();
+            var errors = Chapter.Exceptions(() =>
+            {
+                try
+                {
+                    Chapter.Fresh(2);
+                    Chapter.Open(MissionName.Mission2, prefab);
+                    CorridorBase corridor = Part<CorridorBase>("过道Corridor");
+                    RectTransform content = corridor.transform.Find("Scroll View/Viewport/Content") as RectTransform;
+
+                    // Gone out of room 3, the corridor opens scrolled to room 3's door; it is as long as the chapter's rooms.
+                    MissionManager.Instance.OpenMissionSceneByName("Room3", false);
+                    Part<MissionSceneBase>("Room3").Btn_GoCorridor();
+                    Program.Wait(1.5f);
+                    Assert.Same(corridor, MissionManager.Instance.NowOpenScene);
+                    Assert.Equal(new Vector2(-2560, 320), content.anchoredPosition);
+                    Assert.Equal(-2560 * 1.3f, ((RectTransform)corridor.transform.Find("Scroll View/Viewport/FgGroup")).anchoredPosition.x, 1);
+                    Assert.Equal(1280 * 3, content.sizeDelta.x);
+
+                    // A door that can't open, and one whose key isn't found yet, only say so.
+                    Program.Click(Door(3));
+                    Assert.Equal(LanguageManager.GetText("Top2004"), UIRoot.Instance.m_TopText.text);
+                    Program.Click(Door(2));
+                    Assert.Equal(LanguageManager.GetText("Top1002"), UIRoot.Instance.m_TopText.text);
+                    Program.Wait(1.5f);
+                    Assert.Same(corridor, MissionManager.Instance.NowOpenScene);
+                    Assert.False(DataMgr.IsDo("Door2Opened"));
+
+                    // The first door leads to the hall.
+                    Program.Click(Door(1));
+                    Program.Wait(1.5f);
+                    Assert.Equal("MainPanel", MissionManager.Instance.NowOpenScene.name);
+
+                    // With the key found, the corridor's entry runs once: the lamp lit, door 3 open, the next door's way shown.
+                    DataMgr.SaveDo("Room2Key");
+                    DataMgr.SaveDo("NextDoorShown");
+                    MissionManager.Instance.GoCorridor();
+                    Program.Wait(1.5f);
+                    Assert.True(corridor.transform.Find("Lamp").gameObject.activeSelf);
+                    Assert.True(DataMgr.IsDo("CorridorLit") && DataMgr.IsDo("Door3Opened") && DataMgr.IsDo("NextDoorMove"));
+                    Assert.Equal(1280 * 4, content.sizeDelta.x);
+                    Program.Wait(6f);
+                    Assert.Equal(-1280 * 3, content.anchoredPosition.x, 1);
+                    Assert.False(UIRoot.Instance.m_GameTouchGo.activeSelf);
+
+                    // Door 2 opens on the first tap and leads in on the next.
+                    Program.Click(Door(2));
+                    Program.Wait(1.5f);
+                    Assert.True(DataMgr.IsDo("Door2Opened"));
+                    Assert.Same(corridor, MissionManager.Instance.NowOpenScene);
+                    Program.Click(Door(2));
+                    Program.Wait(1.5f);
+                    Assert.Equal("Room2", MissionManager.Instance.NowOpenScene.name);
+                    MissionManager.Instance.GoCorridor();
+                    Program.Wait(1.5f);
+                    Program.Click(Door(3));
+                    Program.Wait(1.5f);
+                    Assert.Equal("Room3", MissionManager.Instance.NowOpenScene.name);
+
+                    // After a restart the corridor is built lit, with the opened doors leading in at once.
+                    MissionManager.Instance.m_MissionNow.m_CloseDestroy = true;
+                    MissionManager.Instance.CloseMissionNow();
+                    Chapter.Reload(2);
+                    Chapter.Open(MissionName.Mission2, prefab);
+                    Assert.True(Part<CorridorBase>("过道Corridor").transform.Find("Lamp").gameObject.activeSelf);
+                    MissionManager.Instance.GoCorridor();
+                    Program.Wait(1.5f);
+                    Program.Click(Door(2));
+                    Program.Wait(1.5f);
+                    Assert.Equal("Room2", MissionManager.Instance.NowOpenScene.name);
+                }
+                finally { Chapter.Leave(last, prefab); }
+            });
+            Assert.Empty(errors);
+        }
+
+        /// <summary>The guide as M0MainPanel uses it: a hole over the target, whose GuideStep names the step.</summary>
+        [Fact]
+        public void GuidePassesATapInsideItsCircleToTheStepAndFinishesIt()
+        {
+            GameObject target = Scene.Ui("GuideTarget", UIRoot.Instance.m_MissionPanel, typeof(Image), typeof(Button), typeof(GuideStep));
+            var rt = (RectTransform)target.transform;
+            rt.anchoredPosition = new Vector2(200, 100);
+            rt.sizeDelta = new Vector2(100, 100);
+            target.GetComponent<GuideStep>().StepID = new[] { "GuideTest" };
+            int clicks = 0, finished = 0;
+            target.GetComponent<Button>().onClick.AddListener(() => clicks++);
+            Guide guide = UIRoot.Instance.m_Guide;
+            try
+            {
+                guide.InitClick(GameBase.UIPointConvert(target.transform), 60, "GuideTest", () => finished++);
+                Program.Wait(0.6f);
+                Vector2 centre = target.transform.position;
+
+                // Outside the circle (on the target, but beyond the radius, or elsewhere) the tap stays on the mask.
+                Assert.Same(guide.gameObject, Chapter.Tap(centre + new Vector2(45, 45)));
+                Assert.Same(guide.gameObject, Chapter.Tap(centre + new Vector2(-300, 0)));
+                Assert.Equal(0, clicks + finished);
+                Assert.True(guide.gameObject.activeSelf);
+
+                // Inside it the step finishes and the tap goes on to the target.
+                Assert.Same(guide.gameObject, Chapter.Tap(centre + new Vector2(20, -20)));
+                Assert.Equal(1, finished);
+                Assert.Equal(1, clicks);
+                Assert.False(guide.gameObject.activeSelf);
+
+                // A target that doesn't name the step gets no tap, and the step stays.
+                guide.InitClick(GameBase.UIPointConvert(target.transform), 60, "GuideOther", () => finished++);
+                Chapter.Tap(centre);
+                Assert.Equal(1, finished);
+                Assert.Equal(1, clicks);
+                Assert.True(guide.gameObject.activeSelf);
+            }
+            finally
+            {
+                guide.gameObject.SetActive(false);
+                UnityEngine.Object.Destroy(target);
+                Program.Wait(0.1f);
+            }
+        }
+    }
+}
