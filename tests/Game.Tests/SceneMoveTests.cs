@@ -27,9 +27,10 @@ namespace Game.Tests
             return go.GetComponent<T>() ?? go.AddComponent<T>();
         }
 
-        /// <summary>Chapter <paramref name="mission"/>'s saves emptied and loaded, as the start button loads them.</summary>
+        /// <summary>Chapter <paramref name="mission"/> made the last one, its saves emptied and loaded, as the start button loads them.</summary>
         public static void Fresh(int mission)
         {
+            GameDataManager.LastMission = mission;
             GameDataManager.ClearMissionDatas(mission);
             GameDataManager.GetMissionDatas(mission);
         }

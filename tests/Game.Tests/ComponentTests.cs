@@ -1,0 +1,472 @@
+using System;
+using System.Collections.Generic;
+using RENRINEX;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The components put on scene objects, and the scene pieces with a rule of their own.</summary>
+    [Collection("game")]
+    public class ComponentTests
+    {
+        public ComponentTests(GameFixture game) { }
+
+        /// <summary>Runs the test in chapter 3's emptied saves, with no exception logged, and destroys the built roots after.</summary>
+        static void InScene(Action<Transform> test)
+        {
+            int last = GameDataManager.LastMission;
+            GameObject root = Scene.Ui("Scene", UIRoot.Instance.m_MissionPanel);
+            var errors = Chapter.Exceptions(() =>
+            {
+                try
+                {
+                    Chapter.Fresh(3);
+                    test(root.transform);
+                }
+                finally
+                {
+                    UnityEngine.Object.Destroy(root);
+                    Chapter.Leave(last);
+                }
+            });
+            Assert.Empty(errors);
+        }
+
+        /// <summary>An object built inactive under the parent with component T, whose fields are set before it wakes.</summary>
+        static T Sleeping<T>(string name, Transform parent, params Type[] more) where T : Component
+        {
+            GameObject go = Scene.Ui(name, parent);
+            go.SetActive(false);
+            foreach (Type t in more) go.AddComponent(t);
+            return go.GetComponent<T>() ?? go.AddComponent<T>();
+        }
+
+        static string TopText => UIRoot.Instance.m_TopText.text;
+
+        [Fact]
+        public void TipComponentsShowTheirTextOnATap()
+        {
+            InScene(root =>
+            {
+                OperationBase drawer = Chapter.Add<OperationBase>("Drawer", root);
+                drawer.m_OperationName = "DrawerOpened";
+                ComponentTip tip = Chapter.Add<ComponentTip>("Lock", root, typeof(Image));
+                tip.m_Operation = drawer;
+                tip.m_TipId = "Top1001";
+                ComponentFloatingText floating = Chapter.Add<ComponentFloatingText>("Poster", root, typeof(Image));
+                floating.m_TextId = "Top1002";
+
+                UIRoot.Instance.m_TopText.text = "";
+                Program.Click(tip.gameObject);
+                Assert.Equal(LanguageManager.GetText("Top1001"), TopText);
+                Program.Click(floating.gameObject);
+                Assert.Equal(LanguageManager.GetText("Top1002"), TopText);
+
+                // Once its operation is done the tip says nothing more.
+                drawer.m_Value = 1;
+                UIRoot.Instance.m_TopText.text = "";
+                Program.Click(tip.gameObject);
+                Assert.Equal("", TopText);
+            });
+        }
+
+        [Fact]
+        public void CursorSwingsTowardItsDirectionAndHoldsWhileHidden()
+        {
+            InScene(root =>
+            {
+                ComponentCursorMove cursor = Sleeping<ComponentCursorMove>("Cursor", root);
+                cursor.m_Direction = CursorDirection.Left;
+                var rt = (RectTransform)cursor.transform;
+                rt.anchoredPosition = new Vector2(50, 20);
+                cursor.gameObject.SetActive(true);
+                Assert.Equal(270f, rt.localEulerAngles.z, 1);
+
+                Program.Wait(0.5f);
+                Assert.Equal(40f, rt.anchoredPosition.x, 0);
+                Program.Wait(0.5f);
+                Assert.Equal(50f, rt.anchoredPosition.x, 0);
+                Program.Wait(0.25f);
+                cursor.gameObject.SetActive(false);
+                float held = rt.anchoredPosition.x;
+                Program.Wait(0.5f);
+                Assert.Equal(held, rt.anchoredPosition.x);
+                cursor.gameObject.SetActive(true);
+                Program.Wait(0.25f);
+                Assert.Equal(40f, rt.anchoredPosition.x, 0);
+            });
+        }
+
+        /// <summary>An operation whose AnimationComponent plays its steps before the operation completes; restored finished after a restart.</summary>
+        [Fact]
+        public void AnimationComponentPlaysItsStepsBeforeItsOperationCompletes()
+        {
+            InScene(root =>
+            {
+                AnimationComponent Build()
+                {
+                    OperationBase drawer = Sleeping<OperationBase>("Drawer", root, typeof(Image));
+                    drawer.m_OperationName = "DrawerSlid";
+                    AnimationComponent anim = drawer.gameObject.AddComponent<AnimationComponent>();
+                    RectTransform slide = (RectTransform)Scene.Ui("Slide", drawer.transform).transform;
+                    Image glow = Scene.Ui("Glow", drawer.transform, typeof(Image)).GetComponent<Image>();
+                    anim.m_AnimInfos = new[]
+                    {
+                        new AnimComInfo { m_AnimType = AnimType.Move, m_Trans = slide, m_Value = new Vector3(100, 0, 0), m_Time = 1, m_CallBack = new EventTrigger() },
+                        new AnimComInfo { m_AnimType = AnimType.Fade, m_Image = glow, m_Value = new Vector3(0, 0, 0.5f), m_Time = 0.5f },
+                    };
+                    anim.m_AnimInfos[0].m_CallBack.m_CallBackEvent.AddPersistentListener(glow.gameObject, "SetActive", false);
+                    drawer.gameObject.SetActive(true);
+                    drawer.Init();
+                    return anim;
+                }
+
+                AnimationComponent anim = Build();
+                OperationBase drawer = anim.GetComponent<OperationBase>();
+                Transform slide = drawer.transform.Find("Slide");
+                Image glow = drawer.transform.Find("Glow").GetComponent<Image>();
+                drawer.DoCompleteTween();
+                Assert.True(UIRoot.Instance.m_GameTouchGo.activeSelf);
+                Program.Wait(0.5f);
+                Assert.InRange(((RectTransform)slide).anchoredPosition.x, 1f, 99f);
+                Assert.Equal(0, drawer.m_Value);
+                Program.Wait(0.6f);
+                Assert.Equal(100f, ((RectTransform)slide).anchoredPosition.x, 0);
+                Assert.False(glow.gameObject.activeSelf);
+                Assert.Equal(0, drawer.m_Value);
+                Program.Wait(0.5f);
+                Assert.Equal(0.5f, glow.color.a, 2);
+                Assert.Equal(1, drawer.m_Value);
+                Assert.False(UIRoot.Instance.m_GameTouchGo.activeSelf);
+
+                // Built again after a restart, it stands at its end at once.
+                UnityEngine.Object.Destroy(drawer.gameObject);
+                Chapter.Reload(3);
+                anim = Build();
+                Assert.Equal(100f, ((RectTransform)anim.transform.Find("Slide")).anchoredPosition.x, 0);
+                Assert.Equal(0.5f, anim.transform.Find("Glow").GetComponent<Image>().color.a, 2);
+            });
+        }
+
+        [Fact]
+        public void KeyAnimationTurnsTheKeyAndHidesItBeforeItsOperationCompletes()
+        {
+            InScene(root =>
+            {
+                OperationBase door = Sleeping<OperationBase>("Door", root);
+                door.m_OperationName = "DoorUnlocked";
+                KeyAnimComponent anim = door.gameObject.AddComponent<KeyAnimComponent>();
+                anim.m_SourceImage = Scene.Ui("Key", door.transform, typeof(Image)).GetComponent<Image>();
+                anim.m_SourceImage.color = new Color(1, 1, 1, 0);
+                door.gameObject.SetActive(true);
+                door.Init();
+
+                door.DoCompleteTween();
+                Program.Wait(0.3f);
+                Assert.Equal(1f, anim.m_SourceImage.color.a, 2);
+                Assert.Equal(0, door.m_Value);
+                Program.Wait(0.6f);
+                Assert.Equal(70f, anim.m_SourceImage.transform.localEulerAngles.z, 0);
+                Assert.False(anim.m_SourceImage.gameObject.activeSelf);
+                Assert.Equal(1, door.m_Value);
+                Assert.False(UIRoot.Instance.m_GameTouchGo.activeSelf);
+            });
+        }
+
+        [Fact]
+        public void UnityAnimationBlocksTheUiUntilItsClipEnds()
+        {
+            InScene(root =>
+            {
+                OperationBase lever = Sleeping<OperationBase>("Lever", root);
+                lever.m_OperationName = "LeverPulled";
+                UnityAnimComponent com = lever.gameObject.AddComponent<UnityAnimComponent>();
+                GameObject clip = Scene.Ui("Clip", lever.transform, typeof(Animation));
+                clip.GetComponent<Animation>().clip = new AnimationClip { length = 1f, events = new[] { new UnityEngine.AnimationEvent { functionName = "AnimEnd", time = 1f } } };
+                com.m_Anim = clip.AddComponent<AnimBase>();
+                lever.gameObject.SetActive(true);
+                lever.Init();
+
+                lever.DoCompleteTween();
+                Program.Wait(0.5f);
+                Assert.True(UIRoot.Instance.m_UITouchGo.activeSelf);
+                Assert.Equal(0, lever.m_Value);
+                Program.Wait(0.6f);
+                Assert.False(UIRoot.Instance.m_UITouchGo.activeSelf);
+                Assert.Equal(1, lever.m_Value);
+            });
+        }
+
+        [Fact]
+        public void BlinkTogglesItsAlphaForItsCountThenRestoresIt()
+        {
+            InScene(root =>
+            {
+                Image lamp = Scene.Ui("Lamp", root, typeof(Image)).GetComponent<Image>();
+                lamp.color = new Color(1, 1, 1, 0.8f);
+                Blink blink = lamp.gameObject.AddComponent<Blink>();
+                int ended = 0;
+                // Asked before its Start: the blinking begins with Start.
+                blink.StartBlink(1f, 2, () => ended++);
+                var seen = new List<float>();
+                for (int i = 0; i < 5; i++) { Program.Wait(0.2f); seen.Add(lamp.color.a); }
+                Assert.Contains(seen, a => a < 0.01f);
+                Assert.Contains(seen, a => a > 0.99f);
+                Program.Wait(0.3f);
+                Assert.Equal(1, ended);
+                Assert.Equal(0.8f, lamp.color.a, 3);
+                Program.Wait(1f);
+                Assert.Equal(1, ended);
+            });
+        }
+
+        /// <summary>Six prints on a left wheel, six slots on a right one; the centre turn moves a print across when both stand at the same place.</summary>
+        [Fact]
+        public void PrintGameMovesEachPrintAcrossWhenTheWheelsMatch()
+        {
+            InScene(root =>
+            {
+                PrintGame Build()
+                {
+                    PrintGame game = Sleeping<PrintGame>("Print", root);
+                    game.m_OperationName = "PrintDone";
+                    game.m_LeftRt = (RectTransform)Scene.Ui("LeftWheel", game.transform).transform;
+                    game.m_RightRt = (RectTransform)Scene.Ui("RightWheel", game.transform).transform;
+                    game.m_CenterRt = (RectTransform)Scene.Ui("Centre", game.transform).transform;
+                    game.m_Left = Scene.Ui("LeftCopy", game.transform).transform;
+                    game.m_Right = Scene.Ui("RightCopy", game.transform).transform;
+                    game.m_LeftImgs = new Image[6];
+                    game.m_RightImgs = new Image[6];
+                    for (int i = 0; i < 6; i++)
+                    {
+                        game.m_LeftImgs[i] = Scene.Ui("L" + i, game.m_LeftRt, typeof(Image), typeof(PrintGameItem)).GetComponent<Image>();
+                        game.m_LeftImgs[i].sprite = new Sprite { name = "Print" + i };
+                        game.m_LeftImgs[i].GetComponent<PrintGameItem>().Type = i == 1 || i == 2 ? 1 : 0;
+                        game.m_RightImgs[i] = Scene.Ui("R" + i, game.m_RightRt, typeof(Image)).GetComponent<Image>();
+                    }
+                    game.m_HybridRotateOper = Chapter.Add<OperationBase>("Mixer", game.transform);
+                    game.m_HybridRotateOper.m_OperationName = "PrintMixed";
+                    game.gameObject.SetActive(true);
+                    game.Init();
+                    return game;
+                }
+
+                PrintGame game = Build();
+                void Turn(Action button, float time) { button(); Program.Wait(time); }
+
+                // Left at 4, right at 1: the centre turn moves nothing across.
+                Turn(game.Btn_CenterRotate, 2.1f);
+                Assert.Null(game.m_RightImgs[1].sprite);
+                Assert.True(game.m_RightImgs[1].gameObject.activeSelf);
+                Assert.Equal(0, game.m_Left.childCount);
+
+                // Left turned to 1: print 1 goes across, once.
+                for (int i = 0; i < 3; i++) Turn(game.Btn_LeftRotate, 0.6f);
+                Turn(game.Btn_CenterRotate, 2.1f);
+                Assert.Same(game.m_LeftImgs[1].sprite, game.m_RightImgs[1].sprite);
+                Assert.False(game.m_LeftImgs[1].gameObject.activeSelf);
+                Assert.Equal(0, game.m_Value);
+                Turn(game.Btn_CenterRotate, 2.1f);
+                Assert.False(game.m_LeftImgs[1].gameObject.activeSelf);
+
+                // Left at 2, right at 1: print 2 comes back to its place; with the right turned to 2 it goes across, and the game is done.
+                Turn(game.Btn_LeftRotate, 0.6f);
+                Turn(game.Btn_CenterRotate, 2.1f);
+                Assert.True(game.m_LeftImgs[2].gameObject.activeSelf);
+                Assert.Same(game.m_LeftImgs[1].sprite, game.m_RightImgs[1].sprite);
+                Turn(game.Btn_RightRotate, 0.6f);
+                Turn(game.Btn_CenterRotate, 2.1f);
+                Assert.Same(game.m_LeftImgs[2].sprite, game.m_RightImgs[2].sprite);
+                Assert.Equal(1, game.m_Value);
+                Assert.False(UIRoot.Instance.m_GameTouchGo.activeSelf);
+
+                // Done, the wheels don't turn.
+                Quaternion left = game.m_LeftRt.localRotation;
+                Turn(game.Btn_LeftRotate, 0.6f);
+                Assert.Equal(left, game.m_LeftRt.localRotation);
+
+                // The mixer turns six seconds, then its own operation completes.
+                game.Btn_HybridRotate();
+                Program.Wait(5.9f);
+                Assert.Equal(0, game.m_HybridRotateOper.m_Value);
+                Program.Wait(0.2f);
+                Assert.Equal(1, game.m_HybridRotateOper.m_Value);
+
+                // After a restart the prints stand across at once.
+                UnityEngine.Object.Destroy(game.gameObject);
+                Chapter.Reload(3);
+                game = Build();
+                Assert.Same(game.m_LeftImgs[2].sprite, game.m_RightImgs[2].sprite);
+                Assert.False(game.m_LeftImgs[1].gameObject.activeSelf);
+            });
+        }
+
+        [Fact]
+        public void HotAirScrollsItsDistortionWhileShown()
+        {
+            InScene(root =>
+            {
+                HotAir air = Sleeping<HotAir>("Air", root, typeof(Image));
+                air.m_XOffset = 0.4f;
+                air.m_YOffset = -0.2f;
+                air.m_Time = 2;
+                air.m_Power = 0.3f;
+                air.gameObject.SetActive(true);
+                Material m = air.GetComponent<Image>().material;
+                Assert.Equal(0.3f, m.GetFloat("_DistortionPower"));
+                Program.Wait(2f);
+                Assert.Equal(0.4f, m.GetFloat("_DistortionScrollX"), 2);
+                Assert.Equal(-0.2f, m.GetFloat("_DistortionScrollY"), 2);
+                Program.Wait(1f);
+                Assert.Equal(0.2f, m.GetFloat("_DistortionScrollX"), 1);
+                air.gameObject.SetActive(false);
+                float x = m.GetFloat("_DistortionScrollX");
+                Program.Wait(0.5f);
+                Assert.Equal(x, m.GetFloat("_DistortionScrollX"));
+            });
+        }
+
+        [Fact]
+        public void ShowTextPopShowsItsTextOverTheScene()
+        {
+            InScene(root =>
+            {
+                ShowTextPop pop = Chapter.Add<ShowTextPop>("Letter", root);
+                pop.m_LanguageKey = "RENRINEX_Paper1";
+                pop.Btn_ShowText();
+                GameObject panel = GameObject.Find("GameManager/UIRoot(Clone)/Region/GameText");
+                Assert.NotNull(panel);
+                Program.Click(panel);
+                Assert.True(panel.activeSelf);
+                Program.Wait(1.1f);
+                Assert.Equal(LanguageManager.GetText("RENRINEX_Paper1"), UIRoot.Instance.m_GameText.text);
+                Program.Click(panel);
+                Assert.False(panel.activeSelf);
+            });
+        }
+
+        [Fact]
+        public void FramesPlayForwardOrBackAndForthThenEndAsSet()
+        {
+            InScene(root =>
+            {
+                Sprite[] sprites = { new Sprite(), new Sprite(), new Sprite() };
+                List<int> Play(PlayFrameType type, PlayFrameEndType end, float delay)
+                {
+                    PlayFrameBySprites frames = Sleeping<PlayFrameBySprites>("Frames", root, typeof(Image));
+                    frames.m_SpriteList = sprites;
+                    frames.m_PlayType = type;
+                    frames.m_EndType = end;
+                    frames.m_PlaySpd = 0.1f;
+                    frames.m_RepeatTime = 2;
+                    frames.m_Delay = delay;
+                    Image image = frames.GetComponent<Image>();
+                    frames.gameObject.SetActive(true);
+                    if (delay > 0)
+                    {
+                        Program.Wait(delay / 2);
+                        Assert.False(image.enabled);
+                        Program.Wait(delay / 2);
+                    }
+                    var seen = new List<int>();
+                    for (int i = 0; i < 75 && frames != null && frames.gameObject.activeSelf; i++)
+                    {
+                        int shown = Array.IndexOf(sprites, image.sprite);
+                        if (shown >= 0 && (seen.Count == 0 || seen[seen.Count - 1] != shown)) seen.Add(shown);
+                        Program.Wait(0.02f);
+                    }
+                    if (end == PlayFrameEndType.Disable) Assert.False(frames.gameObject.activeSelf);
+                    else Assert.True(frames == null);
+                    return seen;
+                }
+
+                Assert.Equal(new[] { 0, 1, 2, 0, 1, 2 }, Play(PlayFrameType.Forward, PlayFrameEndType.Disable, 0.4f));
+                Assert.Equal(new[] { 0, 1, 2, 1, 0 }, Play(PlayFrameType.PingPong, PlayFrameEndType.Destroy, 0));
+            });
+        }
+
+        [Fact]
+        public void ProgressBarFillsWithinItsRangeAndHidesWithItsMask()
+        {
+            InScene(root =>
+            {
+                ProgressBar bar = Chapter.Add<ProgressBar>("ProgressBar", root, typeof(Image));
+                bar.m_BarImage = Scene.Ui("Bar", bar.transform, typeof(Image)).GetComponent<Image>();
+                Image mask = Scene.Ui("Mask", bar.transform, typeof(Image)).GetComponent<Image>();
+                bar.Value = 0.4f;
+                Assert.Equal(0.4f, bar.m_BarImage.fillAmount, 3);
+                bar.Value = 1.4f;
+                Assert.Equal(1f, bar.Value);
+                bar.Value = -0.2f;
+                Assert.Equal(0f, bar.Value);
+                bar.SetActive(false);
+                Assert.False(bar.m_BarImage.IsActive() || mask.IsActive() || bar.GetComponent<Image>().IsActive());
+            });
+        }
+
+        [Fact]
+        public void ScalePointZoomsToItsPointAndBackOnTheNextTap()
+        {
+            InScene(root =>
+            {
+                RectTransform picture = (RectTransform)Scene.Ui("Picture", root).transform;
+                picture.anchoredPosition = new Vector2(10, 0);
+                ScalePoint point = Sleeping<ScalePoint>("Point", picture);
+                point.m_ScaleTransform = picture;
+                point.m_Scale = 2;
+                ((RectTransform)point.transform).anchoredPosition = new Vector2(100, 50);
+                point.gameObject.SetActive(true);
+
+                point.On_ClickScale();
+                Program.Wait(0.5f);
+                point.On_ClickScale();
+                Program.Wait(0.6f);
+                Assert.Equal(new Vector3(2, 2, 2), picture.localScale);
+                Assert.Equal(new Vector2(-200, -100), picture.anchoredPosition);
+
+                point.On_ClickScale();
+                Program.Wait(1.1f);
+                Assert.Equal(Vector3.one, picture.localScale);
+                Assert.Equal(new Vector2(10, 0), picture.anchoredPosition);
+            });
+        }
+
+        [Fact]
+        public void CameraEffectsFadeInWhenShownAndSwitchOffOnceFadedOut()
+        {
+            InScene(root =>
+            {
+                GameObject cam = Scene.Ui("Camera", root, typeof(Camera), typeof(CameraFilterPack_TV_Old_Movie_2), typeof(CameraFilterPack_FX_Drunk),
+                    typeof(CameraFilterPack_TV_Distorted), typeof(CameraFilterPack_TV_VHS_Rewind), typeof(CameraFx));
+                var drunk = cam.GetComponent<CameraFilterPack_FX_Drunk>();
+                var distorted = cam.GetComponent<CameraFilterPack_TV_Distorted>();
+                var vhs = cam.GetComponent<CameraFilterPack_TV_VHS_Rewind>();
+                var movie = cam.GetComponent<CameraFilterPack_TV_Old_Movie_2>();
+                drunk.enabled = distorted.enabled = vhs.enabled = movie.enabled = false;
+                drunk.Fade = distorted.Distortion = vhs.Cryptage = 0;
+                Program.Wait(0.1f);
+                Assert.Same(cam.GetComponent<CameraFx>(), CameraFx.Instance);
+
+                CameraFx.Instance.ShowDrunk();
+                CameraFx.Instance.ShowTV_Distorted();
+                CameraFx.Instance.Show_TV_VHS();
+                CameraFx.Instance.Show_Old_Movie();
+                Program.Wait(5f);
+                Assert.True(drunk.enabled && distorted.enabled && vhs.enabled && movie.enabled);
+                Assert.True(drunk.Fade > 0.95f && distorted.Distortion > 2.9f && vhs.Cryptage > 0.95f);
+
+                CameraFx.Instance.HideDrunk();
+                CameraFx.Instance.HideTV_Distorted();
+                CameraFx.Instance.Hide_TV_VHS();
+                CameraFx.Instance.Hide_Old_Movie();
+                Assert.False(movie.enabled);
+                Program.Wait(1f);
+                Assert.True(drunk.enabled && distorted.enabled && vhs.enabled);
+                Program.Wait(4f);
+                Assert.False(drunk.enabled || distorted.enabled || vhs.enabled);
+            });
+        }
+    }
+}
