@@ -382,11 +382,12 @@ namespace RENRINEX
     {
         /// <summary>
         /// The values are Pop 0, WindowCommon 1, Custom 2.
+        /// UICommon is Pop by the name ComponentSkip reads it: UIRoot's skip button over the pop layer.
         /// </summary>
         Pop,
         WindowCommon,
         Custom,
-        UICommon
+        UICommon = Pop
     }
 #endregion
 }

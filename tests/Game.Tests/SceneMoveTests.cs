@@ -428,6 +428,54 @@ namespace Game.Tests
             Assert.Empty(errors);
         }
 
+        /// <summary>The Android side's interstitial requests logged while act runs.</summary>
+        static int AdsAsked(Action act)
+        {
+            int n = 0;
+            Application.LogCallback cb = (text, trace, type) => { if (text.Contains("recieveMessageFromUnity(3,")) n++; };
+            Application.logMessageReceived += cb;
+            try { act(); Program.Wait(0.5f); } finally { Application.logMessageReceived -= cb; }
+            return n;
+        }
+
+        /// <summary>The bedroom asks for the day's interstitial when it first opens (not on day 0); chapter 7's back room likewise. The ad's own rules are the ad manager's.</summary>
+        [Fact]
+        public void RoomsAskForTheirInterstitialOnceWhenTheyOpen()
+        {
+            int last = GameDataManager.LastMission;
+            GameObject day2 = Chapter.Prefab("Mission2"), day0 = Chapter.Prefab("Mission0"), day7 = Chapter.Prefab("Mission7");
+            day2.AddComponent<Mission2>().m_UIScene = Chapter.Add<BedRoomBase>("MainPanel", day2.transform);
+            day0.AddComponent<MissionBase>();
+            Chapter.Add<BedRoomBase>("MainPanel", day0.transform);
+            day7.AddComponent<MissionBase>();
+            Chapter.Add<MPanelBase>("BackRoom", day7.transform).m_OperationName = "里屋";
+            var errors = Chapter.Exceptions(() =>
+            {
+                try
+                {
+                    Program.Wait(6);
+                    Chapter.Fresh(2);
+                    Assert.Equal(1, AdsAsked(() => Chapter.Open(MissionName.Mission2, day2)));
+                    Assert.True(DataMgr.GetBool("BedRoomInterstitialAd_Day2"));
+                    Program.Wait(6);
+                    Assert.Equal(0, AdsAsked(() => { MissionManager.Instance.OpenMissionSceneByName("MainPanel", false); }));
+
+                    Chapter.Fresh(0);
+                    Assert.Equal(0, AdsAsked(() => { Chapter.Open(MissionName.Mission0, day0); MissionManager.Instance.OpenMissionSceneByName("MainPanel", false); }));
+
+                    Chapter.Fresh(7);
+                    Chapter.Open(MissionName.Mission7, day7);
+                    PanelBase backRoom = MissionManager.Instance.GetPanelByName("BackRoom");
+                    Assert.Equal(1, AdsAsked(() => backRoom.Btn_Open()));
+                    backRoom.Btn_Close();
+                    Program.Wait(6);
+                    Assert.Equal(0, AdsAsked(() => backRoom.Btn_Open()));
+                }
+                finally { Chapter.Leave(last, day2, day0, day7); }
+            });
+            Assert.Empty(errors);
+        }
+
         /// <summary>The guide as M0MainPanel uses it: a hole over the target, whose GuideStep names the step.</summary>
         [Fact]
         public void GuidePassesATapInsideItsCircleToTheStepAndFinishesIt()
