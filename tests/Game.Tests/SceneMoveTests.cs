@@ -52,11 +52,30 @@ namespace Game.Tests
             return MissionManager.Instance.m_MissionNow;
         }
 
-        /// <summary>Closes the open mission, drops the built prefabs and the chapter's saves, and puts LastMission back.</summary>
+        /// <summary>The chapter of the built "MissionN" prefab started with the start screen's button, from emptied saves unless it is a restart.</summary>
+        public static MissionBase Start(GameObject prefab, bool fresh = true)
+        {
+            int mission = int.Parse(prefab.name.Substring("Mission".Length));
+            if (fresh) GameDataManager.ClearMissionDatas(mission);
+            GameDataManager.LastMission = mission;
+            lock (Prefabs) Prefabs[prefab.name] = prefab;
+            Assert.True(Program.Click(StartButton));
+            Program.Wait(1.5f);
+            return MissionManager.Instance.m_MissionNow;
+        }
+
+        /// <summary>The game restarted: back to the start screen, the chapter started again from its saves.</summary>
+        public static MissionBase Restart(GameObject prefab)
+        {
+            GameManager.Instance.BackToStart();
+            Program.Wait(0.1f);
+            return Start(prefab, false);
+        }
+
+        /// <summary>Back to the start screen; the built prefabs and the chapters' saves dropped, LastMission put back.</summary>
         public static void Leave(int lastMission, params GameObject[] prefabs)
         {
-            MissionManager.Instance.CloseMissionNow();
-            MissionManager.Instance.ClearAll();
+            GameManager.Instance.BackToStart();
             MissionManagerEx.Instance.ClearAll();
             foreach (GameObject prefab in prefabs)
             {
@@ -68,6 +87,24 @@ namespace Game.Tests
             GameDataManager.LastMission = lastMission;
             GameDataManager.GetMissionDatas(lastMission);
         }
+
+        /// <summary>Reads the open chat to its end, a tap at a time.</summary>
+        public static void ReadChat()
+        {
+            for (int i = 0; i < 20 && Window_Chat.GetWindow() != null && Window_Chat.GetWindow().IsOpen; i++)
+            {
+                Program.Wait(0.5f);
+                Program.Click(ChatMask);
+            }
+            Assert.False(Window_Chat.GetWindow().IsOpen);
+        }
+
+        /// <summary>Taps the bag's item: it is selected (a tap on the selected one lets it go).</summary>
+        public static void Select(string item) => Assert.True(Program.Click(Window_Bag.GetWindow().GetChooseItemForName(item).gameObject));
+
+        public const string Panels = "GameManager/UIRoot(Clone)/Region/Panels/";
+        public const string StartButton = Panels + "Depth0/Window_Start(Clone)/Center/BtnStart";
+        public const string ChatMask = Panels + "Depth2/Window_Chat(Clone)/Mask";
 
         /// <summary>The button calls target's public method, as the inspector binds it.</summary>
         public static Button Bind(GameObject go, UnityEngine.Object target, string method)
@@ -144,8 +181,7 @@ namespace Game.Tests
             {
                 try
                 {
-                    Chapter.Fresh(2);
-                    MissionBase mission = Chapter.Open(MissionName.Mission2, prefab);
+                    MissionBase mission = Chapter.Start(prefab);
                     MissionSceneBase hall = Part<MissionSceneBase>("Hall"), room = Part<NormalRoomBase>("Room3");
                     Assert.Same(GameObject.Find(Region + "MissionPanel/Mission2(Clone)"), mission.gameObject);
                     Assert.Equal(2, GameDataManager.LastMission);
@@ -200,8 +236,7 @@ namespace Game.Tests
             {
                 try
                 {
-                    Chapter.Fresh(2);
-                    Chapter.Open(MissionName.Mission2, prefab);
+                    Chapter.Start(prefab);
                     PanelBase drawer = Part<PanelBase>("Drawer"), closet = Part<PanelBase>("Closet");
 
                     // Without a fade a panel opens at once; with one it opens once the screen is black.
@@ -269,8 +304,7 @@ namespace Game.Tests
             {
                 try
                 {
-                    Chapter.Fresh(2);
-                    Chapter.Open(MissionName.Mission2, prefab);
+                    Chapter.Start(prefab);
                     PopBase note = Part<PopBase>("Note"), box = Part<PopBase>("Box");
                     Image mask = GameObject.Find(Region + "Pop/CloseMask").GetComponent<Image>();
 
@@ -357,8 +391,7 @@ namespace Game.Tests
             {
                 try
                 {
-                    Chapter.Fresh(2);
-                    Chapter.Open(MissionName.Mission2, prefab);
+                    Chapter.Start(prefab);
                     CorridorBase corridor = Part<CorridorBase>("过道Corridor");
                     RectTransform content = corridor.transform.Find("Scroll View/Viewport/Content") as RectTransform;
 
