@@ -86,11 +86,13 @@ namespace RENRINEX
                 {
                     case AnimType.Move:
 
+                        // The step's own index: its tween completes again on every forward play.
+                        int step = i;
                         m_Tweener.Insert(m_AnimInfos[i].m_Delay, m_AnimInfos[i].m_Trans.DOAnchorPos(m_AnimInfos[i].m_Value, m_AnimInfos[i].m_Time).OnComplete(() =>
                         {
-                            if (m_AnimInfos[index].m_CallBack != null)
+                            if (m_AnimInfos[step].m_CallBack != null)
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
+                                m_AnimInfos[step].m_CallBack.m_CallBackEvent.Invoke();
                             }
                             index++;
                             Debug.Log("Tweener Move OnComplete");

@@ -31,21 +31,10 @@ namespace RENRINEX
         }
 
         /// <summary>
-        /// The bag changes here come before CompleteTween, and CompleteEnd applies them again
-        /// through GetDeleteItem.
+        /// The bag changes are CompleteEnd's, through GetDeleteItem.
         /// </summary>
         private void OperationOk(Window_Bag Bag)
         {
-            for (var i = 0; i < m_GetItemNames.Length; i++)
-            {
-                Bag.GetItem(GameDataManager.GetItemInfo(m_GetItemNames[i]));
-            }
-
-            for (var i = 0; i < m_DeleteItemNames.Length; i++)
-            {
-                Bag.DeleteItem(m_DeleteItemNames[i]);
-            }
-
             CompleteTween();
             // Saved after CompleteTween starts. Any synchronous callbacks in that chain already
             // saved 1 through CompleteEnd.

@@ -57,6 +57,8 @@ namespace RENRINEX
         protected Window_Bag m_Bag;
         public override void Init()
         {
+            // Marked started, so the mission's start-up pass doesn't build the texture (and its alpha sum) twice.
+            m_Init = true;
             m_Bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
             // A finished spot skips building the working texture, so the pointer handlers must not
             // run on it afterwards.
@@ -127,16 +129,7 @@ namespace RENRINEX
 
             if (bld)
             {
-                for (var i = 0; i < m_GetItemNames.Length; i++)
-                {
-                    m_Bag.GetItem(GameDataManager.GetItemInfo(m_GetItemNames[i]));
-                }
-
-                for (var i = 0; i < m_DeleteItemNames.Length; i++)
-                {
-                    m_Bag.DeleteItem(m_DeleteItemNames[i]);
-                }
-
+                // The bag changes are CompleteEnd's, through GetDeleteItem.
                 m_Value = 1;
                 CompleteTween();
             }
