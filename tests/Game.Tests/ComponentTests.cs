@@ -45,6 +45,239 @@ namespace Game.Tests
 
         static string TopText => UIRoot.Instance.m_TopText.text;
 
+        const string Region = "GameManager/UIRoot(Clone)/Region/";
+        const string Common = Chapter.Panels + "Depth0/Window_Common(Clone)/";
+        const string Dialog = Chapter.Panels + "Depth3/Window_CW(Clone)/Dialog/";
+
+        static GameObject Obj(string path) => MissionManager.Instance.m_MissionNow.transform.Find(path).gameObject;
+
+        /// <summary>A closed lock of the scene, opened by its one trigger.</summary>
+        static LockClickBase Lock(string name, Transform parent)
+        {
+            LockClickBase l = Chapter.Add<LockClickBase>(name, parent);
+            l.m_OpreationName = name + "Open";
+            l.m_Key = "0";
+            return l;
+        }
+
+        /// <summary>A component's object, shown later as its panel would be.</summary>
+        static T Hidden<T>(string name, Transform parent) where T : Component
+        {
+            T c = Chapter.Add<T>(name, parent);
+            c.gameObject.SetActive(false);
+            return c;
+        }
+
+        static EventTrigger Calls(UnityEngine.Object target, string method, object argument = null)
+        {
+            var trigger = new EventTrigger();
+            trigger.m_CallBackEvent.AddPersistentListener(target, method, argument);
+            return trigger;
+        }
+
+        /// <summary>Skips in each of their forms: UIRoot's button (SkipType.UICommon), the common bar's (WindowCommon), a custom one, one that waits for its lock to be found, a skip button of its own.</summary>
+        [Fact]
+        public void SkipOpensItsLockForItsPriceThroughTheButtonOfItsForm()
+        {
+            int gold = GameDataManager.Gold;
+            int price = GameDataManager.GetSkipGoldByID("T_Skip");
+            try
+            {
+                Chapter.Play(root =>
+                {
+                    foreach (var (name, type) in new[] { ("Bar", SkipType.UICommon), ("Common", SkipType.WindowCommon), ("Later", SkipType.UICommon) })
+                    {
+                        ComponentSkip skip = Hidden<ComponentSkip>("Skip" + name, root);
+                        skip.m_Lock = Lock(name, root);
+                        skip.m_SkipType = type;
+                        skip.m_SkipID = "T_Skip";
+                    }
+                    // As a scene holds UIRoot's skip: the value 0, Pop, which ComponentSkip reads as UICommon.
+                    root.Find("SkipLater").GetComponent<ComponentSkip>().m_SkipType = SkipType.Pop;
+                    root.Find("SkipLater").GetComponent<ComponentSkip>().m_NeedPreOperation = "LaterFound";
+                    ComponentSkip custom = Hidden<ComponentSkip>("SkipCustom", root);
+                    custom.m_SkipType = SkipType.UICommon;
+                    custom.m_CustomSkipFuc = Calls(Child("Solved", root, false), "SetActive", true);
+                    CustomSkipBtn own = Hidden<CustomSkipBtn>("SkipOwn", root);
+                    Scene.Ui("Button", own.transform, typeof(Image), typeof(Button));
+                    own.m_GoldText = Scene.Ui("Gold", own.transform, typeof(Text)).GetComponent<Text>();
+                    own.m_Lock = Lock("Own", root);
+                }, restart =>
+                {
+                    Text barPrice = GameObject.Find(Region + "Skip/Text")?.GetComponent<Text>();
+                    Assert.Null(barPrice);
+
+                    // UIRoot's skip: too little gold asks for more; enough opens the lock and charges it.
+                    Obj("SkipBar").SetActive(true);
+                    Assert.Equal("x" + price, GameObject.Find(Region + "Skip/Text").GetComponent<Text>().text);
+                    GameDataManager.Gold = price - 1;
+                    Assert.True(Program.Click(Region + "Skip"));
+                    Assert.Equal(LanguageManager.GetText(((int)TextID.GoldNotEnough).ToString()), GameObject.Find(Dialog + "Content").GetComponent<Text>().text);
+                    Assert.True(Program.Click(Dialog + "BtnClose"));
+                    Assert.False(DataMgr.IsDo("BarOpen"));
+                    GameDataManager.Gold = price + 1;
+                    Assert.True(Program.Click(Region + "Skip"));
+                    Assert.True(DataMgr.IsDo("BarOpen"));
+                    Assert.Equal(1, GameDataManager.Gold);
+                    Assert.Null(GameObject.Find(Region + "Skip"));
+                    // Shown again over an open lock, it offers nothing.
+                    Obj("SkipBar").SetActive(false);
+                    Obj("SkipBar").SetActive(true);
+                    Assert.Null(GameObject.Find(Region + "Skip"));
+                    Assert.False(Obj("SkipBar").GetComponent<ComponentSkip>().enabled);
+
+                    // The common bar's skip asks first, then opens the lock; hidden with its panel, the button goes.
+                    GameDataManager.Gold = price;
+                    Obj("SkipCommon").SetActive(true);
+                    Assert.True(Window_Common.GetWindow().m_SkipText.enabled);
+                    Assert.True(Program.Click(Common + "Skip"));
+                    Assert.True(Program.Click(Dialog + "YesNo/BtnYes"));
+                    Assert.True(DataMgr.IsDo("CommonOpen"));
+                    Assert.Equal(0, GameDataManager.Gold);
+                    Assert.False(Window_Common.GetWindow().m_SkipText.enabled);
+
+                    // A custom skip runs its own function.
+                    GameDataManager.Gold = price;
+                    Obj("SkipCustom").SetActive(true);
+                    Assert.True(Program.Click(Region + "Skip"));
+                    Assert.True(Obj("Solved").activeSelf);
+                    Assert.Null(GameObject.Find(Region + "Skip"));
+                    Obj("SkipCustom").SetActive(false);
+
+                    // One that waits for its lock to be found shows once it is.
+                    GameDataManager.Gold = price;
+                    Obj("SkipLater").SetActive(true);
+                    Program.Wait(0.1f);
+                    Assert.Null(GameObject.Find(Region + "Skip"));
+                    DataMgr.SaveDo("LaterFound");
+                    Program.Wait(0.1f);
+                    Assert.True(Program.Click(Region + "Skip"));
+                    Assert.True(DataMgr.IsDo("LaterOpen"));
+                    Obj("SkipLater").SetActive(false);
+
+                    // A skip button of its own shows its price and charges it once.
+                    Obj("SkipOwn").SetActive(true);
+                    Assert.Equal("x" + price, Obj("SkipOwn/Gold").GetComponent<Text>().text);
+                    GameDataManager.Gold = price - 1;
+                    Assert.True(Program.Click(Obj("SkipOwn/Button")));
+                    Assert.True(Program.Click(Dialog + "BtnClose"));
+                    Assert.False(DataMgr.IsDo("OwnOpen"));
+                    GameDataManager.Gold = price;
+                    Assert.True(Program.Click(Obj("SkipOwn/Button")));
+                    Assert.True(Program.Click(Obj("SkipOwn/Button")));
+                    Assert.True(DataMgr.IsDo("OwnOpen"));
+                    Assert.Equal(0, GameDataManager.Gold);
+                });
+            }
+            finally { GameDataManager.Gold = gold; }
+        }
+
+        /// <summary>Reset buttons: UIRoot's over a pop, the common bar's over a scene; shown while their lock is closed, running the custom reset.</summary>
+        [Fact]
+        public void ResetShowsWhileItsLockIsClosedAndRunsItsReset()
+        {
+            Chapter.Play(root =>
+            {
+                ComponentReset pop = Hidden<ComponentReset>("ResetPop", root);
+                pop.m_Lock = Lock("Dial", root);
+                pop.m_CustomResetFuc = Calls(Child("Scrambled", root, false), "SetActive", true);
+                ComponentReset scene = Hidden<ComponentReset>("ResetScene", root);
+                scene.isPop = false;
+                scene.m_Lock = Lock("Wheel", root);
+                scene.m_NeedPreOperation = "WheelFound";
+                Hidden<ComponentReset>("ResetNothing", root).m_Lock = null;
+            }, restart =>
+            {
+                Obj("ResetPop").SetActive(true);
+                Assert.True(Program.Click(Region + "Reset"));
+                Assert.True(Obj("Scrambled").activeSelf);
+                Obj("ResetPop").SetActive(false);
+                Assert.Null(GameObject.Find(Region + "Reset"));
+
+                Obj("ResetScene").SetActive(true);
+                Program.Wait(0.1f);
+                Assert.Null(GameObject.Find(Common + "Reset"));
+                DataMgr.SaveDo("WheelFound");
+                Program.Wait(0.1f);
+                Assert.NotNull(GameObject.Find(Common + "Reset"));
+                // Opening the lock takes the reset away.
+                Obj("Wheel").GetComponent<LockBase>().LockOpen();
+                Assert.Null(GameObject.Find(Common + "Reset"));
+
+                // Nothing to reset: it switches itself off.
+                Obj("ResetNothing").SetActive(true);
+                Assert.False(Obj("ResetNothing").GetComponent<ComponentReset>().enabled);
+                Assert.Null(GameObject.Find(Region + "Reset"));
+            });
+        }
+
+        static GameObject Child(string name, Transform parent, bool active)
+        {
+            GameObject go = Scene.Ui(name, parent, typeof(Image));
+            go.SetActive(active);
+            return go;
+        }
+
+        static bool Chatting => Window_Chat.GetWindow() != null && Window_Chat.GetWindow().IsOpen;
+
+        /// <summary>Chats started by scene objects: on a tap (saved or not), first a chat then a tip, or when a lock opens.</summary>
+        [Fact]
+        public void ChatComponentsStartTheirChatWhenTheirMomentComes()
+        {
+            Chapter.Play(root =>
+            {
+                Chapter.Add<ComponentChargeChat>("Radio", root, typeof(Image)).m_ParagraphId = "10";
+                ComponentChargeChat saved = Chapter.Add<ComponentChargeChat>("Tv", root, typeof(Image));
+                saved.m_ParagraphId = "14";
+                root.Find("Radio").GetComponent<ComponentChargeChat>().m_IsSave = false;
+                ComponentTipChat poster = Chapter.Add<ComponentTipChat>("Poster", root, typeof(Image));
+                poster.m_FirstChatId = "1001";
+                poster.m_NextTopTipId = "Top1001";
+                ComponentTipChat note = Chapter.Add<ComponentTipChat>("Note", root, typeof(Image));
+                note.m_FirstChatId = "1007";
+                ComponentLockChat lockChat = Hidden<ComponentLockChat>("LockChat", root);
+                lockChat.m_Lock = Lock("Box", root);
+                lockChat.m_ParagraphId = "1008";
+            }, restart =>
+            {
+                Program.Click(Obj("Radio"));
+                Assert.True(Chatting);
+                Chapter.ReadChat();
+                Assert.False(DataMgr.IsDo("10"));
+                Program.Click(Obj("Tv"));
+                Chapter.ReadChat();
+                Assert.True(DataMgr.IsDo("14"));
+
+                // First the chat and the tip; once the chat is saved, the tip alone.
+                UIRoot.Instance.m_TopText.text = "";
+                Program.Click(Obj("Poster"));
+                Assert.True(Chatting);
+                Assert.Equal(LanguageManager.GetText("Top1001"), UIRoot.Instance.m_TopText.text);
+                Chapter.ReadChat();
+                Program.Click(Obj("Poster"));
+                Assert.False(Chatting);
+                // A chat with no tip after it: the object stops taking taps.
+                Program.Click(Obj("Note"));
+                Assert.True(Chatting);
+                Assert.False(Obj("Note").GetComponent<Image>().raycastTarget);
+                Chapter.ReadChat();
+
+                // The lock's chat starts when the lock opens, once.
+                Obj("LockChat").SetActive(true);
+                Program.Wait(0.2f);
+                Assert.False(Chatting);
+                Obj("Box").GetComponent<LockBase>().LockOpen();
+                Program.Wait(0.1f);
+                Assert.True(Chatting);
+                Chapter.ReadChat();
+                Assert.False(Obj("LockChat").GetComponent<ComponentLockChat>().enabled);
+                Obj("LockChat").SetActive(false);
+                Obj("LockChat").SetActive(true);
+                Program.Wait(0.2f);
+                Assert.False(Chatting);
+            });
+        }
+
         [Fact]
         public void TipComponentsShowTheirTextOnATap()
         {

@@ -16,24 +16,7 @@ namespace Game.Tests
 
         public OperationTests(GameFixture game) { }
 
-        /// <summary>Chapter 3 built with the scene's objects, started from the start screen; the test gets the restart.</summary>
-        static void InChapter(Action<Transform> build, Action<Func<MissionBase>> test)
-        {
-            int last = GameDataManager.LastMission;
-            GameObject prefab = Chapter.Prefab("Mission3");
-            prefab.AddComponent<MissionBase>();
-            build(prefab.transform);
-            var errors = Chapter.Exceptions(() =>
-            {
-                try
-                {
-                    Chapter.Start(prefab);
-                    test(() => Chapter.Restart(prefab));
-                }
-                finally { Chapter.Leave(last, prefab); }
-            });
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
-        }
+        static void InChapter(Action<Transform> build, Action<Func<MissionBase>> test) => Chapter.Play(build, test);
 
         static T Part<T>(string path) where T : Component => MissionManager.Instance.m_MissionNow.transform.Find(path).GetComponent<T>();
         static GameObject Obj(string path) => MissionManager.Instance.m_MissionNow.transform.Find(path).gameObject;

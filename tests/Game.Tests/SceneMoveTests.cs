@@ -88,6 +88,25 @@ namespace Game.Tests
             GameDataManager.GetMissionDatas(lastMission);
         }
 
+        /// <summary>Chapter <paramref name="mission"/> built with the scene's objects, started from the start screen, with no exception logged; the test gets the restart.</summary>
+        public static void Play(Action<Transform> build, Action<Func<MissionBase>> test, int mission = 3)
+        {
+            int last = GameDataManager.LastMission;
+            GameObject prefab = Prefab("Mission" + mission);
+            prefab.AddComponent<MissionBase>();
+            build(prefab.transform);
+            var errors = Exceptions(() =>
+            {
+                try
+                {
+                    Start(prefab);
+                    test(() => Restart(prefab));
+                }
+                finally { Leave(last, prefab); }
+            });
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+        }
+
         /// <summary>Reads the open chat to its end, a tap at a time.</summary>
         public static void ReadChat()
         {
