@@ -188,10 +188,8 @@ namespace RENRINEX
 
         public override void Close()
         {
-            base.Close();
-
-            // The content is found by name across the scene; if it is absent nothing is saved and
-            // the last value stays.
+            // The content is found by name across the scene, so while the room is still shown; if it
+            // is absent nothing is saved and the last value stays.
             var canvas = GameObject.Find("BedRoomContent");
             if (canvas != null)
             {
@@ -202,6 +200,8 @@ namespace RENRINEX
                     DataMgr.BedRoomPosY = (int)rectTransform.anchoredPosition.x;
                 }
             }
+
+            base.Close();
         }
 
         /// <summary>

@@ -41,13 +41,19 @@ namespace Game.Tests
         static Dictionary<string, GameObject> Prefabs => (Dictionary<string, GameObject>)typeof(MissionManager)
             .GetField("m_MissionPrefabDic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MissionManager.Instance);
 
+        /// <summary>MissionManager holds the built "MissionN" prefab as its preload would hold the chapter's.</summary>
+        public static void Ship(GameObject prefab)
+        {
+            lock (Prefabs) Prefabs[prefab.name] = prefab;
+        }
+
         /// <summary>
         /// Opens the built mission as the game opens a chapter: MissionManager holds the prefab its preload would have
         /// loaded (the Mission prefabs are engine scenes, not written here) and OpenMission instantiates, inits and opens it.
         /// </summary>
         public static MissionBase Open(MissionName name, GameObject prefab)
         {
-            lock (Prefabs) Prefabs[name.ToString()] = prefab;
+            Ship(prefab);
             MissionManager.Instance.OpenMission(name);
             return MissionManager.Instance.m_MissionNow;
         }
@@ -58,7 +64,7 @@ namespace Game.Tests
             int mission = int.Parse(prefab.name.Substring("Mission".Length));
             if (fresh) GameDataManager.ClearMissionDatas(mission);
             GameDataManager.LastMission = mission;
-            lock (Prefabs) Prefabs[prefab.name] = prefab;
+            Ship(prefab);
             Assert.True(Program.Click(StartButton));
             Program.Wait(1.5f);
             return MissionManager.Instance.m_MissionNow;
@@ -478,6 +484,207 @@ namespace Game.Tests
                 finally { Chapter.Leave(last, prefab); }
             });
             Assert.Empty(errors);
+        }
+
+        static bool Chatting => Window_Chat.GetWindow() != null && Window_Chat.GetWindow().IsOpen;
+
+        static RoomOpenRun Run(string condition, string operation, string beginChat, string endChat, GameObject shows) => new RoomOpenRun
+        {
+            m_Name = operation, m_RunOperationName = condition, m_OperationName = operation, m_BeginChatID = beginChat, m_EndChatID = endChat,
+            m_ObjActiveTrue = new[] { shows }, m_ObjActiveFalse = new GameObject[0], m_ShowImages = new Image[0], m_HideImages = new Image[0],
+            m_RayCastTrueImages = new Image[0], m_RayCastFalseImages = new Image[0],
+        };
+
+        /// <summary>
+        /// A room as its scene holds it: what runs on entering (the first entry due, with its chats, one a visit; what is due at
+        /// once), its role (a tap asks the chapter's line for the room; dead, it is gone), the end tip waiting for the end puzzle.
+        /// </summary>
+        [Fact]
+        public void RoomRunsWhatIsDueOnEnteringAndItsRoleTalksUntilItDies()
+        {
+            var say = new RoleClickSayItem { ID = "3_1", Condition = "Greeted", Room2 = "", Room3 = "1007", Room4 = "", Room5 = "", Room6 = "", Room7 = "", Room8 = "" };
+            GameDataManager.m_RoleClicSay.roleClickSay.Add(say);
+            bool hadBadge = GameDataManager.HaveBadge("3");
+            try
+            {
+                Chapter.Play(root =>
+                {
+                    Chapter.Add<MissionSceneBase>("Hall", root);
+                    NormalRoomBase room = Chapter.Add<NormalRoomBase>("Room3", root);
+                    room.m_OperationName = "Room3Seen";
+                    GameObject role = Scene.Ui("Role", room.transform, typeof(CanvasGroup));
+                    Scene.Ui("TouchRole", role.transform, typeof(Image), typeof(Button));
+                    Scene.Ui("RoleBubble", role.transform, typeof(Image), typeof(Button));
+                    room.m_RoleState.m_RoleGo = role;
+                    GameObject Off(string name) { GameObject go = Scene.Ui(name, room.transform); go.SetActive(false); return go; }
+                    room.m_RoomOpenRun = new[] { Run("", "Greeted", "10", "", Off("Candle")), Run("Greeted", "Warned", "", "14", Off("Note")) };
+                    room.m_RoomOpenOper = new[] { new RoomOpenOper { m_Name = "", m_RunOperationName = "FuseIn", m_OperationName = "LightsOn", m_ObjActiveTrue = new[] { Off("Lamp") }, m_ObjActiveFalse = new GameObject[0] } };
+                    EndClickTip tip = Chapter.Add<EndClickTip>("EndTip", room.transform, typeof(Image));
+                    tip.GetComponent<Image>().raycastTarget = false;
+                    tip.m_Room = room;
+                    tip.m_IsMainRoom = true;
+                    foreach (Transform t in root) t.gameObject.SetActive(false);
+                }, restart =>
+                {
+                    Transform room = MissionManager.Instance.m_MissionNow.transform.Find("Room3");
+                    void Enter(string scene) { MissionManager.Instance.OpenMissionSceneByName(scene); Program.Wait(1.5f); }
+
+                    // The first visit: the greeting, then the candle; the second: the note, then the warning.
+                    Enter("Room3");
+                    Assert.True(Chatting);
+                    Assert.False(room.Find("Candle").gameObject.activeSelf);
+                    Chapter.ReadChat();
+                    Assert.True(room.Find("Candle").gameObject.activeSelf && DataMgr.IsDo("Greeted") && DataMgr.IsDo("Room3Seen"));
+                    Assert.False(DataMgr.IsDo("Warned") || room.Find("Note").gameObject.activeSelf);
+                    Enter("Hall");
+                    Enter("Room3");
+                    Assert.True(room.Find("Note").gameObject.activeSelf && Chatting);
+                    Chapter.ReadChat();
+                    Assert.True(DataMgr.IsDo("Warned"));
+                    Enter("Hall");
+                    Enter("Room3");
+                    Assert.False(Chatting);
+
+                    // With the fuse in, the lamp is lit as the room is entered.
+                    Assert.False(room.Find("Lamp").gameObject.activeSelf);
+                    DataMgr.SaveDo("FuseIn");
+                    Enter("Hall");
+                    MissionManager.Instance.OpenMissionSceneByName("Room3");
+                    Program.Wait(0.75f);
+                    Assert.True(room.Find("Lamp").gameObject.activeSelf && DataMgr.IsDo("LightsOn"));
+                    Program.Wait(1f);
+
+                    // The role says the chapter's line for the room; so does the end tip, which takes taps once the end puzzle is done.
+                    Assert.True(Program.Click(room.Find("Role/TouchRole").gameObject));
+                    Assert.True(Chatting);
+                    Assert.Contains("3_1", Window_Common.GetWindow().m_TestText.text);
+                    Chapter.ReadChat();
+                    Image endTip = room.Find("EndTip").GetComponent<Image>();
+                    Assert.False(endTip.raycastTarget);
+                    room.GetComponent<NormalRoomBase>().EndPuzzle();
+                    Assert.True(endTip.raycastTarget);
+                    Assert.True(Program.Click(endTip.gameObject));
+                    Assert.True(Chatting);
+                    Chapter.ReadChat();
+
+                    // Dead, the role is gone with its badge saved, and the end tip says nothing.
+                    room.GetComponent<NormalRoomBase>().SetRoleDie(true);
+                    Program.Wait(1.6f);
+                    Assert.False(room.Find("Role").gameObject.activeSelf);
+                    Assert.True(GameDataManager.HaveBadge("3"));
+                    Program.Click(endTip.gameObject);
+                    Assert.False(Chatting);
+
+                    // After a restart the room comes back as it was left.
+                    restart();
+                    MissionManager.Instance.OpenMissionSceneByName("Room3");
+                    Program.Wait(1.5f);
+                    room = MissionManager.Instance.m_MissionNow.transform.Find("Room3");
+                    Assert.True(room.Find("Candle").gameObject.activeSelf && room.Find("Note").gameObject.activeSelf && room.Find("Lamp").gameObject.activeSelf);
+                    Assert.False(room.Find("Role").gameObject.activeSelf || Chatting);
+                    Assert.True(room.Find("EndTip").GetComponent<Image>().raycastTarget);
+                });
+            }
+            finally
+            {
+                GameDataManager.m_RoleClicSay.roleClickSay.Remove(say);
+                GameDataManager.SaveSetting("EndPuzzle3", "0");
+                if (!hadBadge) GameDataManager.m_BadgeData.Remove("3");
+                GameDataManager.m_BadgeDataTemp.Remove("3");
+            }
+        }
+
+        /// <summary>A mission panel plays its opening chats in turn the first time, then completes; opened again it completes at once.</summary>
+        [Fact]
+        public void MissionPanelPlaysItsOpeningChatsOnceThenCompletes()
+        {
+            Chapter.Play(root =>
+            {
+                MPanelBase letter = Chapter.Add<MPanelBase>("Letter", root);
+                letter.m_OperationName = "LetterRead";
+                letter.m_OpenChatID = new[] { "10", "14" };
+                letter.m_ObjActiveTrue = new[] { Scene.Ui("Signature", letter.transform) };
+                letter.m_ObjActiveTrue[0].SetActive(false);
+                letter.gameObject.SetActive(false);
+            }, restart =>
+            {
+                PanelBase letter = MissionManager.Instance.GetPanelByName("Letter");
+                letter.Btn_Open();
+                Program.Wait(0.5f);
+                Assert.True(Chatting);
+                Assert.False(letter.transform.Find("Signature").gameObject.activeSelf);
+                Program.Click(Chapter.ChatMask);
+                Program.Click(Chapter.ChatMask);
+                Program.Wait(0.5f);
+                Assert.True(Chatting && DataMgr.IsDo("10"));
+                Assert.False(letter.transform.Find("Signature").gameObject.activeSelf);
+                Chapter.ReadChat();
+                Assert.True(DataMgr.IsDo("14") && letter.transform.Find("Signature").gameObject.activeSelf);
+                Assert.Equal("1", DataMgr.GetString("LetterRead"));
+                letter.Btn_Close();
+
+                letter.Btn_Open();
+                Program.Wait(0.5f);
+                Assert.False(Chatting);
+                Assert.True(letter.IsOpen);
+            });
+        }
+
+        /// <summary>The bed at the chapter's end: behind the black, the day's transition, then the next chapter saved as the last one and opened.</summary>
+        [Fact]
+        public void BedEndsTheChapterAndOpensTheNextOne()
+        {
+            int last = GameDataManager.LastMission;
+            GameObject day2 = Chapter.Prefab("Mission2"), day3 = Chapter.Prefab("Mission3");
+            BedRoomBase bedroom = Chapter.Add<BedRoomBase>("MainPanel", day2.transform);
+            day2.AddComponent<Mission2>().m_UIScene = bedroom;
+            Scene.Ui("TransitionImg", bedroom.transform, typeof(Image)).SetActive(false);
+            bedroom.m_BackMaskGo = Scene.Ui("WakeMask", bedroom.transform, typeof(CanvasGroup));
+            bedroom.m_BackMaskGo.GetComponent<CanvasGroup>().alpha = 0;
+            Scene.Ui("BedRoomContent", bedroom.transform);
+            Chapter.Add<MissionSceneBase>("Hall", day2.transform);
+            day3.AddComponent<MissionBase>();
+            var errors = Chapter.Exceptions(() =>
+            {
+                try
+                {
+                    GameDataManager.ClearMissionDatas(3);
+                    Chapter.Ship(day3);
+                    Chapter.Start(day2);
+                    Transform room = MissionManager.Instance.m_MissionNow.transform.Find("MainPanel");
+                    Assert.Equal(1f, room.Find("WakeMask").GetComponent<CanvasGroup>().alpha);
+
+                    // Left and entered again, the bedroom is scrolled where it was.
+                    ((RectTransform)room.Find("BedRoomContent")).anchoredPosition = new Vector2(420, 0);
+                    MissionManager.Instance.OpenMissionSceneByName("Hall", false);
+                    ((RectTransform)room.Find("BedRoomContent")).anchoredPosition = Vector2.zero;
+                    MissionManager.Instance.OpenMissionSceneByName("MainPanel", false);
+                    Assert.Equal(420f, ((RectTransform)room.Find("BedRoomContent")).anchoredPosition.x);
+
+                    room.GetComponent<BedRoomBase>().Btn_BedClick();
+                    Program.Wait(1.6f);
+                    Assert.False(Window_Common.GetWindow().IsOpen || Window_Bag.GetWindow().IsOpen);
+                    Assert.True(room.Find("TransitionImg").gameObject.activeSelf);
+                    Assert.Equal("Transition2", room.Find("TransitionImg").GetComponent<Image>().sprite.name);
+                    Assert.Equal(2, GameDataManager.LastMission);
+                    Program.Wait(9f);
+                    Assert.Equal(3, GameDataManager.LastMission);
+                    Assert.Equal(MissionName.Mission3, MissionManager.Instance.m_MissionNow.m_MissionName);
+                    Assert.True(Window_Common.GetWindow().IsOpen && Window_Bag.GetWindow().IsOpen);
+
+                    // Started again, the game goes on in the next chapter.
+                    GameManager.Instance.BackToStart();
+                    Assert.True(Program.Click(Chapter.StartButton));
+                    Program.Wait(1.5f);
+                    Assert.Equal(MissionName.Mission3, MissionManager.Instance.m_MissionNow.m_MissionName);
+                }
+                finally
+                {
+                    DataMgr.BedRoomPosY = 0;
+                    Chapter.Leave(last, day2, day3);
+                }
+            });
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
         }
 
         /// <summary>The Android side's interstitial requests logged while act runs.</summary>
