@@ -113,6 +113,16 @@ namespace Game.Tests
             Assert.True(errors.Count == 0, string.Join("\n", errors));
         }
 
+        /// <summary>The prefab bundle holds the built prefab under its name, as the game's bundle holds a bag pop's (an engine scene, not written here); null takes it out.</summary>
+        public static void ShipToBundle(string name, GameObject prefab)
+        {
+            AssetBundleManager.Instance.GetLoadedAssetBundle(AssetBundleNames.renrinex_prefabs, out LoadedAssetBundle loaded);
+            const BindingFlags f = BindingFlags.NonPublic | BindingFlags.Instance;
+            var cache = (Dictionary<string, UnityEngine.Object>)typeof(AssetBundle).GetField("m_Cache", f).GetValue(loaded.m_AssetBundle);
+            string key = typeof(AssetBundle).GetField("m_Dir", f).GetValue(loaded.m_AssetBundle) + "|" + name.ToLowerInvariant() + "|" + typeof(GameObject).FullName;
+            if (prefab == null) cache.Remove(key); else cache[key] = prefab;
+        }
+
         /// <summary>Reads the open chat to its end, a tap at a time.</summary>
         public static void ReadChat()
         {
@@ -729,10 +739,159 @@ namespace Game.Tests
                     backRoom.Btn_Close();
                     Program.Wait(6);
                     Assert.Equal(0, AdsAsked(() => backRoom.Btn_Open()));
+
+                    // Chapter 5's other room asks once two of its group's operations are done.
+                    Chapter.Fresh(5);
+                    Transform others = Scene.Ui("Others", UIRoot.Instance.m_MissionPanel, typeof(OperationGroup), typeof(MShowAd)).transform;
+                    OperationGroup group = others.GetComponent<OperationGroup>();
+                    group.m_OperationBase = new OperationBase[3];
+                    for (int i = 0; i < 3; i++) (group.m_OperationBase[i] = Chapter.Add<OperationBase>("Op" + i, others)).m_OperationName = "Other" + i;
+                    group.m_OperationBase[0].m_Value = 1;
+                    Assert.Equal(0, AdsAsked(() => others.GetComponent<MShowAd>().ShowOpenOtherAd(others.gameObject)));
+                    group.m_OperationBase[2].m_Value = 1;
+                    Assert.Equal(1, AdsAsked(() => others.GetComponent<MShowAd>().ShowOpenOtherAd(others.gameObject)));
+                    UnityEngine.Object.Destroy(others.gameObject);
                 }
                 finally { Chapter.Leave(last, day2, day0, day7); }
             });
             Assert.Empty(errors);
+        }
+
+        /// <summary>
+        /// The elevator: its lift-boy's chat either steps aside (the door can be opened) or lets the code be typed, and
+        /// a typed code has him step aside too; the opened door shows the way out to the corridor.
+        /// </summary>
+        [Fact]
+        public void ElevatorChatLetsTheCodeBeTypedOrTheDoorOpened()
+        {
+            ChatDataItem Chat(string id, string line, params string[] choose) => new ChatDataItem { ID = id, ChatIDS = new[] { line }, OverChoose = choose, ChooseLeftTipText = new string[0], ChooseGetSetItem = new string[0], EndGetSetBagItem = "", AchievementID = "" };
+            var chats = new[] { Chat("1001", "10_1", "L_1003:1004", "L_4002:1007"), Chat("1004", "14_1"), Chat("1007", "1007_1"), Chat("1008", "1008_1", "L_1003:1009"), Chat("1009", "14_1") };
+            var saved = new Dictionary<string, ChatDataItem>();
+            foreach (ChatDataItem c in chats)
+            {
+                if (GameDataManager.m_ChatParagraphDic.TryGetValue(c.ID, out ChatDataItem old)) saved[c.ID] = old;
+                GameDataManager.m_ChatParagraphDic[c.ID] = c;
+            }
+            string answers = Chapter.Panels + "Depth2/Window_Chat(Clone)/Answer/";
+            try
+            {
+                Chapter.Play(root =>
+                {
+                    Elevator lift = Chapter.Add<Elevator>("Elevator", root);
+                    lift.m_Role1001 = Scene.Ui("Role1001", lift.transform, typeof(Image)).GetComponent<Image>();
+                    lift.m_Door = Scene.Ui("Door", lift.transform, typeof(Image)).GetComponent<Image>();
+                    lift.m_Door.raycastTarget = false;
+                    ((RectTransform)lift.m_Door.transform).sizeDelta = new Vector2(300, 640);
+                    lift.m_GoCorridorBtn = Scene.Ui("GoCorridor", lift.transform, typeof(Image));
+                    Chapter.Bind(lift.m_GoCorridorBtn, lift, "Btn_GoCorridor");
+                    lift.m_GoCorridorBtn.SetActive(false);
+                    M0LockTextSprClick pad = Chapter.Add<M0LockTextSprClick>("Keypad", lift.transform);
+                    pad.m_OpreationName = "KeypadOpen";
+                    pad.m_Key = "12";
+                    pad.m_Elevator = lift;
+                    pad.m_TextSprs = new[] { new Sprite(), new Sprite() };
+                    pad.m_TextImgs = new[] { Scene.Ui("Digit0", pad.transform, typeof(Image)).GetComponent<Image>(), Scene.Ui("Digit1", pad.transform, typeof(Image)).GetComponent<Image>() };
+                    pad.m_Triggers = new[] { Scene.Ui("Key1", pad.transform, typeof(Image), typeof(Button)).GetComponent<Image>(), Scene.Ui("Key2", pad.transform, typeof(Image), typeof(Button)).GetComponent<Image>() };
+                    lift.m_LockPass = pad;
+                    lift.gameObject.SetActive(false);
+                }, restart =>
+                {
+                    Transform lift = MissionManager.Instance.m_MissionNow.transform.Find("Elevator");
+                    Image role = lift.Find("Role1001").GetComponent<Image>(), door = lift.Find("Door").GetComponent<Image>();
+                    M0LockTextSprClick pad = lift.Find("Keypad").GetComponent<M0LockTextSprClick>();
+                    void Answer(int i) { Program.Wait(1f); Program.Click(Chapter.ChatMask); Assert.True(Program.Click(answers + "Answer" + i)); Chapter.ReadChat(); }
+
+                    // In the elevator the hint button goes; the second answer lets the code be typed.
+                    MissionManager.Instance.OpenMissionSceneByName("Elevator", false);
+                    Assert.False(Window_Common.GetWindow().m_TipBtnRt.gameObject.activeSelf);
+                    Answer(1);
+                    Assert.True(pad.m_IsInput && role.raycastTarget);
+                    Assert.False(door.raycastTarget);
+
+                    // A code typed in: the lift-boy speaks, then steps aside; the door takes taps, the keypad none.
+                    Program.Click(pad.m_Triggers[0].gameObject);
+                    Program.Click(pad.m_Triggers[1].gameObject);
+                    Program.Wait(0.4f);
+                    Answer(0);
+                    Program.Wait(0.6f);
+                    Assert.Equal(0f, role.color.a, 2);
+                    Assert.True(door.raycastTarget && !role.raycastTarget && !pad.m_IsInput);
+
+                    // The door slides open and shows the way out; out, the hint button is back and the ride is saved.
+                    MissionManager.Instance.m_MissionNow.transform.Find("Elevator").GetComponent<Elevator>().Btn_DoorClick();
+                    Program.Wait(0.9f);
+                    Assert.Equal(0f, door.rectTransform.sizeDelta.x);
+                    Assert.True(Program.Click(lift.Find("GoCorridor").gameObject));
+                    Assert.True(DataMgr.IsDo("电梯结束"));
+                    Assert.True(Window_Common.GetWindow().m_TipBtnRt.gameObject.activeSelf);
+
+                    // Entered again, the first answer has him step aside at once.
+                    MissionManager.Instance.OpenMissionSceneByName("Elevator", false);
+                    role.color = Color.white;
+                    role.raycastTarget = true;
+                    door.raycastTarget = false;
+                    Answer(0);
+                    Program.Wait(0.6f);
+                    Assert.True(door.raycastTarget && !role.raycastTarget);
+                    Assert.Equal(0f, role.color.a, 2);
+                    Assert.True(Program.Click(lift.Find("GoCorridor").gameObject));
+                });
+            }
+            finally
+            {
+                foreach (ChatDataItem c in chats) GameDataManager.m_ChatParagraphDic.Remove(c.ID);
+                foreach (var c in saved) GameDataManager.m_ChatParagraphDic[c.Key] = c.Value;
+            }
+        }
+
+        /// <summary>A box in the bag opens as its pop; closed, it stays in the bag until what is in it has been done, then it goes.</summary>
+        [Fact]
+        public void BagPopOpensFromItsItemAndTakesTheItemAwayOnceDone()
+        {
+            var box = new BagInfo { ID = "T1", Name = "T_Box", Type = "1", PicName = "T_Box", BigPicName = "", SecondaryCompound = new string[0], CompoundName = "" };
+            GameDataManager.m_BagItemDic.Add(box.Name, box);
+            GameObject pop = Chapter.Prefab("T_Box");
+            BagPopBase bagPop = pop.AddComponent<BagPopBase>();
+            bagPop.m_Operations = new OperationBase[] { Chapter.Add<OperationItem>("Lid", pop.transform, typeof(Image)) };
+            bagPop.m_Operations[0].m_OperationName = "BoxLidOpen";
+            Chapter.ShipToBundle("T_Box", pop);
+            string mask = Region + "Pop/CloseMask";
+            try
+            {
+                Chapter.Play(root => { }, restart =>
+                {
+                    Window_Bag bag = Window_Bag.GetWindow();
+                    bag.GetItem("T_Box");
+                    Program.Wait(0.2f);
+                    Chapter.Select("T_Box");
+                    GameObject opened = GameObject.Find(Region + "Pop/T_Box(Clone)");
+                    Assert.NotNull(opened);
+                    Assert.True(bag.IsSelect("T_Box"));
+                    Program.Wait(0.4f);
+                    Assert.True(Program.Click(mask));
+                    Assert.False(opened.activeSelf || bag.IsSelectItem());
+                    Assert.True(bag.HasItem("T_Box"));
+
+                    // Opened again, its lid taken off: closed, the box leaves the bag.
+                    Chapter.Select("T_Box");
+                    Assert.True(opened.activeSelf);
+                    Assert.True(Program.Click(opened.transform.Find("Lid").gameObject));
+                    Program.Wait(0.4f);
+                    Assert.True(Program.Click(mask));
+                    Program.Wait(0.1f);
+                    Assert.False(bag.HasItem("T_Box"));
+                    Assert.True(opened == null);
+
+                    restart();
+                    Assert.False(Window_Bag.GetWindow().HasItem("T_Box"));
+                });
+            }
+            finally
+            {
+                GameDataManager.m_BagItemDic.Remove(box.Name);
+                Chapter.ShipToBundle("T_Box", null);
+                UnityEngine.Object.Destroy(pop);
+            }
         }
 
         /// <summary>The guide as M0MainPanel uses it: a hole over the target, whose GuideStep names the step.</summary>
