@@ -6,8 +6,7 @@ using UnityEngine.UI;
 namespace RENRINEX
 {
     /// <summary>
-    /// Click spot that optionally plays a chat and then applies its own bag changes before
-    /// completing.
+    /// Click spot that optionally plays a chat and then completes, with its bag changes.
     /// </summary>
     public class OperationChat : OperationItem, IPointerClickHandler
     {
