@@ -5,7 +5,7 @@ namespace RENRINEX
     /// <summary>
     /// Tear-collecting item that needs the empty cup selected.
     /// </summary>
-    public class M2TearOperationItem : OperationBase
+    public class M2TearOperationItem : OperationBase, IPointerClickHandler
     {
         public void OnPointerClick(PointerEventData eventData)
         {

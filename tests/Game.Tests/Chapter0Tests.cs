@@ -1,0 +1,298 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using RENRINEX;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A chapter's part built as its mission prefab holds it (objects, components, inspector fields), handed to
+    /// MissionManager as its preload hands a loaded prefab, and played through the game's windows.
+    /// </summary>
+    public static class Chapters
+    {
+        const string StartButton = "GameManager/UIRoot(Clone)/Region/Panels/Depth0/Window_Start(Clone)/Center/BtnStart";
+        static GameObject s_Shelf;
+        static GameObject s_Camera;
+        static readonly List<string> s_Errors = new List<string>();
+        static bool s_Playing;
+
+        static Chapters()
+        {
+            Application.logMessageReceived += (message, trace, type) => { if (s_Playing && type == LogType.Exception) s_Errors.Add(message + "\n" + trace); };
+        }
+
+        /// <summary>No script threw since the chapter began (the frame loop logs what a script throws and goes on).</summary>
+        public static void NoErrors() => Assert.Empty(s_Errors);
+
+        /// <summary>The root of the named mission prefab: kept under an inactive shelf, as a prefab stands outside the scene.</summary>
+        public static T Prefab<T>(string name) where T : MissionBase
+        {
+            if (s_Shelf == null) { s_Shelf = new GameObject("Prefabs"); s_Shelf.SetActive(false); }
+            T mission = Scene.Ui(name, s_Shelf.transform, typeof(T)).GetComponent<T>();
+            var prefabs = (Dictionary<string, GameObject>)typeof(MissionManager).GetField("m_MissionPrefabDic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MissionManager.Instance);
+            lock (prefabs) prefabs[name] = mission.gameObject;
+            return mission;
+        }
+
+        /// <summary>The prefab's badge shower.</summary>
+        public static void Badge(Component mission) => Add<GetBadge>(mission, "GetBadge");
+
+        /// <summary>The next chapter's prefab, plain: its mission opening its main panel.</summary>
+        public static void NextChapter(int n)
+        {
+            MissionBase next = n == 1 ? Prefab<Mission1>("Mission1") : n == 4 ? Prefab<Mission4>("Mission4") : Prefab<Mission2>("Mission" + n);
+            MissionSceneBase scene = Add<MissionSceneBase>(next, "MainPanel");
+            next.GetType().GetField("m_UIScene").SetValue(next, scene);
+        }
+
+        /// <summary>A part of the prefab: a UI object under the parent with the component (and any others).</summary>
+        public static T Add<T>(Component parent, string name, params Type[] others) where T : Component
+        {
+            return Scene.Ui(name, parent.transform, new[] { typeof(T) }.Concat(others).ToArray()).GetComponent<T>();
+        }
+
+        public static Image[] Images(Component parent, string name, int count, bool button = false)
+        {
+            return Enumerable.Range(0, count).Select(i => button ? Add<Image>(parent, name + i, typeof(Button)) : Add<Image>(parent, name + i)).ToArray();
+        }
+
+        /// <summary>A button bound in the inspector to the target's public method.</summary>
+        public static Button Button(Component parent, string name, UnityEngine.Object target, string method, object argument = null)
+        {
+            Button button = Add<Button>(parent, name, typeof(Image));
+            button.onClick.AddPersistentListener(target, method, argument);
+            return button;
+        }
+
+        /// <summary>The start scene's camera with its effects (CameraFx and its four filters), made once.</summary>
+        public static void Camera()
+        {
+            if (s_Camera != null) return;
+            s_Camera = new GameObject("Main Camera", typeof(CameraFilterPack_TV_Old_Movie_2), typeof(CameraFilterPack_FX_Drunk),
+                typeof(CameraFilterPack_TV_Distorted), typeof(CameraFilterPack_TV_VHS_Rewind), typeof(CameraFx));
+        }
+
+        /// <summary>
+        /// Chapter n begun with the start window's start button: from a clean save (its earlier chapters' saves cleared
+        /// too), with what prepare saves first. Returns the opened mission.
+        /// </summary>
+        public static MissionBase Begin(int n, Action prepare = null, bool clean = true)
+        {
+            for (int i = 0; clean && i <= n; i++) GameDataManager.ClearMissionDatas(i);
+            GameDataManager.LastMission = n;
+            GameDataManager.GetMissionDatas(n);
+            prepare?.Invoke();
+            s_Playing = true;
+            Assert.True(Program.Click(StartButton));
+            Program.Wait(1.1f);
+            return MissionManager.Instance.m_MissionNow;
+        }
+
+        /// <summary>Back to the start window, as the game goes back: the chapter closed, the chat put away, the screen cleared.</summary>
+        public static void Leave()
+        {
+            Window_Chat chat = Window_Chat.GetWindow();
+            if (chat != null && chat.IsOpen) chat.Close();
+            GameManager.Instance.BackToStart();
+            GameDataManager.LastMission = 0;
+            UIRoot.Instance.HideBlack(0);
+            UIRoot.Instance.m_GameTouchGo.SetActive(false);
+            UIRoot.Instance.m_UITouchGo.SetActive(false);
+            Program.Wait(0.1f);
+            s_Playing = false;
+            s_Errors.Clear();
+            foreach (Transform t in s_Shelf.transform.Cast<Transform>().ToArray()) UnityEngine.Object.Destroy(t.gameObject);
+        }
+
+        /// <summary>Taps the open chat's text until it ends or shows its answers, then taps the next of the given answers.</summary>
+        public static void Read(params int[] answers)
+        {
+            int next = 0;
+            for (int i = 0; i < 200; i++)
+            {
+                Window_Chat chat = Window_Chat.GetWindow();
+                if (chat == null || !chat.IsOpen) return;
+                if (chat.m_AnswerObj.activeSelf)
+                {
+                    if (next == answers.Length) return;
+                    chat.Btn_Answer(answers[next++]);
+                }
+                else chat.Btn_ContentClick();
+                Program.Wait(0.05f);
+            }
+        }
+
+        /// <summary>Taps the named item in the bag, as the player selects it.</summary>
+        public static void Pick(string item)
+        {
+            Assert.True(Window_Bag.GetWindow().GetItem(item, out BagItem bagItem), item);
+            Program.Click(bagItem.gameObject);
+        }
+
+        public static void Give(string item) => Window_Bag.GetWindow().GetItem(item);
+
+        /// <summary>The badge window shown: its animation played, the badge taken with a tap and flown to its place.</summary>
+        public static void TakeBadge()
+        {
+            Assert.True(WindowManager.Instance.GetWindow<Window_GetBadge>(WindowName.Window_GetBadge).IsOpen);
+            Program.Wait(1.1f);
+            Assert.True(Program.Click("GameManager/UIRoot(Clone)/Region/Panels/Depth2/Window_GetBadge(Clone)/Mask"));
+            Program.Wait(3.6f);
+        }
+    }
+
+    /// <summary>Chapter 0: the start animation, the elevator with its code lock, the bedroom's first-run guide and its bed.</summary>
+    [Collection("game")]
+    public class Chapter0Tests
+    {
+        public Chapter0Tests(GameFixture game) { }
+
+        /// <summary>Mission0 as its prefab holds it: the start animation, the elevator with its role, door and code lock, the bedroom.</summary>
+        static Mission0 Build()
+        {
+            Mission0 m = Chapters.Prefab<Mission0>("Mission0");
+            Chapters.Badge(m);
+            m.m_StartAnim = Chapters.Add<M0StartAnim>(m, "StartAnim");
+            m.m_StartAnim.m_Anim = Chapters.Add<AnimBase>(m.m_StartAnim, "Anim", typeof(Animation));
+            m.m_StartAnim.m_Text = Chapters.Add<Text>(m.m_StartAnim, "Text");
+            Chapters.Button(m.m_StartAnim, "BtnSkip", m.m_StartAnim, "Btn_SkipAnim");
+            m.m_StartAnim.gameObject.SetActive(false);
+
+            Elevator e = Chapters.Add<Elevator>(m, "Elevator");
+            m.m_Elevator = e;
+            e.m_Role1001 = Chapters.Add<Image>(e, "Role1001");
+            e.m_Door = Chapters.Add<Image>(e, "Door", typeof(Button));
+            e.m_Door.GetComponent<Button>().onClick.AddPersistentListener(e, "Btn_DoorClick");
+            e.m_GoCorridorBtn = Chapters.Button(e, "BtnGoCorridor", e, "Btn_GoCorridor").gameObject;
+            e.m_GoCorridorBtn.SetActive(false);
+            M0LockTextSprClick code = Chapters.Add<M0LockTextSprClick>(e, "LockPass");
+            e.m_LockPass = code;
+            code.m_Elevator = e;
+            code.m_Key = "1379";
+            code.m_TextImgs = Chapters.Images(code, "Digit", 4);
+            foreach (Image digit in code.m_TextImgs) digit.enabled = false;
+            code.m_TextSprs = Enumerable.Range(1, 9).Select(i => new Sprite { name = "num" + i }).ToArray();
+            code.m_Triggers = Chapters.Images(code, "Key", 9, true);
+
+            M0MainPanel bedroom = Chapters.Add<M0MainPanel>(m, "MainPanel");
+            Chapters.Add<Image>(bedroom, "TransitionImg");
+            Chapters.Button(bedroom, "Bed", bedroom, "Btn_BedClick");
+            return m;
+        }
+
+        [Fact]
+        public void OpeningPlaysTheStartAnimationThenTheElevatorAndItsChatOrTheSavedScene()
+        {
+            Build();
+            GameDataManager.IsGuidOK = false;
+            Mission0 m = (Mission0)Chapters.Begin(0);
+            try
+            {
+                Assert.True(m.m_StartAnim.gameObject.activeSelf);
+                Assert.False(Window_Common.GetWindow().IsOpen);
+                Assert.False(Window_Bag.GetWindow().IsOpen);
+                Assert.Equal(new[] { "RENRINEX_BadgeGroup" }, GameDataManager.m_BagData);
+                Assert.Same(m, MissionManager.Instance.m_MissionNow);
+
+                Program.Click(m.m_StartAnim.transform.Find("BtnSkip").gameObject);
+                Program.Wait(1.2f);
+                Assert.False(m.m_StartAnim.gameObject.activeSelf);
+                Assert.True(DataMgr.IsDo("GameStartAnim"));
+                Assert.True(Window_Common.GetWindow().IsOpen && Window_Bag.GetWindow().IsOpen);
+                Assert.Same(m.m_Elevator, MissionManager.Instance.NowOpenScene);
+                Assert.True(m.m_Elevator.gameObject.activeSelf);
+                Assert.False(Window_Common.GetWindow().m_TipBtnRt.gameObject.activeSelf);
+                Assert.True(DataMgr.GetBool("RENRINEX_2"));
+                Chapters.Read(0);
+                Assert.True(DataMgr.IsDo("1001"));
+                Assert.True(DataMgr.IsDo("1004"));
+                Assert.False(((Elevator)m.m_Elevator).m_Role1001.raycastTarget);
+                Assert.True(((Elevator)m.m_Elevator).m_Door.raycastTarget);
+                Chapters.NoErrors();
+                Chapters.Leave();
+
+                // Played on: no animation, the saved scene opens, the badge group is not given twice.
+                m = Build();
+                m = (Mission0)Chapters.Begin(0, () => DataMgr.ExitSceneName = "MainPanel", clean: false);
+                Assert.False(m.m_StartAnim.gameObject.activeSelf);
+                Assert.Equal("MainPanel", MissionManager.Instance.NowOpenScene.name);
+                Assert.False(m.m_Elevator.gameObject.activeSelf);
+                Assert.Equal(new[] { "RENRINEX_BadgeGroup" }, GameDataManager.m_BagData);
+                Chapters.NoErrors();
+            }
+            finally { Chapters.Leave(); }
+        }
+
+        /// <summary>The code lock takes digits once the role asks for the code; four digits, whichever, get the role's reply and open the way.</summary>
+        [Fact]
+        public void ElevatorCodeLockTakesACodeOnlyWhenAskedAndTheReplyOpensTheDoor()
+        {
+            Build();
+            Mission0 m = (Mission0)Chapters.Begin(0, () => DataMgr.SaveDo("GameStartAnim"));
+            try
+            {
+                Elevator e = (Elevator)m.m_Elevator;
+                M0LockTextSprClick code = e.m_LockPass;
+                Program.Click(code.m_Triggers[0].gameObject);
+                Assert.False(code.m_TextImgs[0].enabled);
+
+                Chapters.Read(1);
+                Assert.True(DataMgr.IsDo("1007"));
+                Assert.True(code.m_IsInput);
+                foreach (int key in new[] { 8, 8, 2 }) Program.Click(code.m_Triggers[key].gameObject);
+                Assert.Equal(new[] { "num9", "num9", "num3" }, code.m_TextImgs.Take(3).Select(i => i.sprite.name));
+                Assert.True(code.m_TextImgs[2].enabled && !code.m_TextImgs[3].enabled);
+                Program.Click(code.m_Triggers[0].gameObject);
+                Assert.True(UIRoot.Instance.m_GameTouchGo.activeSelf);
+                Program.Wait(0.35f);
+                Assert.False(UIRoot.Instance.m_GameTouchGo.activeSelf);
+                Assert.All(code.m_TextImgs, i => Assert.False(i.enabled));
+                Chapters.Read(0);
+                Assert.True(DataMgr.IsDo("1008") && DataMgr.IsDo("1009"));
+                Assert.False(code.m_IsInput);
+                Assert.True(e.m_Door.raycastTarget);
+
+                Program.Click(e.m_Door.gameObject);
+                Program.Wait(0.9f);
+                Assert.Equal(0, e.m_Door.rectTransform.sizeDelta.x);
+                Assert.True(e.m_GoCorridorBtn.activeSelf);
+                Program.Click(e.m_GoCorridorBtn);
+                Assert.True(DataMgr.IsDo("电梯结束"));
+                Assert.True(Window_Common.GetWindow().m_TipBtnRt.gameObject.activeSelf);
+                Chapters.NoErrors();
+            }
+            finally { Chapters.Leave(); }
+        }
+
+        /// <summary>The bed ends the chapter: the next day's text (day 1: a chapter's day is its number), the chapter raised and saved, chapter 1 opened with the windows.</summary>
+        [Fact]
+        public void BedEndsTheChapterAndOpensChapterOne()
+        {
+            Mission0 m = Build();
+            Chapters.NextChapter(1);
+            GameDataManager.IsGuidOK = true;
+            m = (Mission0)Chapters.Begin(0, () => { DataMgr.SaveDo("GameStartAnim"); DataMgr.ExitSceneName = "MainPanel"; });
+            try
+            {
+                Program.Click(MissionManager.Instance.NowOpenScene.transform.Find("Bed").gameObject);
+                Program.Wait(1.6f);
+                Assert.False(Window_Common.GetWindow().IsOpen);
+                Assert.Equal("Transition0", MissionManager.Instance.NowOpenScene.transform.Find("TransitionImg").GetComponent<Image>().sprite.name);
+                Program.Wait(6f);
+                Assert.Equal(LanguageManager.GetText("day1"), UIRoot.Instance.m_LoadText.text);
+                Program.Wait(2f);
+                Assert.Equal(1, GameDataManager.LastMission);
+                Assert.Equal(MissionName.Mission1, MissionManager.Instance.m_MissionNow.m_MissionName);
+                Assert.Equal("MainPanel", MissionManager.Instance.NowOpenScene.name);
+                Assert.True(Window_Common.GetWindow().IsOpen && Window_Bag.GetWindow().IsOpen);
+                Chapters.NoErrors();
+            }
+            finally { Chapters.Leave(); }
+        }
+    }
+}
