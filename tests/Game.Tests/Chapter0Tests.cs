@@ -134,6 +134,13 @@ namespace Game.Tests
             Program.Click(bagItem.gameObject);
         }
 
+        /// <summary>The chapter's end flag and badge not yet saved (both outlive the chapter's save).</summary>
+        public static void Unfinished(int chapter)
+        {
+            GameDataManager.m_BadgeData.Remove((chapter + 1).ToString());
+            GameDataManager.SaveSetting("EndPuzzle" + chapter, "0");
+        }
+
         public static void Give(string item) => Window_Bag.GetWindow().GetItem(item);
 
         /// <summary>The badge window shown: its animation played, the badge taken with a tap and flown to its place.</summary>
@@ -159,8 +166,8 @@ namespace Game.Tests
             Chapters.Badge(m);
             m.m_StartAnim = Chapters.Add<M0StartAnim>(m, "StartAnim");
             m.m_StartAnim.m_Anim = Chapters.Add<AnimBase>(m.m_StartAnim, "Anim", typeof(Animation));
+            m.m_StartAnim.m_Anim.GetComponent<Animation>().clip = new AnimationClip { length = 2, events = new[] { new UnityEngine.AnimationEvent { functionName = "AnimEnd", time = 2 } } };
             m.m_StartAnim.m_Text = Chapters.Add<Text>(m.m_StartAnim, "Text");
-            Chapters.Button(m.m_StartAnim, "BtnSkip", m.m_StartAnim, "Btn_SkipAnim");
             m.m_StartAnim.gameObject.SetActive(false);
 
             Elevator e = Chapters.Add<Elevator>(m, "Elevator");
@@ -185,6 +192,7 @@ namespace Game.Tests
             return m;
         }
 
+        /// <summary>The start animation plays to its end, then behind a black fade the windows come back and the elevator opens with the role's chat; played on, the saved scene opens.</summary>
         [Fact]
         public void OpeningPlaysTheStartAnimationThenTheElevatorAndItsChatOrTheSavedScene()
         {
@@ -199,8 +207,9 @@ namespace Game.Tests
                 Assert.Equal(new[] { "RENRINEX_BadgeGroup" }, GameDataManager.m_BagData);
                 Assert.Same(m, MissionManager.Instance.m_MissionNow);
 
-                Program.Click(m.m_StartAnim.transform.Find("BtnSkip").gameObject);
-                Program.Wait(1.2f);
+                Program.Wait(1.7f);
+                Assert.False(DataMgr.IsDo("GameStartAnim"));
+                Program.Wait(1.5f);
                 Assert.False(m.m_StartAnim.gameObject.activeSelf);
                 Assert.True(DataMgr.IsDo("GameStartAnim"));
                 Assert.True(Window_Common.GetWindow().IsOpen && Window_Bag.GetWindow().IsOpen);
@@ -285,11 +294,12 @@ namespace Game.Tests
                 Assert.Equal("Transition0", MissionManager.Instance.NowOpenScene.transform.Find("TransitionImg").GetComponent<Image>().sprite.name);
                 Program.Wait(6f);
                 Assert.Equal(LanguageManager.GetText("day1"), UIRoot.Instance.m_LoadText.text);
-                Program.Wait(2f);
+                Program.Wait(3.1f);
                 Assert.Equal(1, GameDataManager.LastMission);
                 Assert.Equal(MissionName.Mission1, MissionManager.Instance.m_MissionNow.m_MissionName);
                 Assert.Equal("MainPanel", MissionManager.Instance.NowOpenScene.name);
                 Assert.True(Window_Common.GetWindow().IsOpen && Window_Bag.GetWindow().IsOpen);
+                Assert.Equal(0, UIRoot.Instance.m_LoadingBg.color.a);
                 Chapters.NoErrors();
             }
             finally { Chapters.Leave(); }

@@ -251,12 +251,19 @@ namespace Game.Tests
             finally { Chapters.Leave(); }
         }
 
-        /// <summary>Room 2's end: the role's last operation ends the puzzle and kills the role; the badge is shown and saved, its chat leads on, the bed opens chapter 2.</summary>
+        /// <summary>Room 2's end: the role's last operation ends the puzzle and kills the role; the badge is shown and saved, its chat leads to the corridor at room 2's door, the bed opens chapter 2.</summary>
         [Fact]
         public void RoomTwoEndsWithTheBadgeAndTheBedOpensChapterTwo()
         {
             Chapters.NextChapter(2);
             Mission1 m = Build();
+            M1Corridor corridor = Chapters.Add<M1Corridor>(m, "过道Corridor");
+            Chapters.Add<DoorClass>(corridor, "DoorClass");
+            ScrollRect scroll = Chapters.Add<ScrollRect>(corridor, "Scroll View", typeof(CorridorScrollView));
+            Transform viewport = Scene.Ui("Viewport", scroll.transform).transform;
+            scroll.content = (RectTransform)Scene.Ui("Content", viewport).transform;
+            Scene.Ui("BgGroup", scroll.content, typeof(ContentSizeFitter), typeof(ContentImmediate));
+            Scene.Ui("FgGroup", viewport);
             M1Room2 room = m.GetComponentsInChildren<M1Room2>(true)[0];
             room.m_RoleState.m_RoleGo = Chapters.Add<Image>(room, "Role").gameObject;
             EndPuzzle1 end = Chapters.Add<EndPuzzle1>(room, "End");
@@ -267,6 +274,7 @@ namespace Game.Tests
             feed.m_NeedSelectItem.m_NeedSelectItemName = "RENRINEX_M2_CookedFly3";
             feed.m_DeleteItemNames = new[] { "RENRINEX_M2_CookedFly3" };
             feed.m_CompleteCall.m_CallBackEvent.AddPersistentListener(end, "OnSetEndPuzzleByRoleDie");
+            Chapters.Unfinished(1);
             Chapters.Begin(1, () => DataMgr.ExitSceneName = "Room2");
             try
             {
@@ -288,6 +296,9 @@ namespace Game.Tests
                 Chapters.TakeBadge();
                 Chapters.Read();
                 Assert.True(DataMgr.IsDo("C1"));
+                Program.Wait(1.3f);
+                Assert.IsType<M1Corridor>(MissionManager.Instance.NowOpenScene);
+                Assert.Equal(-1280, MissionManager.Instance.NowOpenScene.GetComponentInChildren<ScrollRect>().content.anchoredPosition.x);
 
                 MissionManager.Instance.OpenMissionSceneByName("MainPanel", false);
                 Program.Click(MissionManager.Instance.NowOpenScene.transform.Find("Bed").gameObject);

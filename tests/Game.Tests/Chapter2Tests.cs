@@ -188,6 +188,7 @@ namespace Game.Tests
             room.m_RoomGame = Chapters.Add<M2Room4Game>(room, "Game", typeof(Image));
             room.m_RoomGame.m_BallBig = Chapters.Add<Image>(room.m_RoomGame, "BallBig", typeof(M2Room4GameItem1), typeof(Collider2D));
             room.m_RoomGame.m_BallSmall = Chapters.Add<Image>(room.m_RoomGame, "BallSmall", typeof(M2Room4GameItem), typeof(Collider2D));
+            Chapters.Add<Image>(room.m_RoomGame, "Left", typeof(Collider2D));
             Chapters.Add<Image>(room.m_RoomGame, "LeftDir");
             Chapters.Add<Image>(room.m_RoomGame, "RightDir");
             room.m_RoomGame.gameObject.SetActive(false);
@@ -219,10 +220,16 @@ namespace Game.Tests
                 Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_Room3Item_LiquorCup"));
                 Assert.Equal(1, room.m_SetCup.m_Value);
                 Program.Wait(0.1f);
+                RectTransform big = (RectTransform)game.m_BallBig.transform;
+                Assert.True(big.anchoredPosition.x < 0 && big.anchoredPosition.y < 0);
+                game.m_BallBig.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = game.transform.Find("Left").GetComponent<Collider2D>() });
+                float x = big.anchoredPosition.x;
+                Program.Wait(0.1f);
+                Assert.True(big.anchoredPosition.x > x);
                 Press("RightDir");
                 Program.Wait(0.5f);
                 Hit();
-                Assert.Equal(new Vector2(0, 0), ((RectTransform)game.m_BallBig.transform).anchoredPosition);
+                Assert.Equal(new Vector2(0, 0), big.anchoredPosition);
                 Window_CW cw = WindowManager.Instance.GetWindow<Window_CW>(WindowName.Window_CW);
                 Assert.True(cw.IsOpen);
                 Assert.Equal(LanguageManager.GetText("New28"), cw.m_CWContent.text);
@@ -265,6 +272,7 @@ namespace Game.Tests
             Room3();
             void Prepare()
             {
+                Chapters.Unfinished(2);
                 DataMgr.ExitSceneName = "Room3";
                 DataMgr.SaveDo("第二次接酒");
                 GameDataManager.SaveGetBagData("RENRINEX_Room3Item_LiquorCup");
@@ -281,6 +289,7 @@ namespace Game.Tests
                 Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_Room3Item_LiquorCup"));
                 Assert.True(Window_Bag.GetWindow().HasItem("RENRINEX_Pills"));
                 Assert.False(room.GetRoleDie());
+                Assert.DoesNotContain("3", GameDataManager.GetAllBadge());
                 Chapters.NoErrors();
                 Chapters.Leave();
 

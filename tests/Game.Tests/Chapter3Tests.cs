@@ -334,6 +334,7 @@ namespace Game.Tests
             }
             void Turn(string answer)
             {
+                Chapters.Unfinished(3);
                 Chapters.Begin(3, () => { DataMgr.ExitSceneName = "Room4"; DataMgr.SaveDo(answer); });
                 M3AlarmClockPanel clock = Part<M3AlarmClockPanel>("AlarmClock");
                 PopBase pop = clock.m_PopBase;
@@ -354,6 +355,7 @@ namespace Game.Tests
                 Turn("L_3007");
                 Assert.True(DataMgr.IsDo("3034"));
                 Assert.False(((NormalRoomBase)MissionManager.Instance.NowOpenScene).GetRoleDie());
+                Assert.DoesNotContain("4", GameDataManager.GetAllBadge());
                 Chapters.NoErrors();
                 Chapters.Leave();
 
