@@ -256,7 +256,7 @@ namespace Game.Tests
 
         /// <summary>
         /// Room 3's end: the drink's chat; the bad pill makes the role drunk and kills it, with the badge; otherwise the puzzle
-        /// just ends. The end flag is saved either way and the bed opens chapter 3.
+        /// just ends, and the end tip then passes taps to the living role. The end flag is saved either way and the bed opens chapter 3.
         /// </summary>
         [Fact]
         public void RoomThreeDrinkEndsThePuzzleAndTheBadPillGivesTheBadge()
@@ -268,6 +268,10 @@ namespace Game.Tests
                 M2Room3 built = Chapters.Add<M2Room3>(Build(), "Room3");
                 built.m_Top1017 = Chapters.Add<Image>(built, "Top1017");
                 built.m_RoleState.m_RoleGo = Chapters.Add<Image>(built, "Role").gameObject;
+                EndClickTip tip = Chapters.Add<EndClickTip>(built, "EndTip", typeof(Image));
+                tip.m_Room = built;
+                tip.m_IsMainRoom = true;
+                tip.GetComponent<Image>().raycastTarget = false;
             }
             Room3();
             void Prepare()
@@ -290,6 +294,10 @@ namespace Game.Tests
                 Assert.True(Window_Bag.GetWindow().HasItem("RENRINEX_Pills"));
                 Assert.False(room.GetRoleDie());
                 Assert.DoesNotContain("3", GameDataManager.GetAllBadge());
+                GameObject endTip = room.transform.Find("EndTip").gameObject;
+                Assert.True(endTip.GetComponent<Image>().raycastTarget);
+                Program.Click(endTip);
+                Assert.Equal("当前,点击角色对话,没有完成的条件", Window_Common.GetWindow().m_TestText.text);
                 Chapters.NoErrors();
                 Chapters.Leave();
 
@@ -303,6 +311,9 @@ namespace Game.Tests
                 Assert.False(UIRoot.Instance.m_GameTouchGo.activeSelf);
                 Assert.True(room.GetRoleDie());
                 Assert.Contains("3", GameDataManager.GetAllBadge());
+                Window_Common.GetWindow().m_TestText.text = "";
+                Program.Click(room.transform.Find("EndTip").gameObject);
+                Assert.Equal("", Window_Common.GetWindow().m_TestText.text);
                 Chapters.TakeBadge();
                 Chapters.Read();
                 Assert.True(DataMgr.IsDo("C2"));
