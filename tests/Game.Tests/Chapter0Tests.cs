@@ -99,6 +99,7 @@ namespace Game.Tests
             Window_Chat chat = Window_Chat.GetWindow();
             if (chat != null && chat.IsOpen) chat.Close();
             GameManager.Instance.BackToStart();
+            Window_Common.GetWindow()?.m_TipBtnRt.gameObject.SetActive(true);
             GameDataManager.LastMission = 0;
             UIRoot.Instance.HideBlack(0);
             UIRoot.Instance.m_GameTouchGo.SetActive(false);
