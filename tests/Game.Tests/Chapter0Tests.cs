@@ -13,7 +13,7 @@ namespace Game.Tests
     /// A chapter's part built as its mission prefab holds it (objects, components, inspector fields), handed to
     /// MissionManager as its preload hands a loaded prefab, and played through the game's windows.
     /// </summary>
-    public static class Chapters
+    public static class ChapterPlay
     {
         const string StartButton = "GameManager/UIRoot(Clone)/Region/Panels/Depth0/Window_Start(Clone)/Center/BtnStart";
         static GameObject s_Shelf;
@@ -21,7 +21,7 @@ namespace Game.Tests
         static readonly List<string> s_Errors = new List<string>();
         static bool s_Playing;
 
-        static Chapters()
+        static ChapterPlay()
         {
             Application.logMessageReceived += (message, trace, type) => { if (s_Playing && type == LogType.Exception) s_Errors.Add(message + "\n" + trace); };
         }
@@ -163,33 +163,33 @@ namespace Game.Tests
         /// <summary>Mission0 as its prefab holds it: the start animation, the elevator with its role, door and code lock, the bedroom.</summary>
         static Mission0 Build()
         {
-            Mission0 m = Chapters.Prefab<Mission0>("Mission0");
-            Chapters.Badge(m);
-            m.m_StartAnim = Chapters.Add<M0StartAnim>(m, "StartAnim");
-            m.m_StartAnim.m_Anim = Chapters.Add<AnimBase>(m.m_StartAnim, "Anim", typeof(Animation));
+            Mission0 m = ChapterPlay.Prefab<Mission0>("Mission0");
+            ChapterPlay.Badge(m);
+            m.m_StartAnim = ChapterPlay.Add<M0StartAnim>(m, "StartAnim");
+            m.m_StartAnim.m_Anim = ChapterPlay.Add<AnimBase>(m.m_StartAnim, "Anim", typeof(Animation));
             m.m_StartAnim.m_Anim.GetComponent<Animation>().clip = new AnimationClip { length = 2, events = new[] { new UnityEngine.AnimationEvent { functionName = "AnimEnd", time = 2 } } };
-            m.m_StartAnim.m_Text = Chapters.Add<Text>(m.m_StartAnim, "Text");
+            m.m_StartAnim.m_Text = ChapterPlay.Add<Text>(m.m_StartAnim, "Text");
             m.m_StartAnim.gameObject.SetActive(false);
 
-            Elevator e = Chapters.Add<Elevator>(m, "Elevator");
+            Elevator e = ChapterPlay.Add<Elevator>(m, "Elevator");
             m.m_Elevator = e;
-            e.m_Role1001 = Chapters.Add<Image>(e, "Role1001");
-            e.m_Door = Chapters.Add<Image>(e, "Door", typeof(Button));
+            e.m_Role1001 = ChapterPlay.Add<Image>(e, "Role1001");
+            e.m_Door = ChapterPlay.Add<Image>(e, "Door", typeof(Button));
             e.m_Door.GetComponent<Button>().onClick.AddPersistentListener(e, "Btn_DoorClick");
-            e.m_GoCorridorBtn = Chapters.Button(e, "BtnGoCorridor", e, "Btn_GoCorridor").gameObject;
+            e.m_GoCorridorBtn = ChapterPlay.Button(e, "BtnGoCorridor", e, "Btn_GoCorridor").gameObject;
             e.m_GoCorridorBtn.SetActive(false);
-            M0LockTextSprClick code = Chapters.Add<M0LockTextSprClick>(e, "LockPass");
+            M0LockTextSprClick code = ChapterPlay.Add<M0LockTextSprClick>(e, "LockPass");
             e.m_LockPass = code;
             code.m_Elevator = e;
             code.m_Key = "1379";
-            code.m_TextImgs = Chapters.Images(code, "Digit", 4);
+            code.m_TextImgs = ChapterPlay.Images(code, "Digit", 4);
             foreach (Image digit in code.m_TextImgs) digit.enabled = false;
             code.m_TextSprs = Enumerable.Range(1, 9).Select(i => new Sprite { name = "num" + i }).ToArray();
-            code.m_Triggers = Chapters.Images(code, "Key", 9, true);
+            code.m_Triggers = ChapterPlay.Images(code, "Key", 9, true);
 
-            M0MainPanel bedroom = Chapters.Add<M0MainPanel>(m, "MainPanel");
-            Chapters.Add<Image>(bedroom, "TransitionImg");
-            Chapters.Button(bedroom, "Bed", bedroom, "Btn_BedClick");
+            M0MainPanel bedroom = ChapterPlay.Add<M0MainPanel>(m, "MainPanel");
+            ChapterPlay.Add<Image>(bedroom, "TransitionImg");
+            ChapterPlay.Button(bedroom, "Bed", bedroom, "Btn_BedClick");
             return m;
         }
 
@@ -199,7 +199,7 @@ namespace Game.Tests
         {
             Build();
             GameDataManager.IsGuidOK = false;
-            Mission0 m = (Mission0)Chapters.Begin(0);
+            Mission0 m = (Mission0)ChapterPlay.Begin(0);
             try
             {
                 Assert.True(m.m_StartAnim.gameObject.activeSelf);
@@ -218,24 +218,24 @@ namespace Game.Tests
                 Assert.True(m.m_Elevator.gameObject.activeSelf);
                 Assert.False(Window_Common.GetWindow().m_TipBtnRt.gameObject.activeSelf);
                 Assert.True(DataMgr.GetBool("RENRINEX_2"));
-                Chapters.Read(0);
+                ChapterPlay.Read(0);
                 Assert.True(DataMgr.IsDo("1001"));
                 Assert.True(DataMgr.IsDo("1004"));
                 Assert.False(((Elevator)m.m_Elevator).m_Role1001.raycastTarget);
                 Assert.True(((Elevator)m.m_Elevator).m_Door.raycastTarget);
-                Chapters.NoErrors();
-                Chapters.Leave();
+                ChapterPlay.NoErrors();
+                ChapterPlay.Leave();
 
                 // Played on: no animation, the saved scene opens, the badge group is not given twice.
                 m = Build();
-                m = (Mission0)Chapters.Begin(0, () => DataMgr.ExitSceneName = "MainPanel", clean: false);
+                m = (Mission0)ChapterPlay.Begin(0, () => DataMgr.ExitSceneName = "MainPanel", clean: false);
                 Assert.False(m.m_StartAnim.gameObject.activeSelf);
                 Assert.Equal("MainPanel", MissionManager.Instance.NowOpenScene.name);
                 Assert.False(m.m_Elevator.gameObject.activeSelf);
                 Assert.Equal(new[] { "RENRINEX_BadgeGroup" }, GameDataManager.m_BagData);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>The code lock takes digits once the role asks for the code; four digits, whichever, get the role's reply and open the way.</summary>
@@ -243,7 +243,7 @@ namespace Game.Tests
         public void ElevatorCodeLockTakesACodeOnlyWhenAskedAndTheReplyOpensTheDoor()
         {
             Build();
-            Mission0 m = (Mission0)Chapters.Begin(0, () => DataMgr.SaveDo("GameStartAnim"));
+            Mission0 m = (Mission0)ChapterPlay.Begin(0, () => DataMgr.SaveDo("GameStartAnim"));
             try
             {
                 Elevator e = (Elevator)m.m_Elevator;
@@ -251,7 +251,7 @@ namespace Game.Tests
                 Program.Click(code.m_Triggers[0].gameObject);
                 Assert.False(code.m_TextImgs[0].enabled);
 
-                Chapters.Read(1);
+                ChapterPlay.Read(1);
                 Assert.True(DataMgr.IsDo("1007"));
                 Assert.True(code.m_IsInput);
                 foreach (int key in new[] { 8, 8, 2 }) Program.Click(code.m_Triggers[key].gameObject);
@@ -262,7 +262,7 @@ namespace Game.Tests
                 Program.Wait(0.35f);
                 Assert.False(UIRoot.Instance.m_GameTouchGo.activeSelf);
                 Assert.All(code.m_TextImgs, i => Assert.False(i.enabled));
-                Chapters.Read(0);
+                ChapterPlay.Read(0);
                 Assert.True(DataMgr.IsDo("1008") && DataMgr.IsDo("1009"));
                 Assert.False(code.m_IsInput);
                 Assert.True(e.m_Door.raycastTarget);
@@ -274,9 +274,9 @@ namespace Game.Tests
                 Program.Click(e.m_GoCorridorBtn);
                 Assert.True(DataMgr.IsDo("电梯结束"));
                 Assert.True(Window_Common.GetWindow().m_TipBtnRt.gameObject.activeSelf);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>The bed ends the chapter: the next day's text (day 1: a chapter's day is its number), the chapter raised and saved, chapter 1 opened with the windows.</summary>
@@ -284,9 +284,9 @@ namespace Game.Tests
         public void BedEndsTheChapterAndOpensChapterOne()
         {
             Mission0 m = Build();
-            Chapters.NextChapter(1);
+            ChapterPlay.NextChapter(1);
             GameDataManager.IsGuidOK = true;
-            m = (Mission0)Chapters.Begin(0, () => { DataMgr.SaveDo("GameStartAnim"); DataMgr.ExitSceneName = "MainPanel"; });
+            m = (Mission0)ChapterPlay.Begin(0, () => { DataMgr.SaveDo("GameStartAnim"); DataMgr.ExitSceneName = "MainPanel"; });
             try
             {
                 Program.Click(MissionManager.Instance.NowOpenScene.transform.Find("Bed").gameObject);
@@ -301,9 +301,9 @@ namespace Game.Tests
                 Assert.Equal("MainPanel", MissionManager.Instance.NowOpenScene.name);
                 Assert.True(Window_Common.GetWindow().IsOpen && Window_Bag.GetWindow().IsOpen);
                 Assert.Equal(0, UIRoot.Instance.m_LoadingBg.color.a);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
     }
 }

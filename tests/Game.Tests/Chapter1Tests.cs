@@ -14,13 +14,13 @@ namespace Game.Tests
 
         static Mission1 Build()
         {
-            Mission1 m = Chapters.Prefab<Mission1>("Mission1");
-            Chapters.Badge(m);
-            M1MainPanel bedroom = Chapters.Add<M1MainPanel>(m, "MainPanel");
-            Chapters.Add<Image>(bedroom, "TransitionImg");
-            Chapters.Button(bedroom, "Bed", bedroom, "Btn_BedClick");
+            Mission1 m = ChapterPlay.Prefab<Mission1>("Mission1");
+            ChapterPlay.Badge(m);
+            M1MainPanel bedroom = ChapterPlay.Add<M1MainPanel>(m, "MainPanel");
+            ChapterPlay.Add<Image>(bedroom, "TransitionImg");
+            ChapterPlay.Button(bedroom, "Bed", bedroom, "Btn_BedClick");
             m.m_UIScene = bedroom;
-            Chapters.Add<M1Room2>(m, "Room2");
+            ChapterPlay.Add<M1Room2>(m, "Room2");
             return m;
         }
 
@@ -30,7 +30,7 @@ namespace Game.Tests
         public void OpeningGivesTheOrangeOnceAndOpensTheBedroomOrTheSavedRoom()
         {
             Build();
-            Mission1 m = (Mission1)Chapters.Begin(1);
+            Mission1 m = (Mission1)ChapterPlay.Begin(1);
             try
             {
                 Assert.Same(m.m_UIScene, MissionManager.Instance.NowOpenScene);
@@ -39,16 +39,16 @@ namespace Game.Tests
                 Assert.True(Window_Bag.GetWindow().HasItem("RENRINEX_M1_Orange"));
                 Assert.True(DataMgr.GetBool("RENRINEX_3"));
                 Assert.Equal("MainPanel", DataMgr.ExitSceneName);
-                Chapters.NoErrors();
-                Chapters.Leave();
+                ChapterPlay.NoErrors();
+                ChapterPlay.Leave();
 
                 Build();
-                Chapters.Begin(1, () => DataMgr.ExitSceneName = "Room2", clean: false);
+                ChapterPlay.Begin(1, () => DataMgr.ExitSceneName = "Room2", clean: false);
                 Assert.Equal("Room2", MissionManager.Instance.NowOpenScene.name);
                 Assert.Equal(new[] { "RENRINEX_M1_Orange" }, GameDataManager.m_BagData);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>The grill: every fly turned in time for ten seconds gives the cooked fly; one left burning fails the game for all.</summary>
@@ -56,20 +56,20 @@ namespace Game.Tests
         public void GrillGivesTheCookedFlyOnlyWhenEveryFlyIsTurnedInTime()
         {
             Mission1 m = Build();
-            M1BBQPanel grill = Chapters.Add<M1BBQPanel>(m, "BBQPanel");
-            grill.m_OperItem = Chapters.Add<OperationItem>(grill, "Grill", typeof(Image));
+            M1BBQPanel grill = ChapterPlay.Add<M1BBQPanel>(m, "BBQPanel");
+            grill.m_OperItem = ChapterPlay.Add<OperationItem>(grill, "Grill", typeof(Image));
             grill.m_OperItem.m_OperationName = "Oper_烤苍蝇";
             grill.m_OperItem.m_CompleteCall.m_CallBackEvent.AddPersistentListener(grill, "StartGame");
             grill.m_Images = Enumerable.Range(0, 2).Select(i =>
             {
-                M1BBQItem fly = Chapters.Add<M1BBQItem>(grill, "Fly" + i, typeof(Image), typeof(Animator), typeof(Button));
+                M1BBQItem fly = ChapterPlay.Add<M1BBQItem>(grill, "Fly" + i, typeof(Image), typeof(Animator), typeof(Button));
                 fly.m_Image = fly.GetComponent<Image>();
                 fly.m_animator = fly.GetComponent<Animator>();
                 fly.GetComponent<Button>().onClick.AddPersistentListener(fly, "Btn_Click");
                 fly.gameObject.SetActive(false);
                 return fly;
             }).ToArray();
-            Chapters.Begin(1);
+            ChapterPlay.Begin(1);
             try
             {
                 grill = Panel<M1BBQPanel>("BBQPanel");
@@ -81,7 +81,7 @@ namespace Game.Tests
                 Assert.Equal(0, grill.m_OperItem.m_Value);
                 Assert.All(grill.m_Images, f => Assert.False(f.gameObject.activeSelf));
                 Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_M2_CookedFly3"));
-                Chapters.Read();
+                ChapterPlay.Read();
                 Assert.True(DataMgr.IsDo("1057"));
 
                 Program.Click(grill.m_OperItem.gameObject);
@@ -94,9 +94,9 @@ namespace Game.Tests
                 Assert.True(DataMgr.IsDo("完成烤苍蝇"));
                 Assert.True(Window_Bag.GetWindow().HasItem("RENRINEX_M2_CookedFly3"));
                 Assert.All(grill.m_Images, f => Assert.False(f.gameObject.activeSelf));
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>The wok takes five spices, each after its pour: the wrong five give a burnt dish that resets it after the chat, the right five the dish.</summary>
@@ -104,22 +104,22 @@ namespace Game.Tests
         public void WokMakesTheDishOnlyFromTheRightSpicesInOrder()
         {
             Mission1 m = Build();
-            M1PanPanel wok = Chapters.Add<M1PanPanel>(m, "PanPanel");
-            wok.m_Food = Chapters.Add<Image>(wok, "Food", typeof(Button));
+            M1PanPanel wok = ChapterPlay.Add<M1PanPanel>(m, "PanPanel");
+            wok.m_Food = ChapterPlay.Add<Image>(wok, "Food", typeof(Button));
             wok.m_Food.GetComponent<Button>().onClick.AddPersistentListener(wok, "Btn_GetGoodFood");
-            wok.m_FailedFood = Chapters.Add<Image>(wok, "FailedFood", typeof(Button));
+            wok.m_FailedFood = ChapterPlay.Add<Image>(wok, "FailedFood", typeof(Button));
             wok.m_FailedFood.GetComponent<Button>().onClick.AddPersistentListener(wok, "Btn_GetFailedFood");
-            wok.m_Text = Chapters.Add<Text>(wok, "Count");
-            wok.m_SpicesGo = Enumerable.Range(1, 4).Select(t => Chapters.Button(wok, "Spice" + t, wok, "Btn_UseSpices", t).gameObject).ToArray();
-            wok.m_UseSpices = Chapters.Add<M2UseSpices>(wok, "Pour", typeof(Image), typeof(Animation));
+            wok.m_Text = ChapterPlay.Add<Text>(wok, "Count");
+            wok.m_SpicesGo = Enumerable.Range(1, 4).Select(t => ChapterPlay.Button(wok, "Spice" + t, wok, "Btn_UseSpices", t).gameObject).ToArray();
+            wok.m_UseSpices = ChapterPlay.Add<M2UseSpices>(wok, "Pour", typeof(Image), typeof(Animation));
             wok.m_UseSpices.m_Image = wok.m_UseSpices.GetComponent<Image>();
             wok.m_UseSpices.m_anim = wok.m_UseSpices.GetComponent<Animation>();
             wok.m_UseSpices.m_anim.clip = new AnimationClip { length = 0.5f, events = new[] { new UnityEngine.AnimationEvent { functionName = "AnimEnd", time = 0.5f } } };
-            wok.m_OperItem = Chapters.Add<OperationItem>(wok, "Wok", typeof(Image));
+            wok.m_OperItem = ChapterPlay.Add<OperationItem>(wok, "Wok", typeof(Image));
             wok.m_OperItem.m_OperationName = "M2锅";
-            wok.m_OperItem2 = Chapters.Add<OperationItem>(wok, "Dish", typeof(Image));
+            wok.m_OperItem2 = ChapterPlay.Add<OperationItem>(wok, "Dish", typeof(Image));
             wok.m_OperItem2.m_OperationName = "M2work苍蝇";
-            Chapters.Begin(1, () => DataMgr.SaveDo("M2锅"));
+            ChapterPlay.Begin(1, () => DataMgr.SaveDo("M2锅"));
             try
             {
                 wok = Panel<M1PanPanel>("PanPanel");
@@ -140,7 +140,7 @@ namespace Game.Tests
                 Assert.Equal("5", wok.m_Text.text);
                 Program.Click(wok.m_FailedFood.gameObject);
                 Assert.Equal(0, wok.m_OperItem.m_Value);
-                Chapters.Read();
+                ChapterPlay.Read();
                 Assert.True(DataMgr.IsDo("1056"));
 
                 foreach (int t in new[] { 3, 1, 1, 4, 2 }) Pour(t);
@@ -149,9 +149,9 @@ namespace Game.Tests
                 Assert.Equal(1, wok.OperValue);
                 Program.Click(wok.m_SpicesGo[0]);
                 Assert.True(wok.m_SpicesGo[0].activeSelf);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>The ice panel shows its clue until the password under the ice has been zoomed on; then it only says so.</summary>
@@ -159,17 +159,17 @@ namespace Game.Tests
         public void IcePanelClosesWithItsTipOnceThePasswordWasRead()
         {
             Mission1 m = Build();
-            M1IcePanel ice = Chapters.Add<M1IcePanel>(m, "IcePanel");
+            M1IcePanel ice = ChapterPlay.Add<M1IcePanel>(m, "IcePanel");
             ice.m_OperationName = "M1冰面";
             ice.m_CompleteOpenTip = new CompleteClickTip { m_TipID = "Tips1001", m_Operation = new OperationBase[0], m_LockBase = new LockBase[0], m_OperationName = new[] { "BigPassword" } };
-            ice.m_ObjActiveTrue = new[] { Chapters.Add<Image>(ice, "Clue").gameObject };
+            ice.m_ObjActiveTrue = new[] { ChapterPlay.Add<Image>(ice, "Clue").gameObject };
             ice.m_ObjActiveTrue[0].SetActive(false);
-            M1IcePop pop = Chapters.Add<M1IcePop>(ice, "IcePop");
-            pop.m_RootBg = Chapters.Add<Image>(pop, "Bg").rectTransform;
-            Chapters.Button(ice, "BtnPop", pop, "Btn_Open");
-            Chapters.Button(pop, "BtnZoom", pop, "Btn_PassScaleBig");
+            M1IcePop pop = ChapterPlay.Add<M1IcePop>(ice, "IcePop");
+            pop.m_RootBg = ChapterPlay.Add<Image>(pop, "Bg").rectTransform;
+            ChapterPlay.Button(ice, "BtnPop", pop, "Btn_Open");
+            ChapterPlay.Button(pop, "BtnZoom", pop, "Btn_PassScaleBig");
             pop.gameObject.SetActive(false);
-            Chapters.Begin(1);
+            ChapterPlay.Begin(1);
             try
             {
                 ice = Panel<M1IcePanel>("IcePanel");
@@ -196,9 +196,9 @@ namespace Game.Tests
                 ice.Btn_Open();
                 Assert.False(ice.IsOpen);
                 Assert.Equal(LanguageManager.GetText("Tips1001"), UIRoot.Instance.m_TopText.text);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>The phonograph plays once: it spins three seconds, then its room's cover fades and the chat starts; played again it skips to that.</summary>
@@ -206,20 +206,20 @@ namespace Game.Tests
         public void PhonographPlaysOnceThenSkipsStraightToTheRoom()
         {
             Mission1 m = Build();
-            M1Room3 room = Chapters.Add<M1Room3>(m, "Room3");
-            room.m_BackImage = Chapters.Add<Image>(room, "Back");
-            room.m_LiuShengJi = Chapters.Add<Image>(room, "Phonograph");
-            M2PhonographPanel panel = Chapters.Add<M2PhonographPanel>(room, "PhonographPanel");
+            M1Room3 room = ChapterPlay.Add<M1Room3>(m, "Room3");
+            room.m_BackImage = ChapterPlay.Add<Image>(room, "Back");
+            room.m_LiuShengJi = ChapterPlay.Add<Image>(room, "Phonograph");
+            M2PhonographPanel panel = ChapterPlay.Add<M2PhonographPanel>(room, "PhonographPanel");
             panel.m_pPanel = room;
             panel.m_IsDrakOpenClose = new[] { false, true };
             panel.m_BackImage = room.m_BackImage;
             panel.m_LiuShengJi = room.m_LiuShengJi;
-            panel.m_image = Chapters.Add<Image>(panel, "Record");
-            panel.m_RockerTr = Chapters.Add<Image>(panel, "Rocker").transform;
-            panel.m_BackObj = Chapters.Add<Image>(panel, "BackObj").gameObject;
-            panel.m_Particle = Chapters.Add<ParticleSystem>(panel, "Notes");
-            Chapters.Button(panel, "BtnPlay", panel, "Btn_Play");
-            Chapters.Begin(1, () => DataMgr.ExitSceneName = "Room3");
+            panel.m_image = ChapterPlay.Add<Image>(panel, "Record");
+            panel.m_RockerTr = ChapterPlay.Add<Image>(panel, "Rocker").transform;
+            panel.m_BackObj = ChapterPlay.Add<Image>(panel, "BackObj").gameObject;
+            panel.m_Particle = ChapterPlay.Add<ParticleSystem>(panel, "Notes");
+            ChapterPlay.Button(panel, "BtnPlay", panel, "Btn_Play");
+            ChapterPlay.Begin(1, () => DataMgr.ExitSceneName = "Room3");
             try
             {
                 room = (M1Room3)MissionManager.Instance.NowOpenScene;
@@ -237,7 +237,7 @@ namespace Game.Tests
                 Assert.False(panel.IsOpen);
                 Assert.False(room.m_BackImage.gameObject.activeSelf);
                 Assert.True(Window_Chat.GetWindow().IsOpen);
-                Chapters.Read();
+                ChapterPlay.Read();
                 Assert.True(DataMgr.IsDo("1039"));
 
                 panel.Btn_Open();
@@ -246,44 +246,44 @@ namespace Game.Tests
                 Program.Wait(1.1f);
                 Assert.False(room.m_BackImage.gameObject.activeSelf);
                 Assert.True(Window_Chat.GetWindow().IsOpen);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>Room 2's end: the role's last operation ends the puzzle and kills the role; the badge is shown and saved, its chat leads to the corridor at room 2's door, the bed opens chapter 2.</summary>
         [Fact]
         public void RoomTwoEndsWithTheBadgeAndTheBedOpensChapterTwo()
         {
-            Chapters.NextChapter(2);
+            ChapterPlay.NextChapter(2);
             Mission1 m = Build();
-            M1Corridor corridor = Chapters.Add<M1Corridor>(m, "过道Corridor");
-            Chapters.Add<DoorClass>(corridor, "DoorClass");
-            ScrollRect scroll = Chapters.Add<ScrollRect>(corridor, "Scroll View", typeof(CorridorScrollView));
+            M1Corridor corridor = ChapterPlay.Add<M1Corridor>(m, "过道Corridor");
+            ChapterPlay.Add<DoorClass>(corridor, "DoorClass");
+            ScrollRect scroll = ChapterPlay.Add<ScrollRect>(corridor, "Scroll View", typeof(CorridorScrollView));
             Transform viewport = Scene.Ui("Viewport", scroll.transform).transform;
             scroll.content = (RectTransform)Scene.Ui("Content", viewport).transform;
             Scene.Ui("BgGroup", scroll.content, typeof(ContentSizeFitter), typeof(ContentImmediate));
             Scene.Ui("FgGroup", viewport);
             M1Room2 room = m.GetComponentsInChildren<M1Room2>(true)[0];
-            room.m_RoleState.m_RoleGo = Chapters.Add<Image>(room, "Role").gameObject;
-            EndPuzzle1 end = Chapters.Add<EndPuzzle1>(room, "End");
+            room.m_RoleState.m_RoleGo = ChapterPlay.Add<Image>(room, "Role").gameObject;
+            EndPuzzle1 end = ChapterPlay.Add<EndPuzzle1>(room, "End");
             end.m_Room = room;
             end.m_OperationName = "Room2End";
-            OperationItem feed = Chapters.Add<OperationItem>(room.m_RoleState.m_RoleGo.transform, "Feed", typeof(Image));
+            OperationItem feed = ChapterPlay.Add<OperationItem>(room.m_RoleState.m_RoleGo.transform, "Feed", typeof(Image));
             feed.m_OperationName = "喂苍蝇";
             feed.m_NeedSelectItem.m_NeedSelectItemName = "RENRINEX_M2_CookedFly3";
             feed.m_DeleteItemNames = new[] { "RENRINEX_M2_CookedFly3" };
             feed.m_CompleteCall.m_CallBackEvent.AddPersistentListener(end, "OnSetEndPuzzleByRoleDie");
-            Chapters.Unfinished(1);
-            Chapters.Begin(1, () => DataMgr.ExitSceneName = "Room2");
+            ChapterPlay.Unfinished(1);
+            ChapterPlay.Begin(1, () => DataMgr.ExitSceneName = "Room2");
             try
             {
                 room = (M1Room2)MissionManager.Instance.NowOpenScene;
                 feed = room.GetComponentInChildren<OperationItem>();
                 Program.Click(feed.gameObject);
                 Assert.Equal(0, feed.m_Value);
-                Chapters.Give("RENRINEX_M2_CookedFly3");
-                Chapters.Pick("RENRINEX_M2_CookedFly3");
+                ChapterPlay.Give("RENRINEX_M2_CookedFly3");
+                ChapterPlay.Pick("RENRINEX_M2_CookedFly3");
                 Program.Click(feed.gameObject);
                 Program.Wait(0.1f);
                 Assert.True(DataMgr.IsDo("EndPuzzle"));
@@ -293,8 +293,8 @@ namespace Game.Tests
                 Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_M2_CookedFly3"));
                 Program.Wait(1.6f);
                 Assert.False(room.m_RoleState.m_RoleGo.activeSelf);
-                Chapters.TakeBadge();
-                Chapters.Read();
+                ChapterPlay.TakeBadge();
+                ChapterPlay.Read();
                 Assert.True(DataMgr.IsDo("C1"));
                 Program.Wait(1.3f);
                 Assert.IsType<M1Corridor>(MissionManager.Instance.NowOpenScene);
@@ -305,9 +305,9 @@ namespace Game.Tests
                 Program.Wait(10f);
                 Assert.Equal(2, GameDataManager.LastMission);
                 Assert.Equal(MissionName.Mission2, MissionManager.Instance.m_MissionNow.m_MissionName);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
     }
 }

@@ -15,11 +15,11 @@ namespace Game.Tests
 
         static Mission2 Build()
         {
-            Mission2 m = Chapters.Prefab<Mission2>("Mission2");
-            Chapters.Badge(m);
-            M2BedRoom bedroom = Chapters.Add<M2BedRoom>(m, "MainPanel");
-            Chapters.Add<Image>(bedroom, "TransitionImg");
-            Chapters.Button(bedroom, "Bed", bedroom, "Btn_BedClick");
+            Mission2 m = ChapterPlay.Prefab<Mission2>("Mission2");
+            ChapterPlay.Badge(m);
+            M2BedRoom bedroom = ChapterPlay.Add<M2BedRoom>(m, "MainPanel");
+            ChapterPlay.Add<Image>(bedroom, "TransitionImg");
+            ChapterPlay.Button(bedroom, "Bed", bedroom, "Btn_BedClick");
             m.m_UIScene = bedroom;
             return m;
         }
@@ -28,7 +28,7 @@ namespace Game.Tests
 
         static Image Hidden(Component parent, string name)
         {
-            Image image = Chapters.Add<Image>(parent, name);
+            Image image = ChapterPlay.Add<Image>(parent, name);
             image.color = new Color(1, 1, 1, 0);
             return image;
         }
@@ -36,23 +36,23 @@ namespace Game.Tests
         [Fact]
         public void OpeningOpensTheBedroomOrTheSavedRoom()
         {
-            Chapters.Add<M2Room2>(Build(), "Room2");
-            Mission2 m = (Mission2)Chapters.Begin(2);
+            ChapterPlay.Add<M2Room2>(Build(), "Room2");
+            Mission2 m = (Mission2)ChapterPlay.Begin(2);
             try
             {
                 Assert.Same(m.m_UIScene, MissionManager.Instance.NowOpenScene);
                 Assert.True(m.m_UIScene.IsOpen);
                 Assert.True(DataMgr.GetBool("RENRINEX_4"));
-                Chapters.NoErrors();
-                Chapters.Leave();
+                ChapterPlay.NoErrors();
+                ChapterPlay.Leave();
 
-                Chapters.Add<M2Room2>(Build(), "Room2");
-                m = (Mission2)Chapters.Begin(2, () => DataMgr.ExitSceneName = "Room2", clean: false);
+                ChapterPlay.Add<M2Room2>(Build(), "Room2");
+                m = (Mission2)ChapterPlay.Begin(2, () => DataMgr.ExitSceneName = "Room2", clean: false);
                 Assert.Equal("Room2", MissionManager.Instance.NowOpenScene.name);
                 Assert.False(m.m_UIScene.IsOpen);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>The juicer fills the cup only once the cup stands in it and is chosen in the bag.</summary>
@@ -60,15 +60,15 @@ namespace Game.Tests
         public void JuicerFillsOnlyThePlacedCupChosenInTheBag()
         {
             Mission2 m = Build();
-            M2JuicerPop pop = Chapters.Add<M2JuicerPop>(m, "JuicerPop");
-            M2JuicerPanel juicer = Chapters.Add<M2JuicerPanel>(pop, "JuicerPanel");
+            M2JuicerPop pop = ChapterPlay.Add<M2JuicerPop>(m, "JuicerPop");
+            M2JuicerPanel juicer = ChapterPlay.Add<M2JuicerPanel>(pop, "JuicerPanel");
             pop.m_JuicerPanel = juicer;
             juicer.m_cupImage = Hidden(juicer, "Cup");
             juicer.m_liquorImage = Hidden(juicer, "Liquor");
             juicer.m_fullLiquorImage = Hidden(juicer, "Full");
-            Chapters.Button(juicer, "BtnJuice", juicer, "JoinLiquor");
+            ChapterPlay.Button(juicer, "BtnJuice", juicer, "JoinLiquor");
             pop.gameObject.SetActive(false);
-            Chapters.Begin(2);
+            ChapterPlay.Begin(2);
             try
             {
                 pop = Part<M2JuicerPop>("JuicerPop");
@@ -76,18 +76,18 @@ namespace Game.Tests
                 GameObject press = juicer.transform.Find("BtnJuice").gameObject;
                 pop.Btn_Open();
                 Assert.True(juicer.IsOpen);
-                Chapters.Give("RENRINEX_Room3Item_Cup");
-                Chapters.Pick("RENRINEX_Room3Item_Cup");
+                ChapterPlay.Give("RENRINEX_Room3Item_Cup");
+                ChapterPlay.Pick("RENRINEX_Room3Item_Cup");
                 Program.Click(press);
                 Assert.False(DataMgr.IsDo("M3JoinLiquor"));
 
                 DataMgr.SaveDo("PutItemCupOk");
-                Chapters.Pick("RENRINEX_Room3Item_Cup");
+                ChapterPlay.Pick("RENRINEX_Room3Item_Cup");
                 Program.Click(press);
                 Assert.Equal(LanguageManager.GetText("Top2018"), UIRoot.Instance.m_TopText.text);
                 Assert.False(DataMgr.IsDo("M3JoinLiquor"));
 
-                Chapters.Pick("RENRINEX_Room3Item_Cup");
+                ChapterPlay.Pick("RENRINEX_Room3Item_Cup");
                 Program.Click(press);
                 Assert.True(DataMgr.IsDo("M3JoinLiquor"));
                 Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_Room3Item_Cup"));
@@ -96,9 +96,9 @@ namespace Game.Tests
                 Assert.Equal(1, juicer.m_fullLiquorImage.color.a, 2);
                 Assert.Equal(0, juicer.m_liquorImage.color.a, 2);
                 Assert.True(juicer.m_cupImage.raycastTarget);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>The app's code lock: a wrong code shakes and clears, ignoring keys meanwhile; the right one opens and saves it.</summary>
@@ -106,15 +106,15 @@ namespace Game.Tests
         public void AppLockOpensOnlyOnItsCode()
         {
             Mission2 m = Build();
-            M2LockTextSprClick app = Chapters.Add<M2LockTextSprClick>(m, "LockApp");
+            M2LockTextSprClick app = ChapterPlay.Add<M2LockTextSprClick>(m, "LockApp");
             app.m_OpreationName = "M2LockApp";
             app.m_Key = "0523";
-            app.m_Text = Chapters.Add<Text>(app, "Code");
-            app.m_Triggers = Chapters.Images(app, "Key", 10, true);
-            app.m_ObjActiveTrue = new[] { Chapters.Add<Image>(app, "Desktop").gameObject };
+            app.m_Text = ChapterPlay.Add<Text>(app, "Code");
+            app.m_Triggers = ChapterPlay.Images(app, "Key", 10, true);
+            app.m_ObjActiveTrue = new[] { ChapterPlay.Add<Image>(app, "Desktop").gameObject };
             app.m_ObjActiveTrue[0].SetActive(false);
             app.m_CompleteCall.m_CallBackEvent.AddPersistentListener(app, "DoSaveLockApp");
-            Chapters.Begin(2);
+            ChapterPlay.Begin(2);
             try
             {
                 app = Part<M2LockTextSprClick>("LockApp");
@@ -133,9 +133,9 @@ namespace Game.Tests
                 Assert.True(DataMgr.IsDo("LockApp"));
                 Assert.True(app.m_ObjActiveTrue[0].activeSelf);
                 Assert.All(app.m_Triggers, t => Assert.False(t.raycastTarget));
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>The tears are caught only in the empty cup: without a cup, or with a filled one, a tip says why.</summary>
@@ -143,33 +143,33 @@ namespace Game.Tests
         public void TearsAreCaughtOnlyInTheEmptyCup()
         {
             Mission2 m = Build();
-            M2TearOperationItem tears = Chapters.Add<M2TearOperationItem>(m, "Tears", typeof(Image));
+            M2TearOperationItem tears = ChapterPlay.Add<M2TearOperationItem>(m, "Tears", typeof(Image));
             tears.m_OperationName = "M2Tears";
             tears.m_NeedSelectItem.m_NeedSelectItemName = "RENRINEX_Room3Item_Cup";
             tears.m_GetItemNames = new[] { "RENRINEX_Room3Item_TearCup" };
             tears.m_DeleteItemNames = new[] { "RENRINEX_Room3Item_Cup" };
-            Chapters.Begin(2);
+            ChapterPlay.Begin(2);
             try
             {
                 tears = Part<M2TearOperationItem>("Tears");
                 Program.Click(tears.gameObject);
                 Assert.Equal(LanguageManager.GetText("需要一个收集的器材"), UIRoot.Instance.m_TopText.text);
-                Chapters.Give("RENRINEX_Room3Item_NosebleedCup");
-                Chapters.Pick("RENRINEX_Room3Item_NosebleedCup");
+                ChapterPlay.Give("RENRINEX_Room3Item_NosebleedCup");
+                ChapterPlay.Pick("RENRINEX_Room3Item_NosebleedCup");
                 Program.Click(tears.gameObject);
                 Assert.Equal(LanguageManager.GetText("Top2004"), UIRoot.Instance.m_TopText.text);
                 Assert.Equal(0, tears.m_Value);
 
-                Chapters.Give("RENRINEX_Room3Item_Cup");
-                Chapters.Pick("RENRINEX_Room3Item_Cup");
+                ChapterPlay.Give("RENRINEX_Room3Item_Cup");
+                ChapterPlay.Pick("RENRINEX_Room3Item_Cup");
                 Program.Click(tears.gameObject);
                 Program.Wait(0.1f);
                 Assert.Equal(1, tears.m_Value);
                 Assert.True(Window_Bag.GetWindow().HasItem("RENRINEX_Room3Item_TearCup"));
                 Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_Room3Item_Cup"));
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>
@@ -180,19 +180,19 @@ namespace Game.Tests
         public void BallGameInRoomFourIsWonByReachingTheRightWithoutThreeHits()
         {
             Mission2 m = Build();
-            M2Room4 room = Chapters.Add<M2Room4>(m, "Room4");
-            Chapters.Button(room, "Man", room, "Btn_ManClick");
-            room.m_ClickRoleGo = Chapters.Add<Image>(room, "ClickRole").gameObject;
-            room.m_SetCup = Chapters.Add<OperationItem>(room, "TableCup", typeof(Image));
+            M2Room4 room = ChapterPlay.Add<M2Room4>(m, "Room4");
+            ChapterPlay.Button(room, "Man", room, "Btn_ManClick");
+            room.m_ClickRoleGo = ChapterPlay.Add<Image>(room, "ClickRole").gameObject;
+            room.m_SetCup = ChapterPlay.Add<OperationItem>(room, "TableCup", typeof(Image));
             room.m_SetCup.m_OperationName = "M2TableCup";
-            room.m_RoomGame = Chapters.Add<M2Room4Game>(room, "Game", typeof(Image));
-            room.m_RoomGame.m_BallBig = Chapters.Add<Image>(room.m_RoomGame, "BallBig", typeof(M2Room4GameItem1), typeof(Collider2D));
-            room.m_RoomGame.m_BallSmall = Chapters.Add<Image>(room.m_RoomGame, "BallSmall", typeof(M2Room4GameItem), typeof(Collider2D));
-            Chapters.Add<Image>(room.m_RoomGame, "Left", typeof(Collider2D));
-            Chapters.Add<Image>(room.m_RoomGame, "LeftDir");
-            Chapters.Add<Image>(room.m_RoomGame, "RightDir");
+            room.m_RoomGame = ChapterPlay.Add<M2Room4Game>(room, "Game", typeof(Image));
+            room.m_RoomGame.m_BallBig = ChapterPlay.Add<Image>(room.m_RoomGame, "BallBig", typeof(M2Room4GameItem1), typeof(Collider2D));
+            room.m_RoomGame.m_BallSmall = ChapterPlay.Add<Image>(room.m_RoomGame, "BallSmall", typeof(M2Room4GameItem), typeof(Collider2D));
+            ChapterPlay.Add<Image>(room.m_RoomGame, "Left", typeof(Collider2D));
+            ChapterPlay.Add<Image>(room.m_RoomGame, "LeftDir");
+            ChapterPlay.Add<Image>(room.m_RoomGame, "RightDir");
             room.m_RoomGame.gameObject.SetActive(false);
-            Chapters.Begin(2, () => DataMgr.ExitSceneName = "Room4");
+            ChapterPlay.Begin(2, () => DataMgr.ExitSceneName = "Room4");
             try
             {
                 room = (M2Room4)MissionManager.Instance.NowOpenScene;
@@ -208,14 +208,14 @@ namespace Game.Tests
                 void Hit() => game.m_BallSmall.gameObject.SendMessage("OnTriggerEnter2D", game.m_BallBig.GetComponent<Collider2D>());
 
                 Program.Click(man);
-                Chapters.Read();
+                ChapterPlay.Read();
                 Assert.True(DataMgr.IsDo("20593"));
                 Assert.False(game.gameObject.activeSelf);
 
-                Chapters.Give("RENRINEX_Room3Item_LiquorCup");
-                Chapters.Pick("RENRINEX_Room3Item_LiquorCup");
+                ChapterPlay.Give("RENRINEX_Room3Item_LiquorCup");
+                ChapterPlay.Pick("RENRINEX_Room3Item_LiquorCup");
                 Program.Click(man);
-                Chapters.Read(0);
+                ChapterPlay.Read(0);
                 Assert.True(game.gameObject.activeSelf);
                 Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_Room3Item_LiquorCup"));
                 Assert.Equal(1, room.m_SetCup.m_Value);
@@ -236,22 +236,22 @@ namespace Game.Tests
                 Program.Click("GameManager/UIRoot(Clone)/Region/Panels/Depth3/Window_CW(Clone)/Dialog/YesNo/BtnNo");
                 Program.Wait(0.1f);
                 Assert.False(game.gameObject.activeSelf);
-                Chapters.Read();
+                ChapterPlay.Read();
                 Assert.True(DataMgr.IsDo("20597"));
 
-                Chapters.Give("RENRINEX_Room3Item_LiquorCup");
-                Chapters.Pick("RENRINEX_Room3Item_LiquorCup");
+                ChapterPlay.Give("RENRINEX_Room3Item_LiquorCup");
+                ChapterPlay.Pick("RENRINEX_Room3Item_LiquorCup");
                 Program.Click(man);
-                Chapters.Read(0);
+                ChapterPlay.Read(0);
                 Assert.Equal(-381, game.m_BallSmall.rectTransform.anchoredPosition.x);
                 Press("RightDir");
                 Program.Wait(2.2f);
                 Assert.False(game.gameObject.activeSelf);
-                Chapters.Read();
+                ChapterPlay.Read();
                 Assert.True(DataMgr.IsDo("20598"));
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>
@@ -261,14 +261,14 @@ namespace Game.Tests
         [Fact]
         public void RoomThreeDrinkEndsThePuzzleAndTheBadPillGivesTheBadge()
         {
-            Chapters.Camera();
+            ChapterPlay.Camera();
             void Room3()
             {
-                Chapters.NextChapter(3);
-                M2Room3 built = Chapters.Add<M2Room3>(Build(), "Room3");
-                built.m_Top1017 = Chapters.Add<Image>(built, "Top1017");
-                built.m_RoleState.m_RoleGo = Chapters.Add<Image>(built, "Role").gameObject;
-                EndClickTip tip = Chapters.Add<EndClickTip>(built, "EndTip", typeof(Image));
+                ChapterPlay.NextChapter(3);
+                M2Room3 built = ChapterPlay.Add<M2Room3>(Build(), "Room3");
+                built.m_Top1017 = ChapterPlay.Add<Image>(built, "Top1017");
+                built.m_RoleState.m_RoleGo = ChapterPlay.Add<Image>(built, "Role").gameObject;
+                EndClickTip tip = ChapterPlay.Add<EndClickTip>(built, "EndTip", typeof(Image));
                 tip.m_Room = built;
                 tip.m_IsMainRoom = true;
                 tip.GetComponent<Image>().raycastTarget = false;
@@ -276,17 +276,17 @@ namespace Game.Tests
             Room3();
             void Prepare()
             {
-                Chapters.Unfinished(2);
+                ChapterPlay.Unfinished(2);
                 DataMgr.ExitSceneName = "Room3";
                 DataMgr.SaveDo("第二次接酒");
                 GameDataManager.SaveGetBagData("RENRINEX_Room3Item_LiquorCup");
                 GameDataManager.SaveGetBagData("RENRINEX_Pills");
             }
-            Chapters.Begin(2, Prepare);
+            ChapterPlay.Begin(2, Prepare);
             try
             {
                 M2Room3 room = (M2Room3)MissionManager.Instance.NowOpenScene;
-                Chapters.Read(1);
+                ChapterPlay.Read(1);
                 Assert.True(DataMgr.IsDo("EndPuzzle"));
                 Assert.Equal("1", GameDataManager.GetSetttingData("EndPuzzle2", ""));
                 Assert.False(room.m_Top1017.raycastTarget);
@@ -298,13 +298,13 @@ namespace Game.Tests
                 Assert.True(endTip.GetComponent<Image>().raycastTarget);
                 Program.Click(endTip);
                 Assert.Equal("当前,点击角色对话,没有完成的条件", Window_Common.GetWindow().m_TestText.text);
-                Chapters.NoErrors();
-                Chapters.Leave();
+                ChapterPlay.NoErrors();
+                ChapterPlay.Leave();
 
                 Room3();
-                Chapters.Begin(2, Prepare);
+                ChapterPlay.Begin(2, Prepare);
                 room = (M2Room3)MissionManager.Instance.NowOpenScene;
-                Chapters.Read(0);
+                ChapterPlay.Read(0);
                 Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_Pills"));
                 Assert.True(UIRoot.Instance.m_GameTouchGo.activeSelf);
                 Program.Wait(4.1f);
@@ -314,8 +314,8 @@ namespace Game.Tests
                 Window_Common.GetWindow().m_TestText.text = "";
                 Program.Click(room.transform.Find("EndTip").gameObject);
                 Assert.Equal("", Window_Common.GetWindow().m_TestText.text);
-                Chapters.TakeBadge();
-                Chapters.Read();
+                ChapterPlay.TakeBadge();
+                ChapterPlay.Read();
                 Assert.True(DataMgr.IsDo("C2"));
 
                 MissionManager.Instance.OpenMissionSceneByName("MainPanel", false);
@@ -323,9 +323,9 @@ namespace Game.Tests
                 Program.Wait(10f);
                 Assert.Equal(3, GameDataManager.LastMission);
                 Assert.Equal(MissionName.Mission3, MissionManager.Instance.m_MissionNow.m_MissionName);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
     }
 }

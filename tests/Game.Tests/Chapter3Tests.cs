@@ -15,11 +15,11 @@ namespace Game.Tests
         /// <summary>Chapter 3's prefab: there is no Mission3 class, so its root holds Mission2, whose opening (the saved scene or its own) fits any chapter.</summary>
         static Mission2 Build()
         {
-            Mission2 m = Chapters.Prefab<Mission2>("Mission3");
-            Chapters.Badge(m);
-            M3MainPanel bedroom = Chapters.Add<M3MainPanel>(m, "MainPanel");
-            Chapters.Add<Image>(bedroom, "TransitionImg");
-            Chapters.Button(bedroom, "Bed", bedroom, "Btn_BedClick");
+            Mission2 m = ChapterPlay.Prefab<Mission2>("Mission3");
+            ChapterPlay.Badge(m);
+            M3MainPanel bedroom = ChapterPlay.Add<M3MainPanel>(m, "MainPanel");
+            ChapterPlay.Add<Image>(bedroom, "TransitionImg");
+            ChapterPlay.Button(bedroom, "Bed", bedroom, "Btn_BedClick");
             m.m_UIScene = bedroom;
             return m;
         }
@@ -35,7 +35,7 @@ namespace Game.Tests
         public void OpeningOpensChapterThreesBedroomThroughMissionTwo()
         {
             Build();
-            Mission2 m = (Mission2)Chapters.Begin(3);
+            Mission2 m = (Mission2)ChapterPlay.Begin(3);
             try
             {
                 Assert.Equal(MissionName.Mission3, m.m_MissionName);
@@ -43,9 +43,9 @@ namespace Game.Tests
                 Assert.Equal(3, GameDataManager.LastMission);
                 Assert.Equal("MainPanel", DataMgr.GetString("ExitSceneName3"));
                 Assert.True(DataMgr.GetBool("RENRINEX_4"));
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>Each ring turns an eighth a tap; the globe opens when all three stand at the key, after its ball fades.</summary>
@@ -53,15 +53,15 @@ namespace Game.Tests
         public void CelestialGlobeOpensWhenEveryRingStandsAtTheKey()
         {
             Mission2 m = Build();
-            M3CelestialGlobeLock globe = Chapters.Add<M3CelestialGlobeLock>(m, "Globe");
+            M3CelestialGlobeLock globe = ChapterPlay.Add<M3CelestialGlobeLock>(m, "Globe");
             globe.m_OpreationName = "M3Globe";
             globe.m_MaxKey = 8;
             globe.m_Key = new[] { 2, 5, 7 };
-            globe.m_Triggers = Chapters.Images(globe, "Ring", 3, true);
+            globe.m_Triggers = ChapterPlay.Images(globe, "Ring", 3, true);
             globe.m_Trans = globe.m_Triggers.Select(t => t.rectTransform).ToArray();
-            globe.m_Gear = Chapters.Images(globe, "Gear", 2).Select(g => g.rectTransform).ToArray();
-            globe.m_ballImage = Chapters.Add<Image>(globe, "Ball");
-            Chapters.Begin(3);
+            globe.m_Gear = ChapterPlay.Images(globe, "Gear", 2).Select(g => g.rectTransform).ToArray();
+            globe.m_ballImage = ChapterPlay.Add<Image>(globe, "Ball");
+            ChapterPlay.Begin(3);
             try
             {
                 globe = Part<M3CelestialGlobeLock>("Globe");
@@ -78,9 +78,9 @@ namespace Game.Tests
                 Assert.True(DataMgr.IsDo("M3Globe"));
                 Assert.Equal(0, globe.m_ballImage.color.a, 2);
                 Assert.All(globe.m_Triggers, t => Assert.False(t.raycastTarget));
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>The needle swings while a direction is set; each check must catch it near the next key angle. A miss stops it, blinks and starts over.</summary>
@@ -88,19 +88,19 @@ namespace Game.Tests
         public void HeartMonitorOpensOnlyWhenEachCheckCatchesTheNeedleAtItsAngle()
         {
             Mission2 m = Build();
-            M3ECGLock ecg = Chapters.Add<M3ECGLock>(m, "ECG", typeof(Animator));
+            M3ECGLock ecg = ChapterPlay.Add<M3ECGLock>(m, "ECG", typeof(Animator));
             ecg.m_OpreationName = "M3ECG";
             ecg.m_Key = new[] { 90f, 180f };
             ecg.m_Animator = ecg.GetComponent<Animator>();
-            ecg.m_RoateRt = Chapters.Add<Image>(ecg, "Needle").rectTransform;
-            ecg.m_DirRt = Chapters.Add<Image>(ecg, "Dir").rectTransform;
-            ecg.m_ECGImage = Chapters.Add<Image>(ecg, "Wave");
+            ecg.m_RoateRt = ChapterPlay.Add<Image>(ecg, "Needle").rectTransform;
+            ecg.m_DirRt = ChapterPlay.Add<Image>(ecg, "Dir").rectTransform;
+            ecg.m_ECGImage = ChapterPlay.Add<Image>(ecg, "Wave");
             ecg.m_ECGSprs = new[] { new Sprite { name = "calm" }, new Sprite { name = "beat" } };
             ecg.m_SprDots = new[] { new Sprite { name = "off" }, new Sprite { name = "on" } };
-            ecg.m_Dots = Chapters.Images(ecg, "Dot", 2);
-            Chapters.Button(ecg, "BtnDir", ecg, "Btn_RoateDir");
-            Chapters.Button(ecg, "BtnCheck", ecg, "Btn_Check");
-            Chapters.Begin(3);
+            ecg.m_Dots = ChapterPlay.Images(ecg, "Dot", 2);
+            ChapterPlay.Button(ecg, "BtnDir", ecg, "Btn_RoateDir");
+            ChapterPlay.Button(ecg, "BtnCheck", ecg, "Btn_Check");
+            ChapterPlay.Begin(3);
             try
             {
                 ecg = Part<M3ECGLock>("ECG");
@@ -132,9 +132,9 @@ namespace Game.Tests
                 float z = ecg.m_RoateRt.eulerAngles.z;
                 Program.Wait(0.5f);
                 Assert.Equal(z, ecg.m_RoateRt.eulerAngles.z);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>The gear lock opens when both parts slid to the key, then its gears keep turning.</summary>
@@ -142,15 +142,15 @@ namespace Game.Tests
         public void GearLockOpensAtTheKeyAndTurnsItsGears()
         {
             Mission2 m = Build();
-            M3GearGameLock gears = Chapters.Add<M3GearGameLock>(m, "GearLock");
+            M3GearGameLock gears = ChapterPlay.Add<M3GearGameLock>(m, "GearLock");
             gears.m_OpreationName = "M3Gear";
             gears.m_MaxKey = 4;
             gears.m_Key = new[] { 1, 3 };
             gears.m_Distance = new Vector2(0, 40);
-            gears.m_Triggers = Chapters.Images(gears, "Slide", 2, true);
+            gears.m_Triggers = ChapterPlay.Images(gears, "Slide", 2, true);
             gears.m_MoveTrans = gears.m_Triggers.Select(t => t.rectTransform).ToArray();
-            gears.m_gearImage = Chapters.Images(gears, "Gear", 2);
-            Chapters.Begin(3);
+            gears.m_gearImage = ChapterPlay.Images(gears, "Gear", 2);
+            ChapterPlay.Begin(3);
             try
             {
                 gears = Part<M3GearGameLock>("GearLock");
@@ -166,9 +166,9 @@ namespace Game.Tests
                 Program.Wait(0.25f);
                 Assert.Equal(new Vector2(0, 40), gears.m_MoveTrans[0].anchoredPosition);
                 Assert.NotEqual(0, gears.m_gearImage[0].rectTransform.eulerAngles.z);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>The radio's dials move their lines; the right frequencies open it only once the blank tape is in, after its sparkle.</summary>
@@ -176,17 +176,17 @@ namespace Game.Tests
         public void RadioOpensOnTheRightDialsOnlyWithTheBlankTape()
         {
             Mission2 m = Build();
-            M3RadioLock radio = Chapters.Add<M3RadioLock>(m, "Radio");
+            M3RadioLock radio = ChapterPlay.Add<M3RadioLock>(m, "Radio");
             radio.m_OpreationName = "M3Radio";
             radio.m_MaxKey = 10;
             radio.m_Key = new[] { 4, 7 };
-            radio.m_Triggers = Chapters.Images(radio, "Dial", 2, true);
-            radio.m_LineTrans = Chapters.Images(radio, "Line", 2).Select(l => l.rectTransform).ToArray();
+            radio.m_Triggers = ChapterPlay.Images(radio, "Dial", 2, true);
+            radio.m_LineTrans = ChapterPlay.Images(radio, "Line", 2).Select(l => l.rectTransform).ToArray();
             radio.m_LineMoveLength = 20;
-            radio.m_TapeImage = Chapters.Add<Image>(radio, "Tape");
-            radio.m_ParticleGo = Chapters.Add<Image>(radio, "Sparkle").gameObject;
+            radio.m_TapeImage = ChapterPlay.Add<Image>(radio, "Tape");
+            radio.m_ParticleGo = ChapterPlay.Add<Image>(radio, "Sparkle").gameObject;
             radio.m_ParticleGo.SetActive(false);
-            Chapters.Begin(3);
+            ChapterPlay.Begin(3);
             try
             {
                 radio = Part<M3RadioLock>("Radio");
@@ -208,9 +208,9 @@ namespace Game.Tests
                 Assert.True(DataMgr.IsDo("M3Radio"));
                 Assert.False(radio.m_ParticleGo.activeSelf);
                 Assert.Equal(100, radio.m_TapeImage.rectTransform.anchoredPosition.y, 1);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>
@@ -221,16 +221,16 @@ namespace Game.Tests
         public void CashCowCoinLockOpensWithExactlyTheRightCoins()
         {
             Mission2 m = Build();
-            M3CashCow cow = Chapters.Add<M3CashCow>(m, "CashCow");
+            M3CashCow cow = ChapterPlay.Add<M3CashCow>(m, "CashCow");
             cow.m_OperationName = "M3CashCow";
-            M3LockGold lockGold = Chapters.Add<M3LockGold>(cow, "LockGold");
+            M3LockGold lockGold = ChapterPlay.Add<M3LockGold>(cow, "LockGold");
             lockGold.m_OpreationName = "M3LockGold";
-            lockGold.m_LeftRt = Chapters.Add<Image>(lockGold, "Left").rectTransform;
-            lockGold.m_RightRt = Chapters.Add<Image>(lockGold, "Right").rectTransform;
+            lockGold.m_LeftRt = ChapterPlay.Add<Image>(lockGold, "Left").rectTransform;
+            lockGold.m_RightRt = ChapterPlay.Add<Image>(lockGold, "Right").rectTransform;
             foreach (string coin in new[] { "Left_1", "Left_3", "Left_9", "Right_5", "Right_11" })
-                Chapters.Add<M3GetSetGold>(coin.StartsWith("Left") ? lockGold.m_LeftRt : lockGold.m_RightRt, coin, typeof(Image)).m_OperationName = coin;
+                ChapterPlay.Add<M3GetSetGold>(coin.StartsWith("Left") ? lockGold.m_LeftRt : lockGold.m_RightRt, coin, typeof(Image)).m_OperationName = coin;
             cow.m_CompleteOpenTip = new CompleteClickTip { m_TipID = "Tips1002", m_Operation = new OperationBase[0], m_LockBase = new LockBase[] { lockGold }, m_OperationName = new string[0] };
-            Chapters.Begin(3);
+            ChapterPlay.Begin(3);
             try
             {
                 cow = Part<M3CashCow>("CashCow");
@@ -256,9 +256,9 @@ namespace Game.Tests
                 cow.Btn_Open();
                 Assert.False(cow.IsOpen);
                 Assert.Equal(LanguageManager.GetText("Tips1002"), UIRoot.Instance.m_TopText.text);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>The balance takes the book, the tape and the photo, each with its chat, tilting toward level; any other item only gets a remark.</summary>
@@ -266,17 +266,17 @@ namespace Game.Tests
         public void BalanceLevelsWhenTheBookTheTapeAndThePhotoAreOnIt()
         {
             Mission2 m = Build();
-            M3PutItems balance = Chapters.Add<M3PutItems>(m, "Balance", typeof(Image));
+            M3PutItems balance = ChapterPlay.Add<M3PutItems>(m, "Balance", typeof(Image));
             balance.m_OperationName = "M3Balance";
-            balance.m_BalanceBeam = Chapters.Add<Image>(balance, "Beam").rectTransform;
-            balance.m_BalanceBeamLeft = Chapters.Add<Image>(balance.m_BalanceBeam, "PanLeft").rectTransform;
-            balance.m_BalanceBeamRight = Chapters.Add<Image>(balance.m_BalanceBeam, "PanRight").rectTransform;
+            balance.m_BalanceBeam = ChapterPlay.Add<Image>(balance, "Beam").rectTransform;
+            balance.m_BalanceBeamLeft = ChapterPlay.Add<Image>(balance.m_BalanceBeam, "PanLeft").rectTransform;
+            balance.m_BalanceBeamRight = ChapterPlay.Add<Image>(balance.m_BalanceBeam, "PanRight").rectTransform;
             string[] items = { "RENRINEX_D3Book", "RENRINEX_D3Tape", "RENRINEX_D3Photo" };
-            balance.m_PutItems = items.Select(i => new PutItem { m_ShowImage = Chapters.Add<Image>(balance, "Show" + i), m_putOperationName = "Put" + i, m_NeedSelectItemName = i }).ToArray();
-            balance.m_SamllItems = items.Select(i => Chapters.Add<Image>(balance, "Small" + i).gameObject).ToArray();
+            balance.m_PutItems = items.Select(i => new PutItem { m_ShowImage = ChapterPlay.Add<Image>(balance, "Show" + i), m_putOperationName = "Put" + i, m_NeedSelectItemName = i }).ToArray();
+            balance.m_SamllItems = items.Select(i => ChapterPlay.Add<Image>(balance, "Small" + i).gameObject).ToArray();
             foreach (PutItem p in balance.m_PutItems) p.m_ShowImage.gameObject.SetActive(false);
             foreach (GameObject s in balance.m_SamllItems) s.SetActive(false);
-            Chapters.Begin(3);
+            ChapterPlay.Begin(3);
             try
             {
                 balance = Part<M3PutItems>("Balance");
@@ -284,29 +284,29 @@ namespace Game.Tests
                 Assert.Equal(354, balance.m_BalanceBeam.localEulerAngles.z, 1);
                 Tap(balance);
                 Assert.False(Window_Chat.GetWindow()?.IsOpen ?? false);
-                foreach (string i in items.Append("RENRINEX_D4Drive")) Chapters.Give(i);
-                Chapters.Pick("RENRINEX_D4Drive");
+                foreach (string i in items.Append("RENRINEX_D4Drive")) ChapterPlay.Give(i);
+                ChapterPlay.Pick("RENRINEX_D4Drive");
                 Tap(balance);
-                Chapters.Read();
+                ChapterPlay.Read();
                 Assert.True(DataMgr.IsDo("3035"));
 
                 string[] chats = { "3029", "3028", "3030" };
                 for (int i = 0; i < 3; i++)
                 {
-                    Chapters.Pick(items[i]);
+                    ChapterPlay.Pick(items[i]);
                     Tap(balance);
                     Assert.True(DataMgr.IsDo("Put" + items[i]));
                     Assert.True(balance.m_PutItems[i].m_ShowImage.gameObject.activeSelf && balance.m_SamllItems[i].activeSelf);
                     Assert.False(Window_Bag.GetWindow().HasItem(items[i]));
-                    Chapters.Read();
+                    ChapterPlay.Read();
                     Assert.True(DataMgr.IsDo(chats[i]));
                     Program.Wait(0.6f);
                     Assert.Equal(i == 2 ? 0 : 354 + 2 * (i + 1), balance.m_BalanceBeam.localEulerAngles.z, 1);
                 }
                 Assert.Equal(1, balance.m_Value);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
 
         /// <summary>
@@ -316,26 +316,26 @@ namespace Game.Tests
         [Fact]
         public void AlarmClockEndsTheChapterWithTheBadgeAndTheBedOpensChapterFour()
         {
-            Chapters.Camera();
+            ChapterPlay.Camera();
             void Room4()
             {
-                Chapters.NextChapter(4);
+                ChapterPlay.NextChapter(4);
                 Mission2 m = Build();
-                M3Room4 room = Chapters.Add<M3Room4>(m, "Room4");
-                room.m_RoleState.m_RoleGo = Chapters.Add<Image>(room, "Role").gameObject;
-                PopBase pop = Chapters.Add<PopBase>(room, "ClockPop");
-                M3AlarmClockPanel clock = Chapters.Add<M3AlarmClockPanel>(pop, "AlarmClock");
+                M3Room4 room = ChapterPlay.Add<M3Room4>(m, "Room4");
+                room.m_RoleState.m_RoleGo = ChapterPlay.Add<Image>(room, "Role").gameObject;
+                PopBase pop = ChapterPlay.Add<PopBase>(room, "ClockPop");
+                M3AlarmClockPanel clock = ChapterPlay.Add<M3AlarmClockPanel>(pop, "AlarmClock");
                 clock.m_room4 = room;
                 clock.m_PopBase = pop;
-                clock.m_ClockPointer = Chapters.Add<Image>(clock, "Pointer").rectTransform;
-                Chapters.Button(clock, "BtnTurn", clock, "PointerRoate");
-                M3BedRoom dayBedroom = Chapters.Add<M3BedRoom>(m, "BedRoom");
-                dayBedroom.m_BedBtn = Chapters.Button(dayBedroom, "Bed", dayBedroom, "Btn_BedClick").gameObject;
+                clock.m_ClockPointer = ChapterPlay.Add<Image>(clock, "Pointer").rectTransform;
+                ChapterPlay.Button(clock, "BtnTurn", clock, "PointerRoate");
+                M3BedRoom dayBedroom = ChapterPlay.Add<M3BedRoom>(m, "BedRoom");
+                dayBedroom.m_BedBtn = ChapterPlay.Button(dayBedroom, "Bed", dayBedroom, "Btn_BedClick").gameObject;
             }
             void Turn(string answer)
             {
-                Chapters.Unfinished(3);
-                Chapters.Begin(3, () => { DataMgr.ExitSceneName = "Room4"; DataMgr.SaveDo(answer); });
+                ChapterPlay.Unfinished(3);
+                ChapterPlay.Begin(3, () => { DataMgr.ExitSceneName = "Room4"; DataMgr.SaveDo(answer); });
                 M3AlarmClockPanel clock = Part<M3AlarmClockPanel>("AlarmClock");
                 PopBase pop = clock.m_PopBase;
                 pop.Btn_Open();
@@ -344,7 +344,7 @@ namespace Game.Tests
                 Assert.True(UIRoot.Instance.m_UITouchGo.activeSelf);
                 Program.Wait(4.1f);
                 Assert.False(UIRoot.Instance.m_UITouchGo.activeSelf);
-                Chapters.Read();
+                ChapterPlay.Read();
                 Assert.False(pop.gameObject.activeSelf);
                 Assert.True(DataMgr.IsDo("EndPuzzle"));
                 Assert.Equal("1", GameDataManager.GetSetttingData("EndPuzzle3", ""));
@@ -356,16 +356,16 @@ namespace Game.Tests
                 Assert.True(DataMgr.IsDo("3034"));
                 Assert.False(((NormalRoomBase)MissionManager.Instance.NowOpenScene).GetRoleDie());
                 Assert.DoesNotContain("4", GameDataManager.GetAllBadge());
-                Chapters.NoErrors();
-                Chapters.Leave();
+                ChapterPlay.NoErrors();
+                ChapterPlay.Leave();
 
                 Room4();
                 Turn("L_3008");
                 Assert.True(DataMgr.IsDo("3033"));
                 Assert.True(((NormalRoomBase)MissionManager.Instance.NowOpenScene).GetRoleDie());
                 Assert.Contains("4", GameDataManager.GetAllBadge());
-                Chapters.TakeBadge();
-                Chapters.Read();
+                ChapterPlay.TakeBadge();
+                ChapterPlay.Read();
                 Assert.True(DataMgr.IsDo("C3"));
 
                 MissionManager.Instance.OpenMissionSceneByName("BedRoom", false);
@@ -381,9 +381,9 @@ namespace Game.Tests
                 Program.Wait(10f);
                 Assert.Equal(4, GameDataManager.LastMission);
                 Assert.Equal(MissionName.Mission4, MissionManager.Instance.m_MissionNow.m_MissionName);
-                Chapters.NoErrors();
+                ChapterPlay.NoErrors();
             }
-            finally { Chapters.Leave(); }
+            finally { ChapterPlay.Leave(); }
         }
     }
 }
