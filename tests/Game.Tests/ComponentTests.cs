@@ -231,13 +231,13 @@ namespace Game.Tests
                 saved.m_ParagraphId = "14";
                 root.Find("Radio").GetComponent<ComponentChargeChat>().m_IsSave = false;
                 ComponentTipChat poster = Chapter.Add<ComponentTipChat>("Poster", root, typeof(Image));
-                poster.m_FirstChatId = "1001";
+                poster.m_FirstChatId = "1039";
                 poster.m_NextTopTipId = "Top1001";
                 ComponentTipChat note = Chapter.Add<ComponentTipChat>("Note", root, typeof(Image));
                 note.m_FirstChatId = "1007";
                 ComponentLockChat lockChat = Hidden<ComponentLockChat>("LockChat", root);
                 lockChat.m_Lock = Lock("Box", root);
-                lockChat.m_ParagraphId = "1008";
+                lockChat.m_ParagraphId = "1056";
             }, restart =>
             {
                 Program.Click(Obj("Radio"));
