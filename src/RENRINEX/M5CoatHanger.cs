@@ -35,8 +35,7 @@ namespace RENRINEX
             {
                 m_Triggers[i].sprite = m_Sprites[m_MyKey[i]];
             }
-            // A copy of the starting order is kept so reset and close can restore it; m_MyKey
-            // itself is not restored.
+            // A copy of the starting order is kept so reset and close can restore it.
             m_initKey = new int[m_MyKey.Length];
             m_MyKey.CopyTo(m_initKey, 0);
             base.CloseInit();
@@ -95,6 +94,7 @@ namespace RENRINEX
                 m_Triggers[chooseIndex].rectTransform.Find("shadowImage").GetComponent<Image>().Shadow(0f);
             }
             chooseIndex = -1;
+            m_initKey.CopyTo(m_MyKey, 0);
             for (int i = 0; i < m_Triggers.Length; i++)
             {
                 m_Triggers[i].sprite = m_Sprites[m_initKey[i]];
@@ -121,6 +121,7 @@ namespace RENRINEX
                     m_Triggers[chooseIndex].rectTransform.Find("shadowImage").GetComponent<Image>().Shadow(0f);
                 }
                 chooseIndex = -1;
+                m_initKey.CopyTo(m_MyKey, 0);
                 for (int i = 0; i < m_Triggers.Length; i++)
                 {
                     m_Triggers[i].sprite = m_Sprites[m_initKey[i]];

@@ -198,7 +198,7 @@ namespace RENRINEX
             {
                 if (!string.IsNullOrEmpty(m_SetFloatingTextId))
                 {
-                    UIRoot.Instance.ShowTop(m_SetFloatingTextId);
+                    UIRoot.Instance.ShowTopID(m_SetFloatingTextId);
                 }
             }
         }

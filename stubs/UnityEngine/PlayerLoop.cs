@@ -350,7 +350,7 @@ namespace UnityEngine
                 case Delegate d:
                     var list = d.GetInvocationList().Select(x => x.Target != null && map.TryGetValue(x.Target, out var nt) ? Delegate.CreateDelegate(x.GetType(), nt, x.Method) : x).ToArray();
                     return Delegate.Combine(list);
-                case Array a:
+                case Array a when a.Rank == 1: // Unity serializes no other arrays: a clone keeps its own initial value
                     if (map.TryGetValue(a, out m)) return m;
                     var r = Array.CreateInstance(a.GetType().GetElementType(), a.Length); map[a] = r;
                     for (int i = 0; i < a.Length; i++) r.SetValue(CopyElem(a.GetValue(i), map), i);
