@@ -15,40 +15,40 @@ namespace Game.Tests
     {
         public Chapter4Tests(GameFixture game) { }
 
-        static Image Img(string name, Transform parent) => Chapter.Img(name, parent);
+        static Image Img(string name, Transform parent) => ChapterRun.Img(name, parent);
 
         /// <summary>The bedroom ("MainPanel", the mission's first scene) with the switches, the thermometer's states and the bed.</summary>
         static M4BedRoom Bedroom(Transform root)
         {
-            M4BedRoom bed = Chapter.Go("MainPanel", root).AddComponent<M4BedRoom>();
+            M4BedRoom bed = ChapterRun.Go("MainPanel", root).AddComponent<M4BedRoom>();
             Transform t = bed.transform;
             // The base temperature the scene holds: the one at which the chapter's 21°, 30° and 33° checks can all be reached.
             bed.m_temperature = 21;
             bed.m_fanImage = Img("Fan", t);
-            bed.m_fanSwitch = Chapter.Btn("FanSwitch", t, bed, "Btn_FanSwitch").GetComponent<Image>();
-            bed.m_HeatingSwitch = Chapter.Btn("HeatingSwitch", t, bed, "Btn_HeatingSwitch").GetComponent<Image>();
-            Chapter.Btn("AirSwitch", t, bed, "Btn_AirSwitch");
+            bed.m_fanSwitch = ChapterRun.Btn("FanSwitch", t, bed, "Btn_FanSwitch").GetComponent<Image>();
+            bed.m_HeatingSwitch = ChapterRun.Btn("HeatingSwitch", t, bed, "Btn_HeatingSwitch").GetComponent<Image>();
+            ChapterRun.Btn("AirSwitch", t, bed, "Btn_AirSwitch");
             bed.m_heatingImage = Img("Heating", t);
             bed.m_airLedImage = Img("AirLed", t);
             bed.m_ElectricFanLine = Img("FanLine", t);
             bed.m_temperatureControllerLib = Img("ControllerLid", t);
-            bed.m_OpenGo = Chapter.Go("Warm", t);
-            bed.m_CloseGo = Chapter.Go("Cold", t);
-            bed.m_OpenDoor = Chapter.Go("OpenDoor", t);
+            bed.m_OpenGo = ChapterRun.Go("Warm", t);
+            bed.m_CloseGo = ChapterRun.Go("Cold", t);
+            bed.m_OpenDoor = ChapterRun.Go("OpenDoor", t);
             bed.m_OpenDoor.SetActive(false);
-            bed.m_BedBtn = Chapter.Btn("Bed", t, bed, "Btn_BedClick").gameObject;
+            bed.m_BedBtn = ChapterRun.Btn("Bed", t, bed, "Btn_BedClick").gameObject;
             Img("TransitionImg", t).gameObject.SetActive(false);
             root.gameObject.AddComponent<Mission4>().m_UIScene = bed;
             return bed;
         }
 
-        static T Part<T>(string path) => Chapter.Part<T>(path);
-        static void Tap(string path) { Assert.True(Program.Click(Chapter.Now.transform.Find(path).gameObject)); Program.Wait(2); }
+        static T Part<T>(string path) => ChapterRun.Part<T>(path);
+        static void Tap(string path) { Assert.True(Program.Click(ChapterRun.Now.transform.Find(path).gameObject)); Program.Wait(2); }
 
         [Fact]
         public void OpeningShowsTheBedroomThenTheSceneLeftLastAndReportsLevel6()
         {
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M4BedRoom bed = Part<M4BedRoom>("MainPanel");
                 Assert.Same(bed, MissionManager.Instance.NowOpenScene);
@@ -57,32 +57,32 @@ namespace Game.Tests
                 Assert.True(DataMgr.GetBool("RENRINEX_6"));
                 Assert.True(bed.m_CloseGo.activeSelf && !bed.m_OpenGo.activeSelf);
 
-                Assert.True(Program.Click(Chapter.Now.transform.Find("MainPanel/GoRoom4").gameObject));
+                Assert.True(Program.Click(ChapterRun.Now.transform.Find("MainPanel/GoRoom4").gameObject));
                 Program.Wait(2);
                 Assert.Equal("Room4", MissionManager.Instance.NowOpenScene.name);
                 Assert.False(bed.gameObject.activeSelf);
 
                 // Started again, the chapter opens where the player left it.
-                Chapter.Restart();
+                ChapterRun.Restart();
                 Assert.Equal("Room4", MissionManager.Instance.NowOpenScene.name);
                 Assert.True(MissionManager.Instance.NowOpenScene.IsOpen);
                 Assert.False(Part<M4BedRoom>("MainPanel").IsOpen);
             }, (MissionName.Mission4, root =>
             {
                 Bedroom(root);
-                M4Room4 room = Chapter.Go("Room4", root).AddComponent<M4Room4>();
-                Chapter.Btn("GoRoom4", root.Find("MainPanel"), room, "Btn_Open");
+                M4Room4 room = ChapterRun.Go("Room4", root).AddComponent<M4Room4>();
+                ChapterRun.Btn("GoRoom4", root.Find("MainPanel"), room, "Btn_Open");
             }));
         }
 
         [Fact]
         public void ImageLockOpensOnlyOnItsDrawnCodeAndDrawsANewOneAfterSixMisses()
         {
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M4ImageTextLock lck = Part<M4ImageTextLock>("ImageLock");
                 Button check = lck.transform.Find("Check").GetComponent<Button>();
-                Assert.True(Program.Click(Chapter.Now.transform.Find("MainPanel/Drawer").gameObject));
+                Assert.True(Program.Click(ChapterRun.Now.transform.Find("MainPanel/Drawer").gameObject));
                 Assert.True(lck.gameObject.activeInHierarchy);
                 Assert.Equal(4, new HashSet<int>(lck.m_Keys).Count);
                 Assert.All(lck.m_Keys, k => Assert.InRange(k, 0, 9));
@@ -113,32 +113,32 @@ namespace Game.Tests
             }, (MissionName.Mission4, root =>
             {
                 Bedroom(root);
-                M4ImageTextLock lck = Chapter.Go("ImageLock", root, typeof(Image)).AddComponent<M4ImageTextLock>();
+                M4ImageTextLock lck = ChapterRun.Go("ImageLock", root, typeof(Image)).AddComponent<M4ImageTextLock>();
                 lck.m_OpreationName = "M4ImageLock";
                 lck.m_Key = new int[4];
                 lck.m_Triggers = new Image[4];
                 lck.m_Texts = new Text[4];
                 for (int i = 0; i < 4; i++)
                 {
-                    lck.m_Triggers[i] = Chapter.Go("Digit" + i, lck.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
-                    lck.m_Texts[i] = Chapter.Go("Text", lck.m_Triggers[i].transform, typeof(Text)).GetComponent<Text>();
+                    lck.m_Triggers[i] = ChapterRun.Go("Digit" + i, lck.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
+                    lck.m_Texts[i] = ChapterRun.Go("Text", lck.m_Triggers[i].transform, typeof(Text)).GetComponent<Text>();
                 }
-                lck.m_TryText = Chapter.Go("Tries", lck.transform, typeof(Text)).GetComponent<Text>();
-                Chapter.Btn("Check", lck.transform, lck, "Btn_Check");
-                Chapter.Btn("Drawer", root.Find("MainPanel"), lck, "Btn_Open");
+                lck.m_TryText = ChapterRun.Go("Tries", lck.transform, typeof(Text)).GetComponent<Text>();
+                ChapterRun.Btn("Check", lck.transform, lck, "Btn_Check");
+                ChapterRun.Btn("Drawer", root.Find("MainPanel"), lck, "Btn_Open");
             }));
         }
 
         [Fact]
         public void KeyboardTypesTheLettersOfItsKeysAndTheCapsSetOnThemAndOpensOnItsWord()
         {
-            Chapter.WithItems(new[] { "T_KeyCap1" }, () => Chapter.Play(() =>
+            ChapterRun.WithItems(new[] { "T_KeyCap1" }, () => ChapterRun.Play(() =>
             {
                 M4KeybordTextLock board = Part<M4KeybordTextLock>("Keyboard");
                 Transform keys = board.m_TriggerParent;
                 GameObject cap = keys.Find("Key1/Cap").gameObject;
                 void Type(string letters) { foreach (char c in letters) Program.Click(keys.Find(c.ToString()).gameObject); }
-                Program.Click(Chapter.Now.transform.Find("MainPanel/Computer").gameObject);
+                Program.Click(ChapterRun.Now.transform.Find("MainPanel/Computer").gameObject);
 
                 // The A key has no cap yet: it types nothing, and a tap on its place wants the cap.
                 Program.Click(keys.GetChild(1).gameObject);
@@ -149,7 +149,7 @@ namespace Game.Tests
 
                 Window_Bag.GetWindow().GetItem("T_KeyCap1");
                 Program.Wait(0.5f);
-                Chapter.Select("T_KeyCap1");
+                ChapterRun.Select("T_KeyCap1");
                 Program.Click(cap);
                 Program.Wait(0.2f);
                 Assert.True(DataMgr.IsDo("SetKeyA"));
@@ -160,8 +160,8 @@ namespace Game.Tests
                 Type("WASD");
                 Assert.Equal("WASD", board.m_ShowText.text);
                 Program.Wait(0.5f);
-                Assert.Equal("4017", Chapter.ChatNow());
-                Chapter.EndChat();
+                Assert.Equal("4017", ChapterRun.ChatNow());
+                ChapterRun.EndChat();
                 Assert.False(DataMgr.IsDo("4017"));
                 Type("SSSS");
                 Assert.Equal("", board.m_ShowText.text);
@@ -177,32 +177,32 @@ namespace Game.Tests
             }, (MissionName.Mission4, root =>
             {
                 Bedroom(root);
-                M4KeybordTextLock board = Chapter.Go("Keyboard", root, typeof(Image)).AddComponent<M4KeybordTextLock>();
+                M4KeybordTextLock board = ChapterRun.Go("Keyboard", root, typeof(Image)).AddComponent<M4KeybordTextLock>();
                 board.m_OpreationName = "M4Keyboard";
                 board.m_Key = "SAD";
-                board.m_ShowText = Chapter.Go("Screen", board.transform, typeof(Text)).GetComponent<Text>();
-                board.m_TriggerParent = Chapter.Go("Keys", board.transform).transform;
+                board.m_ShowText = ChapterRun.Go("Screen", board.transform, typeof(Text)).GetComponent<Text>();
+                board.m_TriggerParent = ChapterRun.Go("Keys", board.transform).transform;
                 board.m_Triggers = new Image[4];
                 string[] letters = { "W", "", "S", "D" };
                 for (int i = 0; i < 4; i++)
                 {
-                    GameObject key = Chapter.Go(i == 1 ? "Key1" : letters[i], board.m_TriggerParent, typeof(Image), typeof(Button), typeof(M4KeybordItem));
+                    GameObject key = ChapterRun.Go(i == 1 ? "Key1" : letters[i], board.m_TriggerParent, typeof(Image), typeof(Button), typeof(M4KeybordItem));
                     key.GetComponent<M4KeybordItem>().m_KeyValue = letters[i];
                     board.m_Triggers[i] = key.GetComponent<Image>();
                 }
-                M4SetKeyLock slot = Chapter.Go("Cap", board.m_Triggers[1].transform, typeof(Image)).AddComponent<M4SetKeyLock>();
+                M4SetKeyLock slot = ChapterRun.Go("Cap", board.m_Triggers[1].transform, typeof(Image)).AddComponent<M4SetKeyLock>();
                 slot.m_Image = slot.GetComponent<Image>();
                 slot.m_OperationName = "SetKeyA";
                 slot.m_NeedSelectItems = new[] { new NeedSelectItem { m_NeedSelectItemName = "T_KeyCap1", m_FailedTopTextId = "Top4003" } };
-                Chapter.Btn("Delete", board.transform, board, "Btn_Delete");
-                Chapter.Btn("Computer", root.Find("MainPanel"), board, "Btn_Open");
+                ChapterRun.Btn("Delete", board.transform, board, "Btn_Delete");
+                ChapterRun.Btn("Computer", root.Find("MainPanel"), board, "Btn_Open");
             })));
         }
 
         [Fact]
         public void PlugsGoInOnlyInTheirOrderAndTheLastOneStartsTheFan()
         {
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M4BedRoom bed = Part<M4BedRoom>("MainPanel");
                 M4PlugLock plugs = Part<M4PlugLock>("Plugs");
@@ -250,7 +250,7 @@ namespace Game.Tests
             }, (MissionName.Mission4, root =>
             {
                 M4BedRoom bed = Bedroom(root);
-                M4PlugLock plugs = Chapter.Go("Plugs", root, typeof(Image)).AddComponent<M4PlugLock>();
+                M4PlugLock plugs = ChapterRun.Go("Plugs", root, typeof(Image)).AddComponent<M4PlugLock>();
                 plugs.m_OpreationName = "M5_Plug";
                 plugs.m_bedRoom = bed;
                 plugs.m_Triggers = new Image[4];
@@ -259,13 +259,13 @@ namespace Game.Tests
                 plugs.m_plugSocketErrorImage = new Image[4];
                 for (int i = 0; i < 4; i++)
                 {
-                    plugs.m_Triggers[i] = Chapter.Go("Socket" + i, plugs.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
+                    plugs.m_Triggers[i] = ChapterRun.Go("Socket" + i, plugs.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
                     plugs.m_plugSocketCorrectImage[i] = Img("Right", plugs.m_Triggers[i].transform);
                     plugs.m_plugSocketErrorImage[i] = Img("Wrong", plugs.m_Triggers[i].transform);
                     plugs.m_plugSocketCorrectImage[i].color = plugs.m_plugSocketErrorImage[i].color = Color.clear;
-                    plugs.m_plugImage[i] = Chapter.Btn("Plug" + i, plugs.transform, plugs, "Btn_ChoosePlug", i).GetComponent<Image>();
+                    plugs.m_plugImage[i] = ChapterRun.Btn("Plug" + i, plugs.transform, plugs, "Btn_ChoosePlug", i).GetComponent<Image>();
                 }
-                Chapter.Btn("Socket", bed.transform, plugs, "Btn_Open");
+                ChapterRun.Btn("Socket", bed.transform, plugs, "Btn_Open");
             }));
         }
 
@@ -276,7 +276,7 @@ namespace Game.Tests
         [Fact]
         public void TheRoomTemperatureOpensTheControllerTheFridgeAndTheIceOnlyAtTheirDegrees()
         {
-            Chapter.WithItems(new[] { "T_Screwdriver" }, () => Chapter.Play(() =>
+            ChapterRun.WithItems(new[] { "T_Screwdriver" }, () => ChapterRun.Play(() =>
             {
                 M4BedRoom bed = Part<M4BedRoom>("MainPanel");
                 M4TemperatureController controller = Part<M4TemperatureController>("Controller");
@@ -291,7 +291,7 @@ namespace Game.Tests
                 Assert.Equal(LanguageManager.GetText("Top4002"), UIRoot.Instance.m_TopText.text);
                 bag.GetItem("T_Screwdriver");
                 Program.Wait(0.5f);
-                Chapter.Select("T_Screwdriver");
+                ChapterRun.Select("T_Screwdriver");
                 Program.Click(controller.transform.Find("LeftScrew").gameObject);
                 Program.Wait(1.1f);
                 Assert.True(DataMgr.IsDo(M4BedRoom.M5OpenLeftScrew));
@@ -307,12 +307,12 @@ namespace Game.Tests
                 DataMgr.SaveDo("M5ConnectLine");
                 controller.ShowTemperature();
                 Assert.True(controller.m_Images[1].gameObject.activeSelf && !controller.m_Images[0].gameObject.activeSelf);
-                Chapter.ClosePop();
+                ChapterRun.ClosePop();
                 Tap("MainPanel/HeatingSwitch");
                 Assert.Equal(25, bed.getTemperature());
                 Tap("MainPanel/ControllerBtn");
                 Assert.True(controller.m_Images[0].gameObject.activeSelf && !controller.m_Images[1].gameObject.activeSelf);
-                Chapter.ClosePop();
+                ChapterRun.ClosePop();
 
                 Program.Click(fridge.gameObject);
                 Assert.Equal(LanguageManager.GetText("Top4012"), UIRoot.Instance.m_TopText.text);
@@ -322,14 +322,14 @@ namespace Game.Tests
                 Program.Wait(1.1f);
                 Assert.Equal(1f, ice.m_iceImage.color.a);
                 Assert.False(ice.m_waterPistol.raycastTarget);
-                Chapter.ClosePop();
+                ChapterRun.ClosePop();
 
                 // The air conditioner answers its remote only.
                 Tap("MainPanel/AirSwitch");
                 Assert.Equal(25, bed.getTemperature());
                 bag.GetItem("RENRINEX_RoomItem_Controller");
                 Program.Wait(0.5f);
-                Chapter.Select("RENRINEX_RoomItem_Controller");
+                ChapterRun.Select("RENRINEX_RoomItem_Controller");
                 Tap("MainPanel/AirSwitch");
                 Assert.Equal(33, bed.getTemperature());
                 Tap("MainPanel/IceBoxBtn");
@@ -338,7 +338,7 @@ namespace Game.Tests
                 Assert.Equal(0f, ice.m_iceImage.color.a);
                 Assert.Equal(1f, ice.m_waterImage.color.a);
                 Assert.True(ice.m_waterPistol.raycastTarget);
-                Chapter.ClosePop();
+                ChapterRun.ClosePop();
 
                 // The ice box's lid open: 30°, the warm state; the fridge opens, and the ice box shows its water again.
                 DataMgr.SaveDo(M4MKM.M5OpenMKMLib);
@@ -347,7 +347,7 @@ namespace Game.Tests
                 Program.Click(fridge.gameObject);
                 Program.Wait(0.2f);
                 Assert.Equal(1, fridge.m_Value);
-                Chapter.Restart();
+                ChapterRun.Restart();
                 M4MKM again = Part<M4MKM>("IceBox");
                 Tap("MainPanel/IceBoxBtn");
                 Assert.Equal(1f, again.m_waterImage.color.a);
@@ -355,32 +355,32 @@ namespace Game.Tests
             }, (MissionName.Mission4, root =>
             {
                 M4BedRoom bed = Bedroom(root);
-                M4TemperatureController controller = Chapter.Go("Controller", root, typeof(Image)).AddComponent<M4TemperatureController>();
+                M4TemperatureController controller = ChapterRun.Go("Controller", root, typeof(Image)).AddComponent<M4TemperatureController>();
                 controller.m_bedRoom = bed;
                 controller.m_temperatureControllerLib = Img("Lid", controller.transform);
                 controller.m_BedTemperatureControllerLib = bed.m_temperatureControllerLib;
                 controller.m_Images = new[] { Img("Off", controller.transform), Img("Right", controller.transform) };
                 foreach (string side in new[] { "Left", "Right" })
                 {
-                    M4ScrewItem screw = Chapter.Go(side + "Screw", controller.transform, typeof(Image)).AddComponent<M4ScrewItem>();
+                    M4ScrewItem screw = ChapterRun.Go(side + "Screw", controller.transform, typeof(Image)).AddComponent<M4ScrewItem>();
                     screw.m_OperationName = side == "Left" ? M4BedRoom.M5OpenLeftScrew : M4BedRoom.M5OpenRightScrew;
                     screw.m_NeedSelectItem = new NeedSelectItem { m_NeedSelectItemName = "T_Screwdriver" };
                     screw.m_NoSelectItemTip = "Top4002";
                     screw.m_HideImages = new[] { screw.GetComponent<Image>() };
                     screw.m_CompleteCall.m_CallBackEvent.AddPersistentListener(controller, side + "ScrewOver");
                 }
-                Chapter.Btn("ControllerBtn", bed.transform, controller, "Btn_Open");
+                ChapterRun.Btn("ControllerBtn", bed.transform, controller, "Btn_Open");
 
-                M4MKM ice = Chapter.Go("IceBox", root, typeof(Image)).AddComponent<M4MKM>();
+                M4MKM ice = ChapterRun.Go("IceBox", root, typeof(Image)).AddComponent<M4MKM>();
                 ice.m_bedRoom = bed;
-                ice.m_iceImage = Chapter.Btn("Ice", ice.transform, ice, "MeltAction").GetComponent<Image>();
+                ice.m_iceImage = ChapterRun.Btn("Ice", ice.transform, ice, "MeltAction").GetComponent<Image>();
                 ice.m_waterImage = Img("Water", ice.transform);
                 ice.m_waterImage.color = Color.clear;
                 ice.m_waterPistol = Img("WaterPistol", ice.transform);
                 ice.m_waterPistol.raycastTarget = false;
-                Chapter.Btn("IceBoxBtn", bed.transform, ice, "Btn_Open");
+                ChapterRun.Btn("IceBoxBtn", bed.transform, ice, "Btn_Open");
 
-                M4RefrigeratorOper fridge = Chapter.Go("Fridge", bed.transform, typeof(Image)).AddComponent<M4RefrigeratorOper>();
+                M4RefrigeratorOper fridge = ChapterRun.Go("Fridge", bed.transform, typeof(Image)).AddComponent<M4RefrigeratorOper>();
                 fridge.m_OperationName = "M4Fridge";
                 fridge.m_bedRoom = bed;
                 fridge.m_TipID = "Top4012";
@@ -390,20 +390,20 @@ namespace Game.Tests
         [Fact]
         public void TheGlobeLightsWithItsItemOnlyThenSpinsAndTellsOfIt()
         {
-            Chapter.WithItems(new[] { "T_Oil" }, () => Chapter.Play(() =>
+            ChapterRun.WithItems(new[] { "T_Oil" }, () => ChapterRun.Play(() =>
             {
                 M4FireOper fire = Part<M4FireOper>("Globe/Fire");
-                Assert.True(Program.Click(Chapter.Now.transform.Find("MainPanel/GlobeBtn").gameObject));
+                Assert.True(Program.Click(ChapterRun.Now.transform.Find("MainPanel/GlobeBtn").gameObject));
                 Program.Click(fire.gameObject);
                 Program.Wait(2);
                 Assert.Equal(0, fire.m_Value);
                 Assert.Equal(LanguageManager.GetText("Top4003"), UIRoot.Instance.m_TopText.text);
-                Assert.Null(Chapter.ChatNow());
+                Assert.Null(ChapterRun.ChatNow());
                 Assert.Equal(0f, fire.m_EarthTransform.localEulerAngles.y);
 
                 Window_Bag.GetWindow().GetItem("T_Oil");
                 Program.Wait(0.5f);
-                Chapter.Select("T_Oil");
+                ChapterRun.Select("T_Oil");
                 Program.Click(fire.gameObject);
                 Assert.Equal(1, fire.m_Value);
                 Program.Wait(0.35f);
@@ -413,57 +413,57 @@ namespace Game.Tests
                 Assert.NotNull(fire.m_lamp.GetComponent<Blink>());
                 Assert.True(fire.m_Panel.gameObject.activeInHierarchy);
                 Program.Wait(1f);
-                Assert.Equal("4015", Chapter.ChatNow());
+                Assert.Equal("4015", ChapterRun.ChatNow());
                 Assert.False(fire.m_Panel.gameObject.activeInHierarchy);
-                Chapter.EndChat();
+                ChapterRun.EndChat();
                 Assert.True(DataMgr.IsDo("4015"));
             }, (MissionName.Mission4, root =>
             {
                 M4BedRoom bed = Bedroom(root);
-                PopBase globe = Chapter.Go("Globe", root, typeof(Image)).AddComponent<PopBase>();
-                M4FireOper fire = Chapter.Go("Fire", globe.transform, typeof(Image)).AddComponent<M4FireOper>();
+                PopBase globe = ChapterRun.Go("Globe", root, typeof(Image)).AddComponent<PopBase>();
+                M4FireOper fire = ChapterRun.Go("Fire", globe.transform, typeof(Image)).AddComponent<M4FireOper>();
                 fire.m_OperationName = "M4Fire";
                 fire.m_NeedSelectItem = new NeedSelectItem { m_NeedSelectItemName = "T_Oil", m_FailedTopTextId = "Top4003" };
                 fire.m_LightImg = Img("Light", globe.transform);
                 fire.m_LightImgBigScene = Img("GlobeLight", bed.transform);
                 fire.m_lamp = Img("Lamp", globe.transform);
-                fire.m_EarthTransform = Chapter.Go("Earth", globe.transform).transform;
+                fire.m_EarthTransform = ChapterRun.Go("Earth", globe.transform).transform;
                 fire.m_Panel = globe;
-                Chapter.Btn("GlobeBtn", bed.transform, globe, "Btn_Open");
+                ChapterRun.Btn("GlobeBtn", bed.transform, globe, "Btn_Open");
             })));
         }
 
         [Fact]
         public void TheTypewriterTellsItsStoryOnceThenShowsThePage()
         {
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M4TypewriterPanel typewriter = Part<M4TypewriterPanel>("Typewriter");
                 GameObject page = typewriter.m_ObjActiveTrue[0];
-                Assert.True(Program.Click(Chapter.Now.transform.Find("MainPanel/TypewriterBtn").gameObject));
+                Assert.True(Program.Click(ChapterRun.Now.transform.Find("MainPanel/TypewriterBtn").gameObject));
                 Program.Wait(0.5f);
                 Assert.True(typewriter.IsOpen);
-                Assert.Equal("4016", Chapter.ChatNow());
+                Assert.Equal("4016", ChapterRun.ChatNow());
                 Assert.False(page.activeSelf);
-                Chapter.EndChat();
+                ChapterRun.EndChat();
                 Assert.True(page.activeSelf);
                 Assert.Equal("1", typewriter.m_Value);
 
-                Chapter.Restart();
+                ChapterRun.Restart();
                 Assert.True(Part<M4TypewriterPanel>("Typewriter").m_ObjActiveTrue[0].activeSelf);
-                Program.Click(Chapter.Now.transform.Find("MainPanel/TypewriterBtn").gameObject);
+                Program.Click(ChapterRun.Now.transform.Find("MainPanel/TypewriterBtn").gameObject);
                 Program.Wait(0.5f);
-                Assert.Null(Chapter.ChatNow());
+                Assert.Null(ChapterRun.ChatNow());
             }, (MissionName.Mission4, root =>
             {
                 M4BedRoom bed = Bedroom(root);
-                M4TypewriterPanel typewriter = Chapter.Go("Typewriter", root, typeof(Image)).AddComponent<M4TypewriterPanel>();
+                M4TypewriterPanel typewriter = ChapterRun.Go("Typewriter", root, typeof(Image)).AddComponent<M4TypewriterPanel>();
                 typewriter.m_OperationName = "M4Typewriter";
                 typewriter.m_OpenChatID = new[] { "4016" };
-                typewriter.m_ObjActiveTrue = new[] { Chapter.Go("Page", typewriter.transform) };
+                typewriter.m_ObjActiveTrue = new[] { ChapterRun.Go("Page", typewriter.transform) };
                 typewriter.m_ObjActiveTrue[0].SetActive(false);
                 typewriter.gameObject.SetActive(false);
-                Chapter.Btn("TypewriterBtn", bed.transform, typewriter, "Btn_Open");
+                ChapterRun.Btn("TypewriterBtn", bed.transform, typewriter, "Btn_Open");
             }));
         }
 
@@ -474,86 +474,85 @@ namespace Game.Tests
             void Room5(Transform root)
             {
                 M4BedRoom bed = Bedroom(root);
-                M4Room5 room = Chapter.Go("Room5", root).AddComponent<M4Room5>();
-                room.m_RoleState = new RoomRoleState { m_RoleGo = Chapter.Go("Role", room.transform) };
-                room.m_EndPuzzle = Chapter.Go("EndPuzzle", room.transform).AddComponent<EndPuzzle1>();
+                M4Room5 room = ChapterRun.Go("Room5", root).AddComponent<M4Room5>();
+                room.m_RoleState = new RoomRoleState { m_RoleGo = ChapterRun.Go("Role", room.transform) };
+                room.m_EndPuzzle = ChapterRun.Go("EndPuzzle", room.transform).AddComponent<EndPuzzle1>();
                 room.m_EndPuzzle.m_Room = room;
                 room.m_EndPuzzle.m_OperationName = "M4EndPuzzle";
-                Chapter.Go("Badge", root).AddComponent<GetBadge>();
-                Chapter.Btn("GoRoom5", bed.transform, room, "Btn_Open");
-                Chapter.Btn("Back", room.transform, room, "Btn_BackBedRoom");
+                ChapterRun.Go("Badge", root).AddComponent<GetBadge>();
+                ChapterRun.Btn("GoRoom5", bed.transform, room, "Btn_Open");
+                ChapterRun.Btn("Back", room.transform, room, "Btn_BackBedRoom");
             }
             void Open(int answer, string thenChat)
             {
                 DataMgr.SaveDo("4003");
                 Window_Bag.GetWindow().GetItem("RENRINEX_D4Drive");
                 Window_Bag.GetWindow().GetItem("RENRINEX_D4DriveFalse");
-                Program.Click(Chapter.Now.transform.Find("MainPanel/GoRoom5").gameObject);
+                Program.Click(ChapterRun.Now.transform.Find("MainPanel/GoRoom5").gameObject);
                 Program.Wait(2);
-                Assert.Equal("4004", Chapter.ChatNow());
-                Chapter.Answer(answer);
+                Assert.Equal("4004", ChapterRun.ChatNow());
+                ChapterRun.Answer(answer);
                 Assert.NotEqual(answer == 0, Window_Bag.GetWindow().HasItem("RENRINEX_D4DriveFalse"));
                 Assert.Equal(answer == 0, Window_Bag.GetWindow().HasItem("RENRINEX_D4Drive"));
                 Program.Wait(1);
-                Assert.True(Chapter.Camera.GetComponent<CameraFilterPack_TV_VHS_Rewind>().enabled);
+                Assert.True(ChapterRun.Camera.GetComponent<CameraFilterPack_TV_VHS_Rewind>().enabled);
                 Program.Wait(2);
-                Assert.Equal(thenChat, Chapter.ChatNow());
+                Assert.Equal(thenChat, ChapterRun.ChatNow());
                 Assert.False(DataMgr.IsDo("EndPuzzle"));
-                Chapter.EndChat();
+                ChapterRun.EndChat();
                 Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_D4Drive") || Window_Bag.GetWindow().HasItem("RENRINEX_D4DriveFalse"));
                 Assert.True(DataMgr.IsDo("EndPuzzle"));
                 Assert.Equal("1", GameDataManager.GetSetttingData("EndPuzzle4", ""));
             }
 
             // The true drive given up: the role lives, no badge.
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 Open(1, "4017");
                 Assert.False(GameDataManager.GetData_Original("RoleDie5"));
                 Assert.True(Part<M4Room5>("Room5").m_RoleState.m_RoleGo.activeSelf);
-                Assert.False(Chapter.Badge?.gameObject.activeInHierarchy ?? false);
+                Assert.False(ChapterRun.Badge?.gameObject.activeInHierarchy ?? false);
             }, (MissionName.Mission4, Room5));
 
             // The false drive given up: the role dies and leaves its badge; then the night, and chapter 5.
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 Open(0, "4016");
                 Assert.True(GameDataManager.GetData_Original("RoleDie5"));
                 Assert.True(GameDataManager.HaveBadge("5"));
                 Assert.False(Part<M4Room5>("Room5").m_RoleState.m_RoleGo.activeSelf);
-                Chapter.TakeBadge();
-                Assert.Equal("C4", Chapter.ChatNow());
-                Chapter.EndChat();
+                ChapterRun.TakeBadge();
+                Assert.Equal("C4", ChapterRun.ChatNow());
+                ChapterRun.EndChat();
 
                 Tap("Room5/Back");
-                Program.Click(Chapter.Now.transform.Find("MainPanel/Bed").gameObject);
+                Program.Click(ChapterRun.Now.transform.Find("MainPanel/Bed").gameObject);
                 Program.Wait(12);
                 Assert.Equal(5, GameDataManager.LastMission);
-                Assert.IsType<Mission5>(Chapter.Now);
+                Assert.IsType<Mission5>(ChapterRun.Now);
                 Assert.True(Window_Common.GetWindow().IsOpen && Window_Bag.GetWindow().IsOpen);
-                Assert.Equal("5001", Chapter.ChatNow());
+                Assert.Equal("5001", ChapterRun.ChatNow());
             }, (MissionName.Mission4, Room5), (MissionName.Mission5, Chapter5Tests.Bedroom));
         }
     }
 
     /// <summary>
-    /// A chapter's part of its mission prefab (an engine scene, not written) built as the scene holds it, handed to the
-    /// mission manager as the asset bundle hands a prefab, and the chapter started as the start screen starts it.
+    /// Chapters 4 and 5 played through their scenes: the mission prefabs (engine scenes, not written) built as the scenes
+    /// hold them and handed to MissionManager with <see cref="Chapter"/>'s helpers, the first chapter started from the start
+    /// screen; the scenes' buttons, the bag, the chat and the badge window used as the player uses them.
     /// </summary>
-    static class Chapter
+    static class ChapterRun
     {
-        const string Panels = "GameManager/UIRoot(Clone)/Region/Panels/";
+        const string Panels = Chapter.Panels;
+        static GameObject s_First;
 
         public static MissionBase Now => MissionManager.Instance.m_MissionNow;
-
-        static Dictionary<string, GameObject> Prefabs => (Dictionary<string, GameObject>)typeof(MissionManager)
-            .GetField("m_MissionPrefabDic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MissionManager.Instance);
 
         public static GameObject Go(string name, Transform parent, params Type[] components) => Scene.Ui(name, parent, components);
 
         public static Image Img(string name, Transform parent) => Go(name, parent, typeof(Image)).GetComponent<Image>();
 
-        /// <summary>A button bound in the inspector's way to a method of a component in the scene.</summary>
+        /// <summary>A button bound in the inspector's way to a method of a component in the scene, with its static argument.</summary>
         public static Button Btn(string name, Transform parent, Object target, string method, object argument = null)
         {
             Button button = Go(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
@@ -565,29 +564,26 @@ namespace Game.Tests
         public static T Part<T>(string path) => Now.transform.Find(path).GetComponent<T>();
 
         /// <summary>
-        /// Builds each mission's prefab, starts the first mission with BtnStart, runs the test, then goes home,
-        /// drops the prefabs and clears what the missions saved. An exception logged on the way fails the test.
+        /// Builds each mission's prefab, starts the first mission with the start button, runs the test, then goes home,
+        /// drops the prefabs and clears the saves. An exception logged on the way fails the test.
         /// </summary>
         public static void Play(Action test, params (MissionName name, Action<Transform> build)[] missions)
         {
-            GameObject holder = new GameObject("MissionPrefabs");
-            holder.SetActive(false);
-            foreach (var m in missions)
-            {
-                GameObject root = Go(m.name.ToString(), holder.transform);
-                m.build(root.transform);
-                Prefabs[m.name.ToString()] = root;
-            }
             int gold = GameDataManager.Gold, last = GameDataManager.LastMission;
-            foreach (var m in missions) GameDataManager.ClearMissionDatas((int)m.name);
-            GameDataManager.LastMission = (int)missions[0].name;
+            GameObject[] prefabs = Array.ConvertAll(missions, m => { GameObject p = Chapter.Prefab(m.name.ToString()); m.build(p.transform); return p; });
+            for (int i = 1; i < prefabs.Length; i++)
+            {
+                Chapter.Ship(prefabs[i]);
+                GameDataManager.ClearMissionDatas((int)missions[i].name);
+            }
+            s_First = prefabs[0];
+            _ = Camera;
             var exceptions = new List<string>();
             Application.LogCallback log = (message, trace, type) => { if (type == LogType.Exception) exceptions.Add(message + trace); };
             Application.logMessageReceived += log;
-            _ = Camera;
             try
             {
-                Start();
+                Chapter.Start(s_First);
                 Assert.Empty(exceptions);
                 test();
                 Assert.Empty(exceptions);
@@ -596,32 +592,13 @@ namespace Game.Tests
             {
                 Application.logMessageReceived -= log;
                 if (Window_Chat.GetWindow() != null && Window_Chat.GetWindow().IsOpen) Window_Chat.GetWindow().Close();
-                GameManager.Instance.BackToStart();
-                Program.Wait(0.1f);
-                foreach (var m in missions)
-                {
-                    Prefabs.Remove(m.name.ToString());
-                    GameDataManager.ClearMissionDatas((int)m.name);
-                }
-                Object.Destroy(holder);
-                GameDataManager.LastMission = last;
+                Chapter.Leave(last, prefabs);
                 GameDataManager.Gold = gold;
             }
         }
 
-        static void Start()
-        {
-            Assert.True(Program.Click(Panels + "Depth0/Window_Start(Clone)/Center/BtnStart"));
-            Program.Wait(1.5f);
-        }
-
-        /// <summary>Home, then the chapter started again, as a player who left the game comes back.</summary>
-        public static void Restart()
-        {
-            GameManager.Instance.BackToStart();
-            Program.Wait(0.1f);
-            Start();
-        }
+        /// <summary>Home, then the chapter started again from its saves, as a player who left the game comes back.</summary>
+        public static void Restart() => Chapter.Restart(s_First);
 
         /// <summary>Bag items that the scene's inspector names, known to the data while the test runs.</summary>
         public static void WithItems(string[] names, Action test)
@@ -634,7 +611,7 @@ namespace Game.Tests
         /// <summary>Taps the item in the bag, which selects it.</summary>
         public static void Select(string item)
         {
-            Assert.True(Program.Click(Window_Bag.GetWindow().GetChooseItemForName(item).gameObject));
+            Chapter.Select(item);
             Assert.True(Window_Bag.GetWindow().IsSelect(item));
         }
 
@@ -644,6 +621,23 @@ namespace Game.Tests
             Window_Chat chat = Window_Chat.GetWindow();
             if (chat == null || !chat.IsOpen) return null;
             return (string)typeof(Window_Chat).GetField("m_ParagraphId", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(chat);
+        }
+
+        /// <summary>Taps through the open chat until it closes or shows its answers.</summary>
+        public static void EndChat()
+        {
+            for (int i = 0; i < 20 && ChatNow() != null && !Window_Chat.GetWindow().m_AnswerObj.activeInHierarchy; i++)
+            {
+                Program.Click(Chapter.ChatMask);
+                Program.Wait(0.1f);
+            }
+        }
+
+        /// <summary>Ends the chat and picks its answer.</summary>
+        public static void Answer(int index)
+        {
+            EndChat();
+            Assert.True(Program.Click(Panels + "Depth2/Window_Chat(Clone)/Answer/Answer" + index));
         }
 
         /// <summary>The start scene's camera with its effects (CameraFx), which no view holds; made once.</summary>
@@ -658,13 +652,13 @@ namespace Game.Tests
             }
         }
 
-        public static Window_GetBadge Badge => WindowManager.Instance.GetWindow<Window_GetBadge>(WindowName.Window_GetBadge);
-
         public static void ClosePop()
         {
             Assert.True(Program.Click("GameManager/UIRoot(Clone)/Region/Pop/CloseMask"));
             Program.Wait(0.1f);
         }
+
+        public static Window_GetBadge Badge => WindowManager.Instance.GetWindow<Window_GetBadge>(WindowName.Window_GetBadge);
 
         /// <summary>Taps the badge that Window_GetBadge shows once its animation has played, and waits for it to fly home.</summary>
         public static void TakeBadge()
@@ -673,23 +667,6 @@ namespace Game.Tests
             Assert.True(Program.Click(Panels + "Depth2/Window_GetBadge(Clone)/Mask"));
             Program.Wait(4);
             Assert.False(Badge.IsOpen);
-        }
-
-        /// <summary>Taps through the open chat until it closes or shows its answers.</summary>
-        public static void EndChat()
-        {
-            for (int i = 0; i < 20 && ChatNow() != null && !Window_Chat.GetWindow().m_AnswerObj.activeInHierarchy; i++)
-            {
-                Program.Click(Panels + "Depth2/Window_Chat(Clone)/Mask");
-                Program.Wait(0.1f);
-            }
-        }
-
-        /// <summary>Ends the chat and picks its answer.</summary>
-        public static void Answer(int index)
-        {
-            EndChat();
-            Assert.True(Program.Click(Panels + "Depth2/Window_Chat(Clone)/Answer/Answer" + index));
         }
     }
 }

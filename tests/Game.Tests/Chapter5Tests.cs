@@ -14,16 +14,16 @@ namespace Game.Tests
     {
         public Chapter5Tests(GameFixture game) { }
 
-        static Image Img(string name, Transform parent) => Chapter.Img(name, parent);
-        static T Part<T>(string path) => Chapter.Part<T>(path);
+        static Image Img(string name, Transform parent) => ChapterRun.Img(name, parent);
+        static T Part<T>(string path) => ChapterRun.Part<T>(path);
         static Sprite Art(string name) => AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.renrinex_textures, name);
-        static void Tap(string path) { Assert.True(Program.Click(Chapter.Now.transform.Find(path).gameObject)); Program.Wait(1.1f); }
+        static void Tap(string path) { Assert.True(Program.Click(ChapterRun.Now.transform.Find(path).gameObject)); Program.Wait(1.1f); }
 
         /// <summary>The bedroom ("MainPanel", the mission's first scene) with the bed.</summary>
         internal static void Bedroom(Transform root)
         {
-            M5BedRoom bed = Chapter.Go("MainPanel", root).AddComponent<M5BedRoom>();
-            Chapter.Btn("Bed", bed.transform, bed, "Btn_BedClick");
+            M5BedRoom bed = ChapterRun.Go("MainPanel", root).AddComponent<M5BedRoom>();
+            ChapterRun.Btn("Bed", bed.transform, bed, "Btn_BedClick");
             Img("TransitionImg", bed.transform).gameObject.SetActive(false);
             root.gameObject.AddComponent<Mission5>().m_UIScene = bed;
         }
@@ -46,28 +46,28 @@ namespace Game.Tests
         [Fact]
         public void OpeningShowsTheBedroomWithItsChatOnceThenTheSceneLeftLastAndReportsLevel7()
         {
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 Assert.Same(Part<M5BedRoom>("MainPanel"), MissionManager.Instance.NowOpenScene);
                 Assert.Equal("MainPanel", DataMgr.ExitSceneName);
                 Assert.True(DataMgr.GetBool("RENRINEX_7"));
                 Program.Wait(0.5f);
-                Assert.Equal("5001", Chapter.ChatNow());
-                Chapter.EndChat();
+                Assert.Equal("5001", ChapterRun.ChatNow());
+                ChapterRun.EndChat();
                 Assert.True(DataMgr.IsDo("5001"));
 
                 Tap("MainPanel/GoRoom7");
                 Program.Wait(1);
                 Assert.Equal("Room7", MissionManager.Instance.NowOpenScene.name);
-                Chapter.Restart();
+                ChapterRun.Restart();
                 Assert.Equal("Room7", MissionManager.Instance.NowOpenScene.name);
                 Program.Wait(0.5f);
-                Assert.Null(Chapter.ChatNow());
+                Assert.Null(ChapterRun.ChatNow());
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                M5Room7 room = Chapter.Go("Room7", root).AddComponent<M5Room7>();
-                Chapter.Btn("GoRoom7", root.Find("MainPanel"), room, "Btn_Open");
+                M5Room7 room = ChapterRun.Go("Room7", root).AddComponent<M5Room7>();
+                ChapterRun.Btn("GoRoom7", root.Find("MainPanel"), room, "Btn_Open");
             }));
         }
 
@@ -78,7 +78,7 @@ namespace Game.Tests
         [Fact]
         public void MazeNeedsItsControllerThenTurnsGreenAtTheCentreAndOpensAtTheFinish()
         {
-            Chapter.WithItems(new[] { "T_Controller" }, () => Chapter.Play(() =>
+            ChapterRun.WithItems(new[] { "T_Controller" }, () => ChapterRun.Play(() =>
             {
                 M5LockMazeBase maze = Part<M5LockMazeBase>("Maze");
                 RectTransform square = maze.m_ItemImage.rectTransform;
@@ -90,7 +90,7 @@ namespace Game.Tests
                 Assert.Equal(LanguageManager.GetText("Top4003"), UIRoot.Instance.m_TopText.text);
                 Window_Bag.GetWindow().GetItem("T_Controller");
                 Program.Wait(0.5f);
-                Chapter.Select("T_Controller");
+                ChapterRun.Select("T_Controller");
                 Program.Click(maze.m_SetTrigger.gameObject);
                 Assert.True(maze.m_controllerObject.activeSelf && maze.m_ItemImage.gameObject.activeSelf);
                 Assert.False(Window_Bag.GetWindow().HasItem("T_Controller"));
@@ -112,14 +112,14 @@ namespace Game.Tests
                 Assert.Equal(new Vector2(200, -200), square.anchoredPosition);
                 Assert.True(DataMgr.IsDo("M5Maze"));
 
-                Chapter.Restart();
+                ChapterRun.Restart();
                 maze = Part<M5LockMazeBase>("Maze");
                 Assert.Equal(new Vector2(200, -200), maze.m_ItemImage.rectTransform.anchoredPosition);
                 Assert.Same(maze.m_greenSprite, maze.m_ItemImage.sprite);
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                M5LockMazeBase maze = Chapter.Go("Maze", root, typeof(Image)).AddComponent<M5LockMazeBase>();
+                M5LockMazeBase maze = ChapterRun.Go("Maze", root, typeof(Image)).AddComponent<M5LockMazeBase>();
                 maze.m_OpreationName = "M5Maze";
                 maze.m_ColDount = 3;
                 maze.m_OffsetDis = new Vector2(100, 100);
@@ -129,18 +129,18 @@ namespace Game.Tests
                 maze.m_MazeInfos = Enumerable.Range(0, 9).Select(i => new MazePointInfo { m_CanMove = new[] { false, i == 4, false, i == 7 } }).ToArray();
                 maze.m_ItemImage = Img("Square", maze.transform);
                 maze.m_greenSprite = Art("MazeGreen");
-                maze.m_CenterRedGo = Chapter.Go("RedCentre", maze.transform);
+                maze.m_CenterRedGo = ChapterRun.Go("RedCentre", maze.transform);
                 maze.m_NeedToSet = true;
                 maze.m_SetItemName = "T_Controller";
                 maze.m_SetFloatingTextId = "Top4003";
-                maze.m_SetTrigger = Chapter.Go("ControllerPlace", maze.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
-                maze.m_controllerObject = Chapter.Go("Controller", maze.transform);
+                maze.m_SetTrigger = ChapterRun.Go("ControllerPlace", maze.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
+                maze.m_controllerObject = ChapterRun.Go("Controller", maze.transform);
                 maze.m_controllerObject.SetActive(false);
                 maze.m_Triggers = new Image[4];
                 for (int i = 0; i < 4; i++)
-                    maze.m_Triggers[i] = Chapter.Go("Arrow" + i, maze.m_controllerObject.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
-                Chapter.Go("Stick", maze.transform, typeof(Image)).AddComponent<M5MazeItem>().m_Lock = maze;
-                Chapter.Btn("MazeBtn", root.Find("MainPanel"), maze, "Btn_Open");
+                    maze.m_Triggers[i] = ChapterRun.Go("Arrow" + i, maze.m_controllerObject.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
+                ChapterRun.Go("Stick", maze.transform, typeof(Image)).AddComponent<M5MazeItem>().m_Lock = maze;
+                ChapterRun.Btn("MazeBtn", root.Find("MainPanel"), maze, "Btn_Open");
             })));
         }
 
@@ -148,7 +148,7 @@ namespace Game.Tests
         [Fact]
         public void NeedleSewsThroughThePinholesAndStartsAgainWhenItHitsTheFinger()
         {
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M5StitchLock stitch = Part<M5StitchLock>("Stitch");
                 RectTransform needle = stitch.m_StitchRectTran;
@@ -159,7 +159,7 @@ namespace Game.Tests
                 float y = needle.anchoredPosition.y;
                 Program.Wait(0.5f);
                 Assert.Equal(y, needle.anchoredPosition.y);
-                Program.Click(Chapter.Now.transform.Find("MainPanel/Parchment").gameObject);
+                Program.Click(ChapterRun.Now.transform.Find("MainPanel/Parchment").gameObject);
                 Program.Wait(0.5f);
                 Assert.True(DataMgr.IsDo("使用羊皮纸"));
                 Assert.InRange(Math.Abs(needle.anchoredPosition.y - y), 50f, 70f);
@@ -189,9 +189,9 @@ namespace Game.Tests
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                M5StitchLock stitch = Chapter.Go("Stitch", root, typeof(Image)).AddComponent<M5StitchLock>();
+                M5StitchLock stitch = ChapterRun.Go("Stitch", root, typeof(Image)).AddComponent<M5StitchLock>();
                 stitch.m_OpreationName = "M5Stitch";
-                stitch.m_StitchRectTran = (RectTransform)Chapter.Go("Needle", stitch.transform, typeof(Image)).transform;
+                stitch.m_StitchRectTran = (RectTransform)ChapterRun.Go("Needle", stitch.transform, typeof(Image)).transform;
                 stitch.m_StitchRectTran.anchoredPosition = new Vector2(214, 0);
                 stitch.m_StitchItem = stitch.m_StitchRectTran.gameObject.AddComponent<M5StitchItem>();
                 stitch.m_Lines = Enumerable.Range(1, 5).Select(i => Img("Line" + i, stitch.transform)).ToArray();
@@ -199,18 +199,18 @@ namespace Game.Tests
                 foreach (Image i in stitch.m_Lines) i.color = Color.clear;
                 foreach (Image i in stitch.m_Bloods) i.rectTransform.localScale = Vector3.zero;
                 stitch.mPanel = stitch;
-                Chapter.Btn("Mend", stitch.transform, stitch, "Btn_Mend");
-                OperationItem parchment = Chapter.Go("Parchment", root.Find("MainPanel"), typeof(Image)).AddComponent<OperationItem>();
+                ChapterRun.Btn("Mend", stitch.transform, stitch, "Btn_Mend");
+                OperationItem parchment = ChapterRun.Go("Parchment", root.Find("MainPanel"), typeof(Image)).AddComponent<OperationItem>();
                 parchment.m_OperationName = "使用羊皮纸";
                 parchment.m_CompleteCall.m_CallBackEvent.AddPersistentListener(stitch, "CallStartGame");
-                Chapter.Btn("StitchBtn", root.Find("MainPanel"), stitch, "Btn_Open");
+                ChapterRun.Btn("StitchBtn", root.Find("MainPanel"), stitch, "Btn_Open");
             }));
         }
 
         [Fact]
         public void WaterPipesOpenWhenEveryPipeIsTurnedStraight()
         {
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M5WaterPipeLock pipes = Part<M5WaterPipeLock>("Pipes");
                 Transform[] turned = Enumerable.Range(0, 3).Select(i => pipes.transform.GetChild(i)).ToArray();
@@ -230,10 +230,10 @@ namespace Game.Tests
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                M5WaterPipeLock pipes = Chapter.Go("Pipes", root).AddComponent<M5WaterPipeLock>();
+                M5WaterPipeLock pipes = ChapterRun.Go("Pipes", root).AddComponent<M5WaterPipeLock>();
                 pipes.m_OpreationName = "M5WaterPipeLock";
                 for (int i = 0; i < 4; i++) Img("Pipe" + i, pipes.transform).sprite = i < 3 ? Art("Pipe") : null;
-                Chapter.Btn("PipesBtn", root.Find("MainPanel"), pipes, "Btn_Open");
+                ChapterRun.Btn("PipesBtn", root.Find("MainPanel"), pipes, "Btn_Open");
             }));
         }
 
@@ -241,7 +241,7 @@ namespace Game.Tests
         [Fact]
         public void SafeDialOpensWhenLetGoAtEachNumberOfItsCodeInTurn()
         {
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M5SafeBox safe = Part<M5SafeBox>("Safe");
                 GameObject left = safe.m_TouchItemLeft.gameObject, right = safe.m_TouchItemRight.gameObject;
@@ -271,16 +271,16 @@ namespace Game.Tests
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                M5SafeBox safe = Chapter.Go("Safe", root, typeof(Image)).AddComponent<M5SafeBox>();
+                M5SafeBox safe = ChapterRun.Go("Safe", root, typeof(Image)).AddComponent<M5SafeBox>();
                 safe.m_OpreationName = "M5SafeBox";
                 safe.m_Key = new[] { 90, 270 };
-                safe.m_Trans = (RectTransform)Chapter.Go("Dial", safe.transform, typeof(Image)).transform;
-                safe.m_TouchItemLeft = Chapter.Go("Left", safe.transform, typeof(Image)).AddComponent<SafeBoxTouch>();
-                safe.m_TouchItemRight = Chapter.Go("Right", safe.transform, typeof(Image)).AddComponent<SafeBoxTouch>();
+                safe.m_Trans = (RectTransform)ChapterRun.Go("Dial", safe.transform, typeof(Image)).transform;
+                safe.m_TouchItemLeft = ChapterRun.Go("Left", safe.transform, typeof(Image)).AddComponent<SafeBoxTouch>();
+                safe.m_TouchItemRight = ChapterRun.Go("Right", safe.transform, typeof(Image)).AddComponent<SafeBoxTouch>();
                 safe.m_DotSprs = new[] { Art("DotOff"), Art("DotOn") };
                 safe.m_DotImgs = new[] { Img("Dot0", safe.transform), Img("Dot1", safe.transform) };
                 foreach (Image d in safe.m_DotImgs) d.sprite = safe.m_DotSprs[0];
-                Chapter.Btn("SafeBtn", root.Find("MainPanel"), safe, "Btn_Open");
+                ChapterRun.Btn("SafeBtn", root.Find("MainPanel"), safe, "Btn_Open");
             }));
         }
 
@@ -291,7 +291,7 @@ namespace Game.Tests
         [Fact]
         public void PhoneDialledRightShowsTheDoorWhoseGuardOpensWithBothScrews()
         {
-            Chapter.WithItems(new[] { "T_Screwdriver" }, () => Chapter.Play(() =>
+            ChapterRun.WithItems(new[] { "T_Screwdriver" }, () => ChapterRun.Play(() =>
             {
                 M5Phone phone = Part<M5Phone>("Phone");
                 M5DoorGuard guard = Part<M5DoorGuard>("DoorGuard");
@@ -300,8 +300,8 @@ namespace Game.Tests
                 Tap("MainPanel/PhoneBtn");
 
                 Dial(0); Dial(2);
-                Assert.Equal("3036", Chapter.ChatNow());
-                Chapter.EndChat();
+                Assert.Equal("3036", ChapterRun.ChatNow());
+                ChapterRun.EndChat();
                 Assert.True(phone.m_Triggers[0].raycastTarget);
                 Dial(0); Dial(1);
                 Assert.False(DataMgr.IsDo("M6PhoneLock"));
@@ -312,12 +312,12 @@ namespace Game.Tests
                 Program.Wait(2.5f);
                 Assert.True(guard.gameObject.activeInHierarchy);
                 Assert.True(guard.m_BoxGo.activeSelf && !guard.m_MazeGo.activeSelf);
-                Assert.Equal("5015", Chapter.ChatNow());
-                Chapter.EndChat();
+                Assert.Equal("5015", ChapterRun.ChatNow());
+                ChapterRun.EndChat();
 
                 Window_Bag.GetWindow().GetItem("T_Screwdriver");
                 Program.Wait(0.5f);
-                Chapter.Select("T_Screwdriver");
+                ChapterRun.Select("T_Screwdriver");
                 Image cover = guard.screwOperation.GetComponent<Image>();
                 Program.Click(guard.transform.Find("LeftScrew").gameObject);
                 Program.Wait(1.1f);
@@ -329,56 +329,56 @@ namespace Game.Tests
                 Assert.Equal(0f, cover.color.a);
 
                 DataMgr.SaveDo("Get电线");
-                Chapter.ClosePop();
-                Program.Click(Chapter.Now.transform.Find("MainPanel/DoorBtn").gameObject);
+                ChapterRun.ClosePop();
+                Program.Click(ChapterRun.Now.transform.Find("MainPanel/DoorBtn").gameObject);
                 Program.Wait(0.5f);
                 Assert.True(guard.m_MazeGo.activeSelf && !guard.m_BoxGo.activeSelf);
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
                 Transform bed = root.Find("MainPanel");
-                M5DoorGuard guard = Chapter.Go("DoorGuard", root, typeof(Image)).AddComponent<M5DoorGuard>();
-                guard.m_BoxGo = Chapter.Go("Box", guard.transform);
-                guard.m_MazeGo = Chapter.Go("Maze", guard.transform);
+                M5DoorGuard guard = ChapterRun.Go("DoorGuard", root, typeof(Image)).AddComponent<M5DoorGuard>();
+                guard.m_BoxGo = ChapterRun.Go("Box", guard.transform);
+                guard.m_MazeGo = ChapterRun.Go("Maze", guard.transform);
                 guard.m_BoxGo.SetActive(false);
                 guard.m_MazeGo.SetActive(false);
-                guard.screwOperation = Chapter.Go("Cover", guard.transform, typeof(Image)).AddComponent<OperationItem>();
+                guard.screwOperation = ChapterRun.Go("Cover", guard.transform, typeof(Image)).AddComponent<OperationItem>();
                 guard.screwOperation.m_OperationName = "螺丝拆完";
                 guard.screwOperation.m_HideImages = new[] { guard.screwOperation.GetComponent<Image>() };
                 foreach (string side in new[] { "Left", "Right" })
                 {
-                    OperationItem screw = Chapter.Go(side + "Screw", guard.transform, typeof(Image)).AddComponent<OperationItem>();
+                    OperationItem screw = ChapterRun.Go(side + "Screw", guard.transform, typeof(Image)).AddComponent<OperationItem>();
                     screw.m_OperationName = side == "Left" ? M5BedRoom.M6LeftScrew : M5BedRoom.M6RightScrew;
                     screw.m_NeedSelectItem = new NeedSelectItem { m_NeedSelectItemName = "T_Screwdriver" };
                     screw.m_CompleteCall.m_CallBackEvent.AddPersistentListener(guard, side + "ScrewOver");
                 }
-                Chapter.Btn("DoorBtn", bed, guard, "Btn_Open");
+                ChapterRun.Btn("DoorBtn", bed, guard, "Btn_Open");
 
-                M5PhoneFlow flow = Chapter.Go("Flow", bed).AddComponent<M5PhoneFlow>();
-                flow.m_ScrollViewContent = (RectTransform)Chapter.Go("Content", bed).transform;
+                M5PhoneFlow flow = ChapterRun.Go("Flow", bed).AddComponent<M5PhoneFlow>();
+                flow.m_ScrollViewContent = (RectTransform)ChapterRun.Go("Content", bed).transform;
                 flow.m_Door = Img("Door", flow.m_ScrollViewContent);
                 flow.m_Door.rectTransform.anchoredPosition = new Vector2(800, 0);
                 flow.m_Door.gameObject.SetActive(false);
                 flow.m_DoorDotPop = guard;
 
-                M5Phone phone = Chapter.Go("Phone", root, typeof(Image)).AddComponent<M5Phone>();
+                M5Phone phone = ChapterRun.Go("Phone", root, typeof(Image)).AddComponent<M5Phone>();
                 phone.m_OpreationName = "M6PhoneLock";
                 phone.m_NoCluesTipID = "Top4003";
                 phone.m_Key = "520";
                 phone.m_buttonKey = new[] { "5", "2", "0" };
                 phone.m_rotation = new[] { -200, -200, -200 };
                 phone.m_keyImage = Img("Dial", phone.transform);
-                phone.m_Triggers = Enumerable.Range(0, 3).Select(i => Chapter.Go("Hole" + i, phone.transform, typeof(Image), typeof(Button)).GetComponent<Image>()).ToArray();
+                phone.m_Triggers = Enumerable.Range(0, 3).Select(i => ChapterRun.Go("Hole" + i, phone.transform, typeof(Image), typeof(Button)).GetComponent<Image>()).ToArray();
                 phone.m_PhoneCallFlow = flow;
                 phone.m_DoorDotPop = guard;
-                Chapter.Btn("PhoneBtn", bed, phone, "Btn_Open");
+                ChapterRun.Btn("PhoneBtn", bed, phone, "Btn_Open");
             })));
         }
 
         [Fact]
         public void CardSlidesInAndOutWithEachTap()
         {
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 RectTransform card = Part<M5SwichCard>("MainPanel/Card").m_Img.rectTransform;
                 Tap("MainPanel/Card");
@@ -388,7 +388,7 @@ namespace Game.Tests
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                GameObject go = Chapter.Go("Card", root.Find("MainPanel"), typeof(Image), typeof(Button));
+                GameObject go = ChapterRun.Go("Card", root.Find("MainPanel"), typeof(Image), typeof(Button));
                 M5SwichCard card = go.AddComponent<M5SwichCard>();
                 card.m_Img = Img("Picture", go.transform);
                 go.GetComponent<Button>().onClick.AddPersistentListener(card, "Btn_Swich");
@@ -402,7 +402,7 @@ namespace Game.Tests
         [Fact]
         public void StoveOpensOnItsOrderStruckInTimeAndGoesOutOnAWrongStrike()
         {
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M5GasCookerPanel stove = Part<M5GasCookerPanel>("Stove");
                 M5CookeItem marker = stove.m5CookeItem;
@@ -450,24 +450,24 @@ namespace Game.Tests
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                M5GasCookerPanel stove = Chapter.Go("Stove", root, typeof(Image)).AddComponent<M5GasCookerPanel>();
+                M5GasCookerPanel stove = ChapterRun.Go("Stove", root, typeof(Image)).AddComponent<M5GasCookerPanel>();
                 Transform t = stove.transform;
                 stove.m_OpreationName = "M5Stove";
-                stove.m_Rope = (RectTransform)Chapter.Go("Rope", t).transform;
-                stove.m_PotCover = (RectTransform)Chapter.Go("PotCover", t).transform;
-                stove.m_FireGo = Enumerable.Range(1, 3).Select(i => Chapter.Go("Fire" + i, t)).ToArray();
+                stove.m_Rope = (RectTransform)ChapterRun.Go("Rope", t).transform;
+                stove.m_PotCover = (RectTransform)ChapterRun.Go("PotCover", t).transform;
+                stove.m_FireGo = Enumerable.Range(1, 3).Select(i => ChapterRun.Go("Fire" + i, t)).ToArray();
                 foreach (GameObject f in stove.m_FireGo) f.SetActive(false);
-                stove.m_FireSwitchImage = (RectTransform)Chapter.Btn("Switch", t, stove, "Btn_FireSwitch").transform;
+                stove.m_FireSwitchImage = (RectTransform)ChapterRun.Btn("Switch", t, stove, "Btn_FireSwitch").transform;
                 stove.m_BallSprs = Enumerable.Range(0, 4).Select(i => Art("Ball" + i)).ToArray();
                 stove.m_BallImage = Img("Wanted", t);
-                stove.m_ProgressbarGo = Chapter.Go("Progress", t);
+                stove.m_ProgressbarGo = ChapterRun.Go("Progress", t);
                 stove.m_ProgressbarGo.SetActive(false);
-                stove.m5CookeItem = Chapter.Go("Marker", stove.m_ProgressbarGo.transform, typeof(Image)).AddComponent<M5CookeItem>();
+                stove.m5CookeItem = ChapterRun.Go("Marker", stove.m_ProgressbarGo.transform, typeof(Image)).AddComponent<M5CookeItem>();
                 ((RectTransform)stove.m5CookeItem.transform).anchoredPosition = new Vector2(-320, 4);
                 Img("CircleBox", stove.m_ProgressbarGo.transform);
-                for (int i = 0; i < 3; i++) Chapter.Btn("Ball" + i, t, stove, "Btn_BottomBallClick", i);
-                Chapter.Btn("Pull", t, stove, "Btn_PullSwitch");
-                Chapter.Btn("StoveBtn", root.Find("MainPanel"), stove, "Btn_Open");
+                for (int i = 0; i < 3; i++) ChapterRun.Btn("Ball" + i, t, stove, "Btn_BottomBallClick", i);
+                ChapterRun.Btn("Pull", t, stove, "Btn_PullSwitch");
+                ChapterRun.Btn("StoveBtn", root.Find("MainPanel"), stove, "Btn_Open");
             }));
         }
 
@@ -475,7 +475,7 @@ namespace Game.Tests
         [Fact]
         public void HangerTilesSwapWithNeighboursOpenInOrderAndGoBackWhenLeftUnsolved()
         {
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M5CoatHanger hanger = Part<M5CoatHanger>("Hanger");
                 void Swap(int a, int b) { Program.Click(hanger.m_Triggers[a].gameObject); Program.Click(hanger.m_Triggers[b].gameObject); }
@@ -492,7 +492,7 @@ namespace Game.Tests
                 Assert.Equal("S0S1S3S2", Shown());
 
                 // Closed unsolved and opened again, the tiles are as they were, and only the full order opens it.
-                Chapter.ClosePop();
+                ChapterRun.ClosePop();
                 Tap("MainPanel/HangerBtn");
                 Assert.Equal("S1S0S3S2", Shown());
                 Swap(2, 3);
@@ -501,27 +501,27 @@ namespace Game.Tests
                 Swap(0, 1);
                 Assert.Equal("S0S1S2S3", Shown());
                 Assert.True(DataMgr.IsDo("M5CoatHanger"));
-                Chapter.Restart();
+                ChapterRun.Restart();
                 hanger = Part<M5CoatHanger>("Hanger");
                 Assert.Equal("S0S1S2S3", Shown());
                 Assert.Equal(0f, hanger.ButtonObject.GetComponent<VerticalLayoutGroup>().spacing);
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                M5CoatHanger hanger = Chapter.Go("Hanger", root, typeof(Image)).AddComponent<M5CoatHanger>();
+                M5CoatHanger hanger = ChapterRun.Go("Hanger", root, typeof(Image)).AddComponent<M5CoatHanger>();
                 hanger.m_OpreationName = "M5CoatHanger";
                 hanger.m_Sprites = Enumerable.Range(0, 4).Select(i => Art("S" + i)).ToArray();
                 hanger.m_Key = new[] { 0, 1, 2, 3 };
                 hanger.m_MyKey = new[] { 1, 0, 3, 2 };
-                hanger.ButtonObject = Chapter.Go("Tiles", hanger.transform, typeof(VerticalLayoutGroup));
+                hanger.ButtonObject = ChapterRun.Go("Tiles", hanger.transform, typeof(VerticalLayoutGroup));
                 hanger.ButtonObject.GetComponent<VerticalLayoutGroup>().spacing = 10;
                 hanger.m_Triggers = Enumerable.Range(0, 4).Select(i =>
                 {
-                    Image tile = Chapter.Go("Tile" + i, hanger.ButtonObject.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
+                    Image tile = ChapterRun.Go("Tile" + i, hanger.ButtonObject.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
                     Img("shadowImage", tile.transform).color = Color.clear;
                     return tile;
                 }).ToArray();
-                Chapter.Btn("HangerBtn", root.Find("MainPanel"), hanger, "Btn_Open");
+                ChapterRun.Btn("HangerBtn", root.Find("MainPanel"), hanger, "Btn_Open");
             }));
         }
 
@@ -529,9 +529,9 @@ namespace Game.Tests
         static void Stage(Transform root)
         {
             Bedroom(root);
-            M5Room6 room = Chapter.Go("Room6", root).AddComponent<M5Room6>();
-            room.m_RoleState = new RoomRoleState { m_RoleGo = Chapter.Go("Role", room.transform) };
-            M5StagePanel stage = Chapter.Go("Stage", root, typeof(Image)).AddComponent<M5StagePanel>();
+            M5Room6 room = ChapterRun.Go("Room6", root).AddComponent<M5Room6>();
+            room.m_RoleState = new RoomRoleState { m_RoleGo = ChapterRun.Go("Role", room.transform) };
+            M5StagePanel stage = ChapterRun.Go("Stage", root, typeof(Image)).AddComponent<M5StagePanel>();
             Transform t = stage.transform;
             stage.gameObject.SetActive(false);
             room.m_StagePanel = stage;
@@ -540,30 +540,30 @@ namespace Game.Tests
             stage.m_Curtains = new[] { Img("CurtainLeft", t), Img("CurtainRight", t) };
             stage.m_Lamplights = new[] { Img("LampLeft", t), Img("LampRight", t) };
             stage.m_LamplightSprs = Enumerable.Range(0, 3).Select(i => Art("Lamp" + i)).ToArray();
-            stage.m_RopeLeft = (RectTransform)Chapter.Btn("RopeLeft", t, stage, "Btn_PullRope", 0).transform;
-            stage.m_RopeRight = (RectTransform)Chapter.Btn("RopeRight", t, stage, "Btn_PullRope", 1).transform;
+            stage.m_RopeLeft = (RectTransform)ChapterRun.Btn("RopeLeft", t, stage, "Btn_PullRope", 0).transform;
+            stage.m_RopeRight = (RectTransform)ChapterRun.Btn("RopeRight", t, stage, "Btn_PullRope", 1).transform;
             stage.m_RopeLeft.gameObject.SetActive(false);
             stage.m_RopeRight.gameObject.SetActive(false);
-            stage.m_AnimDrum1 = Chapter.Btn("Drum1", t, stage, "Btn_Drum", 0).gameObject.AddComponent<AnimBase>();
-            stage.m_AnimDrum2 = Chapter.Btn("Drum2", t, stage, "Btn_Drum", 1).gameObject.AddComponent<AnimBase>();
-            stage.m_BallCollisionAnim = Chapter.Go("Hit", t).AddComponent<AnimBase>();
-            stage.m_knifeAnim = Chapter.Go("Knife", t).AddComponent<AnimBase>();
+            stage.m_AnimDrum1 = ChapterRun.Btn("Drum1", t, stage, "Btn_Drum", 0).gameObject.AddComponent<AnimBase>();
+            stage.m_AnimDrum2 = ChapterRun.Btn("Drum2", t, stage, "Btn_Drum", 1).gameObject.AddComponent<AnimBase>();
+            stage.m_BallCollisionAnim = ChapterRun.Go("Hit", t).AddComponent<AnimBase>();
+            stage.m_knifeAnim = ChapterRun.Go("Knife", t).AddComponent<AnimBase>();
             stage.m_knifeAnim.gameObject.AddComponent<Animation>().clip = new AnimationClip { length = 1f, events = new[] { new UnityEngine.AnimationEvent { functionName = "AnimEnd", time = 1f } } };
             stage.m_knifeAnim.gameObject.SetActive(false);
-            stage.m_ProgressbarGo = Chapter.Go("Progress", t);
+            stage.m_ProgressbarGo = ChapterRun.Go("Progress", t);
             stage.m_ProgressbarGo.SetActive(false);
-            stage.m5CookeItem = Chapter.Go("Ball", stage.m_ProgressbarGo.transform, typeof(Image)).AddComponent<M5CookeItem>();
+            stage.m5CookeItem = ChapterRun.Go("Ball", stage.m_ProgressbarGo.transform, typeof(Image)).AddComponent<M5CookeItem>();
             stage.m5CookeItem.gameObject.SetActive(false);
-            stage.m_Role = Chapter.Go("Singer", t, typeof(Image)).AddComponent<PlayFrameBySprites>();
+            stage.m_Role = ChapterRun.Go("Singer", t, typeof(Image)).AddComponent<PlayFrameBySprites>();
             stage.m_Role.m_SpriteList = new[] { Art("Singer0"), Art("Singer1") };
             stage.m_Role.m_PlaySpd = 0.2f;
-            stage.m_BackBtnGo = Chapter.Go("Back", t);
+            stage.m_BackBtnGo = ChapterRun.Go("Back", t);
             stage.m_BackBtnGo.SetActive(false);
-            stage.m_SkipBtn = Chapter.Go("Skip", t);
-            stage.m_BigSceneRoleGo = Chapter.Go("SingerInRoom", room.transform);
-            Chapter.Go("Badge", root).AddComponent<GetBadge>();
-            Chapter.Btn("GoRoom6", root.Find("MainPanel"), room, "Btn_Open");
-            Chapter.Btn("Back", room.transform, room, "Btn_BackBedRoom");
+            stage.m_SkipBtn = ChapterRun.Go("Skip", t);
+            stage.m_BigSceneRoleGo = ChapterRun.Go("SingerInRoom", room.transform);
+            ChapterRun.Go("Badge", root).AddComponent<GetBadge>();
+            ChapterRun.Btn("GoRoom6", root.Find("MainPanel"), room, "Btn_Open");
+            ChapterRun.Btn("Back", room.transform, room, "Btn_BackBedRoom");
         }
 
         /// <summary>
@@ -574,7 +574,7 @@ namespace Game.Tests
         [Fact]
         public void StageDrumsWinThreeRoundsOfBallsAndAMissedBeatStartsOver()
         {
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 DataMgr.SaveDo("SayChat5014");
                 M5StagePanel stage = Part<M5StagePanel>("Stage");
@@ -583,16 +583,16 @@ namespace Game.Tests
                 Tap("MainPanel/GoRoom6");
                 Program.Wait(1);
                 Assert.True(stage.IsOpen);
-                Assert.Equal("5018", Chapter.ChatNow());
-                Chapter.EndChat();
+                Assert.Equal("5018", ChapterRun.ChatNow());
+                ChapterRun.EndChat();
                 Program.Wait(2.1f);
                 Assert.True(stage.m_ProgressbarGo.activeSelf);
                 Assert.Equal(5, balls.childCount - 1);
 
                 Program.Click(drum);
                 Assert.False(stage.m_ProgressbarGo.activeSelf);
-                Assert.Equal("5030", Chapter.ChatNow());
-                Chapter.EndChat();
+                Assert.Equal("5030", ChapterRun.ChatNow());
+                ChapterRun.EndChat();
                 Program.Wait(0.6f);
                 Assert.True(stage.m_ProgressbarGo.activeSelf);
 
@@ -607,11 +607,11 @@ namespace Game.Tests
                     struck++;
                 }
                 Assert.Equal(25, struck);
-                Assert.Null(Chapter.ChatNow());
+                Assert.Null(ChapterRun.ChatNow());
                 Assert.False(stage.m_RopeLeft.gameObject.activeSelf);
                 Program.Wait(3.5f);
-                Assert.Equal("5032", Chapter.ChatNow());
-                Chapter.EndChat();
+                Assert.Equal("5032", ChapterRun.ChatNow());
+                ChapterRun.EndChat();
                 Assert.True(stage.m_RopeLeft.gameObject.activeSelf && stage.m_RopeRight.gameObject.activeSelf);
                 Assert.False(stage.m_SkipBtn.activeSelf);
                 Assert.False(DataMgr.IsDo("EndPuzzle"));
@@ -631,14 +631,14 @@ namespace Game.Tests
                 Assert.True(Part<M5StagePanel>("Stage").m_RopeLeft.gameObject.activeSelf);
             }
 
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M5StagePanel stage = Part<M5StagePanel>("Stage");
                 Ropes();
                 Program.Click(stage.m_RopeLeft.gameObject);
                 Program.Wait(0.6f);
-                Assert.Equal("5031", Chapter.ChatNow());
-                Chapter.EndChat();
+                Assert.Equal("5031", ChapterRun.ChatNow());
+                ChapterRun.EndChat();
                 Assert.True(DataMgr.IsDo("M5StageOK") && DataMgr.IsDo("EndPuzzle"));
                 Assert.Equal("1", GameDataManager.GetSetttingData("EndPuzzle5", ""));
                 Assert.False(GameDataManager.GetData_Original("RoleDie6"));
@@ -648,7 +648,7 @@ namespace Game.Tests
                 Assert.False(stage.m_knifeAnim.gameObject.activeSelf);
             }, (MissionName.Mission5, Stage));
 
-            Chapter.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M5StagePanel stage = Part<M5StagePanel>("Stage");
                 Ropes();
@@ -662,20 +662,20 @@ namespace Game.Tests
                 Assert.True(GameDataManager.HaveBadge("6"));
                 Assert.False(stage.m_Role.gameObject.activeSelf || stage.m_BigSceneRoleGo.activeSelf);
                 Assert.False(Part<M5Room6>("Room6").m_RoleState.m_RoleGo.activeSelf);
-                Chapter.TakeBadge();
-                Assert.Equal("C5", Chapter.ChatNow());
-                Chapter.EndChat();
+                ChapterRun.TakeBadge();
+                Assert.Equal("C5", ChapterRun.ChatNow());
+                ChapterRun.EndChat();
 
                 Tap("Room6/Back");
                 Program.Wait(1);
-                Program.Click(Chapter.Now.transform.Find("MainPanel/Bed").gameObject);
+                Program.Click(ChapterRun.Now.transform.Find("MainPanel/Bed").gameObject);
                 Program.Wait(12);
                 Assert.Equal(6, GameDataManager.LastMission);
-                Assert.IsType<Mission6>(Chapter.Now);
+                Assert.IsType<Mission6>(ChapterRun.Now);
                 Assert.True(Window_Common.GetWindow().IsOpen && Window_Bag.GetWindow().IsOpen);
             }, (MissionName.Mission5, Stage), (MissionName.Mission6, root =>
             {
-                BedRoomBase bed = Chapter.Go("MainPanel", root).AddComponent<BedRoomBase>();
+                BedRoomBase bed = ChapterRun.Go("MainPanel", root).AddComponent<BedRoomBase>();
                 root.gameObject.AddComponent<Mission6>().m_UIScene = bed;
             }));
         }
