@@ -139,7 +139,6 @@ namespace Game.Tests
                 maze.m_Triggers = new Image[4];
                 for (int i = 0; i < 4; i++)
                     maze.m_Triggers[i] = ChapterRun.Go("Arrow" + i, maze.m_controllerObject.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
-                ChapterRun.Go("Stick", maze.transform, typeof(Image)).AddComponent<M5MazeItem>().m_Lock = maze;
                 ChapterRun.Btn("MazeBtn", root.Find("MainPanel"), maze, "Btn_Open");
             })));
         }
