@@ -591,7 +591,7 @@ namespace Game.Tests
             finally
             {
                 Application.logMessageReceived -= log;
-                if (Window_Chat.GetWindow() != null && Window_Chat.GetWindow().IsOpen) Window_Chat.GetWindow().Close();
+                CloseChat();
                 Chapter.Leave(last, prefabs);
                 GameDataManager.Gold = gold;
             }
@@ -631,6 +631,16 @@ namespace Game.Tests
                 Program.Click(Chapter.ChatMask);
                 Program.Wait(0.1f);
             }
+        }
+
+        /// <summary>An open chat put away when a test leaves, its answers too (the game's chat takes no other way out while they show).</summary>
+        public static void CloseChat()
+        {
+            Window_Chat chat = Window_Chat.GetWindow();
+            if (chat == null || !chat.IsOpen) return;
+            chat.m_AnswerObj.SetActive(false);
+            chat.answerMask.SetActive(false);
+            chat.Close();
         }
 
         /// <summary>Ends the chat and picks its answer.</summary>
