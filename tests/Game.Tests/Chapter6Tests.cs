@@ -75,7 +75,12 @@ namespace Game.Tests
             finally
             {
                 Application.logMessageReceived -= log;
-                if (Chatting) Window_Chat.GetWindow().Close();
+                if (Chatting)
+                {
+                    Window_Chat.GetWindow().m_AnswerObj.SetActive(false);
+                    Window_Chat.GetWindow().answerMask.SetActive(false);
+                    Window_Chat.GetWindow().Close();
+                }
                 GameManager.Instance.BackToStart();
                 foreach (GameObject p in prefabs)
                 {
