@@ -6,8 +6,7 @@ using UnityEngine.UI;
 namespace RENRINEX
 {
     /// <summary>
-    /// Click spot that optionally plays a chat and then applies its own bag changes before
-    /// completing.
+    /// Click spot that optionally plays a chat and then completes, with its bag changes.
     /// </summary>
     public class OperationChat : OperationItem, IPointerClickHandler
     {
@@ -31,21 +30,10 @@ namespace RENRINEX
         }
 
         /// <summary>
-        /// The bag changes here come before CompleteTween, and CompleteEnd applies them again
-        /// through GetDeleteItem.
+        /// The bag changes are CompleteEnd's, through GetDeleteItem.
         /// </summary>
         private void OperationOk(Window_Bag Bag)
         {
-            for (var i = 0; i < m_GetItemNames.Length; i++)
-            {
-                Bag.GetItem(GameDataManager.GetItemInfo(m_GetItemNames[i]));
-            }
-
-            for (var i = 0; i < m_DeleteItemNames.Length; i++)
-            {
-                Bag.DeleteItem(m_DeleteItemNames[i]);
-            }
-
             CompleteTween();
             // Saved after CompleteTween starts. Any synchronous callbacks in that chain already
             // saved 1 through CompleteEnd.
