@@ -129,7 +129,9 @@ namespace Game.Tests
             GameDataManager.Gold = 5;
             GameDataManager.LuckyCount = 1;
             Text floating = UIRoot.Instance.m_FloatingText;
-            Window_Lucky lucky = WindowManager.Instance.OpenWindow<Window_Lucky>(WindowName.Window_Lucky);
+            Window_Common.OpenWindow();
+            Assert.True(Program.Click(Panels + "Depth0/Window_Common(Clone)/Top/BtnLucky"));
+            Window_Lucky lucky = WindowManager.Instance.GetWindow<Window_Lucky>(WindowName.Window_Lucky);
             Assert.True(lucky.m_LockVidoBtn.gameObject.activeSelf && !lucky.m_BtnStart.gameObject.activeSelf);
             Assert.Equal("剩余抽奖次数:1", lucky.m_SyCountText.text);
 
@@ -154,21 +156,21 @@ namespace Game.Tests
 
             Program.Click(Lucky + "BtnClose");
             Assert.False(lucky.IsOpen);
+            WindowManager.Instance.CloseWindow(WindowName.Window_Common);
         }
 
         [Fact]
         public void FreeGoldAdAddsTheGoldItNamesAndWithNoFreeAdsLeftShowsTheCooldownOrTheConnectionFailure()
         {
             const string Dialog = Panels + "Depth3/Window_CW(Clone)/Dialog/";
-            GameObject go = Scene.Ui("Window_Common", UIRoot.Instance.m_WindowPanels[1]);
-            Window_Common common = go.AddComponent<Window_Common>();
-            common.enabled = false;
+            // The bar's free-gold button, as it is bound (shown on Google Play and iOS builds in place of the lucky wheel's).
+            Button freeGold = Window_Common.OpenWindow().m_FreeGoldGo.GetComponent<Button>();
             bool serverTime = EVVANOR.GetServerData.IsGetServerTime;
             GameDataManager.Gold = 5;
             GameDataManager.FreeAdCount = 1;
             try
             {
-                common.Btn_FreeGold();
+                freeGold.onClick.Invoke();
                 Window_CW cw = WindowManager.Instance.GetWindow<Window_CW>(WindowName.Window_CW);
                 Assert.Equal(string.Format(LanguageManager.GetText("New13"), 1), cw.m_CWContent.text);
                 Assert.Equal((LanguageManager.GetText("205"), LanguageManager.GetText("215")), (cw.m_CWTitleText.text, cw.m_CWYesText.text));
@@ -180,11 +182,11 @@ namespace Game.Tests
                 Assert.InRange(GameDataManager.LastWatchAdTime - LuckyModel.Timestamp(), 12 * 3600 - 1, 12 * 3600);
 
                 EVVANOR.GetServerData.IsGetServerTime = false;
-                common.Btn_FreeGold();
+                freeGold.onClick.Invoke();
                 Assert.Equal(LanguageManager.GetText("112"), cw.m_CWTitleText.text);
                 Program.Click(Dialog + "BtnClose");
                 EVVANOR.GetServerData.IsGetServerTime = true;
-                common.Btn_FreeGold();
+                freeGold.onClick.Invoke();
                 Program.Wait(0.1f);
                 Assert.Equal(LanguageManager.GetText("126"), cw.m_CWTitleText.text);
                 Assert.Matches("^(11:59:5|12:00:00)", cw.m_CWContent.text);
@@ -195,7 +197,7 @@ namespace Game.Tests
             {
                 EVVANOR.GetServerData.IsGetServerTime = serverTime;
                 GameDataManager.ResetFreeAdCount();
-                UnityEngine.Object.Destroy(go);
+                WindowManager.Instance.CloseWindow(WindowName.Window_Common);
             }
         }
     }
