@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using RENRINEX;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,9 +14,7 @@ namespace Game.Tests
     /// </summary>
     public static class ChapterPlay
     {
-        const string StartButton = "GameManager/UIRoot(Clone)/Region/Panels/Depth0/Window_Start(Clone)/Center/BtnStart";
         static GameObject s_Shelf;
-        static GameObject s_Camera;
         static readonly List<string> s_Errors = new List<string>();
         static bool s_Playing;
 
@@ -33,48 +30,25 @@ namespace Game.Tests
         public static T Prefab<T>(string name) where T : MissionBase
         {
             if (s_Shelf == null) { s_Shelf = new GameObject("Prefabs"); s_Shelf.SetActive(false); }
-            T mission = Scene.Ui(name, s_Shelf.transform, typeof(T)).GetComponent<T>();
-            var prefabs = (Dictionary<string, GameObject>)typeof(MissionManager).GetField("m_MissionPrefabDic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MissionManager.Instance);
-            lock (prefabs) prefabs[name] = mission.gameObject;
+            T mission = Chapter.Add<T>(name, s_Shelf.transform);
+            Chapter.Ship(mission.gameObject);
             return mission;
         }
 
         /// <summary>The prefab's badge shower.</summary>
-        public static void Badge(Component mission) => Add<GetBadge>(mission, "GetBadge");
+        public static void Badge(Component mission) => Chapter.Add<GetBadge>("GetBadge", mission);
 
         /// <summary>The next chapter's prefab, plain: its mission opening its main panel.</summary>
         public static void NextChapter(int n)
         {
             MissionBase next = n == 1 ? Prefab<Mission1>("Mission1") : n == 4 ? Prefab<Mission4>("Mission4") : Prefab<Mission2>("Mission" + n);
-            MissionSceneBase scene = Add<MissionSceneBase>(next, "MainPanel");
+            MissionSceneBase scene = Chapter.Add<MissionSceneBase>("MainPanel", next);
             next.GetType().GetField("m_UIScene").SetValue(next, scene);
-        }
-
-        /// <summary>A part of the prefab: a UI object under the parent with the component (and any others).</summary>
-        public static T Add<T>(Component parent, string name, params Type[] others) where T : Component
-        {
-            return Scene.Ui(name, parent.transform, new[] { typeof(T) }.Concat(others).ToArray()).GetComponent<T>();
         }
 
         public static Image[] Images(Component parent, string name, int count, bool button = false)
         {
-            return Enumerable.Range(0, count).Select(i => button ? Add<Image>(parent, name + i, typeof(Button)) : Add<Image>(parent, name + i)).ToArray();
-        }
-
-        /// <summary>A button bound in the inspector to the target's public method.</summary>
-        public static Button Button(Component parent, string name, UnityEngine.Object target, string method, object argument = null)
-        {
-            Button button = Add<Button>(parent, name, typeof(Image));
-            button.onClick.AddPersistentListener(target, method, argument);
-            return button;
-        }
-
-        /// <summary>The start scene's camera with its effects (CameraFx and its four filters), made once.</summary>
-        public static void Camera()
-        {
-            if (s_Camera != null) return;
-            s_Camera = new GameObject("Main Camera", typeof(CameraFilterPack_TV_Old_Movie_2), typeof(CameraFilterPack_FX_Drunk),
-                typeof(CameraFilterPack_TV_Distorted), typeof(CameraFilterPack_TV_VHS_Rewind), typeof(CameraFx));
+            return Enumerable.Range(0, count).Select(i => button ? Chapter.Add<Image>(name + i, parent, typeof(Button)) : Chapter.Add<Image>(name + i, parent)).ToArray();
         }
 
         /// <summary>
@@ -88,7 +62,7 @@ namespace Game.Tests
             GameDataManager.GetMissionDatas(n);
             prepare?.Invoke();
             s_Playing = true;
-            Assert.True(Program.Click(StartButton));
+            Assert.True(Program.Click(Chapter.StartButton));
             Program.Wait(1.1f);
             return MissionManager.Instance.m_MissionNow;
         }
@@ -128,13 +102,6 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Taps the named item in the bag, as the player selects it.</summary>
-        public static void Pick(string item)
-        {
-            Assert.True(Window_Bag.GetWindow().GetItem(item, out BagItem bagItem), item);
-            Program.Click(bagItem.gameObject);
-        }
-
         /// <summary>The chapter's end flag and badge not yet saved (both outlive the chapter's save).</summary>
         public static void Unfinished(int chapter)
         {
@@ -143,15 +110,6 @@ namespace Game.Tests
         }
 
         public static void Give(string item) => Window_Bag.GetWindow().GetItem(item);
-
-        /// <summary>The badge window shown: its animation played, the badge taken with a tap and flown to its place.</summary>
-        public static void TakeBadge()
-        {
-            Assert.True(WindowManager.Instance.GetWindow<Window_GetBadge>(WindowName.Window_GetBadge).IsOpen);
-            Program.Wait(1.1f);
-            Assert.True(Program.Click("GameManager/UIRoot(Clone)/Region/Panels/Depth2/Window_GetBadge(Clone)/Mask"));
-            Program.Wait(3.6f);
-        }
     }
 
     /// <summary>Chapter 0: the start animation, the elevator with its code lock, the bedroom's first-run guide and its bed.</summary>
@@ -165,20 +123,20 @@ namespace Game.Tests
         {
             Mission0 m = ChapterPlay.Prefab<Mission0>("Mission0");
             ChapterPlay.Badge(m);
-            m.m_StartAnim = ChapterPlay.Add<M0StartAnim>(m, "StartAnim");
-            m.m_StartAnim.m_Anim = ChapterPlay.Add<AnimBase>(m.m_StartAnim, "Anim", typeof(Animation));
+            m.m_StartAnim = Chapter.Add<M0StartAnim>("StartAnim", m);
+            m.m_StartAnim.m_Anim = Chapter.Add<AnimBase>("Anim", m.m_StartAnim, typeof(Animation));
             m.m_StartAnim.m_Anim.GetComponent<Animation>().clip = new AnimationClip { length = 2, events = new[] { new UnityEngine.AnimationEvent { functionName = "AnimEnd", time = 2 } } };
-            m.m_StartAnim.m_Text = ChapterPlay.Add<Text>(m.m_StartAnim, "Text");
+            m.m_StartAnim.m_Text = Chapter.Add<Text>("Text", m.m_StartAnim);
             m.m_StartAnim.gameObject.SetActive(false);
 
-            Elevator e = ChapterPlay.Add<Elevator>(m, "Elevator");
+            Elevator e = Chapter.Add<Elevator>("Elevator", m);
             m.m_Elevator = e;
-            e.m_Role1001 = ChapterPlay.Add<Image>(e, "Role1001");
-            e.m_Door = ChapterPlay.Add<Image>(e, "Door", typeof(Button));
+            e.m_Role1001 = Chapter.Add<Image>("Role1001", e);
+            e.m_Door = Chapter.Add<Image>("Door", e, typeof(Button));
             e.m_Door.GetComponent<Button>().onClick.AddPersistentListener(e, "Btn_DoorClick");
-            e.m_GoCorridorBtn = ChapterPlay.Button(e, "BtnGoCorridor", e, "Btn_GoCorridor").gameObject;
+            e.m_GoCorridorBtn = Chapter.Button("BtnGoCorridor", e, e, "Btn_GoCorridor").gameObject;
             e.m_GoCorridorBtn.SetActive(false);
-            M0LockTextSprClick code = ChapterPlay.Add<M0LockTextSprClick>(e, "LockPass");
+            M0LockTextSprClick code = Chapter.Add<M0LockTextSprClick>("LockPass", e);
             e.m_LockPass = code;
             code.m_Elevator = e;
             code.m_Key = "1379";
@@ -187,9 +145,9 @@ namespace Game.Tests
             code.m_TextSprs = Enumerable.Range(1, 9).Select(i => new Sprite { name = "num" + i }).ToArray();
             code.m_Triggers = ChapterPlay.Images(code, "Key", 9, true);
 
-            M0MainPanel bedroom = ChapterPlay.Add<M0MainPanel>(m, "MainPanel");
-            ChapterPlay.Add<Image>(bedroom, "TransitionImg");
-            ChapterPlay.Button(bedroom, "Bed", bedroom, "Btn_BedClick");
+            M0MainPanel bedroom = Chapter.Add<M0MainPanel>("MainPanel", m);
+            Chapter.Add<Image>("TransitionImg", bedroom);
+            Chapter.Button("Bed", bedroom, bedroom, "Btn_BedClick");
             return m;
         }
 

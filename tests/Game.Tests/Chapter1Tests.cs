@@ -16,11 +16,11 @@ namespace Game.Tests
         {
             Mission1 m = ChapterPlay.Prefab<Mission1>("Mission1");
             ChapterPlay.Badge(m);
-            M1MainPanel bedroom = ChapterPlay.Add<M1MainPanel>(m, "MainPanel");
-            ChapterPlay.Add<Image>(bedroom, "TransitionImg");
-            ChapterPlay.Button(bedroom, "Bed", bedroom, "Btn_BedClick");
+            M1MainPanel bedroom = Chapter.Add<M1MainPanel>("MainPanel", m);
+            Chapter.Add<Image>("TransitionImg", bedroom);
+            Chapter.Button("Bed", bedroom, bedroom, "Btn_BedClick");
             m.m_UIScene = bedroom;
-            ChapterPlay.Add<M1Room2>(m, "Room2");
+            Chapter.Add<M1Room2>("Room2", m);
             return m;
         }
 
@@ -56,13 +56,13 @@ namespace Game.Tests
         public void GrillGivesTheCookedFlyOnlyWhenEveryFlyIsTurnedInTime()
         {
             Mission1 m = Build();
-            M1BBQPanel grill = ChapterPlay.Add<M1BBQPanel>(m, "BBQPanel");
-            grill.m_OperItem = ChapterPlay.Add<OperationItem>(grill, "Grill", typeof(Image));
+            M1BBQPanel grill = Chapter.Add<M1BBQPanel>("BBQPanel", m);
+            grill.m_OperItem = Chapter.Add<OperationItem>("Grill", grill, typeof(Image));
             grill.m_OperItem.m_OperationName = "Oper_烤苍蝇";
             grill.m_OperItem.m_CompleteCall.m_CallBackEvent.AddPersistentListener(grill, "StartGame");
             grill.m_Images = Enumerable.Range(0, 2).Select(i =>
             {
-                M1BBQItem fly = ChapterPlay.Add<M1BBQItem>(grill, "Fly" + i, typeof(Image), typeof(Animator), typeof(Button));
+                M1BBQItem fly = Chapter.Add<M1BBQItem>("Fly" + i, grill, typeof(Image), typeof(Animator), typeof(Button));
                 fly.m_Image = fly.GetComponent<Image>();
                 fly.m_animator = fly.GetComponent<Animator>();
                 fly.GetComponent<Button>().onClick.AddPersistentListener(fly, "Btn_Click");
@@ -104,20 +104,20 @@ namespace Game.Tests
         public void WokMakesTheDishOnlyFromTheRightSpicesInOrder()
         {
             Mission1 m = Build();
-            M1PanPanel wok = ChapterPlay.Add<M1PanPanel>(m, "PanPanel");
-            wok.m_Food = ChapterPlay.Add<Image>(wok, "Food", typeof(Button));
+            M1PanPanel wok = Chapter.Add<M1PanPanel>("PanPanel", m);
+            wok.m_Food = Chapter.Add<Image>("Food", wok, typeof(Button));
             wok.m_Food.GetComponent<Button>().onClick.AddPersistentListener(wok, "Btn_GetGoodFood");
-            wok.m_FailedFood = ChapterPlay.Add<Image>(wok, "FailedFood", typeof(Button));
+            wok.m_FailedFood = Chapter.Add<Image>("FailedFood", wok, typeof(Button));
             wok.m_FailedFood.GetComponent<Button>().onClick.AddPersistentListener(wok, "Btn_GetFailedFood");
-            wok.m_Text = ChapterPlay.Add<Text>(wok, "Count");
-            wok.m_SpicesGo = Enumerable.Range(1, 4).Select(t => ChapterPlay.Button(wok, "Spice" + t, wok, "Btn_UseSpices", t).gameObject).ToArray();
-            wok.m_UseSpices = ChapterPlay.Add<M2UseSpices>(wok, "Pour", typeof(Image), typeof(Animation));
+            wok.m_Text = Chapter.Add<Text>("Count", wok);
+            wok.m_SpicesGo = Enumerable.Range(1, 4).Select(t => Chapter.Button("Spice" + t, wok, wok, "Btn_UseSpices", t).gameObject).ToArray();
+            wok.m_UseSpices = Chapter.Add<M2UseSpices>("Pour", wok, typeof(Image), typeof(Animation));
             wok.m_UseSpices.m_Image = wok.m_UseSpices.GetComponent<Image>();
             wok.m_UseSpices.m_anim = wok.m_UseSpices.GetComponent<Animation>();
             wok.m_UseSpices.m_anim.clip = new AnimationClip { length = 0.5f, events = new[] { new UnityEngine.AnimationEvent { functionName = "AnimEnd", time = 0.5f } } };
-            wok.m_OperItem = ChapterPlay.Add<OperationItem>(wok, "Wok", typeof(Image));
+            wok.m_OperItem = Chapter.Add<OperationItem>("Wok", wok, typeof(Image));
             wok.m_OperItem.m_OperationName = "M2锅";
-            wok.m_OperItem2 = ChapterPlay.Add<OperationItem>(wok, "Dish", typeof(Image));
+            wok.m_OperItem2 = Chapter.Add<OperationItem>("Dish", wok, typeof(Image));
             wok.m_OperItem2.m_OperationName = "M2work苍蝇";
             ChapterPlay.Begin(1, () => DataMgr.SaveDo("M2锅"));
             try
@@ -159,15 +159,15 @@ namespace Game.Tests
         public void IcePanelClosesWithItsTipOnceThePasswordWasRead()
         {
             Mission1 m = Build();
-            M1IcePanel ice = ChapterPlay.Add<M1IcePanel>(m, "IcePanel");
+            M1IcePanel ice = Chapter.Add<M1IcePanel>("IcePanel", m);
             ice.m_OperationName = "M1冰面";
             ice.m_CompleteOpenTip = new CompleteClickTip { m_TipID = "Tips1001", m_Operation = new OperationBase[0], m_LockBase = new LockBase[0], m_OperationName = new[] { "BigPassword" } };
-            ice.m_ObjActiveTrue = new[] { ChapterPlay.Add<Image>(ice, "Clue").gameObject };
+            ice.m_ObjActiveTrue = new[] { Chapter.Add<Image>("Clue", ice).gameObject };
             ice.m_ObjActiveTrue[0].SetActive(false);
-            M1IcePop pop = ChapterPlay.Add<M1IcePop>(ice, "IcePop");
-            pop.m_RootBg = ChapterPlay.Add<Image>(pop, "Bg").rectTransform;
-            ChapterPlay.Button(ice, "BtnPop", pop, "Btn_Open");
-            ChapterPlay.Button(pop, "BtnZoom", pop, "Btn_PassScaleBig");
+            M1IcePop pop = Chapter.Add<M1IcePop>("IcePop", ice);
+            pop.m_RootBg = Chapter.Add<Image>("Bg", pop).rectTransform;
+            Chapter.Button("BtnPop", ice, pop, "Btn_Open");
+            Chapter.Button("BtnZoom", pop, pop, "Btn_PassScaleBig");
             pop.gameObject.SetActive(false);
             ChapterPlay.Begin(1);
             try
@@ -206,19 +206,19 @@ namespace Game.Tests
         public void PhonographPlaysOnceThenSkipsStraightToTheRoom()
         {
             Mission1 m = Build();
-            M1Room3 room = ChapterPlay.Add<M1Room3>(m, "Room3");
-            room.m_BackImage = ChapterPlay.Add<Image>(room, "Back");
-            room.m_LiuShengJi = ChapterPlay.Add<Image>(room, "Phonograph");
-            M2PhonographPanel panel = ChapterPlay.Add<M2PhonographPanel>(room, "PhonographPanel");
+            M1Room3 room = Chapter.Add<M1Room3>("Room3", m);
+            room.m_BackImage = Chapter.Add<Image>("Back", room);
+            room.m_LiuShengJi = Chapter.Add<Image>("Phonograph", room);
+            M2PhonographPanel panel = Chapter.Add<M2PhonographPanel>("PhonographPanel", room);
             panel.m_pPanel = room;
             panel.m_IsDrakOpenClose = new[] { false, true };
             panel.m_BackImage = room.m_BackImage;
             panel.m_LiuShengJi = room.m_LiuShengJi;
-            panel.m_image = ChapterPlay.Add<Image>(panel, "Record");
-            panel.m_RockerTr = ChapterPlay.Add<Image>(panel, "Rocker").transform;
-            panel.m_BackObj = ChapterPlay.Add<Image>(panel, "BackObj").gameObject;
-            panel.m_Particle = ChapterPlay.Add<ParticleSystem>(panel, "Notes");
-            ChapterPlay.Button(panel, "BtnPlay", panel, "Btn_Play");
+            panel.m_image = Chapter.Add<Image>("Record", panel);
+            panel.m_RockerTr = Chapter.Add<Image>("Rocker", panel).transform;
+            panel.m_BackObj = Chapter.Add<Image>("BackObj", panel).gameObject;
+            panel.m_Particle = Chapter.Add<ParticleSystem>("Notes", panel);
+            Chapter.Button("BtnPlay", panel, panel, "Btn_Play");
             ChapterPlay.Begin(1, () => DataMgr.ExitSceneName = "Room3");
             try
             {
@@ -257,19 +257,19 @@ namespace Game.Tests
         {
             ChapterPlay.NextChapter(2);
             Mission1 m = Build();
-            M1Corridor corridor = ChapterPlay.Add<M1Corridor>(m, "过道Corridor");
-            ChapterPlay.Add<DoorClass>(corridor, "DoorClass");
-            ScrollRect scroll = ChapterPlay.Add<ScrollRect>(corridor, "Scroll View", typeof(CorridorScrollView));
+            M1Corridor corridor = Chapter.Add<M1Corridor>("过道Corridor", m);
+            Chapter.Add<DoorClass>("DoorClass", corridor);
+            ScrollRect scroll = Chapter.Add<ScrollRect>("Scroll View", corridor, typeof(CorridorScrollView));
             Transform viewport = Scene.Ui("Viewport", scroll.transform).transform;
             scroll.content = (RectTransform)Scene.Ui("Content", viewport).transform;
             Scene.Ui("BgGroup", scroll.content, typeof(ContentSizeFitter), typeof(ContentImmediate));
             Scene.Ui("FgGroup", viewport);
             M1Room2 room = m.GetComponentsInChildren<M1Room2>(true)[0];
-            room.m_RoleState.m_RoleGo = ChapterPlay.Add<Image>(room, "Role").gameObject;
-            EndPuzzle1 end = ChapterPlay.Add<EndPuzzle1>(room, "End");
+            room.m_RoleState.m_RoleGo = Chapter.Add<Image>("Role", room).gameObject;
+            EndPuzzle1 end = Chapter.Add<EndPuzzle1>("End", room);
             end.m_Room = room;
             end.m_OperationName = "Room2End";
-            OperationItem feed = ChapterPlay.Add<OperationItem>(room.m_RoleState.m_RoleGo.transform, "Feed", typeof(Image));
+            OperationItem feed = Chapter.Add<OperationItem>("Feed", room.m_RoleState.m_RoleGo.transform, typeof(Image));
             feed.m_OperationName = "喂苍蝇";
             feed.m_NeedSelectItem.m_NeedSelectItemName = "RENRINEX_M2_CookedFly3";
             feed.m_DeleteItemNames = new[] { "RENRINEX_M2_CookedFly3" };
@@ -283,7 +283,7 @@ namespace Game.Tests
                 Program.Click(feed.gameObject);
                 Assert.Equal(0, feed.m_Value);
                 ChapterPlay.Give("RENRINEX_M2_CookedFly3");
-                ChapterPlay.Pick("RENRINEX_M2_CookedFly3");
+                Chapter.Select("RENRINEX_M2_CookedFly3");
                 Program.Click(feed.gameObject);
                 Program.Wait(0.1f);
                 Assert.True(DataMgr.IsDo("EndPuzzle"));
@@ -293,7 +293,7 @@ namespace Game.Tests
                 Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_M2_CookedFly3"));
                 Program.Wait(1.6f);
                 Assert.False(room.m_RoleState.m_RoleGo.activeSelf);
-                ChapterPlay.TakeBadge();
+                Chapter.TakeBadge();
                 ChapterPlay.Read();
                 Assert.True(DataMgr.IsDo("C1"));
                 Program.Wait(1.3f);

@@ -17,9 +17,9 @@ namespace Game.Tests
         {
             Mission2 m = ChapterPlay.Prefab<Mission2>("Mission2");
             ChapterPlay.Badge(m);
-            M2BedRoom bedroom = ChapterPlay.Add<M2BedRoom>(m, "MainPanel");
-            ChapterPlay.Add<Image>(bedroom, "TransitionImg");
-            ChapterPlay.Button(bedroom, "Bed", bedroom, "Btn_BedClick");
+            M2BedRoom bedroom = Chapter.Add<M2BedRoom>("MainPanel", m);
+            Chapter.Add<Image>("TransitionImg", bedroom);
+            Chapter.Button("Bed", bedroom, bedroom, "Btn_BedClick");
             m.m_UIScene = bedroom;
             return m;
         }
@@ -28,7 +28,7 @@ namespace Game.Tests
 
         static Image Hidden(Component parent, string name)
         {
-            Image image = ChapterPlay.Add<Image>(parent, name);
+            Image image = Chapter.Add<Image>(name, parent);
             image.color = new Color(1, 1, 1, 0);
             return image;
         }
@@ -36,7 +36,7 @@ namespace Game.Tests
         [Fact]
         public void OpeningOpensTheBedroomOrTheSavedRoom()
         {
-            ChapterPlay.Add<M2Room2>(Build(), "Room2");
+            Chapter.Add<M2Room2>("Room2", Build());
             Mission2 m = (Mission2)ChapterPlay.Begin(2);
             try
             {
@@ -46,7 +46,7 @@ namespace Game.Tests
                 ChapterPlay.NoErrors();
                 ChapterPlay.Leave();
 
-                ChapterPlay.Add<M2Room2>(Build(), "Room2");
+                Chapter.Add<M2Room2>("Room2", Build());
                 m = (Mission2)ChapterPlay.Begin(2, () => DataMgr.ExitSceneName = "Room2", clean: false);
                 Assert.Equal("Room2", MissionManager.Instance.NowOpenScene.name);
                 Assert.False(m.m_UIScene.IsOpen);
@@ -60,13 +60,13 @@ namespace Game.Tests
         public void JuicerFillsOnlyThePlacedCupChosenInTheBag()
         {
             Mission2 m = Build();
-            M2JuicerPop pop = ChapterPlay.Add<M2JuicerPop>(m, "JuicerPop");
-            M2JuicerPanel juicer = ChapterPlay.Add<M2JuicerPanel>(pop, "JuicerPanel");
+            M2JuicerPop pop = Chapter.Add<M2JuicerPop>("JuicerPop", m);
+            M2JuicerPanel juicer = Chapter.Add<M2JuicerPanel>("JuicerPanel", pop);
             pop.m_JuicerPanel = juicer;
             juicer.m_cupImage = Hidden(juicer, "Cup");
             juicer.m_liquorImage = Hidden(juicer, "Liquor");
             juicer.m_fullLiquorImage = Hidden(juicer, "Full");
-            ChapterPlay.Button(juicer, "BtnJuice", juicer, "JoinLiquor");
+            Chapter.Button("BtnJuice", juicer, juicer, "JoinLiquor");
             pop.gameObject.SetActive(false);
             ChapterPlay.Begin(2);
             try
@@ -77,17 +77,17 @@ namespace Game.Tests
                 pop.Btn_Open();
                 Assert.True(juicer.IsOpen);
                 ChapterPlay.Give("RENRINEX_Room3Item_Cup");
-                ChapterPlay.Pick("RENRINEX_Room3Item_Cup");
+                Chapter.Select("RENRINEX_Room3Item_Cup");
                 Program.Click(press);
                 Assert.False(DataMgr.IsDo("M3JoinLiquor"));
 
                 DataMgr.SaveDo("PutItemCupOk");
-                ChapterPlay.Pick("RENRINEX_Room3Item_Cup");
+                Chapter.Select("RENRINEX_Room3Item_Cup");
                 Program.Click(press);
                 Assert.Equal(LanguageManager.GetText("Top2018"), UIRoot.Instance.m_TopText.text);
                 Assert.False(DataMgr.IsDo("M3JoinLiquor"));
 
-                ChapterPlay.Pick("RENRINEX_Room3Item_Cup");
+                Chapter.Select("RENRINEX_Room3Item_Cup");
                 Program.Click(press);
                 Assert.True(DataMgr.IsDo("M3JoinLiquor"));
                 Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_Room3Item_Cup"));
@@ -106,12 +106,12 @@ namespace Game.Tests
         public void AppLockOpensOnlyOnItsCode()
         {
             Mission2 m = Build();
-            M2LockTextSprClick app = ChapterPlay.Add<M2LockTextSprClick>(m, "LockApp");
+            M2LockTextSprClick app = Chapter.Add<M2LockTextSprClick>("LockApp", m);
             app.m_OpreationName = "M2LockApp";
             app.m_Key = "0523";
-            app.m_Text = ChapterPlay.Add<Text>(app, "Code");
+            app.m_Text = Chapter.Add<Text>("Code", app);
             app.m_Triggers = ChapterPlay.Images(app, "Key", 10, true);
-            app.m_ObjActiveTrue = new[] { ChapterPlay.Add<Image>(app, "Desktop").gameObject };
+            app.m_ObjActiveTrue = new[] { Chapter.Add<Image>("Desktop", app).gameObject };
             app.m_ObjActiveTrue[0].SetActive(false);
             app.m_CompleteCall.m_CallBackEvent.AddPersistentListener(app, "DoSaveLockApp");
             ChapterPlay.Begin(2);
@@ -143,7 +143,7 @@ namespace Game.Tests
         public void TearsAreCaughtOnlyInTheEmptyCup()
         {
             Mission2 m = Build();
-            M2TearOperationItem tears = ChapterPlay.Add<M2TearOperationItem>(m, "Tears", typeof(Image));
+            M2TearOperationItem tears = Chapter.Add<M2TearOperationItem>("Tears", m, typeof(Image));
             tears.m_OperationName = "M2Tears";
             tears.m_NeedSelectItem.m_NeedSelectItemName = "RENRINEX_Room3Item_Cup";
             tears.m_GetItemNames = new[] { "RENRINEX_Room3Item_TearCup" };
@@ -155,13 +155,13 @@ namespace Game.Tests
                 Program.Click(tears.gameObject);
                 Assert.Equal(LanguageManager.GetText("需要一个收集的器材"), UIRoot.Instance.m_TopText.text);
                 ChapterPlay.Give("RENRINEX_Room3Item_NosebleedCup");
-                ChapterPlay.Pick("RENRINEX_Room3Item_NosebleedCup");
+                Chapter.Select("RENRINEX_Room3Item_NosebleedCup");
                 Program.Click(tears.gameObject);
                 Assert.Equal(LanguageManager.GetText("Top2004"), UIRoot.Instance.m_TopText.text);
                 Assert.Equal(0, tears.m_Value);
 
                 ChapterPlay.Give("RENRINEX_Room3Item_Cup");
-                ChapterPlay.Pick("RENRINEX_Room3Item_Cup");
+                Chapter.Select("RENRINEX_Room3Item_Cup");
                 Program.Click(tears.gameObject);
                 Program.Wait(0.1f);
                 Assert.Equal(1, tears.m_Value);
@@ -180,17 +180,17 @@ namespace Game.Tests
         public void BallGameInRoomFourIsWonByReachingTheRightWithoutThreeHits()
         {
             Mission2 m = Build();
-            M2Room4 room = ChapterPlay.Add<M2Room4>(m, "Room4");
-            ChapterPlay.Button(room, "Man", room, "Btn_ManClick");
-            room.m_ClickRoleGo = ChapterPlay.Add<Image>(room, "ClickRole").gameObject;
-            room.m_SetCup = ChapterPlay.Add<OperationItem>(room, "TableCup", typeof(Image));
+            M2Room4 room = Chapter.Add<M2Room4>("Room4", m);
+            Chapter.Button("Man", room, room, "Btn_ManClick");
+            room.m_ClickRoleGo = Chapter.Add<Image>("ClickRole", room).gameObject;
+            room.m_SetCup = Chapter.Add<OperationItem>("TableCup", room, typeof(Image));
             room.m_SetCup.m_OperationName = "M2TableCup";
-            room.m_RoomGame = ChapterPlay.Add<M2Room4Game>(room, "Game", typeof(Image));
-            room.m_RoomGame.m_BallBig = ChapterPlay.Add<Image>(room.m_RoomGame, "BallBig", typeof(M2Room4GameItem1), typeof(Collider2D));
-            room.m_RoomGame.m_BallSmall = ChapterPlay.Add<Image>(room.m_RoomGame, "BallSmall", typeof(M2Room4GameItem), typeof(Collider2D));
-            ChapterPlay.Add<Image>(room.m_RoomGame, "Left", typeof(Collider2D));
-            ChapterPlay.Add<Image>(room.m_RoomGame, "LeftDir");
-            ChapterPlay.Add<Image>(room.m_RoomGame, "RightDir");
+            room.m_RoomGame = Chapter.Add<M2Room4Game>("Game", room, typeof(Image));
+            room.m_RoomGame.m_BallBig = Chapter.Add<Image>("BallBig", room.m_RoomGame, typeof(M2Room4GameItem1), typeof(Collider2D));
+            room.m_RoomGame.m_BallSmall = Chapter.Add<Image>("BallSmall", room.m_RoomGame, typeof(M2Room4GameItem), typeof(Collider2D));
+            Chapter.Add<Image>("Left", room.m_RoomGame, typeof(Collider2D));
+            Chapter.Add<Image>("LeftDir", room.m_RoomGame);
+            Chapter.Add<Image>("RightDir", room.m_RoomGame);
             room.m_RoomGame.gameObject.SetActive(false);
             ChapterPlay.Begin(2, () => DataMgr.ExitSceneName = "Room4");
             try
@@ -213,7 +213,7 @@ namespace Game.Tests
                 Assert.False(game.gameObject.activeSelf);
 
                 ChapterPlay.Give("RENRINEX_Room3Item_LiquorCup");
-                ChapterPlay.Pick("RENRINEX_Room3Item_LiquorCup");
+                Chapter.Select("RENRINEX_Room3Item_LiquorCup");
                 Program.Click(man);
                 ChapterPlay.Read(0);
                 Assert.True(game.gameObject.activeSelf);
@@ -240,7 +240,7 @@ namespace Game.Tests
                 Assert.True(DataMgr.IsDo("20597"));
 
                 ChapterPlay.Give("RENRINEX_Room3Item_LiquorCup");
-                ChapterPlay.Pick("RENRINEX_Room3Item_LiquorCup");
+                Chapter.Select("RENRINEX_Room3Item_LiquorCup");
                 Program.Click(man);
                 ChapterPlay.Read(0);
                 Assert.Equal(-381, game.m_BallSmall.rectTransform.anchoredPosition.x);
@@ -261,14 +261,14 @@ namespace Game.Tests
         [Fact]
         public void RoomThreeDrinkEndsThePuzzleAndTheBadPillGivesTheBadge()
         {
-            ChapterPlay.Camera();
+            _ = Chapter.Camera;
             void Room3()
             {
                 ChapterPlay.NextChapter(3);
-                M2Room3 built = ChapterPlay.Add<M2Room3>(Build(), "Room3");
-                built.m_Top1017 = ChapterPlay.Add<Image>(built, "Top1017");
-                built.m_RoleState.m_RoleGo = ChapterPlay.Add<Image>(built, "Role").gameObject;
-                EndClickTip tip = ChapterPlay.Add<EndClickTip>(built, "EndTip", typeof(Image));
+                M2Room3 built = Chapter.Add<M2Room3>("Room3", Build());
+                built.m_Top1017 = Chapter.Add<Image>("Top1017", built);
+                built.m_RoleState.m_RoleGo = Chapter.Add<Image>("Role", built).gameObject;
+                EndClickTip tip = Chapter.Add<EndClickTip>("EndTip", built, typeof(Image));
                 tip.m_Room = built;
                 tip.m_IsMainRoom = true;
                 tip.GetComponent<Image>().raycastTarget = false;
@@ -314,7 +314,7 @@ namespace Game.Tests
                 Window_Common.GetWindow().m_TestText.text = "";
                 Program.Click(room.transform.Find("EndTip").gameObject);
                 Assert.Equal("", Window_Common.GetWindow().m_TestText.text);
-                ChapterPlay.TakeBadge();
+                Chapter.TakeBadge();
                 ChapterPlay.Read();
                 Assert.True(DataMgr.IsDo("C2"));
 

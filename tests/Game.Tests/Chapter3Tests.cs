@@ -17,9 +17,9 @@ namespace Game.Tests
         {
             Mission2 m = ChapterPlay.Prefab<Mission2>("Mission3");
             ChapterPlay.Badge(m);
-            M3MainPanel bedroom = ChapterPlay.Add<M3MainPanel>(m, "MainPanel");
-            ChapterPlay.Add<Image>(bedroom, "TransitionImg");
-            ChapterPlay.Button(bedroom, "Bed", bedroom, "Btn_BedClick");
+            M3MainPanel bedroom = Chapter.Add<M3MainPanel>("MainPanel", m);
+            Chapter.Add<Image>("TransitionImg", bedroom);
+            Chapter.Button("Bed", bedroom, bedroom, "Btn_BedClick");
             m.m_UIScene = bedroom;
             return m;
         }
@@ -53,14 +53,14 @@ namespace Game.Tests
         public void CelestialGlobeOpensWhenEveryRingStandsAtTheKey()
         {
             Mission2 m = Build();
-            M3CelestialGlobeLock globe = ChapterPlay.Add<M3CelestialGlobeLock>(m, "Globe");
+            M3CelestialGlobeLock globe = Chapter.Add<M3CelestialGlobeLock>("Globe", m);
             globe.m_OpreationName = "M3Globe";
             globe.m_MaxKey = 8;
             globe.m_Key = new[] { 2, 5, 7 };
             globe.m_Triggers = ChapterPlay.Images(globe, "Ring", 3, true);
             globe.m_Trans = globe.m_Triggers.Select(t => t.rectTransform).ToArray();
             globe.m_Gear = ChapterPlay.Images(globe, "Gear", 2).Select(g => g.rectTransform).ToArray();
-            globe.m_ballImage = ChapterPlay.Add<Image>(globe, "Ball");
+            globe.m_ballImage = Chapter.Add<Image>("Ball", globe);
             ChapterPlay.Begin(3);
             try
             {
@@ -88,18 +88,18 @@ namespace Game.Tests
         public void HeartMonitorOpensOnlyWhenEachCheckCatchesTheNeedleAtItsAngle()
         {
             Mission2 m = Build();
-            M3ECGLock ecg = ChapterPlay.Add<M3ECGLock>(m, "ECG", typeof(Animator));
+            M3ECGLock ecg = Chapter.Add<M3ECGLock>("ECG", m, typeof(Animator));
             ecg.m_OpreationName = "M3ECG";
             ecg.m_Key = new[] { 90f, 180f };
             ecg.m_Animator = ecg.GetComponent<Animator>();
-            ecg.m_RoateRt = ChapterPlay.Add<Image>(ecg, "Needle").rectTransform;
-            ecg.m_DirRt = ChapterPlay.Add<Image>(ecg, "Dir").rectTransform;
-            ecg.m_ECGImage = ChapterPlay.Add<Image>(ecg, "Wave");
+            ecg.m_RoateRt = Chapter.Add<Image>("Needle", ecg).rectTransform;
+            ecg.m_DirRt = Chapter.Add<Image>("Dir", ecg).rectTransform;
+            ecg.m_ECGImage = Chapter.Add<Image>("Wave", ecg);
             ecg.m_ECGSprs = new[] { new Sprite { name = "calm" }, new Sprite { name = "beat" } };
             ecg.m_SprDots = new[] { new Sprite { name = "off" }, new Sprite { name = "on" } };
             ecg.m_Dots = ChapterPlay.Images(ecg, "Dot", 2);
-            ChapterPlay.Button(ecg, "BtnDir", ecg, "Btn_RoateDir");
-            ChapterPlay.Button(ecg, "BtnCheck", ecg, "Btn_Check");
+            Chapter.Button("BtnDir", ecg, ecg, "Btn_RoateDir");
+            Chapter.Button("BtnCheck", ecg, ecg, "Btn_Check");
             ChapterPlay.Begin(3);
             try
             {
@@ -142,7 +142,7 @@ namespace Game.Tests
         public void GearLockOpensAtTheKeyAndTurnsItsGears()
         {
             Mission2 m = Build();
-            M3GearGameLock gears = ChapterPlay.Add<M3GearGameLock>(m, "GearLock");
+            M3GearGameLock gears = Chapter.Add<M3GearGameLock>("GearLock", m);
             gears.m_OpreationName = "M3Gear";
             gears.m_MaxKey = 4;
             gears.m_Key = new[] { 1, 3 };
@@ -176,15 +176,15 @@ namespace Game.Tests
         public void RadioOpensOnTheRightDialsOnlyWithTheBlankTape()
         {
             Mission2 m = Build();
-            M3RadioLock radio = ChapterPlay.Add<M3RadioLock>(m, "Radio");
+            M3RadioLock radio = Chapter.Add<M3RadioLock>("Radio", m);
             radio.m_OpreationName = "M3Radio";
             radio.m_MaxKey = 10;
             radio.m_Key = new[] { 4, 7 };
             radio.m_Triggers = ChapterPlay.Images(radio, "Dial", 2, true);
             radio.m_LineTrans = ChapterPlay.Images(radio, "Line", 2).Select(l => l.rectTransform).ToArray();
             radio.m_LineMoveLength = 20;
-            radio.m_TapeImage = ChapterPlay.Add<Image>(radio, "Tape");
-            radio.m_ParticleGo = ChapterPlay.Add<Image>(radio, "Sparkle").gameObject;
+            radio.m_TapeImage = Chapter.Add<Image>("Tape", radio);
+            radio.m_ParticleGo = Chapter.Add<Image>("Sparkle", radio).gameObject;
             radio.m_ParticleGo.SetActive(false);
             ChapterPlay.Begin(3);
             try
@@ -221,14 +221,14 @@ namespace Game.Tests
         public void CashCowCoinLockOpensWithExactlyTheRightCoins()
         {
             Mission2 m = Build();
-            M3CashCow cow = ChapterPlay.Add<M3CashCow>(m, "CashCow");
+            M3CashCow cow = Chapter.Add<M3CashCow>("CashCow", m);
             cow.m_OperationName = "M3CashCow";
-            M3LockGold lockGold = ChapterPlay.Add<M3LockGold>(cow, "LockGold");
+            M3LockGold lockGold = Chapter.Add<M3LockGold>("LockGold", cow);
             lockGold.m_OpreationName = "M3LockGold";
-            lockGold.m_LeftRt = ChapterPlay.Add<Image>(lockGold, "Left").rectTransform;
-            lockGold.m_RightRt = ChapterPlay.Add<Image>(lockGold, "Right").rectTransform;
+            lockGold.m_LeftRt = Chapter.Add<Image>("Left", lockGold).rectTransform;
+            lockGold.m_RightRt = Chapter.Add<Image>("Right", lockGold).rectTransform;
             foreach (string coin in new[] { "Left_1", "Left_3", "Left_9", "Right_5", "Right_11" })
-                ChapterPlay.Add<M3GetSetGold>(coin.StartsWith("Left") ? lockGold.m_LeftRt : lockGold.m_RightRt, coin, typeof(Image)).m_OperationName = coin;
+                Chapter.Add<M3GetSetGold>(coin, coin.StartsWith("Left") ? lockGold.m_LeftRt : lockGold.m_RightRt, typeof(Image)).m_OperationName = coin;
             cow.m_CompleteOpenTip = new CompleteClickTip { m_TipID = "Tips1002", m_Operation = new OperationBase[0], m_LockBase = new LockBase[] { lockGold }, m_OperationName = new string[0] };
             ChapterPlay.Begin(3);
             try
@@ -266,14 +266,14 @@ namespace Game.Tests
         public void BalanceLevelsWhenTheBookTheTapeAndThePhotoAreOnIt()
         {
             Mission2 m = Build();
-            M3PutItems balance = ChapterPlay.Add<M3PutItems>(m, "Balance", typeof(Image));
+            M3PutItems balance = Chapter.Add<M3PutItems>("Balance", m, typeof(Image));
             balance.m_OperationName = "M3Balance";
-            balance.m_BalanceBeam = ChapterPlay.Add<Image>(balance, "Beam").rectTransform;
-            balance.m_BalanceBeamLeft = ChapterPlay.Add<Image>(balance.m_BalanceBeam, "PanLeft").rectTransform;
-            balance.m_BalanceBeamRight = ChapterPlay.Add<Image>(balance.m_BalanceBeam, "PanRight").rectTransform;
+            balance.m_BalanceBeam = Chapter.Add<Image>("Beam", balance).rectTransform;
+            balance.m_BalanceBeamLeft = Chapter.Add<Image>("PanLeft", balance.m_BalanceBeam).rectTransform;
+            balance.m_BalanceBeamRight = Chapter.Add<Image>("PanRight", balance.m_BalanceBeam).rectTransform;
             string[] items = { "RENRINEX_D3Book", "RENRINEX_D3Tape", "RENRINEX_D3Photo" };
-            balance.m_PutItems = items.Select(i => new PutItem { m_ShowImage = ChapterPlay.Add<Image>(balance, "Show" + i), m_putOperationName = "Put" + i, m_NeedSelectItemName = i }).ToArray();
-            balance.m_SamllItems = items.Select(i => ChapterPlay.Add<Image>(balance, "Small" + i).gameObject).ToArray();
+            balance.m_PutItems = items.Select(i => new PutItem { m_ShowImage = Chapter.Add<Image>("Show" + i, balance), m_putOperationName = "Put" + i, m_NeedSelectItemName = i }).ToArray();
+            balance.m_SamllItems = items.Select(i => Chapter.Add<Image>("Small" + i, balance).gameObject).ToArray();
             foreach (PutItem p in balance.m_PutItems) p.m_ShowImage.gameObject.SetActive(false);
             foreach (GameObject s in balance.m_SamllItems) s.SetActive(false);
             ChapterPlay.Begin(3);
@@ -285,7 +285,7 @@ namespace Game.Tests
                 Tap(balance);
                 Assert.False(Window_Chat.GetWindow()?.IsOpen ?? false);
                 foreach (string i in items.Append("RENRINEX_D4Drive")) ChapterPlay.Give(i);
-                ChapterPlay.Pick("RENRINEX_D4Drive");
+                Chapter.Select("RENRINEX_D4Drive");
                 Tap(balance);
                 ChapterPlay.Read();
                 Assert.True(DataMgr.IsDo("3035"));
@@ -293,7 +293,7 @@ namespace Game.Tests
                 string[] chats = { "3029", "3028", "3030" };
                 for (int i = 0; i < 3; i++)
                 {
-                    ChapterPlay.Pick(items[i]);
+                    Chapter.Select(items[i]);
                     Tap(balance);
                     Assert.True(DataMgr.IsDo("Put" + items[i]));
                     Assert.True(balance.m_PutItems[i].m_ShowImage.gameObject.activeSelf && balance.m_SamllItems[i].activeSelf);
@@ -316,21 +316,21 @@ namespace Game.Tests
         [Fact]
         public void AlarmClockEndsTheChapterWithTheBadgeAndTheBedOpensChapterFour()
         {
-            ChapterPlay.Camera();
+            _ = Chapter.Camera;
             void Room4()
             {
                 ChapterPlay.NextChapter(4);
                 Mission2 m = Build();
-                M3Room4 room = ChapterPlay.Add<M3Room4>(m, "Room4");
-                room.m_RoleState.m_RoleGo = ChapterPlay.Add<Image>(room, "Role").gameObject;
-                PopBase pop = ChapterPlay.Add<PopBase>(room, "ClockPop");
-                M3AlarmClockPanel clock = ChapterPlay.Add<M3AlarmClockPanel>(pop, "AlarmClock");
+                M3Room4 room = Chapter.Add<M3Room4>("Room4", m);
+                room.m_RoleState.m_RoleGo = Chapter.Add<Image>("Role", room).gameObject;
+                PopBase pop = Chapter.Add<PopBase>("ClockPop", room);
+                M3AlarmClockPanel clock = Chapter.Add<M3AlarmClockPanel>("AlarmClock", pop);
                 clock.m_room4 = room;
                 clock.m_PopBase = pop;
-                clock.m_ClockPointer = ChapterPlay.Add<Image>(clock, "Pointer").rectTransform;
-                ChapterPlay.Button(clock, "BtnTurn", clock, "PointerRoate");
-                M3BedRoom dayBedroom = ChapterPlay.Add<M3BedRoom>(m, "BedRoom");
-                dayBedroom.m_BedBtn = ChapterPlay.Button(dayBedroom, "Bed", dayBedroom, "Btn_BedClick").gameObject;
+                clock.m_ClockPointer = Chapter.Add<Image>("Pointer", clock).rectTransform;
+                Chapter.Button("BtnTurn", clock, clock, "PointerRoate");
+                M3BedRoom dayBedroom = Chapter.Add<M3BedRoom>("BedRoom", m);
+                dayBedroom.m_BedBtn = Chapter.Button("Bed", dayBedroom, dayBedroom, "Btn_BedClick").gameObject;
             }
             void Turn(string answer)
             {
@@ -364,7 +364,7 @@ namespace Game.Tests
                 Assert.True(DataMgr.IsDo("3033"));
                 Assert.True(((NormalRoomBase)MissionManager.Instance.NowOpenScene).GetRoleDie());
                 Assert.Contains("4", GameDataManager.GetAllBadge());
-                ChapterPlay.TakeBadge();
+                Chapter.TakeBadge();
                 ChapterPlay.Read();
                 Assert.True(DataMgr.IsDo("C3"));
 

@@ -5,7 +5,6 @@ using RENRINEX;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -15,34 +14,34 @@ namespace Game.Tests
     {
         public Chapter4Tests(GameFixture game) { }
 
-        static Image Img(string name, Transform parent) => ChapterRun.Img(name, parent);
+        static Image Img(string name, Transform parent) => Chapter.Add<Image>(name, parent);
 
         /// <summary>The bedroom ("MainPanel", the mission's first scene) with the switches, the thermometer's states and the bed.</summary>
         static M4BedRoom Bedroom(Transform root)
         {
-            M4BedRoom bed = ChapterRun.Go("MainPanel", root).AddComponent<M4BedRoom>();
+            M4BedRoom bed = Scene.Ui("MainPanel", root).AddComponent<M4BedRoom>();
             Transform t = bed.transform;
             // The base temperature the scene holds: the one at which the chapter's 21°, 30° and 33° checks can all be reached.
             bed.m_temperature = 21;
             bed.m_fanImage = Img("Fan", t);
-            bed.m_fanSwitch = ChapterRun.Btn("FanSwitch", t, bed, "Btn_FanSwitch").GetComponent<Image>();
-            bed.m_HeatingSwitch = ChapterRun.Btn("HeatingSwitch", t, bed, "Btn_HeatingSwitch").GetComponent<Image>();
-            ChapterRun.Btn("AirSwitch", t, bed, "Btn_AirSwitch");
+            bed.m_fanSwitch = Chapter.Button("FanSwitch", t, bed, "Btn_FanSwitch").GetComponent<Image>();
+            bed.m_HeatingSwitch = Chapter.Button("HeatingSwitch", t, bed, "Btn_HeatingSwitch").GetComponent<Image>();
+            Chapter.Button("AirSwitch", t, bed, "Btn_AirSwitch");
             bed.m_heatingImage = Img("Heating", t);
             bed.m_airLedImage = Img("AirLed", t);
             bed.m_ElectricFanLine = Img("FanLine", t);
             bed.m_temperatureControllerLib = Img("ControllerLid", t);
-            bed.m_OpenGo = ChapterRun.Go("Warm", t);
-            bed.m_CloseGo = ChapterRun.Go("Cold", t);
-            bed.m_OpenDoor = ChapterRun.Go("OpenDoor", t);
+            bed.m_OpenGo = Scene.Ui("Warm", t);
+            bed.m_CloseGo = Scene.Ui("Cold", t);
+            bed.m_OpenDoor = Scene.Ui("OpenDoor", t);
             bed.m_OpenDoor.SetActive(false);
-            bed.m_BedBtn = ChapterRun.Btn("Bed", t, bed, "Btn_BedClick").gameObject;
+            bed.m_BedBtn = Chapter.Button("Bed", t, bed, "Btn_BedClick").gameObject;
             Img("TransitionImg", t).gameObject.SetActive(false);
             root.gameObject.AddComponent<Mission4>().m_UIScene = bed;
             return bed;
         }
 
-        static T Part<T>(string path) => ChapterRun.Part<T>(path);
+        static T Part<T>(string path) => Chapter.Part<T>(path);
         static void Tap(string path) { Assert.True(Program.Click(ChapterRun.Now.transform.Find(path).gameObject)); Program.Wait(2); }
 
         [Fact]
@@ -70,8 +69,8 @@ namespace Game.Tests
             }, (MissionName.Mission4, root =>
             {
                 Bedroom(root);
-                M4Room4 room = ChapterRun.Go("Room4", root).AddComponent<M4Room4>();
-                ChapterRun.Btn("GoRoom4", root.Find("MainPanel"), room, "Btn_Open");
+                M4Room4 room = Scene.Ui("Room4", root).AddComponent<M4Room4>();
+                Chapter.Button("GoRoom4", root.Find("MainPanel"), room, "Btn_Open");
             }));
         }
 
@@ -113,19 +112,19 @@ namespace Game.Tests
             }, (MissionName.Mission4, root =>
             {
                 Bedroom(root);
-                M4ImageTextLock lck = ChapterRun.Go("ImageLock", root, typeof(Image)).AddComponent<M4ImageTextLock>();
+                M4ImageTextLock lck = Scene.Ui("ImageLock", root, typeof(Image)).AddComponent<M4ImageTextLock>();
                 lck.m_OpreationName = "M4ImageLock";
                 lck.m_Key = new int[4];
                 lck.m_Triggers = new Image[4];
                 lck.m_Texts = new Text[4];
                 for (int i = 0; i < 4; i++)
                 {
-                    lck.m_Triggers[i] = ChapterRun.Go("Digit" + i, lck.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
-                    lck.m_Texts[i] = ChapterRun.Go("Text", lck.m_Triggers[i].transform, typeof(Text)).GetComponent<Text>();
+                    lck.m_Triggers[i] = Scene.Ui("Digit" + i, lck.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
+                    lck.m_Texts[i] = Scene.Ui("Text", lck.m_Triggers[i].transform, typeof(Text)).GetComponent<Text>();
                 }
-                lck.m_TryText = ChapterRun.Go("Tries", lck.transform, typeof(Text)).GetComponent<Text>();
-                ChapterRun.Btn("Check", lck.transform, lck, "Btn_Check");
-                ChapterRun.Btn("Drawer", root.Find("MainPanel"), lck, "Btn_Open");
+                lck.m_TryText = Scene.Ui("Tries", lck.transform, typeof(Text)).GetComponent<Text>();
+                Chapter.Button("Check", lck.transform, lck, "Btn_Check");
+                Chapter.Button("Drawer", root.Find("MainPanel"), lck, "Btn_Open");
             }));
         }
 
@@ -177,25 +176,25 @@ namespace Game.Tests
             }, (MissionName.Mission4, root =>
             {
                 Bedroom(root);
-                M4KeybordTextLock board = ChapterRun.Go("Keyboard", root, typeof(Image)).AddComponent<M4KeybordTextLock>();
+                M4KeybordTextLock board = Scene.Ui("Keyboard", root, typeof(Image)).AddComponent<M4KeybordTextLock>();
                 board.m_OpreationName = "M4Keyboard";
                 board.m_Key = "SAD";
-                board.m_ShowText = ChapterRun.Go("Screen", board.transform, typeof(Text)).GetComponent<Text>();
-                board.m_TriggerParent = ChapterRun.Go("Keys", board.transform).transform;
+                board.m_ShowText = Scene.Ui("Screen", board.transform, typeof(Text)).GetComponent<Text>();
+                board.m_TriggerParent = Scene.Ui("Keys", board.transform).transform;
                 board.m_Triggers = new Image[4];
                 string[] letters = { "W", "", "S", "D" };
                 for (int i = 0; i < 4; i++)
                 {
-                    GameObject key = ChapterRun.Go(i == 1 ? "Key1" : letters[i], board.m_TriggerParent, typeof(Image), typeof(Button), typeof(M4KeybordItem));
+                    GameObject key = Scene.Ui(i == 1 ? "Key1" : letters[i], board.m_TriggerParent, typeof(Image), typeof(Button), typeof(M4KeybordItem));
                     key.GetComponent<M4KeybordItem>().m_KeyValue = letters[i];
                     board.m_Triggers[i] = key.GetComponent<Image>();
                 }
-                M4SetKeyLock slot = ChapterRun.Go("Cap", board.m_Triggers[1].transform, typeof(Image)).AddComponent<M4SetKeyLock>();
+                M4SetKeyLock slot = Scene.Ui("Cap", board.m_Triggers[1].transform, typeof(Image)).AddComponent<M4SetKeyLock>();
                 slot.m_Image = slot.GetComponent<Image>();
                 slot.m_OperationName = "SetKeyA";
                 slot.m_NeedSelectItems = new[] { new NeedSelectItem { m_NeedSelectItemName = "T_KeyCap1", m_FailedTopTextId = "Top4003" } };
-                ChapterRun.Btn("Delete", board.transform, board, "Btn_Delete");
-                ChapterRun.Btn("Computer", root.Find("MainPanel"), board, "Btn_Open");
+                Chapter.Button("Delete", board.transform, board, "Btn_Delete");
+                Chapter.Button("Computer", root.Find("MainPanel"), board, "Btn_Open");
             })));
         }
 
@@ -250,7 +249,7 @@ namespace Game.Tests
             }, (MissionName.Mission4, root =>
             {
                 M4BedRoom bed = Bedroom(root);
-                M4PlugLock plugs = ChapterRun.Go("Plugs", root, typeof(Image)).AddComponent<M4PlugLock>();
+                M4PlugLock plugs = Scene.Ui("Plugs", root, typeof(Image)).AddComponent<M4PlugLock>();
                 plugs.m_OpreationName = "M5_Plug";
                 plugs.m_bedRoom = bed;
                 plugs.m_Triggers = new Image[4];
@@ -259,13 +258,13 @@ namespace Game.Tests
                 plugs.m_plugSocketErrorImage = new Image[4];
                 for (int i = 0; i < 4; i++)
                 {
-                    plugs.m_Triggers[i] = ChapterRun.Go("Socket" + i, plugs.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
+                    plugs.m_Triggers[i] = Scene.Ui("Socket" + i, plugs.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
                     plugs.m_plugSocketCorrectImage[i] = Img("Right", plugs.m_Triggers[i].transform);
                     plugs.m_plugSocketErrorImage[i] = Img("Wrong", plugs.m_Triggers[i].transform);
                     plugs.m_plugSocketCorrectImage[i].color = plugs.m_plugSocketErrorImage[i].color = Color.clear;
-                    plugs.m_plugImage[i] = ChapterRun.Btn("Plug" + i, plugs.transform, plugs, "Btn_ChoosePlug", i).GetComponent<Image>();
+                    plugs.m_plugImage[i] = Chapter.Button("Plug" + i, plugs.transform, plugs, "Btn_ChoosePlug", i).GetComponent<Image>();
                 }
-                ChapterRun.Btn("Socket", bed.transform, plugs, "Btn_Open");
+                Chapter.Button("Socket", bed.transform, plugs, "Btn_Open");
             }));
         }
 
@@ -355,32 +354,32 @@ namespace Game.Tests
             }, (MissionName.Mission4, root =>
             {
                 M4BedRoom bed = Bedroom(root);
-                M4TemperatureController controller = ChapterRun.Go("Controller", root, typeof(Image)).AddComponent<M4TemperatureController>();
+                M4TemperatureController controller = Scene.Ui("Controller", root, typeof(Image)).AddComponent<M4TemperatureController>();
                 controller.m_bedRoom = bed;
                 controller.m_temperatureControllerLib = Img("Lid", controller.transform);
                 controller.m_BedTemperatureControllerLib = bed.m_temperatureControllerLib;
                 controller.m_Images = new[] { Img("Off", controller.transform), Img("Right", controller.transform) };
                 foreach (string side in new[] { "Left", "Right" })
                 {
-                    M4ScrewItem screw = ChapterRun.Go(side + "Screw", controller.transform, typeof(Image)).AddComponent<M4ScrewItem>();
+                    M4ScrewItem screw = Scene.Ui(side + "Screw", controller.transform, typeof(Image)).AddComponent<M4ScrewItem>();
                     screw.m_OperationName = side == "Left" ? M4BedRoom.M5OpenLeftScrew : M4BedRoom.M5OpenRightScrew;
                     screw.m_NeedSelectItem = new NeedSelectItem { m_NeedSelectItemName = "T_Screwdriver" };
                     screw.m_NoSelectItemTip = "Top4002";
                     screw.m_HideImages = new[] { screw.GetComponent<Image>() };
                     screw.m_CompleteCall.m_CallBackEvent.AddPersistentListener(controller, side + "ScrewOver");
                 }
-                ChapterRun.Btn("ControllerBtn", bed.transform, controller, "Btn_Open");
+                Chapter.Button("ControllerBtn", bed.transform, controller, "Btn_Open");
 
-                M4MKM ice = ChapterRun.Go("IceBox", root, typeof(Image)).AddComponent<M4MKM>();
+                M4MKM ice = Scene.Ui("IceBox", root, typeof(Image)).AddComponent<M4MKM>();
                 ice.m_bedRoom = bed;
-                ice.m_iceImage = ChapterRun.Btn("Ice", ice.transform, ice, "MeltAction").GetComponent<Image>();
+                ice.m_iceImage = Chapter.Button("Ice", ice.transform, ice, "MeltAction").GetComponent<Image>();
                 ice.m_waterImage = Img("Water", ice.transform);
                 ice.m_waterImage.color = Color.clear;
                 ice.m_waterPistol = Img("WaterPistol", ice.transform);
                 ice.m_waterPistol.raycastTarget = false;
-                ChapterRun.Btn("IceBoxBtn", bed.transform, ice, "Btn_Open");
+                Chapter.Button("IceBoxBtn", bed.transform, ice, "Btn_Open");
 
-                M4RefrigeratorOper fridge = ChapterRun.Go("Fridge", bed.transform, typeof(Image)).AddComponent<M4RefrigeratorOper>();
+                M4RefrigeratorOper fridge = Scene.Ui("Fridge", bed.transform, typeof(Image)).AddComponent<M4RefrigeratorOper>();
                 fridge.m_OperationName = "M4Fridge";
                 fridge.m_bedRoom = bed;
                 fridge.m_TipID = "Top4012";
@@ -420,16 +419,16 @@ namespace Game.Tests
             }, (MissionName.Mission4, root =>
             {
                 M4BedRoom bed = Bedroom(root);
-                PopBase globe = ChapterRun.Go("Globe", root, typeof(Image)).AddComponent<PopBase>();
-                M4FireOper fire = ChapterRun.Go("Fire", globe.transform, typeof(Image)).AddComponent<M4FireOper>();
+                PopBase globe = Scene.Ui("Globe", root, typeof(Image)).AddComponent<PopBase>();
+                M4FireOper fire = Scene.Ui("Fire", globe.transform, typeof(Image)).AddComponent<M4FireOper>();
                 fire.m_OperationName = "M4Fire";
                 fire.m_NeedSelectItem = new NeedSelectItem { m_NeedSelectItemName = "T_Oil", m_FailedTopTextId = "Top4003" };
                 fire.m_LightImg = Img("Light", globe.transform);
                 fire.m_LightImgBigScene = Img("GlobeLight", bed.transform);
                 fire.m_lamp = Img("Lamp", globe.transform);
-                fire.m_EarthTransform = ChapterRun.Go("Earth", globe.transform).transform;
+                fire.m_EarthTransform = Scene.Ui("Earth", globe.transform).transform;
                 fire.m_Panel = globe;
-                ChapterRun.Btn("GlobeBtn", bed.transform, globe, "Btn_Open");
+                Chapter.Button("GlobeBtn", bed.transform, globe, "Btn_Open");
             })));
         }
 
@@ -457,13 +456,13 @@ namespace Game.Tests
             }, (MissionName.Mission4, root =>
             {
                 M4BedRoom bed = Bedroom(root);
-                M4TypewriterPanel typewriter = ChapterRun.Go("Typewriter", root, typeof(Image)).AddComponent<M4TypewriterPanel>();
+                M4TypewriterPanel typewriter = Scene.Ui("Typewriter", root, typeof(Image)).AddComponent<M4TypewriterPanel>();
                 typewriter.m_OperationName = "M4Typewriter";
                 typewriter.m_OpenChatID = new[] { "4016" };
-                typewriter.m_ObjActiveTrue = new[] { ChapterRun.Go("Page", typewriter.transform) };
+                typewriter.m_ObjActiveTrue = new[] { Scene.Ui("Page", typewriter.transform) };
                 typewriter.m_ObjActiveTrue[0].SetActive(false);
                 typewriter.gameObject.SetActive(false);
-                ChapterRun.Btn("TypewriterBtn", bed.transform, typewriter, "Btn_Open");
+                Chapter.Button("TypewriterBtn", bed.transform, typewriter, "Btn_Open");
             }));
         }
 
@@ -474,14 +473,14 @@ namespace Game.Tests
             void Room5(Transform root)
             {
                 M4BedRoom bed = Bedroom(root);
-                M4Room5 room = ChapterRun.Go("Room5", root).AddComponent<M4Room5>();
-                room.m_RoleState = new RoomRoleState { m_RoleGo = ChapterRun.Go("Role", room.transform) };
-                room.m_EndPuzzle = ChapterRun.Go("EndPuzzle", room.transform).AddComponent<EndPuzzle1>();
+                M4Room5 room = Scene.Ui("Room5", root).AddComponent<M4Room5>();
+                room.m_RoleState = new RoomRoleState { m_RoleGo = Scene.Ui("Role", room.transform) };
+                room.m_EndPuzzle = Scene.Ui("EndPuzzle", room.transform).AddComponent<EndPuzzle1>();
                 room.m_EndPuzzle.m_Room = room;
                 room.m_EndPuzzle.m_OperationName = "M4EndPuzzle";
-                ChapterRun.Go("Badge", root).AddComponent<GetBadge>();
-                ChapterRun.Btn("GoRoom5", bed.transform, room, "Btn_Open");
-                ChapterRun.Btn("Back", room.transform, room, "Btn_BackBedRoom");
+                Scene.Ui("Badge", root).AddComponent<GetBadge>();
+                Chapter.Button("GoRoom5", bed.transform, room, "Btn_Open");
+                Chapter.Button("Back", room.transform, room, "Btn_BackBedRoom");
             }
             void Open(int answer, string thenChat)
             {
@@ -495,7 +494,7 @@ namespace Game.Tests
                 Assert.NotEqual(answer == 0, Window_Bag.GetWindow().HasItem("RENRINEX_D4DriveFalse"));
                 Assert.Equal(answer == 0, Window_Bag.GetWindow().HasItem("RENRINEX_D4Drive"));
                 Program.Wait(1);
-                Assert.True(ChapterRun.Camera.GetComponent<CameraFilterPack_TV_VHS_Rewind>().enabled);
+                Assert.True(Chapter.Camera.GetComponent<CameraFilterPack_TV_VHS_Rewind>().enabled);
                 Program.Wait(2);
                 Assert.Equal(thenChat, ChapterRun.ChatNow());
                 Assert.False(DataMgr.IsDo("EndPuzzle"));
@@ -511,7 +510,7 @@ namespace Game.Tests
                 Open(1, "4017");
                 Assert.False(GameDataManager.GetData_Original("RoleDie5"));
                 Assert.True(Part<M4Room5>("Room5").m_RoleState.m_RoleGo.activeSelf);
-                Assert.False(ChapterRun.Badge?.gameObject.activeInHierarchy ?? false);
+                Assert.False(Chapter.Badge?.gameObject.activeInHierarchy ?? false);
             }, (MissionName.Mission4, Room5));
 
             // The false drive given up: the role dies and leaves its badge; then the night, and chapter 5.
@@ -521,7 +520,7 @@ namespace Game.Tests
                 Assert.True(GameDataManager.GetData_Original("RoleDie5"));
                 Assert.True(GameDataManager.HaveBadge("5"));
                 Assert.False(Part<M4Room5>("Room5").m_RoleState.m_RoleGo.activeSelf);
-                ChapterRun.TakeBadge();
+                Chapter.TakeBadge();
                 Assert.Equal("C4", ChapterRun.ChatNow());
                 ChapterRun.EndChat();
 
@@ -543,25 +542,9 @@ namespace Game.Tests
     /// </summary>
     static class ChapterRun
     {
-        const string Panels = Chapter.Panels;
         static GameObject s_First;
 
         public static MissionBase Now => MissionManager.Instance.m_MissionNow;
-
-        public static GameObject Go(string name, Transform parent, params Type[] components) => Scene.Ui(name, parent, components);
-
-        public static Image Img(string name, Transform parent) => Go(name, parent, typeof(Image)).GetComponent<Image>();
-
-        /// <summary>A button bound in the inspector's way to a method of a component in the scene, with its static argument.</summary>
-        public static Button Btn(string name, Transform parent, Object target, string method, object argument = null)
-        {
-            Button button = Go(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
-            button.onClick.AddPersistentListener(target, method, argument);
-            return button;
-        }
-
-        /// <summary>The component at the path inside the open mission.</summary>
-        public static T Part<T>(string path) => Now.transform.Find(path).GetComponent<T>();
 
         /// <summary>
         /// Builds each mission's prefab, starts the first mission with the start button, runs the test, then goes home,
@@ -577,21 +560,15 @@ namespace Game.Tests
                 GameDataManager.ClearMissionDatas((int)missions[i].name);
             }
             s_First = prefabs[0];
-            _ = Camera;
-            var exceptions = new List<string>();
-            Application.LogCallback log = (message, trace, type) => { if (type == LogType.Exception) exceptions.Add(message + trace); };
-            Application.logMessageReceived += log;
+            _ = Chapter.Camera;
             try
             {
-                Chapter.Start(s_First);
-                Assert.Empty(exceptions);
-                test();
-                Assert.Empty(exceptions);
+                Assert.Empty(Chapter.Exceptions(() => Chapter.Start(s_First)));
+                Assert.Empty(Chapter.Exceptions(test));
             }
             finally
             {
-                Application.logMessageReceived -= log;
-                CloseChat();
+                Chapter.CloseChat();
                 Chapter.Leave(last, prefabs);
                 GameDataManager.Gold = gold;
             }
@@ -633,50 +610,17 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>An open chat put away when a test leaves, its answers too (the game's chat takes no other way out while they show).</summary>
-        public static void CloseChat()
-        {
-            Window_Chat chat = Window_Chat.GetWindow();
-            if (chat == null || !chat.IsOpen) return;
-            chat.m_AnswerObj.SetActive(false);
-            chat.answerMask.SetActive(false);
-            chat.Close();
-        }
-
         /// <summary>Ends the chat and picks its answer.</summary>
         public static void Answer(int index)
         {
             EndChat();
-            Assert.True(Program.Click(Panels + "Depth2/Window_Chat(Clone)/Answer/Answer" + index));
-        }
-
-        /// <summary>The start scene's camera with its effects (CameraFx), which no view holds; made once.</summary>
-        public static GameObject Camera
-        {
-            get
-            {
-                if (CameraFx.Instance == null)
-                    new GameObject("Main Camera", typeof(UnityEngine.Camera), typeof(CameraFilterPack_TV_Old_Movie_2), typeof(CameraFilterPack_FX_Drunk),
-                        typeof(CameraFilterPack_TV_Distorted), typeof(CameraFilterPack_TV_VHS_Rewind), typeof(CameraFx));
-                return CameraFx.Instance.gameObject;
-            }
+            Assert.True(Program.Click(Chapter.Panels + "Depth2/Window_Chat(Clone)/Answer/Answer" + index));
         }
 
         public static void ClosePop()
         {
             Assert.True(Program.Click("GameManager/UIRoot(Clone)/Region/Pop/CloseMask"));
             Program.Wait(0.1f);
-        }
-
-        public static Window_GetBadge Badge => WindowManager.Instance.GetWindow<Window_GetBadge>(WindowName.Window_GetBadge);
-
-        /// <summary>Taps the badge that Window_GetBadge shows once its animation has played, and waits for it to fly home.</summary>
-        public static void TakeBadge()
-        {
-            Program.Wait(2);
-            Assert.True(Program.Click(Panels + "Depth2/Window_GetBadge(Clone)/Mask"));
-            Program.Wait(4);
-            Assert.False(Badge.IsOpen);
         }
     }
 }

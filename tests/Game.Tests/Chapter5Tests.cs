@@ -14,16 +14,16 @@ namespace Game.Tests
     {
         public Chapter5Tests(GameFixture game) { }
 
-        static Image Img(string name, Transform parent) => ChapterRun.Img(name, parent);
-        static T Part<T>(string path) => ChapterRun.Part<T>(path);
+        static Image Img(string name, Transform parent) => Chapter.Add<Image>(name, parent);
+        static T Part<T>(string path) => Chapter.Part<T>(path);
         static Sprite Art(string name) => AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.renrinex_textures, name);
         static void Tap(string path) { Assert.True(Program.Click(ChapterRun.Now.transform.Find(path).gameObject)); Program.Wait(1.1f); }
 
         /// <summary>The bedroom ("MainPanel", the mission's first scene) with the bed.</summary>
         internal static void Bedroom(Transform root)
         {
-            M5BedRoom bed = ChapterRun.Go("MainPanel", root).AddComponent<M5BedRoom>();
-            ChapterRun.Btn("Bed", bed.transform, bed, "Btn_BedClick");
+            M5BedRoom bed = Scene.Ui("MainPanel", root).AddComponent<M5BedRoom>();
+            Chapter.Button("Bed", bed.transform, bed, "Btn_BedClick");
             Img("TransitionImg", bed.transform).gameObject.SetActive(false);
             root.gameObject.AddComponent<Mission5>().m_UIScene = bed;
         }
@@ -66,8 +66,8 @@ namespace Game.Tests
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                M5Room7 room = ChapterRun.Go("Room7", root).AddComponent<M5Room7>();
-                ChapterRun.Btn("GoRoom7", root.Find("MainPanel"), room, "Btn_Open");
+                M5Room7 room = Scene.Ui("Room7", root).AddComponent<M5Room7>();
+                Chapter.Button("GoRoom7", root.Find("MainPanel"), room, "Btn_Open");
             }));
         }
 
@@ -119,7 +119,7 @@ namespace Game.Tests
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                M5LockMazeBase maze = ChapterRun.Go("Maze", root, typeof(Image)).AddComponent<M5LockMazeBase>();
+                M5LockMazeBase maze = Scene.Ui("Maze", root, typeof(Image)).AddComponent<M5LockMazeBase>();
                 maze.m_OpreationName = "M5Maze";
                 maze.m_ColDount = 3;
                 maze.m_OffsetDis = new Vector2(100, 100);
@@ -129,17 +129,17 @@ namespace Game.Tests
                 maze.m_MazeInfos = Enumerable.Range(0, 9).Select(i => new MazePointInfo { m_CanMove = new[] { false, i == 4, false, i == 7 } }).ToArray();
                 maze.m_ItemImage = Img("Square", maze.transform);
                 maze.m_greenSprite = Art("MazeGreen");
-                maze.m_CenterRedGo = ChapterRun.Go("RedCentre", maze.transform);
+                maze.m_CenterRedGo = Scene.Ui("RedCentre", maze.transform);
                 maze.m_NeedToSet = true;
                 maze.m_SetItemName = "T_Controller";
                 maze.m_SetFloatingTextId = "Top4003";
-                maze.m_SetTrigger = ChapterRun.Go("ControllerPlace", maze.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
-                maze.m_controllerObject = ChapterRun.Go("Controller", maze.transform);
+                maze.m_SetTrigger = Scene.Ui("ControllerPlace", maze.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
+                maze.m_controllerObject = Scene.Ui("Controller", maze.transform);
                 maze.m_controllerObject.SetActive(false);
                 maze.m_Triggers = new Image[4];
                 for (int i = 0; i < 4; i++)
-                    maze.m_Triggers[i] = ChapterRun.Go("Arrow" + i, maze.m_controllerObject.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
-                ChapterRun.Btn("MazeBtn", root.Find("MainPanel"), maze, "Btn_Open");
+                    maze.m_Triggers[i] = Scene.Ui("Arrow" + i, maze.m_controllerObject.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
+                Chapter.Button("MazeBtn", root.Find("MainPanel"), maze, "Btn_Open");
             })));
         }
 
@@ -188,9 +188,9 @@ namespace Game.Tests
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                M5StitchLock stitch = ChapterRun.Go("Stitch", root, typeof(Image)).AddComponent<M5StitchLock>();
+                M5StitchLock stitch = Scene.Ui("Stitch", root, typeof(Image)).AddComponent<M5StitchLock>();
                 stitch.m_OpreationName = "M5Stitch";
-                stitch.m_StitchRectTran = (RectTransform)ChapterRun.Go("Needle", stitch.transform, typeof(Image)).transform;
+                stitch.m_StitchRectTran = (RectTransform)Scene.Ui("Needle", stitch.transform, typeof(Image)).transform;
                 stitch.m_StitchRectTran.anchoredPosition = new Vector2(214, 0);
                 stitch.m_StitchItem = stitch.m_StitchRectTran.gameObject.AddComponent<M5StitchItem>();
                 stitch.m_Lines = Enumerable.Range(1, 5).Select(i => Img("Line" + i, stitch.transform)).ToArray();
@@ -198,11 +198,11 @@ namespace Game.Tests
                 foreach (Image i in stitch.m_Lines) i.color = Color.clear;
                 foreach (Image i in stitch.m_Bloods) i.rectTransform.localScale = Vector3.zero;
                 stitch.mPanel = stitch;
-                ChapterRun.Btn("Mend", stitch.transform, stitch, "Btn_Mend");
-                OperationItem parchment = ChapterRun.Go("Parchment", root.Find("MainPanel"), typeof(Image)).AddComponent<OperationItem>();
+                Chapter.Button("Mend", stitch.transform, stitch, "Btn_Mend");
+                OperationItem parchment = Scene.Ui("Parchment", root.Find("MainPanel"), typeof(Image)).AddComponent<OperationItem>();
                 parchment.m_OperationName = "使用羊皮纸";
                 parchment.m_CompleteCall.m_CallBackEvent.AddPersistentListener(stitch, "CallStartGame");
-                ChapterRun.Btn("StitchBtn", root.Find("MainPanel"), stitch, "Btn_Open");
+                Chapter.Button("StitchBtn", root.Find("MainPanel"), stitch, "Btn_Open");
             }));
         }
 
@@ -229,10 +229,10 @@ namespace Game.Tests
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                M5WaterPipeLock pipes = ChapterRun.Go("Pipes", root).AddComponent<M5WaterPipeLock>();
+                M5WaterPipeLock pipes = Scene.Ui("Pipes", root).AddComponent<M5WaterPipeLock>();
                 pipes.m_OpreationName = "M5WaterPipeLock";
                 for (int i = 0; i < 4; i++) Img("Pipe" + i, pipes.transform).sprite = i < 3 ? Art("Pipe") : null;
-                ChapterRun.Btn("PipesBtn", root.Find("MainPanel"), pipes, "Btn_Open");
+                Chapter.Button("PipesBtn", root.Find("MainPanel"), pipes, "Btn_Open");
             }));
         }
 
@@ -270,16 +270,16 @@ namespace Game.Tests
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                M5SafeBox safe = ChapterRun.Go("Safe", root, typeof(Image)).AddComponent<M5SafeBox>();
+                M5SafeBox safe = Scene.Ui("Safe", root, typeof(Image)).AddComponent<M5SafeBox>();
                 safe.m_OpreationName = "M5SafeBox";
                 safe.m_Key = new[] { 90, 270 };
-                safe.m_Trans = (RectTransform)ChapterRun.Go("Dial", safe.transform, typeof(Image)).transform;
-                safe.m_TouchItemLeft = ChapterRun.Go("Left", safe.transform, typeof(Image)).AddComponent<SafeBoxTouch>();
-                safe.m_TouchItemRight = ChapterRun.Go("Right", safe.transform, typeof(Image)).AddComponent<SafeBoxTouch>();
+                safe.m_Trans = (RectTransform)Scene.Ui("Dial", safe.transform, typeof(Image)).transform;
+                safe.m_TouchItemLeft = Scene.Ui("Left", safe.transform, typeof(Image)).AddComponent<SafeBoxTouch>();
+                safe.m_TouchItemRight = Scene.Ui("Right", safe.transform, typeof(Image)).AddComponent<SafeBoxTouch>();
                 safe.m_DotSprs = new[] { Art("DotOff"), Art("DotOn") };
                 safe.m_DotImgs = new[] { Img("Dot0", safe.transform), Img("Dot1", safe.transform) };
                 foreach (Image d in safe.m_DotImgs) d.sprite = safe.m_DotSprs[0];
-                ChapterRun.Btn("SafeBtn", root.Find("MainPanel"), safe, "Btn_Open");
+                Chapter.Button("SafeBtn", root.Find("MainPanel"), safe, "Btn_Open");
             }));
         }
 
@@ -336,41 +336,41 @@ namespace Game.Tests
             {
                 Bedroom(root);
                 Transform bed = root.Find("MainPanel");
-                M5DoorGuard guard = ChapterRun.Go("DoorGuard", root, typeof(Image)).AddComponent<M5DoorGuard>();
-                guard.m_BoxGo = ChapterRun.Go("Box", guard.transform);
-                guard.m_MazeGo = ChapterRun.Go("Maze", guard.transform);
+                M5DoorGuard guard = Scene.Ui("DoorGuard", root, typeof(Image)).AddComponent<M5DoorGuard>();
+                guard.m_BoxGo = Scene.Ui("Box", guard.transform);
+                guard.m_MazeGo = Scene.Ui("Maze", guard.transform);
                 guard.m_BoxGo.SetActive(false);
                 guard.m_MazeGo.SetActive(false);
-                guard.screwOperation = ChapterRun.Go("Cover", guard.transform, typeof(Image)).AddComponent<OperationItem>();
+                guard.screwOperation = Scene.Ui("Cover", guard.transform, typeof(Image)).AddComponent<OperationItem>();
                 guard.screwOperation.m_OperationName = "螺丝拆完";
                 guard.screwOperation.m_HideImages = new[] { guard.screwOperation.GetComponent<Image>() };
                 foreach (string side in new[] { "Left", "Right" })
                 {
-                    OperationItem screw = ChapterRun.Go(side + "Screw", guard.transform, typeof(Image)).AddComponent<OperationItem>();
+                    OperationItem screw = Scene.Ui(side + "Screw", guard.transform, typeof(Image)).AddComponent<OperationItem>();
                     screw.m_OperationName = side == "Left" ? M5BedRoom.M6LeftScrew : M5BedRoom.M6RightScrew;
                     screw.m_NeedSelectItem = new NeedSelectItem { m_NeedSelectItemName = "T_Screwdriver" };
                     screw.m_CompleteCall.m_CallBackEvent.AddPersistentListener(guard, side + "ScrewOver");
                 }
-                ChapterRun.Btn("DoorBtn", bed, guard, "Btn_Open");
+                Chapter.Button("DoorBtn", bed, guard, "Btn_Open");
 
-                M5PhoneFlow flow = ChapterRun.Go("Flow", bed).AddComponent<M5PhoneFlow>();
-                flow.m_ScrollViewContent = (RectTransform)ChapterRun.Go("Content", bed).transform;
+                M5PhoneFlow flow = Scene.Ui("Flow", bed).AddComponent<M5PhoneFlow>();
+                flow.m_ScrollViewContent = (RectTransform)Scene.Ui("Content", bed).transform;
                 flow.m_Door = Img("Door", flow.m_ScrollViewContent);
                 flow.m_Door.rectTransform.anchoredPosition = new Vector2(800, 0);
                 flow.m_Door.gameObject.SetActive(false);
                 flow.m_DoorDotPop = guard;
 
-                M5Phone phone = ChapterRun.Go("Phone", root, typeof(Image)).AddComponent<M5Phone>();
+                M5Phone phone = Scene.Ui("Phone", root, typeof(Image)).AddComponent<M5Phone>();
                 phone.m_OpreationName = "M6PhoneLock";
                 phone.m_NoCluesTipID = "Top4003";
                 phone.m_Key = "520";
                 phone.m_buttonKey = new[] { "5", "2", "0" };
                 phone.m_rotation = new[] { -200, -200, -200 };
                 phone.m_keyImage = Img("Dial", phone.transform);
-                phone.m_Triggers = Enumerable.Range(0, 3).Select(i => ChapterRun.Go("Hole" + i, phone.transform, typeof(Image), typeof(Button)).GetComponent<Image>()).ToArray();
+                phone.m_Triggers = Enumerable.Range(0, 3).Select(i => Scene.Ui("Hole" + i, phone.transform, typeof(Image), typeof(Button)).GetComponent<Image>()).ToArray();
                 phone.m_PhoneCallFlow = flow;
                 phone.m_DoorDotPop = guard;
-                ChapterRun.Btn("PhoneBtn", bed, phone, "Btn_Open");
+                Chapter.Button("PhoneBtn", bed, phone, "Btn_Open");
             })));
         }
 
@@ -387,7 +387,7 @@ namespace Game.Tests
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                GameObject go = ChapterRun.Go("Card", root.Find("MainPanel"), typeof(Image), typeof(Button));
+                GameObject go = Scene.Ui("Card", root.Find("MainPanel"), typeof(Image), typeof(Button));
                 M5SwichCard card = go.AddComponent<M5SwichCard>();
                 card.m_Img = Img("Picture", go.transform);
                 go.GetComponent<Button>().onClick.AddPersistentListener(card, "Btn_Swich");
@@ -449,24 +449,24 @@ namespace Game.Tests
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                M5GasCookerPanel stove = ChapterRun.Go("Stove", root, typeof(Image)).AddComponent<M5GasCookerPanel>();
+                M5GasCookerPanel stove = Scene.Ui("Stove", root, typeof(Image)).AddComponent<M5GasCookerPanel>();
                 Transform t = stove.transform;
                 stove.m_OpreationName = "M5Stove";
-                stove.m_Rope = (RectTransform)ChapterRun.Go("Rope", t).transform;
-                stove.m_PotCover = (RectTransform)ChapterRun.Go("PotCover", t).transform;
-                stove.m_FireGo = Enumerable.Range(1, 3).Select(i => ChapterRun.Go("Fire" + i, t)).ToArray();
+                stove.m_Rope = (RectTransform)Scene.Ui("Rope", t).transform;
+                stove.m_PotCover = (RectTransform)Scene.Ui("PotCover", t).transform;
+                stove.m_FireGo = Enumerable.Range(1, 3).Select(i => Scene.Ui("Fire" + i, t)).ToArray();
                 foreach (GameObject f in stove.m_FireGo) f.SetActive(false);
-                stove.m_FireSwitchImage = (RectTransform)ChapterRun.Btn("Switch", t, stove, "Btn_FireSwitch").transform;
+                stove.m_FireSwitchImage = (RectTransform)Chapter.Button("Switch", t, stove, "Btn_FireSwitch").transform;
                 stove.m_BallSprs = Enumerable.Range(0, 4).Select(i => Art("Ball" + i)).ToArray();
                 stove.m_BallImage = Img("Wanted", t);
-                stove.m_ProgressbarGo = ChapterRun.Go("Progress", t);
+                stove.m_ProgressbarGo = Scene.Ui("Progress", t);
                 stove.m_ProgressbarGo.SetActive(false);
-                stove.m5CookeItem = ChapterRun.Go("Marker", stove.m_ProgressbarGo.transform, typeof(Image)).AddComponent<M5CookeItem>();
+                stove.m5CookeItem = Scene.Ui("Marker", stove.m_ProgressbarGo.transform, typeof(Image)).AddComponent<M5CookeItem>();
                 ((RectTransform)stove.m5CookeItem.transform).anchoredPosition = new Vector2(-320, 4);
                 Img("CircleBox", stove.m_ProgressbarGo.transform);
-                for (int i = 0; i < 3; i++) ChapterRun.Btn("Ball" + i, t, stove, "Btn_BottomBallClick", i);
-                ChapterRun.Btn("Pull", t, stove, "Btn_PullSwitch");
-                ChapterRun.Btn("StoveBtn", root.Find("MainPanel"), stove, "Btn_Open");
+                for (int i = 0; i < 3; i++) Chapter.Button("Ball" + i, t, stove, "Btn_BottomBallClick", i);
+                Chapter.Button("Pull", t, stove, "Btn_PullSwitch");
+                Chapter.Button("StoveBtn", root.Find("MainPanel"), stove, "Btn_Open");
             }));
         }
 
@@ -507,20 +507,20 @@ namespace Game.Tests
             }, (MissionName.Mission5, root =>
             {
                 Bedroom(root);
-                M5CoatHanger hanger = ChapterRun.Go("Hanger", root, typeof(Image)).AddComponent<M5CoatHanger>();
+                M5CoatHanger hanger = Scene.Ui("Hanger", root, typeof(Image)).AddComponent<M5CoatHanger>();
                 hanger.m_OpreationName = "M5CoatHanger";
                 hanger.m_Sprites = Enumerable.Range(0, 4).Select(i => Art("S" + i)).ToArray();
                 hanger.m_Key = new[] { 0, 1, 2, 3 };
                 hanger.m_MyKey = new[] { 1, 0, 3, 2 };
-                hanger.ButtonObject = ChapterRun.Go("Tiles", hanger.transform, typeof(VerticalLayoutGroup));
+                hanger.ButtonObject = Scene.Ui("Tiles", hanger.transform, typeof(VerticalLayoutGroup));
                 hanger.ButtonObject.GetComponent<VerticalLayoutGroup>().spacing = 10;
                 hanger.m_Triggers = Enumerable.Range(0, 4).Select(i =>
                 {
-                    Image tile = ChapterRun.Go("Tile" + i, hanger.ButtonObject.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
+                    Image tile = Scene.Ui("Tile" + i, hanger.ButtonObject.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
                     Img("shadowImage", tile.transform).color = Color.clear;
                     return tile;
                 }).ToArray();
-                ChapterRun.Btn("HangerBtn", root.Find("MainPanel"), hanger, "Btn_Open");
+                Chapter.Button("HangerBtn", root.Find("MainPanel"), hanger, "Btn_Open");
             }));
         }
 
@@ -528,9 +528,9 @@ namespace Game.Tests
         static void Stage(Transform root)
         {
             Bedroom(root);
-            M5Room6 room = ChapterRun.Go("Room6", root).AddComponent<M5Room6>();
-            room.m_RoleState = new RoomRoleState { m_RoleGo = ChapterRun.Go("Role", room.transform) };
-            M5StagePanel stage = ChapterRun.Go("Stage", root, typeof(Image)).AddComponent<M5StagePanel>();
+            M5Room6 room = Scene.Ui("Room6", root).AddComponent<M5Room6>();
+            room.m_RoleState = new RoomRoleState { m_RoleGo = Scene.Ui("Role", room.transform) };
+            M5StagePanel stage = Scene.Ui("Stage", root, typeof(Image)).AddComponent<M5StagePanel>();
             Transform t = stage.transform;
             stage.gameObject.SetActive(false);
             room.m_StagePanel = stage;
@@ -539,30 +539,30 @@ namespace Game.Tests
             stage.m_Curtains = new[] { Img("CurtainLeft", t), Img("CurtainRight", t) };
             stage.m_Lamplights = new[] { Img("LampLeft", t), Img("LampRight", t) };
             stage.m_LamplightSprs = Enumerable.Range(0, 3).Select(i => Art("Lamp" + i)).ToArray();
-            stage.m_RopeLeft = (RectTransform)ChapterRun.Btn("RopeLeft", t, stage, "Btn_PullRope", 0).transform;
-            stage.m_RopeRight = (RectTransform)ChapterRun.Btn("RopeRight", t, stage, "Btn_PullRope", 1).transform;
+            stage.m_RopeLeft = (RectTransform)Chapter.Button("RopeLeft", t, stage, "Btn_PullRope", 0).transform;
+            stage.m_RopeRight = (RectTransform)Chapter.Button("RopeRight", t, stage, "Btn_PullRope", 1).transform;
             stage.m_RopeLeft.gameObject.SetActive(false);
             stage.m_RopeRight.gameObject.SetActive(false);
-            stage.m_AnimDrum1 = ChapterRun.Btn("Drum1", t, stage, "Btn_Drum", 0).gameObject.AddComponent<AnimBase>();
-            stage.m_AnimDrum2 = ChapterRun.Btn("Drum2", t, stage, "Btn_Drum", 1).gameObject.AddComponent<AnimBase>();
-            stage.m_BallCollisionAnim = ChapterRun.Go("Hit", t).AddComponent<AnimBase>();
-            stage.m_knifeAnim = ChapterRun.Go("Knife", t).AddComponent<AnimBase>();
+            stage.m_AnimDrum1 = Chapter.Button("Drum1", t, stage, "Btn_Drum", 0).gameObject.AddComponent<AnimBase>();
+            stage.m_AnimDrum2 = Chapter.Button("Drum2", t, stage, "Btn_Drum", 1).gameObject.AddComponent<AnimBase>();
+            stage.m_BallCollisionAnim = Scene.Ui("Hit", t).AddComponent<AnimBase>();
+            stage.m_knifeAnim = Scene.Ui("Knife", t).AddComponent<AnimBase>();
             stage.m_knifeAnim.gameObject.AddComponent<Animation>().clip = new AnimationClip { length = 1f, events = new[] { new UnityEngine.AnimationEvent { functionName = "AnimEnd", time = 1f } } };
             stage.m_knifeAnim.gameObject.SetActive(false);
-            stage.m_ProgressbarGo = ChapterRun.Go("Progress", t);
+            stage.m_ProgressbarGo = Scene.Ui("Progress", t);
             stage.m_ProgressbarGo.SetActive(false);
-            stage.m5CookeItem = ChapterRun.Go("Ball", stage.m_ProgressbarGo.transform, typeof(Image)).AddComponent<M5CookeItem>();
+            stage.m5CookeItem = Scene.Ui("Ball", stage.m_ProgressbarGo.transform, typeof(Image)).AddComponent<M5CookeItem>();
             stage.m5CookeItem.gameObject.SetActive(false);
-            stage.m_Role = ChapterRun.Go("Singer", t, typeof(Image)).AddComponent<PlayFrameBySprites>();
+            stage.m_Role = Scene.Ui("Singer", t, typeof(Image)).AddComponent<PlayFrameBySprites>();
             stage.m_Role.m_SpriteList = new[] { Art("Singer0"), Art("Singer1") };
             stage.m_Role.m_PlaySpd = 0.2f;
-            stage.m_BackBtnGo = ChapterRun.Go("Back", t);
+            stage.m_BackBtnGo = Scene.Ui("Back", t);
             stage.m_BackBtnGo.SetActive(false);
-            stage.m_SkipBtn = ChapterRun.Go("Skip", t);
-            stage.m_BigSceneRoleGo = ChapterRun.Go("SingerInRoom", room.transform);
-            ChapterRun.Go("Badge", root).AddComponent<GetBadge>();
-            ChapterRun.Btn("GoRoom6", root.Find("MainPanel"), room, "Btn_Open");
-            ChapterRun.Btn("Back", room.transform, room, "Btn_BackBedRoom");
+            stage.m_SkipBtn = Scene.Ui("Skip", t);
+            stage.m_BigSceneRoleGo = Scene.Ui("SingerInRoom", room.transform);
+            Scene.Ui("Badge", root).AddComponent<GetBadge>();
+            Chapter.Button("GoRoom6", root.Find("MainPanel"), room, "Btn_Open");
+            Chapter.Button("Back", room.transform, room, "Btn_BackBedRoom");
         }
 
         /// <summary>
@@ -661,7 +661,7 @@ namespace Game.Tests
                 Assert.True(GameDataManager.HaveBadge("6"));
                 Assert.False(stage.m_Role.gameObject.activeSelf || stage.m_BigSceneRoleGo.activeSelf);
                 Assert.False(Part<M5Room6>("Room6").m_RoleState.m_RoleGo.activeSelf);
-                ChapterRun.TakeBadge();
+                Chapter.TakeBadge();
                 Assert.Equal("C5", ChapterRun.ChatNow());
                 ChapterRun.EndChat();
 
@@ -674,7 +674,7 @@ namespace Game.Tests
                 Assert.True(Window_Common.GetWindow().IsOpen && Window_Bag.GetWindow().IsOpen);
             }, (MissionName.Mission5, Stage), (MissionName.Mission6, root =>
             {
-                BedRoomBase bed = ChapterRun.Go("MainPanel", root).AddComponent<BedRoomBase>();
+                BedRoomBase bed = Scene.Ui("MainPanel", root).AddComponent<BedRoomBase>();
                 root.gameObject.AddComponent<Mission6>().m_UIScene = bed;
             }));
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using RENRINEX;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,11 +12,7 @@ namespace Game.Tests
     /// <summary>Chapters 6 to 8 built as their mission prefabs hold them, entered and played as the player does.</summary>
     public static class LateChapter
     {
-        public const string Panels = "GameManager/UIRoot(Clone)/Region/Panels/";
-        const string ChatWindow = Panels + "Depth2/Window_Chat(Clone)/";
-
-        static Dictionary<string, GameObject> Preloaded => (Dictionary<string, GameObject>)typeof(MissionManager)
-            .GetField("m_MissionPrefabDic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MissionManager.Instance);
+        const string ChatWindow = Chapter.Panels + "Depth2/Window_Chat(Clone)/";
 
         /// <summary>A mission prefab's root with its mission class and the badge shower its scene holds; inactive, as a prefab is.</summary>
         public static GameObject Prefab(string name, Type mission)
@@ -27,24 +22,6 @@ namespace Game.Tests
             Scene.Ui("GetBadge", root.transform, typeof(GetBadge));
             return root;
         }
-
-        /// <summary>An object under the parent holding T (and the other components), as the prefab holds it.</summary>
-        public static T Add<T>(Transform parent, string name, params Type[] more) where T : Component
-        {
-            GameObject go = Scene.Ui(name, parent, more);
-            return go.GetComponent<T>() ?? go.AddComponent<T>();
-        }
-
-        /// <summary>A button that calls the target's public method, as the inspector binds it.</summary>
-        public static GameObject Bind(Transform parent, string name, UnityEngine.Object target, string method)
-        {
-            GameObject go = Scene.Ui(name, parent, typeof(Image), typeof(Button));
-            go.GetComponent<Button>().onClick.AddPersistentListener(target, method);
-            return go;
-        }
-
-        /// <summary>The open mission's part at the path.</summary>
-        public static T Part<T>(string path) where T : Component => MissionManager.Instance.m_MissionNow.transform.Find(path).GetComponent<T>();
 
         /// <summary>
         /// Starts chapter <paramref name="mission"/> from the start screen's BtnStart, the built prefabs standing where the
@@ -58,35 +35,25 @@ namespace Game.Tests
             var files = Directory.GetFiles(dir).ToDictionary(Path.GetFileName, File.ReadAllBytes);
             var settings = GameDataManager.m_SettingDic.ToList();
             var badges = GameDataManager.m_BadgeData.ToList();
-            var exceptions = new List<string>();
-            Application.LogCallback log = (message, trace, type) => { if (type == LogType.Exception) exceptions.Add(message + "\n" + trace); };
-            foreach (GameObject p in prefabs) lock (Preloaded) Preloaded[p.name] = p;
+            foreach (GameObject p in prefabs) Chapter.Ship(p);
             for (int i = mission; i < 9; i++) GameDataManager.ClearMissionDatas(i);
             GameDataManager.LastMission = mission;
-            Application.logMessageReceived += log;
             try
             {
-                Assert.True(Program.Click(Panels + "Depth0/Window_Start(Clone)/Center/BtnStart"));
-                Program.Wait(1.5f);
+                List<string> exceptions = Chapter.Exceptions(() =>
+                {
+                    Assert.True(Program.Click(Chapter.StartButton));
+                    Program.Wait(1.5f);
+                });
                 Assert.True(MissionManager.Instance.m_MissionNow != null, string.Join("\n", exceptions));
-                test();
+                exceptions.AddRange(Chapter.Exceptions(test));
                 Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
             }
             finally
             {
-                Application.logMessageReceived -= log;
-                if (Chatting)
-                {
-                    Window_Chat.GetWindow().m_AnswerObj.SetActive(false);
-                    Window_Chat.GetWindow().answerMask.SetActive(false);
-                    Window_Chat.GetWindow().Close();
-                }
+                Chapter.CloseChat();
                 GameManager.Instance.BackToStart();
-                foreach (GameObject p in prefabs)
-                {
-                    lock (Preloaded) Preloaded.Remove(p.name);
-                    UnityEngine.Object.Destroy(p);
-                }
+                Chapter.Drop(prefabs);
                 Program.Wait(0.1f);
                 foreach (string f in Directory.GetFiles(dir)) File.Delete(f);
                 foreach (var f in files) File.WriteAllBytes(Path.Combine(dir, f.Key), f.Value);
@@ -109,7 +76,7 @@ namespace Game.Tests
             for (int i = 0; i < 40; i++)
             {
                 Program.Wait(0.2f);
-                if (!Chatting) return;
+                if (!Chapter.Chatting) return;
                 if (GameObject.Find(ChatWindow + "Answer") == null) { Program.Click(ChatWindow + "Mask"); continue; }
                 Assert.True(next < answers.Length, "an answer is asked for");
                 string text = LanguageManager.GetText(answers[next++]);
@@ -120,22 +87,11 @@ namespace Game.Tests
             Assert.Fail("the chat does not end");
         }
 
-        /// <summary>Whether a chat is on screen.</summary>
-        public static bool Chatting => Window_Chat.GetWindow()?.IsOpen == true;
-
         /// <summary>Whether the chat on screen, its first line typed out, is the paragraph <paramref name="chat"/>.</summary>
         public static bool Shows(string chat)
         {
             Program.Wait(0.5f);
-            return Chatting && GameObject.Find(ChatWindow + "Content").GetComponent<Text>().text == LanguageManager.GetText(chat + "_1");
-        }
-
-        /// <summary>Takes the badge the badge window shows: a tap once it has landed, then its flight to its slot.</summary>
-        public static void TakeBadge()
-        {
-            Program.Wait(1.2f);
-            Assert.True(Program.Click(Panels + "Depth2/Window_GetBadge(Clone)/Mask"));
-            Program.Wait(3.6f);
+            return Chapter.Chatting && GameObject.Find(ChatWindow + "Content").GetComponent<Text>().text == LanguageManager.GetText(chat + "_1");
         }
     }
 
@@ -148,7 +104,7 @@ namespace Game.Tests
         static GameObject Mission6(out M6BedRoom bedroom)
         {
             GameObject prefab = LateChapter.Prefab("Mission6", typeof(Mission6));
-            bedroom = LateChapter.Add<M6BedRoom>(prefab.transform, "MainPanel");
+            bedroom = Chapter.Add<M6BedRoom>("MainPanel", prefab.transform);
             Scene.Ui("TransitionImg", bedroom.transform, typeof(Image)).SetActive(false);
             prefab.GetComponent<Mission6>().m_UIScene = bedroom;
             return prefab;
@@ -157,7 +113,7 @@ namespace Game.Tests
         /// <summary>The flowers' room: the role, the hand shown when it dies, the bars and the shield.</summary>
         static M6Room7 Room7(GameObject prefab)
         {
-            M6Room7 room = LateChapter.Add<M6Room7>(prefab.transform, "Room7");
+            M6Room7 room = Chapter.Add<M6Room7>("Room7", prefab.transform);
             room.m_RoleGo = Scene.Ui("Role", room.transform);
             room.m_HandGo = Scene.Ui("Hand", room.transform);
             room.m_BarredGo = Scene.Ui("Barred", room.transform);
@@ -178,21 +134,21 @@ namespace Game.Tests
             {
                 MissionBase mission = MissionManager.Instance.m_MissionNow;
                 Assert.IsType<Mission6>(mission);
-                Assert.Same(LateChapter.Part<M6BedRoom>("MainPanel"), MissionManager.Instance.NowOpenScene);
+                Assert.Same(Chapter.Part<M6BedRoom>("MainPanel"), MissionManager.Instance.NowOpenScene);
                 Assert.True(MissionManager.Instance.NowOpenScene.IsOpen);
                 Assert.Equal(6, GameDataManager.LastMission);
                 Assert.True(DataMgr.GetBool("RENRINEX_8"));
 
                 MissionManager.Instance.OpenMissionSceneByName("Room7", false);
                 GameManager.Instance.BackToStart();
-                Assert.True(Program.Click(LateChapter.Panels + "Depth0/Window_Start(Clone)/Center/BtnStart"));
+                Assert.True(Program.Click(Chapter.Panels + "Depth0/Window_Start(Clone)/Center/BtnStart"));
                 Program.Wait(1.5f);
-                Assert.Same(LateChapter.Part<M6Room7>("Room7"), MissionManager.Instance.NowOpenScene);
-                Assert.False(LateChapter.Part<M6BedRoom>("MainPanel").IsOpen);
+                Assert.Same(Chapter.Part<M6Room7>("Room7"), MissionManager.Instance.NowOpenScene);
+                Assert.False(Chapter.Part<M6BedRoom>("MainPanel").IsOpen);
             }, prefab);
         }
 
-        static void Tap(string path) => Assert.True(Program.Click(LateChapter.Part<Transform>(path).gameObject));
+        static void Tap(string path) => Assert.True(Program.Click(Chapter.Part<Transform>(path).gameObject));
 
         static string TopText() => UIRoot.Instance.m_TopText.text;
 
@@ -200,24 +156,24 @@ namespace Game.Tests
         public void PrinterPrintsOnlyWithItsPartsInAndItsLockSolvedAndOnlyOnce()
         {
             GameObject prefab = Mission6(out M6BedRoom bedroom);
-            M63DPrint printer = LateChapter.Add<M63DPrint>(bedroom.transform, "Printer");
-            OperationBase resin = LateChapter.Add<OperationBase>(printer.transform, "Resin");
+            M63DPrint printer = Chapter.Add<M63DPrint>("Printer", bedroom.transform);
+            OperationBase resin = Chapter.Add<OperationBase>("Resin", printer.transform);
             resin.m_OperationName = "PutResin";
-            LockTextBase code = LateChapter.Add<LockTextBase>(printer.transform, "Code");
+            LockTextBase code = Chapter.Add<LockTextBase>("Code", printer.transform);
             code.m_OpreationName = "PrinterCode";
             code.gameObject.SetActive(false);
-            OperationGroup group = LateChapter.Add<OperationGroup>(printer.transform, "Group");
+            OperationGroup group = Chapter.Add<OperationGroup>("Group", printer.transform);
             group.m_OperationName = "Printed";
             printer.m_OperationBase = group.m_OperationBase = new[] { resin };
             printer.m_LockBase = group.m_LockBase = new LockBase[] { code };
             printer.m_Group = group;
-            printer.m_PrintLine = LateChapter.Add<Image>(printer.transform, "Line");
+            printer.m_PrintLine = Chapter.Add<Image>("Line", printer.transform);
             printer.m_PrintLine.color = Color.clear;
-            printer.m_PrintPen = LateChapter.Add<Image>(printer.transform, "Pen");
-            LateChapter.Bind(printer.transform, "BtnPrint", printer, "Btn_StartPrint");
+            printer.m_PrintPen = Chapter.Add<Image>("Pen", printer.transform);
+            Chapter.Button("BtnPrint", printer.transform, printer, "Btn_StartPrint");
             LateChapter.Play(6, () =>
             {
-                M63DPrint p = LateChapter.Part<M63DPrint>("MainPanel/Printer");
+                M63DPrint p = Chapter.Part<M63DPrint>("MainPanel/Printer");
                 string nothing = LanguageManager.GetText("Top6007");
                 Tap("MainPanel/Printer/BtnPrint");
                 Assert.Equal(nothing, TopText());
@@ -252,19 +208,19 @@ namespace Game.Tests
         public void SwappedTilesOpenTheLockOnlyInTheKeysOrder()
         {
             GameObject prefab = Mission6(out M6BedRoom bedroom);
-            M6LockSwap swap = LateChapter.Add<M6LockSwap>(bedroom.transform, "Swap");
+            M6LockSwap swap = Chapter.Add<M6LockSwap>("Swap", bedroom.transform);
             swap.m_OperationName = "TilesSwapped";
             swap.m_StrKey = "123";
             foreach (int index in new[] { 2, 1, 3 })
             {
-                M6LockSwapItem item = LateChapter.Add<M6LockSwapItem>(swap.transform, "Tile" + index, typeof(Image), typeof(Button));
+                M6LockSwapItem item = Chapter.Add<M6LockSwapItem>("Tile" + index, swap.transform, typeof(Image), typeof(Button));
                 item.index = index;
                 ((RectTransform)item.transform).anchoredPosition = new Vector2(100 * swap.items.Count, 0);
                 swap.items.Add(item);
             }
             LateChapter.Play(6, () =>
             {
-                M6LockSwap s = LateChapter.Part<M6LockSwap>("MainPanel/Swap");
+                M6LockSwap s = Chapter.Part<M6LockSwap>("MainPanel/Swap");
                 Tap("MainPanel/Swap/Tile2");
                 Assert.Equal(1.1f, s.transform.Find("Tile2").localScale.x, 3);
                 Tap("MainPanel/Swap/Tile3");
@@ -288,7 +244,7 @@ namespace Game.Tests
         public void SlateTurnsOnlyWithItsBallsInAndOpensWhenEveryTableMatches()
         {
             GameObject prefab = Mission6(out M6BedRoom bedroom);
-            M6SlateLock slate = LateChapter.Add<M6SlateLock>(bedroom.transform, "Slate");
+            M6SlateLock slate = Chapter.Add<M6SlateLock>("Slate", bedroom.transform);
             slate.m_OpreationName = "SlateOpened";
             slate.m_angle = 90;
             slate.m_ballSprite = Enumerable.Range(0, 4).Select(i => new Sprite { name = "Ball" + i }).ToArray();
@@ -298,17 +254,17 @@ namespace Game.Tests
             slate.m_slateBallInfo = new SlateBallInfo[3];
             for (int t = 0; t < 3; t++)
             {
-                slate.m_Triggers[t] = LateChapter.Add<Image>(slate.transform, "Table" + t, typeof(Button));
+                slate.m_Triggers[t] = Chapter.Add<Image>("Table" + t, slate.transform, typeof(Button));
                 slate.m_slateBallInfo[t] = new SlateBallInfo
                 {
                     m_MyKey = mine[t], m_Key = keys[t], m_turntableImage = slate.m_Triggers[t],
-                    m_ballImage = Enumerable.Range(0, 4).Select(b => LateChapter.Add<Image>(slate.m_Triggers[t].transform, "Ball" + b)).ToArray(),
+                    m_ballImage = Enumerable.Range(0, 4).Select(b => Chapter.Add<Image>("Ball" + b, slate.m_Triggers[t].transform)).ToArray(),
                 };
             }
             slate.gameObject.SetActive(false);
             LateChapter.Play(6, () =>
             {
-                M6SlateLock s = LateChapter.Part<M6SlateLock>("MainPanel/Slate");
+                M6SlateLock s = Chapter.Part<M6SlateLock>("MainPanel/Slate");
                 s.Btn_Open();
                 Assert.Same(s.transform.parent, MissionManager.Instance.m_PopPanel);
                 Assert.Equal("Ball3", s.m_slateBallInfo[0].m_ballImage[1].sprite.name);
@@ -340,18 +296,18 @@ namespace Game.Tests
         public void AlarmClickOpensTheDoorRingsAndBringsTheRoleAfterItsChat()
         {
             GameObject prefab = Mission6(out M6BedRoom bedroom);
-            M6ClickControl alarm = LateChapter.Add<M6ClickControl>(bedroom.transform, "Alarm");
+            M6ClickControl alarm = Chapter.Add<M6ClickControl>("Alarm", bedroom.transform);
             alarm.m_DoorGo = Scene.Ui("Door", alarm.transform);
             alarm.m_RoleGo = Scene.Ui("Role", alarm.transform);
             alarm.m_DoorGo.SetActive(false);
             alarm.m_RoleGo.SetActive(false);
-            alarm.m_AlarmImg = LateChapter.Add<Image>(alarm.transform, "Clock");
-            alarm.m_OperationBase = LateChapter.Add<OperationBase>(alarm.transform, "Rang");
+            alarm.m_AlarmImg = Chapter.Add<Image>("Clock", alarm.transform);
+            alarm.m_OperationBase = Chapter.Add<OperationBase>("Rang", alarm.transform);
             alarm.m_OperationBase.m_OperationName = "AlarmRang";
-            LateChapter.Bind(alarm.transform, "Btn", alarm, "Btn_Click");
+            Chapter.Button("Btn", alarm.transform, alarm, "Btn_Click");
             LateChapter.Play(6, () =>
             {
-                M6ClickControl a = LateChapter.Part<M6ClickControl>("MainPanel/Alarm");
+                M6ClickControl a = Chapter.Part<M6ClickControl>("MainPanel/Alarm");
                 Tap("MainPanel/Alarm/Btn");
                 Assert.True(a.m_DoorGo.activeSelf);
                 Assert.NotNull(a.m_AlarmImg.GetComponent<Blink>());
@@ -372,14 +328,14 @@ namespace Game.Tests
         static GameObject[] FlowersEnd(out GameObject pop)
         {
             GameObject prefab = Mission6(out M6BedRoom bedroom);
-            LateChapter.Bind(bedroom.transform, "Bed", bedroom, "Btn_BedClick");
+            Chapter.Button("Bed", bedroom.transform, bedroom, "Btn_BedClick");
             M6Room7 room = Room7(prefab);
-            EndClickTip tip = LateChapter.Add<EndClickTip>(room.m_RoleGo.transform, "TouchEnd", typeof(Image));
+            EndClickTip tip = Chapter.Add<EndClickTip>("TouchEnd", room.m_RoleGo.transform, typeof(Image));
             tip.m_Room = room;
             tip.m_IsMainRoom = true;
             tip.GetComponent<Image>().raycastTarget = false;
             pop = Scene.Ui("M6GetFlowerPop", null, typeof(M6GetFlowerPop));
-            LateChapter.Bind(pop.transform, "Flower", pop.GetComponent<M6GetFlowerPop>(), "GetFlower");
+            Chapter.Button("Flower", pop.transform, pop.GetComponent<M6GetFlowerPop>(), "GetFlower");
             return new[] { prefab, Chapter7Tests.Mission7(out _) };
         }
 
@@ -402,9 +358,9 @@ namespace Game.Tests
                     // The flowers picked up outside room 7: the pop starts nothing there; room 7 asks on entering.
                     DataMgr.SaveDo("GetFlowers");
                     Assert.True(Program.Click(pop.transform.Find("Flower").gameObject));
-                    Assert.False(LateChapter.Chatting);
+                    Assert.False(Chapter.Chatting);
                     MissionManager.Instance.OpenMissionSceneByName("Room7", false);
-                    M6Room7 room = LateChapter.Part<M6Room7>("Room7");
+                    M6Room7 room = Chapter.Part<M6Room7>("Room7");
                     Program.Wait(0.5f);
                     Assert.True(LateChapter.Shows("60091"));
                     Assert.True(room.m_ShieldGo.activeSelf && room.m_BarredGo.activeSelf);
@@ -425,8 +381,8 @@ namespace Game.Tests
                 {
                     PetalsInTheBag();
                     MissionManager.Instance.OpenMissionSceneByName("Room7", false);
-                    M6Room7 room = LateChapter.Part<M6Room7>("Room7");
-                    Assert.False(LateChapter.Chatting);
+                    M6Room7 room = Chapter.Part<M6Room7>("Room7");
+                    Assert.False(Chapter.Chatting);
                     DataMgr.SaveDo("GetFlowers");
                     Assert.True(Program.Click(pop.transform.Find("Flower").gameObject));
                     Program.Wait(0.5f);
@@ -438,7 +394,7 @@ namespace Game.Tests
                     Assert.Contains("7", GameDataManager.GetAllBadge());
                     Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_D6PetalRed") || Window_Bag.GetWindow().HasItem("RENRINEX_D6PetalYellew"));
                     Assert.True(WindowManager.Instance.GetWindow<Window_GetBadge>(WindowName.Window_GetBadge).IsOpen);
-                    LateChapter.TakeBadge();
+                    Chapter.TakeBadge();
                     Assert.True(LateChapter.Shows("C6"));
                     LateChapter.Chat();
 
@@ -446,11 +402,11 @@ namespace Game.Tests
                     MissionManager.Instance.OpenMissionSceneByName("MainPanel", false);
                     Tap("MainPanel/Bed");
                     Program.Wait(5);
-                    Assert.Equal("Transition6", LateChapter.Part<Image>("MainPanel/TransitionImg").sprite.name);
+                    Assert.Equal("Transition6", Chapter.Part<Image>("MainPanel/TransitionImg").sprite.name);
                     Program.Wait(5);
                     Assert.Equal(7, GameDataManager.LastMission);
                     Assert.Equal("Mission7(Clone)", MissionManager.Instance.m_MissionNow.name);
-                    Assert.Same(LateChapter.Part<BedRoomBase>("MainPanel"), MissionManager.Instance.NowOpenScene);
+                    Assert.Same(Chapter.Part<BedRoomBase>("MainPanel"), MissionManager.Instance.NowOpenScene);
                     Assert.True(Window_Common.GetWindow().IsOpen && Window_Bag.GetWindow().IsOpen);
                 }, prefabs);
             }

@@ -17,9 +17,9 @@ namespace Game.Tests
         public static GameObject Mission8(out M8Corridor corridor)
         {
             GameObject prefab = LateChapter.Prefab("Mission8", typeof(Mission8));
-            corridor = LateChapter.Add<M8Corridor>(prefab.transform, "过道Corridor");
-            LateChapter.Add<DoorClass>(corridor.transform, "DoorClass");
-            ScrollRect scroll = LateChapter.Add<ScrollRect>(corridor.transform, "Scroll View", typeof(CorridorScrollView));
+            corridor = Chapter.Add<M8Corridor>("过道Corridor", prefab.transform);
+            Chapter.Add<DoorClass>("DoorClass", corridor.transform);
+            ScrollRect scroll = Chapter.Add<ScrollRect>("Scroll View", corridor.transform, typeof(CorridorScrollView));
             Transform viewport = Scene.Ui("Viewport", scroll.transform).transform;
             Scene.Ui("FgGroup", viewport);
             scroll.content = (RectTransform)Scene.Ui("Content", viewport).transform;
@@ -39,7 +39,7 @@ namespace Game.Tests
         {
             GameManager.Instance.BackToStart();
             if (fresh) GameDataManager.ClearMissionDatas(8);
-            Assert.True(Program.Click(LateChapter.Panels + "Depth0/Window_Start(Clone)/Center/BtnStart"));
+            Assert.True(Program.Click(Chapter.Panels + "Depth0/Window_Start(Clone)/Center/BtnStart"));
             Program.Wait(1.5f);
         }
 
@@ -68,7 +68,7 @@ namespace Game.Tests
                 Assert.True(DataMgr.IsDo("8002") && !DataMgr.IsDo("8001"));
 
                 Restart(false);
-                Assert.False(LateChapter.Chatting);
+                Assert.False(Chapter.Chatting);
             }, Mission8(out _));
         }
 
@@ -76,21 +76,21 @@ namespace Game.Tests
         static GameObject BadgeDoor()
         {
             GameObject prefab = Mission8(out _);
-            M8PutBadgePanel panel = LateChapter.Add<M8PutBadgePanel>(prefab.transform, "BadgePanel");
+            M8PutBadgePanel panel = Chapter.Add<M8PutBadgePanel>("BadgePanel", prefab.transform);
             panel.m_OperationName = "BadgePanelSeen";
-            panel.m_OperBase = LateChapter.Add<OperationBase>(panel.transform, "Put");
+            panel.m_OperBase = Chapter.Add<OperationBase>("Put", panel.transform);
             panel.m_OperBase.m_OperationName = "BadgesPut";
-            Image Hidden(string name) { Image i = LateChapter.Add<Image>(panel.transform, name); i.color = Color.clear; return i; }
+            Image Hidden(string name) { Image i = Chapter.Add<Image>(name, panel.transform); i.color = Color.clear; return i; }
             panel.m_ImgBadges = Enumerable.Range(2, 7).Select(i => Hidden("Badge" + i)).ToArray();
             panel.m_ImgBadges2 = Enumerable.Range(2, 7).Select(i => Hidden("BadgeB" + i)).ToArray();
-            panel.m_DoorLeft = LateChapter.Add<Image>(panel.transform, "DoorLeft");
-            panel.m_DoorRight = LateChapter.Add<Image>(panel.transform, "DoorRight");
+            panel.m_DoorLeft = Chapter.Add<Image>("DoorLeft", panel.transform);
+            panel.m_DoorRight = Chapter.Add<Image>("DoorRight", panel.transform);
             panel.m_DoorLeft.raycastTarget = panel.m_DoorRight.raycastTarget = false;
             panel.m_DoorBtnLeftGo = Scene.Ui("GoLeft", panel.transform);
             panel.m_DoorBtnRightGo = Scene.Ui("GoRight", panel.transform);
             panel.m_DoorBtnLeftGo.SetActive(false);
             panel.m_DoorBtnRightGo.SetActive(false);
-            LateChapter.Bind(panel.transform, "BtnPut", panel, "Btn_PutBadge");
+            Chapter.Button("BtnPut", panel.transform, panel, "Btn_PutBadge");
             panel.gameObject.SetActive(false);
             return prefab;
         }
@@ -100,7 +100,7 @@ namespace Game.Tests
             LateChapter.Chat();
             Badges(badges);
             MissionManager.Instance.GetPanelByName("BadgePanel").Btn_Open();
-            M8PutBadgePanel panel = LateChapter.Part<M8PutBadgePanel>("BadgePanel");
+            M8PutBadgePanel panel = Chapter.Part<M8PutBadgePanel>("BadgePanel");
             Assert.True(Program.Click(panel.transform.Find("BtnPut").gameObject));
             Assert.True(UIRoot.Instance.m_UITouchGo.activeSelf);
             Program.Wait(1.1f);
@@ -134,7 +134,7 @@ namespace Game.Tests
 
                 // Back in the chapter, the badges stand where they were put and the same door is open.
                 Restart(false);
-                panel = LateChapter.Part<M8PutBadgePanel>("BadgePanel");
+                panel = Chapter.Part<M8PutBadgePanel>("BadgePanel");
                 Assert.Equal(new[] { 0f, 1f, 0f, 1f, 0f, 0f, 0f }, panel.m_ImgBadges2.Select(i => i.color.a));
                 Assert.True(Open(panel.m_DoorLeft, panel.m_DoorBtnLeftGo) && !panel.m_DoorBtnRightGo.activeSelf);
             }, BadgeDoor());
@@ -154,22 +154,22 @@ namespace Game.Tests
         public void Door9OpensOnlyOnTheFirstAnswer()
         {
             GameObject prefab = Mission8(out M8Corridor corridor);
-            M8Doo9Click door = LateChapter.Add<M8Doo9Click>(corridor.transform, "Door9");
-            door.m_Oper = LateChapter.Add<OperationBase>(door.transform, "Open");
+            M8Doo9Click door = Chapter.Add<M8Doo9Click>("Door9", corridor.transform);
+            door.m_Oper = Chapter.Add<OperationBase>("Open", door.transform);
             door.m_Oper.m_OperationName = "Door9Opened";
-            LateChapter.Bind(door.transform, "Btn", door, "Btn_Click");
+            Chapter.Button("Btn", door.transform, door, "Btn_Click");
             LateChapter.Play(8, () =>
             {
                 LateChapter.Chat();
-                GameObject btn = LateChapter.Part<Transform>("过道Corridor/Door9/Btn").gameObject;
+                GameObject btn = Chapter.Part<Transform>("过道Corridor/Door9/Btn").gameObject;
                 Assert.True(Program.Click(btn));
                 LateChapter.Chat("E2");
                 Program.Wait(0.5f);
-                Assert.Equal(0, LateChapter.Part<OperationBase>("过道Corridor/Door9/Open").m_Value);
+                Assert.Equal(0, Chapter.Part<OperationBase>("过道Corridor/Door9/Open").m_Value);
                 Assert.True(Program.Click(btn));
                 LateChapter.Chat("E1");
                 Program.Wait(0.5f);
-                Assert.Equal(1, LateChapter.Part<OperationBase>("过道Corridor/Door9/Open").m_Value);
+                Assert.Equal(1, Chapter.Part<OperationBase>("过道Corridor/Door9/Open").m_Value);
             }, prefab);
         }
 
@@ -181,8 +181,8 @@ namespace Game.Tests
         static GameObject ShotRooms()
         {
             GameObject prefab = Mission8(out _);
-            M8Gun gun = LateChapter.Add<M8Gun>(prefab.transform, "Gun");
-            gun.m_anim = LateChapter.Add<AnimBase>(gun.transform, "Shot", typeof(Animation));
+            M8Gun gun = Chapter.Add<M8Gun>("Gun", prefab.transform);
+            gun.m_anim = Chapter.Add<AnimBase>("Shot", gun.transform, typeof(Animation));
             gun.m_anim.GetComponent<Animation>().clip = Clip(1);
             gun.m_anim.gameObject.SetActive(false);
             for (int n = 2; n <= 8; n++)
@@ -197,7 +197,7 @@ namespace Game.Tests
             return prefab;
         }
 
-        static Transform Room(int n) => LateChapter.Part<Transform>("Room" + n);
+        static Transform Room(int n) => Chapter.Part<Transform>("Room" + n);
 
         [Fact]
         public void EachRoomAsksOnceAndHoldingFireShowsTheTipWhileShootingKillsTheRoleForItsBadgeAndAchievement()
@@ -216,7 +216,7 @@ namespace Game.Tests
                 }
                 Assert.Empty(GameDataManager.GetAllBadge());
                 MissionManager.Instance.OpenMissionSceneByName("Room2", false);
-                Assert.False(LateChapter.Chatting);
+                Assert.False(Chapter.Chatting);
             }, ShotRooms());
 
             LateChapter.Play(8, () =>
@@ -234,13 +234,13 @@ namespace Game.Tests
                     Assert.True(Window_Common.GetWindow().IsOpen && Window_Bag.GetWindow().IsOpen);
                     Assert.False(Room(n).Find("Role").gameObject.activeSelf, "room " + n);
                     Assert.False(Room(n).Find("Tip").gameObject.activeSelf);
-                    LateChapter.TakeBadge();
-                    Assert.False(LateChapter.Chatting);
+                    Chapter.TakeBadge();
+                    Assert.False(Chapter.Chatting);
                     Assert.Contains(n.ToString(), GameDataManager.GetAllBadge());
                     Assert.Equal(2, AchievementMgr.Instance.GetSaveData((113 + n).ToString()));
                 }
                 MissionManager.Instance.OpenMissionSceneByName("Room5", false);
-                Assert.False(LateChapter.Chatting || Room(5).Find("Tip").gameObject.activeSelf);
+                Assert.False(Chapter.Chatting || Room(5).Find("Tip").gameObject.activeSelf);
             }, ShotRooms());
         }
 
@@ -248,17 +248,17 @@ namespace Game.Tests
         static GameObject EndRoom()
         {
             GameObject prefab = Mission8(out _);
-            M8Room9 room = LateChapter.Add<M8Room9>(prefab.transform, "Room9");
+            M8Room9 room = Chapter.Add<M8Room9>("Room9", prefab.transform);
             room.m_EndGo = Scene.Ui("End", room.transform);
-            room.m_Text = LateChapter.Add<Text>(room.m_EndGo.transform, "Text");
+            room.m_Text = Chapter.Add<Text>("Text", room.m_EndGo.transform);
             room.m_Text.color = new Color(1, 1, 1, 0);
-            room.m_Img = LateChapter.Add<Image>(room.m_EndGo.transform, "Tint");
+            room.m_Img = Chapter.Add<Image>("Tint", room.m_EndGo.transform);
             room.m_Animator = room.m_EndGo.AddComponent<Animator>();
-            room.m_animBase = LateChapter.Add<AnimBase>(room.m_EndGo.transform, "Anim", typeof(Animation));
+            room.m_animBase = Chapter.Add<AnimBase>("Anim", room.m_EndGo.transform, typeof(Animation));
             room.m_animBase.GetComponent<Animation>().clip = Clip(2);
             room.m_animBase.gameObject.SetActive(false);
             room.m_EndGo.SetActive(false);
-            room.m_MaskImg = LateChapter.Add<Image>(room.transform, "Mask");
+            room.m_MaskImg = Chapter.Add<Image>("Mask", room.transform);
             room.m_MaskImg.raycastTarget = false;
             room.m_MaskImg.gameObject.SetActive(false);
             for (int i = 0; i < 2; i++)
@@ -281,7 +281,7 @@ namespace Game.Tests
                     Program.Wait(0.5f);
                     MissionManager.Instance.OpenMissionSceneByName("Room9", false);
                     Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_GunItem"));
-                    M8Room9 room = LateChapter.Part<M8Room9>("Room9");
+                    M8Room9 room = Chapter.Part<M8Room9>("Room9");
 
                     Assert.True(Program.Click(room.transform.Find("Door" + door).gameObject));
                     Assert.True(DataMgr.IsDo("M8Room9GoEndDoor") && DataMgr.GetBool("RENRINEX_11"));

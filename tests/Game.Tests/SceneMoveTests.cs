@@ -20,10 +20,10 @@ namespace Game.Tests
             return go;
         }
 
-        /// <summary>A UI object under the parent with the component T.</summary>
-        public static T Add<T>(string name, Transform parent, params Type[] more) where T : Component
+        /// <summary>A UI object under the parent (a transform or any component on it) with the component T (and the others).</summary>
+        public static T Add<T>(string name, Component parent, params Type[] more) where T : Component
         {
-            GameObject go = Scene.Ui(name, parent, more);
+            GameObject go = Scene.Ui(name, parent?.transform, more);
             return go.GetComponent<T>() ?? go.AddComponent<T>();
         }
 
@@ -83,15 +83,21 @@ namespace Game.Tests
         {
             GameManager.Instance.BackToStart();
             MissionManagerEx.Instance.ClearAll();
+            Drop(prefabs);
+            Program.Wait(0.1f);
+            for (int i = 0; i < 9; i++) GameDataManager.ClearMissionDatas(i);
+            GameDataManager.LastMission = lastMission;
+            GameDataManager.GetMissionDatas(lastMission);
+        }
+
+        /// <summary>The built prefabs taken out of MissionManager's preload and destroyed.</summary>
+        public static void Drop(params GameObject[] prefabs)
+        {
             foreach (GameObject prefab in prefabs)
             {
                 lock (Prefabs) Prefabs.Remove(prefab.name);
                 UnityEngine.Object.Destroy(prefab);
             }
-            Program.Wait(0.1f);
-            for (int i = 0; i < 9; i++) GameDataManager.ClearMissionDatas(i);
-            GameDataManager.LastMission = lastMission;
-            GameDataManager.GetMissionDatas(lastMission);
         }
 
         /// <summary>Chapter <paramref name="mission"/> built with the scene's objects, started from the start screen, with no exception logged; the test gets the restart.</summary>
@@ -134,20 +140,68 @@ namespace Game.Tests
             Assert.False(Window_Chat.GetWindow().IsOpen);
         }
 
-        /// <summary>Taps the bag's item: it is selected (a tap on the selected one lets it go).</summary>
-        public static void Select(string item) => Assert.True(Program.Click(Window_Bag.GetWindow().GetChooseItemForName(item).gameObject));
+        /// <summary>Taps the bag's item, which must be in the bag: it is selected (a tap on the selected one lets it go).</summary>
+        public static void Select(string item)
+        {
+            Assert.True(Window_Bag.GetWindow().GetItem(item, out BagItem slot), item);
+            Assert.True(Program.Click(slot.gameObject));
+        }
+
+        /// <summary>Whether a chat is on screen.</summary>
+        public static bool Chatting => Window_Chat.GetWindow()?.IsOpen == true;
+
+        /// <summary>An open chat put away when a test leaves, its answers too (the game's chat takes no other way out while they show).</summary>
+        public static void CloseChat()
+        {
+            if (!Chatting) return;
+            Window_Chat chat = Window_Chat.GetWindow();
+            chat.m_AnswerObj.SetActive(false);
+            chat.answerMask.SetActive(false);
+            chat.Close();
+        }
+
+        /// <summary>The component at the path inside the open mission.</summary>
+        public static T Part<T>(string path) => MissionManager.Instance.m_MissionNow.transform.Find(path).GetComponent<T>();
+
+        /// <summary>The start scene's camera with its effects (CameraFx), which no view holds; made once.</summary>
+        public static GameObject Camera
+        {
+            get
+            {
+                if (CameraFx.Instance == null)
+                    new GameObject("Main Camera", typeof(UnityEngine.Camera), typeof(CameraFilterPack_TV_Old_Movie_2), typeof(CameraFilterPack_FX_Drunk),
+                        typeof(CameraFilterPack_TV_Distorted), typeof(CameraFilterPack_TV_VHS_Rewind), typeof(CameraFx));
+                return CameraFx.Instance.gameObject;
+            }
+        }
+
+        public static Window_GetBadge Badge => WindowManager.Instance.GetWindow<Window_GetBadge>(WindowName.Window_GetBadge);
+
+        /// <summary>The badge window shown: the badge taken with a tap once its animation has played, then flown home.</summary>
+        public static void TakeBadge()
+        {
+            Assert.True(Badge.IsOpen);
+            Program.Wait(2);
+            Assert.True(Program.Click(Panels + "Depth2/Window_GetBadge(Clone)/Mask"));
+            Program.Wait(4);
+            Assert.False(Badge.IsOpen);
+        }
 
         public const string Panels = "GameManager/UIRoot(Clone)/Region/Panels/";
         public const string StartButton = Panels + "Depth0/Window_Start(Clone)/Center/BtnStart";
         public const string ChatMask = Panels + "Depth2/Window_Chat(Clone)/Mask";
 
-        /// <summary>The button calls target's public method, as the inspector binds it.</summary>
-        public static Button Bind(GameObject go, UnityEngine.Object target, string method)
+        /// <summary>The button calls target's public method (with its static argument, if any), as the inspector binds it.</summary>
+        public static Button Bind(GameObject go, UnityEngine.Object target, string method, object argument = null)
         {
             Button b = go.GetComponent<Button>() ?? go.AddComponent<Button>();
-            b.onClick.AddPersistentListener(target, method);
+            b.onClick.AddPersistentListener(target, method, argument);
             return b;
         }
+
+        /// <summary>A button (with its image) under the parent, bound in the inspector's way to target's public method.</summary>
+        public static Button Button(string name, Component parent, UnityEngine.Object target, string method, object argument = null)
+            => Bind(Scene.Ui(name, parent.transform, typeof(Image)), target, method, argument);
 
         /// <summary>The exceptions logged while act runs.</summary>
         public static List<string> Exceptions(Action act)
