@@ -49,7 +49,6 @@ namespace Game.Tests
         const string Common = Chapter.Panels + "Depth0/Window_Common(Clone)/";
         const string Dialog = Chapter.Panels + "Depth3/Window_CW(Clone)/Dialog/";
 
-        static GameObject Obj(string path) => MissionManager.Instance.m_MissionNow.transform.Find(path).gameObject;
 
         /// <summary>A closed lock of the scene, opened by its one trigger.</summary>
         static LockClickBase Lock(string name, Transform parent)
@@ -68,12 +67,6 @@ namespace Game.Tests
             return c;
         }
 
-        static EventTrigger Calls(UnityEngine.Object target, string method, object argument = null)
-        {
-            var trigger = new EventTrigger();
-            trigger.m_CallBackEvent.AddPersistentListener(target, method, argument);
-            return trigger;
-        }
 
         /// <summary>Skips in each of their forms: UIRoot's button (SkipType.UICommon), the common bar's (WindowCommon), a custom one, one that waits for its lock to be found, a skip button of its own.</summary>
         [Fact]
@@ -97,7 +90,7 @@ namespace Game.Tests
                     root.Find("SkipLater").GetComponent<ComponentSkip>().m_NeedPreOperation = "LaterFound";
                     ComponentSkip custom = Hidden<ComponentSkip>("SkipCustom", root);
                     custom.m_SkipType = SkipType.UICommon;
-                    custom.m_CustomSkipFuc = Calls(Child("Solved", root, false), "SetActive", true);
+                    custom.m_CustomSkipFuc = Chapter.Calls(Child("Solved", root, false), "SetActive", true);
                     CustomSkipBtn own = Hidden<CustomSkipBtn>("SkipOwn", root);
                     Scene.Ui("Button", own.transform, typeof(Image), typeof(Button));
                     own.m_GoldText = Scene.Ui("Gold", own.transform, typeof(Text)).GetComponent<Text>();
@@ -108,7 +101,7 @@ namespace Game.Tests
                     Assert.Null(barPrice);
 
                     // UIRoot's skip: too little gold asks for more; enough opens the lock and charges it.
-                    Obj("SkipBar").SetActive(true);
+                    Chapter.Obj("SkipBar").SetActive(true);
                     Assert.Equal("x" + price, GameObject.Find(Region + "Skip/Text").GetComponent<Text>().text);
                     GameDataManager.Gold = price - 1;
                     Assert.True(Program.Click(Region + "Skip"));
@@ -121,14 +114,14 @@ namespace Game.Tests
                     Assert.Equal(1, GameDataManager.Gold);
                     Assert.Null(GameObject.Find(Region + "Skip"));
                     // Shown again over an open lock, it offers nothing.
-                    Obj("SkipBar").SetActive(false);
-                    Obj("SkipBar").SetActive(true);
+                    Chapter.Obj("SkipBar").SetActive(false);
+                    Chapter.Obj("SkipBar").SetActive(true);
                     Assert.Null(GameObject.Find(Region + "Skip"));
-                    Assert.False(Obj("SkipBar").GetComponent<ComponentSkip>().enabled);
+                    Assert.False(Chapter.Obj("SkipBar").GetComponent<ComponentSkip>().enabled);
 
                     // The common bar's skip asks first, then opens the lock; hidden with its panel, the button goes.
                     GameDataManager.Gold = price;
-                    Obj("SkipCommon").SetActive(true);
+                    Chapter.Obj("SkipCommon").SetActive(true);
                     Assert.True(Window_Common.GetWindow().m_SkipText.enabled);
                     Assert.True(Program.Click(Common + "Skip"));
                     Assert.True(Program.Click(Dialog + "YesNo/BtnYes"));
@@ -138,33 +131,33 @@ namespace Game.Tests
 
                     // A custom skip runs its own function.
                     GameDataManager.Gold = price;
-                    Obj("SkipCustom").SetActive(true);
+                    Chapter.Obj("SkipCustom").SetActive(true);
                     Assert.True(Program.Click(Region + "Skip"));
-                    Assert.True(Obj("Solved").activeSelf);
+                    Assert.True(Chapter.Obj("Solved").activeSelf);
                     Assert.Null(GameObject.Find(Region + "Skip"));
-                    Obj("SkipCustom").SetActive(false);
+                    Chapter.Obj("SkipCustom").SetActive(false);
 
                     // One that waits for its lock to be found shows once it is.
                     GameDataManager.Gold = price;
-                    Obj("SkipLater").SetActive(true);
+                    Chapter.Obj("SkipLater").SetActive(true);
                     Program.Wait(0.1f);
                     Assert.Null(GameObject.Find(Region + "Skip"));
                     DataMgr.SaveDo("LaterFound");
                     Program.Wait(0.1f);
                     Assert.True(Program.Click(Region + "Skip"));
                     Assert.True(DataMgr.IsDo("LaterOpen"));
-                    Obj("SkipLater").SetActive(false);
+                    Chapter.Obj("SkipLater").SetActive(false);
 
                     // A skip button of its own shows its price and charges it once.
-                    Obj("SkipOwn").SetActive(true);
-                    Assert.Equal("x" + price, Obj("SkipOwn/Gold").GetComponent<Text>().text);
+                    Chapter.Obj("SkipOwn").SetActive(true);
+                    Assert.Equal("x" + price, Chapter.Obj("SkipOwn/Gold").GetComponent<Text>().text);
                     GameDataManager.Gold = price - 1;
-                    Assert.True(Program.Click(Obj("SkipOwn/Button")));
+                    Assert.True(Program.Click(Chapter.Obj("SkipOwn/Button")));
                     Assert.True(Program.Click(Dialog + "BtnClose"));
                     Assert.False(DataMgr.IsDo("OwnOpen"));
                     GameDataManager.Gold = price;
-                    Assert.True(Program.Click(Obj("SkipOwn/Button")));
-                    Assert.True(Program.Click(Obj("SkipOwn/Button")));
+                    Assert.True(Program.Click(Chapter.Obj("SkipOwn/Button")));
+                    Assert.True(Program.Click(Chapter.Obj("SkipOwn/Button")));
                     Assert.True(DataMgr.IsDo("OwnOpen"));
                     Assert.Equal(0, GameDataManager.Gold);
                 });
@@ -180,7 +173,7 @@ namespace Game.Tests
             {
                 ComponentReset pop = Hidden<ComponentReset>("ResetPop", root);
                 pop.m_Lock = Lock("Dial", root);
-                pop.m_CustomResetFuc = Calls(Child("Scrambled", root, false), "SetActive", true);
+                pop.m_CustomResetFuc = Chapter.Calls(Child("Scrambled", root, false), "SetActive", true);
                 ComponentReset scene = Hidden<ComponentReset>("ResetScene", root);
                 scene.isPop = false;
                 scene.m_Lock = Lock("Wheel", root);
@@ -188,25 +181,25 @@ namespace Game.Tests
                 Hidden<ComponentReset>("ResetNothing", root).m_Lock = null;
             }, restart =>
             {
-                Obj("ResetPop").SetActive(true);
+                Chapter.Obj("ResetPop").SetActive(true);
                 Assert.True(Program.Click(Region + "Reset"));
-                Assert.True(Obj("Scrambled").activeSelf);
-                Obj("ResetPop").SetActive(false);
+                Assert.True(Chapter.Obj("Scrambled").activeSelf);
+                Chapter.Obj("ResetPop").SetActive(false);
                 Assert.Null(GameObject.Find(Region + "Reset"));
 
-                Obj("ResetScene").SetActive(true);
+                Chapter.Obj("ResetScene").SetActive(true);
                 Program.Wait(0.1f);
                 Assert.Null(GameObject.Find(Common + "Reset"));
                 DataMgr.SaveDo("WheelFound");
                 Program.Wait(0.1f);
                 Assert.NotNull(GameObject.Find(Common + "Reset"));
                 // Opening the lock takes the reset away.
-                Obj("Wheel").GetComponent<LockBase>().LockOpen();
+                Chapter.Obj("Wheel").GetComponent<LockBase>().LockOpen();
                 Assert.Null(GameObject.Find(Common + "Reset"));
 
                 // Nothing to reset: it switches itself off.
-                Obj("ResetNothing").SetActive(true);
-                Assert.False(Obj("ResetNothing").GetComponent<ComponentReset>().enabled);
+                Chapter.Obj("ResetNothing").SetActive(true);
+                Assert.False(Chapter.Obj("ResetNothing").GetComponent<ComponentReset>().enabled);
                 Assert.Null(GameObject.Find(Region + "Reset"));
             });
         }
@@ -218,7 +211,6 @@ namespace Game.Tests
             return go;
         }
 
-        static bool Chatting => Window_Chat.GetWindow() != null && Window_Chat.GetWindow().IsOpen;
 
         /// <summary>Chats started by scene objects: on a tap (saved or not), first a chat then a tip, or when a lock opens.</summary>
         [Fact]
@@ -240,41 +232,41 @@ namespace Game.Tests
                 lockChat.m_ParagraphId = "1056";
             }, restart =>
             {
-                Program.Click(Obj("Radio"));
-                Assert.True(Chatting);
+                Program.Click(Chapter.Obj("Radio"));
+                Assert.True(Chapter.Chatting);
                 Chapter.ReadChat();
                 Assert.False(DataMgr.IsDo("10"));
-                Program.Click(Obj("Tv"));
+                Program.Click(Chapter.Obj("Tv"));
                 Chapter.ReadChat();
                 Assert.True(DataMgr.IsDo("14"));
 
                 // First the chat and the tip; once the chat is saved, the tip alone.
                 UIRoot.Instance.m_TopText.text = "";
-                Program.Click(Obj("Poster"));
-                Assert.True(Chatting);
+                Program.Click(Chapter.Obj("Poster"));
+                Assert.True(Chapter.Chatting);
                 Assert.Equal(LanguageManager.GetText("Top1001"), UIRoot.Instance.m_TopText.text);
                 Chapter.ReadChat();
-                Program.Click(Obj("Poster"));
-                Assert.False(Chatting);
+                Program.Click(Chapter.Obj("Poster"));
+                Assert.False(Chapter.Chatting);
                 // A chat with no tip after it: the object stops taking taps.
-                Program.Click(Obj("Note"));
-                Assert.True(Chatting);
-                Assert.False(Obj("Note").GetComponent<Image>().raycastTarget);
+                Program.Click(Chapter.Obj("Note"));
+                Assert.True(Chapter.Chatting);
+                Assert.False(Chapter.Obj("Note").GetComponent<Image>().raycastTarget);
                 Chapter.ReadChat();
 
                 // The lock's chat starts when the lock opens, once.
-                Obj("LockChat").SetActive(true);
+                Chapter.Obj("LockChat").SetActive(true);
                 Program.Wait(0.2f);
-                Assert.False(Chatting);
-                Obj("Box").GetComponent<LockBase>().LockOpen();
+                Assert.False(Chapter.Chatting);
+                Chapter.Obj("Box").GetComponent<LockBase>().LockOpen();
                 Program.Wait(0.1f);
-                Assert.True(Chatting);
+                Assert.True(Chapter.Chatting);
                 Chapter.ReadChat();
-                Assert.False(Obj("LockChat").GetComponent<ComponentLockChat>().enabled);
-                Obj("LockChat").SetActive(false);
-                Obj("LockChat").SetActive(true);
+                Assert.False(Chapter.Obj("LockChat").GetComponent<ComponentLockChat>().enabled);
+                Chapter.Obj("LockChat").SetActive(false);
+                Chapter.Obj("LockChat").SetActive(true);
                 Program.Wait(0.2f);
-                Assert.False(Chatting);
+                Assert.False(Chapter.Chatting);
             });
         }
 

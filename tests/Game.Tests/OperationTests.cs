@@ -19,7 +19,6 @@ namespace Game.Tests
         static void InChapter(Action<Transform> build, Action<Func<MissionBase>> test) => Chapter.Play(build, test);
 
         static T Part<T>(string path) where T : Component => MissionManager.Instance.m_MissionNow.transform.Find(path).GetComponent<T>();
-        static GameObject Obj(string path) => MissionManager.Instance.m_MissionNow.transform.Find(path).gameObject;
         static Window_Bag Bag => Window_Bag.GetWindow();
         static int InBag(string item) => GameDataManager.m_BagData.Count(n => n == item);
 
@@ -27,7 +26,7 @@ namespace Game.Tests
         static string Tap(string path)
         {
             UIRoot.Instance.m_TopText.text = "";
-            Assert.True(Program.Click(Obj(path)));
+            Assert.True(Program.Click(Chapter.Obj(path)));
             string tip = UIRoot.Instance.m_TopText.text;
             Program.Wait(0.2f);
             return tip;
@@ -50,12 +49,6 @@ namespace Game.Tests
             return go;
         }
 
-        static EventTrigger Calls(UnityEngine.Object target, string method, object argument = null)
-        {
-            var trigger = new EventTrigger();
-            trigger.m_CallBackEvent.AddPersistentListener(target, method, argument);
-            return trigger;
-        }
 
         [Fact]
         public void GetOneTakesItsItemIntoTheBagOnce()
@@ -77,7 +70,7 @@ namespace Game.Tests
                 Assert.True(Bag.HasItem(Key));
                 Assert.Equal(1, Part<OperationBase>("Fly").m_Value);
                 Assert.True(DataMgr.IsDo("GetFlyFood"));
-                Assert.False(Obj("Fly/OnWall").activeSelf);
+                Assert.False(Chapter.Obj("Fly/OnWall").activeSelf);
                 Assert.Equal(Tip("Top1001"), Tap("Fly"));
                 Assert.Equal(1, InBag(Key));
 
@@ -91,7 +84,7 @@ namespace Game.Tests
                 Assert.False(Bag.HasItem(Pills));
 
                 restart();
-                Assert.False(Obj("Fly/OnWall").activeSelf);
+                Assert.False(Chapter.Obj("Fly/OnWall").activeSelf);
                 Assert.Equal(new[] { Key, Apple }, GameDataManager.m_BagData.ToArray());
                 Assert.True(Bag.HasItem(Key) && Bag.HasItem(Apple));
             });
@@ -115,16 +108,16 @@ namespace Game.Tests
                 Assert.Equal(Tip("Top1001"), Tap("Lock"));
                 Chapter.Select(Pills);
                 Assert.Equal(Tip("Top1002"), Tap("Lock"));
-                Assert.False(Obj("Lock/KeyIn").activeSelf);
+                Assert.False(Chapter.Obj("Lock/KeyIn").activeSelf);
 
                 Chapter.Select(Key);
                 Tap("Lock");
-                Assert.True(Obj("Lock/KeyIn").activeSelf);
+                Assert.True(Chapter.Obj("Lock/KeyIn").activeSelf);
                 Assert.False(Bag.HasItem(Key));
                 Assert.Equal(1, Part<OperationBase>("Lock").m_Value);
 
                 restart();
-                Assert.True(Obj("Lock/KeyIn").activeSelf);
+                Assert.True(Chapter.Obj("Lock/KeyIn").activeSelf);
                 Assert.Equal(new[] { Pills }, GameDataManager.m_BagData.ToArray());
             });
         }
@@ -155,7 +148,7 @@ namespace Game.Tests
 
                 Chapter.Select(Pills);
                 Tap("Stove");
-                Assert.True(Obj("Stove/Fire").activeSelf);
+                Assert.True(Chapter.Obj("Stove/Fire").activeSelf);
                 Assert.True(Bag.HasItem(Apple) && Bag.IsSelect(Pills));
                 Assert.Equal(Tip("Top2004"), Tap("Stove"));
                 Assert.Equal(1, InBag(Apple));
@@ -165,7 +158,7 @@ namespace Game.Tests
                 Assert.False(Bag.HasItem(Pills));
 
                 restart();
-                Assert.True(Obj("Stove/Fire").activeSelf);
+                Assert.True(Chapter.Obj("Stove/Fire").activeSelf);
                 Assert.Equal(new[] { Apple }, GameDataManager.m_BagData.ToArray());
             });
         }
@@ -187,7 +180,7 @@ namespace Game.Tests
                 cabinet.m_SelectItemName = Apple;
                 cabinet.m_SelectItemTipID = "Top4002";
                 cabinet.m_ObjActiveTrue = new[] { Child("Inside", cabinet, false) };
-                cabinet.m_ItemsCompleteCall = Calls(Child("Light", cabinet, false), "SetActive", true);
+                cabinet.m_ItemsCompleteCall = Chapter.Calls(Child("Light", cabinet, false), "SetActive", true);
             }, restart =>
             {
                 Bag.GetItem(Key);
@@ -207,10 +200,10 @@ namespace Game.Tests
                 Chapter.Select(Pills);
                 Tap("Cabinet");
                 Assert.Equal(1, Part<OperationBase>("Cabinet").m_Value);
-                Assert.True(Obj("Cabinet/Inside").activeSelf && Obj("Cabinet/Light").activeSelf);
+                Assert.True(Chapter.Obj("Cabinet/Inside").activeSelf && Chapter.Obj("Cabinet/Light").activeSelf);
 
                 restart();
-                Assert.True(Obj("Cabinet/Inside").activeSelf);
+                Assert.True(Chapter.Obj("Cabinet/Inside").activeSelf);
             });
         }
 
@@ -242,22 +235,22 @@ namespace Game.Tests
 
                 Chapter.Select(Pills);
                 Tap("Machine");
-                Assert.True(Obj("Machine/PillsIn").activeSelf && DataMgr.IsDo("MachinePills"));
+                Assert.True(Chapter.Obj("Machine/PillsIn").activeSelf && DataMgr.IsDo("MachinePills"));
                 Assert.True(Bag.HasItem(Apple) && !Bag.HasItem(Pills));
                 Assert.False(DataMgr.IsDo("MachineFull") || Part<Image>("Machine/Lever").raycastTarget);
 
                 Chapter.Select(Key);
                 Tap("Machine");
-                Assert.True(Obj("Machine/KeyIn").activeSelf && DataMgr.IsDo("MachineFull"));
+                Assert.True(Chapter.Obj("Machine/KeyIn").activeSelf && DataMgr.IsDo("MachineFull"));
                 Assert.True(Part<Image>("Machine/Lever").raycastTarget);
-                Quaternion turned = Obj("Machine/Wheel").transform.localRotation;
+                Quaternion turned = Chapter.Obj("Machine/Wheel").transform.localRotation;
                 Program.Wait(1f);
-                Assert.NotEqual(turned, Obj("Machine/Wheel").transform.localRotation);
+                Assert.NotEqual(turned, Chapter.Obj("Machine/Wheel").transform.localRotation);
                 Assert.Equal("", Tap("Machine"));
                 Assert.Equal(1, InBag(Apple));
 
                 restart();
-                Assert.True(Obj("Machine/KeyIn").activeSelf && Obj("Machine/PillsIn").activeSelf);
+                Assert.True(Chapter.Obj("Machine/KeyIn").activeSelf && Chapter.Obj("Machine/PillsIn").activeSelf);
                 Assert.True(Part<Image>("Machine/Lever").raycastTarget);
                 Assert.Equal(new[] { Apple }, GameDataManager.m_BagData.ToArray());
             });
@@ -273,15 +266,15 @@ namespace Game.Tests
                 generator.m_OperationName = "GeneratorOn";
                 generator.m_DeleteItemNames = new[] { Key };
                 generator.m_ObjActiveTrue = new[] { Child("Running", generator, false) };
-                generator.m_CompleteCall = Calls(Child("Hum", generator, false), "SetActive", true);
+                generator.m_CompleteCall = Chapter.Calls(Child("Hum", generator, false), "SetActive", true);
                 OperationItem plug = Op<OperationItem>("Plug", generator.transform, "PlugIn");
-                plug.m_CompleteCall = Calls(generator, "On_Complete");
+                plug.m_CompleteCall = Chapter.Calls(generator, "On_Complete");
                 LockClickBase dial = Chapter.Add<LockClickBase>("Dial", generator.transform);
                 dial.m_OpreationName = "DialSet";
                 dial.m_Key = "0";
                 dial.m_Triggers = new[] { Child("Digit0", dial, true).GetComponent<Image>() };
                 dial.m_Triggers[0].gameObject.AddComponent<Button>();
-                dial.m_CompleteCall = Calls(generator, "On_Complete");
+                dial.m_CompleteCall = Chapter.Calls(generator, "On_Complete");
                 generator.m_OperationBase = new OperationBase[] { plug };
                 generator.m_LockBase = new LockBase[] { dial };
             }, restart =>
@@ -290,18 +283,18 @@ namespace Game.Tests
                 Tap("Generator/Plug");
                 Program.Wait(0.2f);
                 Assert.Equal(1, Part<OperationBase>("Generator/Plug").m_Value);
-                Assert.False(DataMgr.IsDo("GeneratorOn") || Obj("Generator/Running").activeSelf);
+                Assert.False(DataMgr.IsDo("GeneratorOn") || Chapter.Obj("Generator/Running").activeSelf);
 
                 Tap("Generator/Dial/Digit0");
                 Program.Wait(0.2f);
                 Assert.True(DataMgr.IsDo("DialSet") && DataMgr.IsDo("GeneratorOn"));
-                Assert.True(Obj("Generator/Running").activeSelf && Obj("Generator/Hum").activeSelf);
+                Assert.True(Chapter.Obj("Generator/Running").activeSelf && Chapter.Obj("Generator/Hum").activeSelf);
                 Assert.False(Bag.HasItem(Key));
 
                 // Restored as running, it doesn't announce itself again.
                 restart();
-                Assert.True(Obj("Generator/Running").activeSelf);
-                Assert.False(Obj("Generator/Hum").activeSelf);
+                Assert.True(Chapter.Obj("Generator/Running").activeSelf);
+                Assert.False(Chapter.Obj("Generator/Hum").activeSelf);
             });
         }
 
@@ -365,8 +358,8 @@ namespace Game.Tests
                     Program.Click(Chapter.ChatMask);
                     Assert.True(Program.Click(answers + "Answer1"));
                     Program.Wait(0.2f);
-                    Assert.True(Obj("Call/Shake").activeSelf && DataMgr.GetBool("SaidNo"));
-                    Assert.False(Obj("Call/Nod").activeSelf || Bag.HasItem(Key) || DataMgr.GetBool("SaidYes"));
+                    Assert.True(Chapter.Obj("Call/Shake").activeSelf && DataMgr.GetBool("SaidNo"));
+                    Assert.False(Chapter.Obj("Call/Nod").activeSelf || Bag.HasItem(Key) || DataMgr.GetBool("SaidYes"));
                     Assert.Equal(1, Part<OperationBase>("Phone").m_Value);
 
                     Tap("Redial");
@@ -374,12 +367,12 @@ namespace Game.Tests
                     Program.Click(Chapter.ChatMask);
                     Assert.True(Program.Click(answers + "Answer0"));
                     Program.Wait(0.2f);
-                    Assert.True(Obj("Call/Nod").activeSelf && DataMgr.GetBool("SaidYes"));
+                    Assert.True(Chapter.Obj("Call/Nod").activeSelf && DataMgr.GetBool("SaidYes"));
                     Assert.Equal(1, InBag(Key));
                     Assert.Equal(1, Part<OperationBase>("Redial").m_Value);
 
                     restart();
-                    Assert.True(Obj("Call/Nod").activeSelf && Obj("Call/Shake").activeSelf);
+                    Assert.True(Chapter.Obj("Call/Nod").activeSelf && Chapter.Obj("Call/Shake").activeSelf);
                 });
             }
             finally { GameDataManager.m_ChatParagraphDic.Remove(ask.ID); }
@@ -398,14 +391,14 @@ namespace Game.Tests
             }, restart =>
             {
                 Assert.Equal(Tip("Top1001"), Tap("Door"));
-                Assert.True(Obj("Door/Shut").activeSelf);
+                Assert.True(Chapter.Obj("Door/Shut").activeSelf);
                 Tap("Switch");
                 Assert.Equal("", Tap("Door"));
-                Assert.False(Obj("Door/Shut").activeSelf);
+                Assert.False(Chapter.Obj("Door/Shut").activeSelf);
                 Assert.Equal(1, Part<OperationBase>("Door").m_Value);
 
                 restart();
-                Assert.False(Obj("Door/Shut").activeSelf);
+                Assert.False(Chapter.Obj("Door/Shut").activeSelf);
             });
         }
 
@@ -444,18 +437,18 @@ namespace Game.Tests
             {
                 Bag.GetItem(Pills);
                 UIRoot.Instance.m_TopText.text = "";
-                Stroke(Obj("Frost"), Vector2.zero, true);
+                Stroke(Chapter.Obj("Frost"), Vector2.zero, true);
                 Assert.Equal(Tip("Top1002"), UIRoot.Instance.m_TopText.text);
 
                 Chapter.Select(Pills);
-                Stroke(Obj("Frost"), new Vector2(-9, -9), false);
+                Stroke(Chapter.Obj("Frost"), new Vector2(-9, -9), false);
                 Assert.Equal(0, Part<OperationBase>("Frost").m_Value);
-                Stroke(Obj("Frost"), Vector2.zero, true);
+                Stroke(Chapter.Obj("Frost"), Vector2.zero, true);
                 Assert.Equal(1, Part<OperationBase>("Frost").m_Value);
                 Assert.False(Part<Image>("Frost").enabled);
                 Assert.Equal(1, InBag(Key));
 
-                Stroke(Obj("Sketch"), Vector2.zero, true);
+                Stroke(Chapter.Obj("Sketch"), Vector2.zero, true);
                 Assert.Equal(1, Part<OperationBase>("Sketch").m_Value);
                 Assert.Equal(1, InBag(Apple));
 
@@ -489,20 +482,20 @@ namespace Game.Tests
                 Assert.Equal(0, Part<OperationBase>("Curtain").m_Value);
                 Program.Wait(1f);
                 Assert.Equal(200f, cloth.anchoredPosition.x, 1);
-                Assert.True(Obj("Curtain/View").activeSelf);
+                Assert.True(Chapter.Obj("Curtain/View").activeSelf);
                 Assert.Equal(1, Part<OperationBase>("Curtain").m_Value);
 
                 Tap("Curtain");
                 Assert.Equal(0, Part<OperationBase>("Curtain").m_Value);
                 Program.Wait(1.1f);
                 Assert.Equal(0f, cloth.anchoredPosition.x, 1);
-                Assert.False(Obj("Curtain/View").activeSelf);
+                Assert.False(Chapter.Obj("Curtain/View").activeSelf);
 
                 Tap("Curtain");
                 Program.Wait(1.1f);
                 restart();
                 Assert.Equal(200f, Part<RectTransform>("Curtain/Cloth").anchoredPosition.x, 1);
-                Assert.True(Obj("Curtain/View").activeSelf);
+                Assert.True(Chapter.Obj("Curtain/View").activeSelf);
             });
         }
 
@@ -522,7 +515,7 @@ namespace Game.Tests
                 safe.m_SelectItemName = Apple;
                 safe.m_SelectItemTipID = "Top4002";
                 safe.m_ObjActiveTrue = new[] { Child("Inside", safe, false) };
-                safe.m_ItemsCompleteCall = Calls(Child("Beep", safe, false), "SetActive", true);
+                safe.m_ItemsCompleteCall = Chapter.Calls(Child("Beep", safe, false), "SetActive", true);
             }, restart =>
             {
                 Bag.GetItem(Key);
@@ -532,16 +525,16 @@ namespace Game.Tests
                 Assert.Equal(Tip("Top1001"), Tap("Safe"));
                 Chapter.Select(Apple);
                 Assert.Equal(Tip("Top4002"), Tap("Safe"));
-                Assert.False(Obj("Safe/Inside").activeSelf);
+                Assert.False(Chapter.Obj("Safe/Inside").activeSelf);
 
                 Chapter.Select(Key);
                 Tap("Safe");
-                Assert.True(Obj("Safe/Inside").activeSelf && Obj("Safe/Beep").activeSelf);
+                Assert.True(Chapter.Obj("Safe/Inside").activeSelf && Chapter.Obj("Safe/Beep").activeSelf);
                 Assert.Equal(1, Part<OperationBase>("Safe").m_Value);
                 Assert.False(Bag.HasItem(Key));
 
                 restart();
-                Assert.True(Obj("Safe/Inside").activeSelf);
+                Assert.True(Chapter.Obj("Safe/Inside").activeSelf);
             });
         }
 

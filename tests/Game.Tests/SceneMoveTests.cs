@@ -150,6 +150,27 @@ namespace Game.Tests
         /// <summary>Whether a chat is on screen.</summary>
         public static bool Chatting => Window_Chat.GetWindow()?.IsOpen == true;
 
+        /// <summary>The object at the path inside the open mission.</summary>
+        public static GameObject Obj(string path) => MissionManager.Instance.m_MissionNow.transform.Find(path).gameObject;
+
+        /// <summary>A follow-up call as the inspector binds it: the target's method, with its static argument.</summary>
+        public static EventTrigger Calls(UnityEngine.Object target, string method, object argument = null)
+        {
+            var trigger = new EventTrigger();
+            trigger.m_CallBackEvent.AddPersistentListener(target, method, argument);
+            return trigger;
+        }
+
+        /// <summary>The Android side's interstitial requests logged while act runs.</summary>
+        public static int AdsAsked(Action act)
+        {
+            int n = 0;
+            Application.LogCallback cb = (text, trace, type) => { if (text.Contains("recieveMessageFromUnity(3,")) n++; };
+            Application.logMessageReceived += cb;
+            try { act(); Program.Wait(0.5f); } finally { Application.logMessageReceived -= cb; }
+            return n;
+        }
+
         /// <summary>An open chat put away when a test leaves, its answers too (the game's chat takes no other way out while they show).</summary>
         public static void CloseChat()
         {
@@ -550,7 +571,6 @@ namespace Game.Tests
             Assert.Empty(errors);
         }
 
-        static bool Chatting => Window_Chat.GetWindow() != null && Window_Chat.GetWindow().IsOpen;
 
         static RoomOpenRun Run(string condition, string operation, string beginChat, string endChat, GameObject shows) => new RoomOpenRun
         {
@@ -595,19 +615,19 @@ namespace Game.Tests
 
                     // The first visit: the greeting, then the candle; the second: the note, then the warning.
                     Enter("Room3");
-                    Assert.True(Chatting);
+                    Assert.True(Chapter.Chatting);
                     Assert.False(room.Find("Candle").gameObject.activeSelf);
                     Chapter.ReadChat();
                     Assert.True(room.Find("Candle").gameObject.activeSelf && DataMgr.IsDo("Greeted") && DataMgr.IsDo("Room3Seen"));
                     Assert.False(DataMgr.IsDo("Warned") || room.Find("Note").gameObject.activeSelf);
                     Enter("Hall");
                     Enter("Room3");
-                    Assert.True(room.Find("Note").gameObject.activeSelf && Chatting);
+                    Assert.True(room.Find("Note").gameObject.activeSelf && Chapter.Chatting);
                     Chapter.ReadChat();
                     Assert.True(DataMgr.IsDo("Warned"));
                     Enter("Hall");
                     Enter("Room3");
-                    Assert.False(Chatting);
+                    Assert.False(Chapter.Chatting);
 
                     // With the fuse in, the lamp is lit as the room is entered.
                     Assert.False(room.Find("Lamp").gameObject.activeSelf);
@@ -620,7 +640,7 @@ namespace Game.Tests
 
                     // The role says the chapter's line for the room; so does the end tip, which takes taps once the end puzzle is done.
                     Assert.True(Program.Click(room.Find("Role/TouchRole").gameObject));
-                    Assert.True(Chatting);
+                    Assert.True(Chapter.Chatting);
                     Assert.Contains("3_1", Window_Common.GetWindow().m_TestText.text);
                     Chapter.ReadChat();
                     Image endTip = room.Find("EndTip").GetComponent<Image>();
@@ -628,7 +648,7 @@ namespace Game.Tests
                     room.GetComponent<NormalRoomBase>().EndPuzzle();
                     Assert.True(endTip.raycastTarget);
                     Assert.True(Program.Click(endTip.gameObject));
-                    Assert.True(Chatting);
+                    Assert.True(Chapter.Chatting);
                     Chapter.ReadChat();
 
                     // Dead, the role is gone with its badge saved, and the end tip says nothing.
@@ -637,7 +657,7 @@ namespace Game.Tests
                     Assert.False(room.Find("Role").gameObject.activeSelf);
                     Assert.True(GameDataManager.HaveBadge("3"));
                     Program.Click(endTip.gameObject);
-                    Assert.False(Chatting);
+                    Assert.False(Chapter.Chatting);
 
                     // After a restart the room comes back as it was left.
                     restart();
@@ -645,7 +665,7 @@ namespace Game.Tests
                     Program.Wait(1.5f);
                     room = MissionManager.Instance.m_MissionNow.transform.Find("Room3");
                     Assert.True(room.Find("Candle").gameObject.activeSelf && room.Find("Note").gameObject.activeSelf && room.Find("Lamp").gameObject.activeSelf);
-                    Assert.False(room.Find("Role").gameObject.activeSelf || Chatting);
+                    Assert.False(room.Find("Role").gameObject.activeSelf || Chapter.Chatting);
                     Assert.True(room.Find("EndTip").GetComponent<Image>().raycastTarget);
                 });
             }
@@ -675,12 +695,12 @@ namespace Game.Tests
                 PanelBase letter = MissionManager.Instance.GetPanelByName("Letter");
                 letter.Btn_Open();
                 Program.Wait(0.5f);
-                Assert.True(Chatting);
+                Assert.True(Chapter.Chatting);
                 Assert.False(letter.transform.Find("Signature").gameObject.activeSelf);
                 Program.Click(Chapter.ChatMask);
                 Program.Click(Chapter.ChatMask);
                 Program.Wait(0.5f);
-                Assert.True(Chatting && DataMgr.IsDo("10"));
+                Assert.True(Chapter.Chatting && DataMgr.IsDo("10"));
                 Assert.False(letter.transform.Find("Signature").gameObject.activeSelf);
                 Chapter.ReadChat();
                 Assert.True(DataMgr.IsDo("14") && letter.transform.Find("Signature").gameObject.activeSelf);
@@ -689,7 +709,7 @@ namespace Game.Tests
 
                 letter.Btn_Open();
                 Program.Wait(0.5f);
-                Assert.False(Chatting);
+                Assert.False(Chapter.Chatting);
                 Assert.True(letter.IsOpen);
             });
         }
@@ -751,16 +771,6 @@ namespace Game.Tests
             Assert.True(errors.Count == 0, string.Join("\n", errors));
         }
 
-        /// <summary>The Android side's interstitial requests logged while act runs.</summary>
-        static int AdsAsked(Action act)
-        {
-            int n = 0;
-            Application.LogCallback cb = (text, trace, type) => { if (text.Contains("recieveMessageFromUnity(3,")) n++; };
-            Application.logMessageReceived += cb;
-            try { act(); Program.Wait(0.5f); } finally { Application.logMessageReceived -= cb; }
-            return n;
-        }
-
         /// <summary>The bedroom asks for the day's interstitial when it first opens (not on day 0); chapter 7's back room likewise. The ad's own rules are the ad manager's.</summary>
         [Fact]
         public void RoomsAskForTheirInterstitialOnceWhenTheyOpen()
@@ -778,21 +788,21 @@ namespace Game.Tests
                 {
                     Program.Wait(6);
                     Chapter.Fresh(2);
-                    Assert.Equal(1, AdsAsked(() => Chapter.Open(MissionName.Mission2, day2)));
+                    Assert.Equal(1, Chapter.AdsAsked(() => Chapter.Open(MissionName.Mission2, day2)));
                     Assert.True(DataMgr.GetBool("BedRoomInterstitialAd_Day2"));
                     Program.Wait(6);
-                    Assert.Equal(0, AdsAsked(() => { MissionManager.Instance.OpenMissionSceneByName("MainPanel", false); }));
+                    Assert.Equal(0, Chapter.AdsAsked(() => { MissionManager.Instance.OpenMissionSceneByName("MainPanel", false); }));
 
                     Chapter.Fresh(0);
-                    Assert.Equal(0, AdsAsked(() => { Chapter.Open(MissionName.Mission0, day0); MissionManager.Instance.OpenMissionSceneByName("MainPanel", false); }));
+                    Assert.Equal(0, Chapter.AdsAsked(() => { Chapter.Open(MissionName.Mission0, day0); MissionManager.Instance.OpenMissionSceneByName("MainPanel", false); }));
 
                     Chapter.Fresh(7);
                     Chapter.Open(MissionName.Mission7, day7);
                     PanelBase backRoom = MissionManager.Instance.GetPanelByName("BackRoom");
-                    Assert.Equal(1, AdsAsked(() => backRoom.Btn_Open()));
+                    Assert.Equal(1, Chapter.AdsAsked(() => backRoom.Btn_Open()));
                     backRoom.Btn_Close();
                     Program.Wait(6);
-                    Assert.Equal(0, AdsAsked(() => backRoom.Btn_Open()));
+                    Assert.Equal(0, Chapter.AdsAsked(() => backRoom.Btn_Open()));
 
                     // Chapter 5's other room asks once two of its group's operations are done.
                     Chapter.Fresh(5);
@@ -801,9 +811,9 @@ namespace Game.Tests
                     group.m_OperationBase = new OperationBase[3];
                     for (int i = 0; i < 3; i++) (group.m_OperationBase[i] = Chapter.Add<OperationBase>("Op" + i, others)).m_OperationName = "Other" + i;
                     group.m_OperationBase[0].m_Value = 1;
-                    Assert.Equal(0, AdsAsked(() => others.GetComponent<MShowAd>().ShowOpenOtherAd(others.gameObject)));
+                    Assert.Equal(0, Chapter.AdsAsked(() => others.GetComponent<MShowAd>().ShowOpenOtherAd(others.gameObject)));
                     group.m_OperationBase[2].m_Value = 1;
-                    Assert.Equal(1, AdsAsked(() => others.GetComponent<MShowAd>().ShowOpenOtherAd(others.gameObject)));
+                    Assert.Equal(1, Chapter.AdsAsked(() => others.GetComponent<MShowAd>().ShowOpenOtherAd(others.gameObject)));
                     UnityEngine.Object.Destroy(others.gameObject);
                 }
                 finally { Chapter.Leave(last, day2, day0, day7); }
