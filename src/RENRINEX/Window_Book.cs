@@ -124,7 +124,7 @@ namespace RENRINEX
         /// <summary>
         /// Called by the page view when paging stops. An owned book hides both tip and watch
         /// button. An unowned book with WatchTip above zero shows the watch button. Otherwise the
-        /// unlock tip is shown.
+        /// unlock tip is shown and the watch button hidden.
         /// </summary>
         private void StopMove(int index)
         {
@@ -146,6 +146,7 @@ namespace RENRINEX
             }
 
             m_TipGo.SetActive(true);
+            m_WatchBtn.SetActive(false);
         }
 
         public void Btn_LockAd()

@@ -117,6 +117,7 @@ namespace RENRINEX
                 else
                 {
                      m_TipGo.SetActive(true);
+                     m_WatchBtn.SetActive(false);
                 }
              
             }

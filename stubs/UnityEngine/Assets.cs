@@ -167,7 +167,8 @@ namespace UnityEngine
             {
                 var go = Resolve(root, (string)l["target"] ?? "");
                 var method = (string)l["method"];
-                var target = go?.m_Components.FirstOrDefault(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Any(m => m.Name == method));
+                Object target = go?.m_Components.FirstOrDefault(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Any(m => m.Name == method));
+                if (target == null && typeof(GameObject).GetMethods().Any(m => m.Name == method)) target = go;   // the GameObject's own method (SetActive), as the inspector binds it
                 if (target == null) Debug.LogWarning($"View '{root.name}': no component on '{l["target"]}' has a public method {method}");
                 else ev.AddPersistentListener(target, method, l["argument"] is JValue arg
                     ? arg.ToObject(target.GetType().GetMethods().First(m => m.Name == method && m.GetParameters().Length == 1).GetParameters()[0].ParameterType) : null);

@@ -218,6 +218,51 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>In each viewer a hint bought by ad for one locked page is offered on that page only, and its panel closes on a tap.</summary>
+        [Fact]
+        public void BoughtHintIsOfferedOnItsOwnPageOnlyAndItsPanelClosesOnATap()
+        {
+            using var saves = new Saves(game);
+            GameDataManager.GetBooks().Clear();
+            GameDataManager.GetPhotos().Clear();
+            foreach (var (button, name, first) in new[] { ("BtnBook", "Window_Book", "RENRINEX_Paper1"), ("BtnPhoto", "Window_Photo", "RENRINEX_Photo1") })
+            {
+                OpenArchive();
+                Program.Click(Setting + "Archive/" + button);
+                string view = Panels + "Depth2/" + name + "(Clone)/";
+                WindowBase window = Window<WindowBase>((WindowName)Enum.Parse(typeof(WindowName), name));
+                dynamic w = window;
+                try
+                {
+                    for (int i = 0; i < 6; i++) Program.Click(view + "BtnPre");
+                    Program.Wait(0.4f);
+                    Assert.True(w.m_TipGo.activeSelf);
+                    Program.Click(view + "Tip/BtnAd");
+                    Program.Wait(0.5f);
+                    Assert.True(w.m_WatchBtn.activeSelf && !w.m_TipGo.activeSelf);
+
+                    Program.Click(view + "BtnNext");
+                    Program.Wait(0.4f);
+                    Assert.True(w.m_TipGo.activeSelf);
+                    Assert.False(w.m_WatchBtn.activeSelf);
+
+                    Program.Click(view + "BtnPre");
+                    Program.Wait(0.4f);
+                    Assert.True(Program.Click(view + "BtnWatch"));
+                    Assert.Equal(LanguageManager.GetText(first + "_tip"), w.m_watchText.text);
+                    Assert.True(Program.Click(view + "WatchTip"));
+                    Assert.False(w.m_WatchTipGo.activeSelf);
+                    Transform pages = ((Component)w.m_PageView).transform.GetChild(0);
+                    Assert.Equal(800f, pages.GetChild(1).position.x - pages.GetChild(0).position.x, 1);
+                }
+                finally
+                {
+                    Program.Click(view + "BtnClose");
+                    CloseArchive();
+                }
+            }
+        }
+
         [Fact]
         public void BadgeIsShownInItsSlotAfterItsAnimationAndTheTap()
         {
