@@ -78,6 +78,7 @@ namespace Game.Tests
             UIRoot.Instance.HideBlack(0);
             UIRoot.Instance.m_GameTouchGo.SetActive(false);
             UIRoot.Instance.m_UITouchGo.SetActive(false);
+            UIRoot.Instance.m_Guide.gameObject.SetActive(false);
             Program.Wait(0.1f);
             s_Playing = false;
             s_Errors.Clear();
@@ -148,6 +149,29 @@ namespace Game.Tests
             M0MainPanel bedroom = Chapter.Add<M0MainPanel>("MainPanel", m);
             Chapter.Add<Image>("TransitionImg", bedroom);
             Chapter.Button("Bed", bedroom, bedroom, "Btn_BedClick");
+
+            // The long bedroom picture and the first-run guide's spots on it, each tagged with its guide steps.
+            RectTransform view = Chapter.Add<RectTransform>("ScrollView", bedroom);
+            view.anchoredPosition = new Vector2(-568, 0);
+            bedroom.m_ScrollViewContent = Chapter.Add<RectTransform>("Content", view);
+            RectTransform Spot(string name, float x, string operation, string[] steps, string get = null, string use = null)
+            {
+                OperationGetSet op = Chapter.Add<OperationGetSet>(name, bedroom.m_ScrollViewContent, typeof(Image), typeof(GuideStep));
+                op.m_OperationName = operation;
+                op.GetComponent<GuideStep>().StepID = steps;
+                if (get != null) op.m_GetItemNames = new[] { get };
+                if (use != null) { op.m_NeedSelectItem.m_NeedSelectItemName = use; op.m_DeleteItemNames = new[] { use }; }
+                var rt = (RectTransform)op.transform;
+                rt.anchoredPosition = new Vector2(x, 0);
+                return rt;
+            }
+            bedroom.m_Chair = Spot("Chair", 200, "GetChair", new[] { "Guide1" }, get: "RENRINEX_RoomItem_Chair");
+            bedroom.m_Closet = Spot("Closet", 700, "SetChair", new[] { "Guide3" }, use: "RENRINEX_RoomItem_Chair");
+            bedroom.m_WaterBottle = Spot("Bottle", 900, "touchbottleImage", new[] { "Guide4" });
+            bedroom.m_Key = Spot("Key", 1000, "GettouchKey", new[] { "Guide5" }, get: "RENRINEX_RoomItem_DoorKey3");
+            bedroom.m_DoorUseKey = Spot("Door", 1200, "SetDoorKey3", new[] { "Guide7", "Guide8" }, use: "RENRINEX_RoomItem_DoorKey3");
+            bedroom.m_DoorUseKey.sizeDelta = new Vector2(200, 300);
+            bedroom.m_RoomOpenRun = new[] { SceneMoveTests.Run("", "SayChat1019", "", "", bedroom.m_ScrollViewContent.gameObject) };
             return m;
         }
 
@@ -235,6 +259,69 @@ namespace Game.Tests
                 ChapterPlay.NoErrors();
             }
             finally { ChapterPlay.Leave(); }
+        }
+
+        /// <summary>
+        /// A new save's first-run guide through the shipped windows: each step waits for a tap inside its circle on the spot
+        /// that names it (help button, first hint bought, bag items, the bedroom's spots), its chats in between; the last step saves it done.
+        /// </summary>
+        [Fact]
+        public void FirstRunGuideLeadsEachStepByATapInsideItsCircleAndIsSavedDone()
+        {
+            Build();
+            GameDataManager.IsGuidOK = false;
+            int gold = GameDataManager.Gold;
+            ChapterPlay.Begin(0, () => { DataMgr.SaveDo("GameStartAnim"); DataMgr.ExitSceneName = "MainPanel"; GameDataManager.Gold = 5; });
+            Guide guide = UIRoot.Instance.m_Guide;
+            M0MainPanel bedroom = (M0MainPanel)MissionManager.Instance.NowOpenScene;
+            void Tap(Component spot, Vector2 offset = default)
+            {
+                Assert.True(guide.gameObject.activeSelf);
+                Chapter.Tap((Vector2)spot.transform.position + offset);
+            }
+            Transform BagItem(string name) { Assert.True(Window_Bag.GetWindow().GetItem(name, out BagItem item), name); return item.transform; }
+            try
+            {
+                Program.Wait(0.6f);
+                ChapterPlay.Read();
+                Tap(Window_Common.GetWindow().m_TipBtnRt, new Vector2(0, 80));
+                Assert.False(Window_AlreadyBuyTip.GetWindow()?.IsOpen == true);
+                Tap(Window_Common.GetWindow().m_TipBtnRt);
+                Window_AlreadyBuyTip tips = Window_AlreadyBuyTip.GetWindow();
+                Assert.True(tips.IsOpen);
+                Tap(tips.m_FirstBuyRt);
+                Assert.False(guide.gameObject.activeSelf);
+                Assert.True(TipManager.Instance.IsUnLock("0_1"));
+                Assert.True(Program.Click(Chapter.Panels + "Depth1/Window_AlreadyBuyTip(Clone)/Mask"));
+                ChapterPlay.Read();
+                Program.Wait(1.1f);
+
+                Tap(bedroom.m_Chair);
+                Program.Wait(1.1f);
+                Tap(BagItem("RENRINEX_RoomItem_Chair"));
+                ChapterPlay.Read();
+                Tap(bedroom.m_Closet);
+                Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_RoomItem_Chair"));
+                Tap(bedroom.m_WaterBottle);
+                ChapterPlay.Read();
+                Program.Wait(0.2f);
+                Tap(bedroom.m_Key);
+                Program.Wait(1.1f);
+                ChapterPlay.Read();
+                Tap(BagItem("RENRINEX_RoomItem_DoorKey3"));
+                Tap(bedroom.m_DoorUseKey);
+                Assert.False(GameDataManager.IsGuidOK);
+                Tap(bedroom.m_DoorUseKey, new Vector2(-40, -103));
+                Assert.False(guide.gameObject.activeSelf);
+                Assert.True(GameDataManager.IsGuidOK);
+                Assert.True(DataMgr.IsDo("SetDoorKey3"));
+                ChapterPlay.NoErrors();
+            }
+            finally
+            {
+                GameDataManager.Gold = gold;
+                ChapterPlay.Leave();
+            }
         }
 
         /// <summary>The bed ends the chapter: the next day's text (day 1: a chapter's day is its number), the chapter raised and saved, chapter 1 opened with the windows.</summary>

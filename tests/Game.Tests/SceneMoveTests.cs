@@ -572,7 +572,7 @@ namespace Game.Tests
         }
 
 
-        static RoomOpenRun Run(string condition, string operation, string beginChat, string endChat, GameObject shows) => new RoomOpenRun
+        internal static RoomOpenRun Run(string condition, string operation, string beginChat, string endChat, GameObject shows) => new RoomOpenRun
         {
             m_Name = operation, m_RunOperationName = condition, m_OperationName = operation, m_BeginChatID = beginChat, m_EndChatID = endChat,
             m_ObjActiveTrue = new[] { shows }, m_ObjActiveFalse = new GameObject[0], m_ShowImages = new Image[0], m_HideImages = new Image[0],
