@@ -310,8 +310,9 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Chapter 3's end: the alarm clock turned back (after the answer L_3008) kills room 4's role and gives badge 4; turned
-        /// forward (L_3007) it only ends the puzzle. The day's bedroom bed only passes the night; the main bedroom's opens chapter 4.
+        /// Chapter 3's end: room 4's chat 3032 asks which way to turn the alarm clock; turned back (the answer L_3008) it kills
+        /// room 4's role and gives badge 4; turned forward (L_3007) it only ends the puzzle. The day's bedroom bed only passes
+        /// the night; the main bedroom's opens chapter 4.
         /// </summary>
         [Fact]
         public void AlarmClockEndsTheChapterWithTheBadgeAndTheBedOpensChapterFour()
@@ -323,6 +324,9 @@ namespace Game.Tests
                 Mission2 m = Build();
                 M3Room4 room = Chapter.Add<M3Room4>("Room4", m);
                 room.m_RoleState.m_RoleGo = Chapter.Add<Image>("Role", room).gameObject;
+                OperationChat talk = Chapter.Add<OperationChat>("Talk", room, typeof(Image));
+                talk.m_OperationName = "M3Talk";
+                talk.m_ChatID = "3032";
                 PopBase pop = Chapter.Add<PopBase>("ClockPop", room);
                 M3AlarmClockPanel clock = Chapter.Add<M3AlarmClockPanel>("AlarmClock", pop);
                 clock.m_room4 = room;
@@ -332,10 +336,12 @@ namespace Game.Tests
                 M3BedRoom dayBedroom = Chapter.Add<M3BedRoom>("BedRoom", m);
                 dayBedroom.m_BedBtn = Chapter.Button("Bed", dayBedroom, dayBedroom, "Btn_BedClick").gameObject;
             }
-            void Turn(string answer)
+            void Turn(int answer)
             {
                 ChapterPlay.Unfinished(3);
-                ChapterPlay.Begin(3, () => { DataMgr.ExitSceneName = "Room4"; DataMgr.SaveDo(answer); });
+                ChapterPlay.Begin(3, () => DataMgr.ExitSceneName = "Room4");
+                Program.Click(MissionManager.Instance.NowOpenScene.transform.Find("Talk").gameObject);
+                ChapterPlay.Read(answer);
                 M3AlarmClockPanel clock = Part<M3AlarmClockPanel>("AlarmClock");
                 PopBase pop = clock.m_PopBase;
                 pop.Btn_Open();
@@ -352,7 +358,7 @@ namespace Game.Tests
             Room4();
             try
             {
-                Turn("L_3007");
+                Turn(0);
                 Assert.True(DataMgr.IsDo("3034"));
                 Assert.False(((NormalRoomBase)MissionManager.Instance.NowOpenScene).GetRoleDie());
                 Assert.DoesNotContain("4", GameDataManager.GetAllBadge());
@@ -360,7 +366,7 @@ namespace Game.Tests
                 ChapterPlay.Leave();
 
                 Room4();
-                Turn("L_3008");
+                Turn(1);
                 Assert.True(DataMgr.IsDo("3033"));
                 Assert.True(((NormalRoomBase)MissionManager.Instance.NowOpenScene).GetRoleDie());
                 Assert.Contains("4", GameDataManager.GetAllBadge());

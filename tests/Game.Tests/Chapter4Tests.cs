@@ -131,7 +131,7 @@ namespace Game.Tests
         [Fact]
         public void KeyboardTypesTheLettersOfItsKeysAndTheCapsSetOnThemAndOpensOnItsWord()
         {
-            ChapterRun.WithItems(new[] { "T_KeyCap1" }, () => ChapterRun.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M4KeybordTextLock board = Part<M4KeybordTextLock>("Keyboard");
                 Transform keys = board.m_TriggerParent;
@@ -146,14 +146,14 @@ namespace Game.Tests
                 Program.Wait(0.2f);
                 Assert.False(DataMgr.IsDo("SetKeyA"));
 
-                Window_Bag.GetWindow().GetItem("T_KeyCap1");
+                Window_Bag.GetWindow().GetItem("RENRINEX_D4KeyCap1");
                 Program.Wait(0.5f);
-                ChapterRun.Select("T_KeyCap1");
+                ChapterRun.Select("RENRINEX_D4KeyCap1");
                 Program.Click(cap);
                 Program.Wait(0.2f);
                 Assert.True(DataMgr.IsDo("SetKeyA"));
-                Assert.Equal("T_KeyCap1", DataMgr.GetString("1SetKeyA"));
-                Assert.False(Window_Bag.GetWindow().HasItem("T_KeyCap1"));
+                Assert.Equal("RENRINEX_D4KeyCap1", DataMgr.GetString("1SetKeyA"));
+                Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_D4KeyCap1"));
                 Assert.Equal("A", keys.GetChild(1).name);
 
                 Type("WASD");
@@ -192,10 +192,10 @@ namespace Game.Tests
                 M4SetKeyLock slot = Scene.Ui("Cap", board.m_Triggers[1].transform, typeof(Image)).AddComponent<M4SetKeyLock>();
                 slot.m_Image = slot.GetComponent<Image>();
                 slot.m_OperationName = "SetKeyA";
-                slot.m_NeedSelectItems = new[] { new NeedSelectItem { m_NeedSelectItemName = "T_KeyCap1", m_FailedTopTextId = "Top4003" } };
+                slot.m_NeedSelectItems = new[] { new NeedSelectItem { m_NeedSelectItemName = "RENRINEX_D4KeyCap1", m_FailedTopTextId = "Top4003" } };
                 Chapter.Button("Delete", board.transform, board, "Btn_Delete");
                 Chapter.Button("Computer", root.Find("MainPanel"), board, "Btn_Open");
-            })));
+            }));
         }
 
         [Fact]
@@ -275,7 +275,7 @@ namespace Game.Tests
         [Fact]
         public void TheRoomTemperatureOpensTheControllerTheFridgeAndTheIceOnlyAtTheirDegrees()
         {
-            ChapterRun.WithItems(new[] { "T_Screwdriver" }, () => ChapterRun.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M4BedRoom bed = Part<M4BedRoom>("MainPanel");
                 M4TemperatureController controller = Part<M4TemperatureController>("Controller");
@@ -288,9 +288,9 @@ namespace Game.Tests
                 Program.Click(controller.transform.Find("LeftScrew").gameObject);
                 Assert.False(DataMgr.IsDo(M4BedRoom.M5OpenLeftScrew));
                 Assert.Equal(LanguageManager.GetText("Top4002"), UIRoot.Instance.m_TopText.text);
-                bag.GetItem("T_Screwdriver");
+                bag.GetItem("RENRINEX_RoomItem_Screwdriver");
                 Program.Wait(0.5f);
-                ChapterRun.Select("T_Screwdriver");
+                ChapterRun.Select("RENRINEX_RoomItem_Screwdriver");
                 Program.Click(controller.transform.Find("LeftScrew").gameObject);
                 Program.Wait(1.1f);
                 Assert.True(DataMgr.IsDo(M4BedRoom.M5OpenLeftScrew));
@@ -363,7 +363,7 @@ namespace Game.Tests
                 {
                     M4ScrewItem screw = Scene.Ui(side + "Screw", controller.transform, typeof(Image)).AddComponent<M4ScrewItem>();
                     screw.m_OperationName = side == "Left" ? M4BedRoom.M5OpenLeftScrew : M4BedRoom.M5OpenRightScrew;
-                    screw.m_NeedSelectItem = new NeedSelectItem { m_NeedSelectItemName = "T_Screwdriver" };
+                    screw.m_NeedSelectItem = new NeedSelectItem { m_NeedSelectItemName = "RENRINEX_RoomItem_Screwdriver" };
                     screw.m_NoSelectItemTip = "Top4002";
                     screw.m_HideImages = new[] { screw.GetComponent<Image>() };
                     screw.m_CompleteCall.m_CallBackEvent.AddPersistentListener(controller, side + "ScrewOver");
@@ -383,13 +383,13 @@ namespace Game.Tests
                 fridge.m_OperationName = "M4Fridge";
                 fridge.m_bedRoom = bed;
                 fridge.m_TipID = "Top4012";
-            })));
+            }));
         }
 
         [Fact]
         public void TheGlobeLightsWithItsItemOnlyThenSpinsAndTellsOfIt()
         {
-            ChapterRun.WithItems(new[] { "T_Oil" }, () => ChapterRun.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M4FireOper fire = Part<M4FireOper>("Globe/Fire");
                 Assert.True(Program.Click(ChapterRun.Now.transform.Find("MainPanel/GlobeBtn").gameObject));
@@ -400,9 +400,9 @@ namespace Game.Tests
                 Assert.Null(ChapterRun.ChatNow());
                 Assert.Equal(0f, fire.m_EarthTransform.localEulerAngles.y);
 
-                Window_Bag.GetWindow().GetItem("T_Oil");
+                Window_Bag.GetWindow().GetItem("RENRINEX_D4Oil");
                 Program.Wait(0.5f);
-                ChapterRun.Select("T_Oil");
+                ChapterRun.Select("RENRINEX_D4Oil");
                 Program.Click(fire.gameObject);
                 Assert.Equal(1, fire.m_Value);
                 Program.Wait(0.35f);
@@ -422,14 +422,14 @@ namespace Game.Tests
                 PopBase globe = Scene.Ui("Globe", root, typeof(Image)).AddComponent<PopBase>();
                 M4FireOper fire = Scene.Ui("Fire", globe.transform, typeof(Image)).AddComponent<M4FireOper>();
                 fire.m_OperationName = "M4Fire";
-                fire.m_NeedSelectItem = new NeedSelectItem { m_NeedSelectItemName = "T_Oil", m_FailedTopTextId = "Top4003" };
+                fire.m_NeedSelectItem = new NeedSelectItem { m_NeedSelectItemName = "RENRINEX_D4Oil", m_FailedTopTextId = "Top4003" };
                 fire.m_LightImg = Img("Light", globe.transform);
                 fire.m_LightImgBigScene = Img("GlobeLight", bed.transform);
                 fire.m_lamp = Img("Lamp", globe.transform);
                 fire.m_EarthTransform = Scene.Ui("Earth", globe.transform).transform;
                 fire.m_Panel = globe;
                 Chapter.Button("GlobeBtn", bed.transform, globe, "Btn_Open");
-            })));
+            }));
         }
 
         [Fact]
@@ -481,10 +481,14 @@ namespace Game.Tests
                 Scene.Ui("Badge", root).AddComponent<GetBadge>();
                 Chapter.Button("GoRoom5", bed.transform, room, "Btn_Open");
                 Chapter.Button("Back", room.transform, room, "Btn_BackBedRoom");
+                OperationChat talk = Scene.Ui("Talk", bed.transform, typeof(Image)).AddComponent<OperationChat>();
+                talk.m_OperationName = "M4Talk";
+                talk.m_ChatID = "4003";
             }
             void Open(int answer, string thenChat)
             {
-                DataMgr.SaveDo("4003");
+                Tap("MainPanel/Talk");
+                ChapterRun.EndChat();
                 Window_Bag.GetWindow().GetItem("RENRINEX_D4Drive");
                 Window_Bag.GetWindow().GetItem("RENRINEX_D4DriveFalse");
                 Program.Click(ChapterRun.Now.transform.Find("MainPanel/GoRoom5").gameObject);
@@ -576,14 +580,6 @@ namespace Game.Tests
 
         /// <summary>Home, then the chapter started again from its saves, as a player who left the game comes back.</summary>
         public static void Restart() => Chapter.Restart(s_First);
-
-        /// <summary>Bag items that the scene's inspector names, known to the data while the test runs.</summary>
-        public static void WithItems(string[] names, Action test)
-        {
-            foreach (string n in names) GameDataManager.m_BagItemDic.Add(n, new BagInfo { Name = n, PicName = n, BigPicName = n, SecondaryCompound = new string[0] });
-            try { test(); }
-            finally { foreach (string n in names) GameDataManager.m_BagItemDic.Remove(n); }
-        }
 
         /// <summary>Taps the item in the bag, which selects it.</summary>
         public static void Select(string item)

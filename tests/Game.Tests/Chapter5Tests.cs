@@ -78,7 +78,7 @@ namespace Game.Tests
         [Fact]
         public void MazeNeedsItsControllerThenTurnsGreenAtTheCentreAndOpensAtTheFinish()
         {
-            ChapterRun.WithItems(new[] { "T_Controller" }, () => ChapterRun.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M5LockMazeBase maze = Part<M5LockMazeBase>("Maze");
                 RectTransform square = maze.m_ItemImage.rectTransform;
@@ -88,12 +88,12 @@ namespace Game.Tests
                 Program.Click(maze.m_SetTrigger.gameObject);
                 Assert.False(maze.m_controllerObject.activeSelf);
                 Assert.Equal(LanguageManager.GetText("Top4003"), UIRoot.Instance.m_TopText.text);
-                Window_Bag.GetWindow().GetItem("T_Controller");
+                Window_Bag.GetWindow().GetItem("RENRINEX_RoomItem_Controller");
                 Program.Wait(0.5f);
-                ChapterRun.Select("T_Controller");
+                ChapterRun.Select("RENRINEX_RoomItem_Controller");
                 Program.Click(maze.m_SetTrigger.gameObject);
                 Assert.True(maze.m_controllerObject.activeSelf && maze.m_ItemImage.gameObject.activeSelf);
-                Assert.False(Window_Bag.GetWindow().HasItem("T_Controller"));
+                Assert.False(Window_Bag.GetWindow().HasItem("RENRINEX_RoomItem_Controller"));
                 Assert.True(DataMgr.IsDo("M5MazeSetItem"));
 
                 Assert.Equal(new Vector2(0, 0), square.anchoredPosition);
@@ -131,7 +131,7 @@ namespace Game.Tests
                 maze.m_greenSprite = Art("MazeGreen");
                 maze.m_CenterRedGo = Scene.Ui("RedCentre", maze.transform);
                 maze.m_NeedToSet = true;
-                maze.m_SetItemName = "T_Controller";
+                maze.m_SetItemName = "RENRINEX_RoomItem_Controller";
                 maze.m_SetFloatingTextId = "Top4003";
                 maze.m_SetTrigger = Scene.Ui("ControllerPlace", maze.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
                 maze.m_controllerObject = Scene.Ui("Controller", maze.transform);
@@ -140,7 +140,7 @@ namespace Game.Tests
                 for (int i = 0; i < 4; i++)
                     maze.m_Triggers[i] = Scene.Ui("Arrow" + i, maze.m_controllerObject.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
                 Chapter.Button("MazeBtn", root.Find("MainPanel"), maze, "Btn_Open");
-            })));
+            }));
         }
 
         /// <summary>Once the parchment is used the needle runs; five thrusts through the pinholes sew the cloth, a thrust into the finger undoes the stitches.</summary>
@@ -290,7 +290,7 @@ namespace Game.Tests
         [Fact]
         public void PhoneDialledRightShowsTheDoorWhoseGuardOpensWithBothScrews()
         {
-            ChapterRun.WithItems(new[] { "T_Screwdriver" }, () => ChapterRun.Play(() =>
+            ChapterRun.Play(() =>
             {
                 M5Phone phone = Part<M5Phone>("Phone");
                 M5DoorGuard guard = Part<M5DoorGuard>("DoorGuard");
@@ -314,9 +314,9 @@ namespace Game.Tests
                 Assert.Equal("5015", ChapterRun.ChatNow());
                 ChapterRun.EndChat();
 
-                Window_Bag.GetWindow().GetItem("T_Screwdriver");
+                Window_Bag.GetWindow().GetItem("RENRINEX_RoomItem_Screwdriver");
                 Program.Wait(0.5f);
-                ChapterRun.Select("T_Screwdriver");
+                ChapterRun.Select("RENRINEX_RoomItem_Screwdriver");
                 Image cover = guard.screwOperation.GetComponent<Image>();
                 Program.Click(guard.transform.Find("LeftScrew").gameObject);
                 Program.Wait(1.1f);
@@ -348,7 +348,7 @@ namespace Game.Tests
                 {
                     OperationItem screw = Scene.Ui(side + "Screw", guard.transform, typeof(Image)).AddComponent<OperationItem>();
                     screw.m_OperationName = side == "Left" ? M5BedRoom.M6LeftScrew : M5BedRoom.M6RightScrew;
-                    screw.m_NeedSelectItem = new NeedSelectItem { m_NeedSelectItemName = "T_Screwdriver" };
+                    screw.m_NeedSelectItem = new NeedSelectItem { m_NeedSelectItemName = "RENRINEX_RoomItem_Screwdriver" };
                     screw.m_CompleteCall.m_CallBackEvent.AddPersistentListener(guard, side + "ScrewOver");
                 }
                 Chapter.Button("DoorBtn", bed, guard, "Btn_Open");
@@ -371,7 +371,7 @@ namespace Game.Tests
                 phone.m_PhoneCallFlow = flow;
                 phone.m_DoorDotPop = guard;
                 Chapter.Button("PhoneBtn", bed, phone, "Btn_Open");
-            })));
+            }));
         }
 
         [Fact]

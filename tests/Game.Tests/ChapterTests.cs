@@ -77,45 +77,32 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>The key's head and tail (the data's host and part) combined become the key, whose combine the game records.</summary>
         [Fact]
         public void TwoItemsCombinedBecomeTheCompoundItemAndTheBagSavesIt()
         {
-            var items = new Dictionary<string, BagInfo>
+            InChapter(4, () =>
             {
-                ["T_Host"] = new BagInfo { Name = "T_Host", Type = "3", HostCompound = 1, SecondaryCompound = new[] { "T_Part" }, CompoundName = "T_Made" },
-                ["T_Part"] = new BagInfo { Name = "T_Part", SecondaryCompound = new[] { "T_Host" } },
-                ["T_Made"] = new BagInfo { Name = "T_Made", SecondaryCompound = new string[0] },
-            };
-            foreach (var i in items) GameDataManager.m_BagItemDic.Add(i.Key, i.Value);
-            try
-            {
-                InChapter(3, () =>
-                {
-                    Window_Bag bag = Window_Bag.GetWindow();
-                    bag.GetItem("T_Host");
-                    bag.GetItem("T_Part");
-                    Program.Wait(0.5f);
+                Window_Bag bag = Window_Bag.GetWindow();
+                bag.GetItem("RENRINEX_D4KeyHead");
+                bag.GetItem("RENRINEX_D4KeyTail");
+                Program.Wait(0.5f);
 
-                    ClickItem(bag, "T_Host");
-                    Assert.True(Program.Click(Panels + "Depth0/Window_Bag(Clone)/Compound/BtnCompound"));
-                    Assert.Equal(LanguageManager.GetText("585"), bag.m_TopText.text);
-                    ClickItem(bag, "T_Part");
-                    Assert.True(bag.IsSelect("T_Part"));
-                    Assert.True(Program.Click(Panels + "Depth0/Window_Bag(Clone)/Compound/BtnCompound"));
-                    Program.Wait(1.5f);
-                    Assert.True(Program.Click(Panels + "Depth0/Window_Bag(Clone)/CompoundComplete/BtnClose"));
+                ClickItem(bag, "RENRINEX_D4KeyHead");
+                Assert.True(Program.Click(Panels + "Depth0/Window_Bag(Clone)/Compound/BtnCompound"));
+                Assert.Equal(LanguageManager.GetText("585"), bag.m_TopText.text);
+                ClickItem(bag, "RENRINEX_D4KeyTail");
+                Assert.True(bag.IsSelect("RENRINEX_D4KeyTail"));
+                Assert.True(Program.Click(Panels + "Depth0/Window_Bag(Clone)/Compound/BtnCompound"));
+                Program.Wait(1.5f);
+                Assert.True(Program.Click(Panels + "Depth0/Window_Bag(Clone)/CompoundComplete/BtnClose"));
 
-                    Assert.True(bag.HasItem("T_Made"));
-                    Assert.False(bag.HasItem("T_Host") || bag.HasItem("T_Part"));
-                    Assert.Equal(new[] { "T_Made" }, GameDataManager.m_BagData);
-                    Assert.True(DataMgr.IsDo("Combine_T_Made"));
-                    Assert.Contains("T_Made", File.ReadAllText(Path.Combine(game.SaveFolder, "RENRINEX_1_Mission3_Bag")));
-                });
-            }
-            finally
-            {
-                foreach (var i in items) GameDataManager.m_BagItemDic.Remove(i.Key);
-            }
+                Assert.True(bag.HasItem("RENRINEX_D4Key"));
+                Assert.False(bag.HasItem("RENRINEX_D4KeyHead") || bag.HasItem("RENRINEX_D4KeyTail"));
+                Assert.Equal(new[] { "RENRINEX_D4Key" }, GameDataManager.m_BagData);
+                Assert.True(DataMgr.IsDo("Combine_RENRINEX_D4Key"));
+                Assert.Contains("RENRINEX_D4Key", File.ReadAllText(Path.Combine(game.SaveFolder, "RENRINEX_1_Mission4_Bag")));
+            });
         }
 
         [Fact]

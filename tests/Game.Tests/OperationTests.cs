@@ -384,13 +384,12 @@ namespace Game.Tests
             InChapter(root =>
             {
                 OperationDoor door = Op<OperationDoor>("Door", root, "DoorOpen");
-                door.m_TipID = "Top1001";
                 door.m_ObjActiveFalse = new[] { Child("Shut", door, true) };
                 door.m_Operations = new OperationBase[] { Op<OperationItem>("Switch", root, "SwitchOn") };
                 door.m_LockBases = new LockBase[0];
             }, restart =>
             {
-                Assert.Equal(Tip("Top1001"), Tap("Door"));
+                Assert.Equal(Tip("Top0013"), Tap("Door"));
                 Assert.True(Chapter.Obj("Door/Shut").activeSelf);
                 Tap("Switch");
                 Assert.Equal("", Tap("Door"));

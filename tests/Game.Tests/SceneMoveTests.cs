@@ -908,52 +908,58 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>A box in the bag opens as its pop; closed, it stays in the bag until what is in it has been done, then it goes.</summary>
+        /// <summary>
+        /// The photo in the bag opens its big picture; the thermometer opens as its pop, closing the picture. Closed, the pop's
+        /// item stays in the bag until what is in the pop has been done, then it goes.
+        /// </summary>
         [Fact]
         public void BagPopOpensFromItsItemAndTakesTheItemAwayOnceDone()
         {
-            var box = new BagInfo { ID = "T1", Name = "T_Box", Type = "1", PicName = "T_Box", BigPicName = "", SecondaryCompound = new string[0], CompoundName = "" };
-            GameDataManager.m_BagItemDic.Add(box.Name, box);
-            GameObject pop = Chapter.Prefab("T_Box");
+            const string item = "RENRINEX_D4Thermometer";
+            GameObject pop = Chapter.Prefab(item);
             BagPopBase bagPop = pop.AddComponent<BagPopBase>();
             bagPop.m_Operations = new OperationBase[] { Chapter.Add<OperationItem>("Lid", pop.transform, typeof(Image)) };
             bagPop.m_Operations[0].m_OperationName = "BoxLidOpen";
-            Chapter.ShipToBundle("T_Box", pop);
+            Chapter.ShipToBundle(item, pop);
             string mask = Region + "Pop/CloseMask";
             try
             {
                 Chapter.Play(root => { }, restart =>
                 {
                     Window_Bag bag = Window_Bag.GetWindow();
-                    bag.GetItem("T_Box");
+                    bag.GetItem("RENRINEX_D3Photo");
+                    bag.GetItem(item);
                     Program.Wait(0.2f);
-                    Chapter.Select("T_Box");
-                    GameObject opened = GameObject.Find(Region + "Pop/T_Box(Clone)");
+                    Chapter.Select("RENRINEX_D3Photo");
+                    Assert.True(bag.m_CSIcon.enabled);
+                    Assert.Equal("RENRINEX_D3Photo", bag.m_CSIcon.sprite.name);
+                    Chapter.Select(item);
+                    Assert.False(bag.m_CSIcon.enabled);
+                    GameObject opened = GameObject.Find(Region + "Pop/" + item + "(Clone)");
                     Assert.NotNull(opened);
-                    Assert.True(bag.IsSelect("T_Box"));
+                    Assert.True(bag.IsSelect(item));
                     Program.Wait(0.4f);
                     Assert.True(Program.Click(mask));
                     Assert.False(opened.activeSelf || bag.IsSelectItem());
-                    Assert.True(bag.HasItem("T_Box"));
+                    Assert.True(bag.HasItem(item));
 
-                    // Opened again, its lid taken off: closed, the box leaves the bag.
-                    Chapter.Select("T_Box");
+                    // Opened again, its lid taken off: closed, the item leaves the bag.
+                    Chapter.Select(item);
                     Assert.True(opened.activeSelf);
                     Assert.True(Program.Click(opened.transform.Find("Lid").gameObject));
                     Program.Wait(0.4f);
                     Assert.True(Program.Click(mask));
                     Program.Wait(0.1f);
-                    Assert.False(bag.HasItem("T_Box"));
+                    Assert.False(bag.HasItem(item));
                     Assert.True(opened == null);
 
                     restart();
-                    Assert.False(Window_Bag.GetWindow().HasItem("T_Box"));
+                    Assert.False(Window_Bag.GetWindow().HasItem(item));
                 });
             }
             finally
             {
-                GameDataManager.m_BagItemDic.Remove(box.Name);
-                Chapter.ShipToBundle("T_Box", null);
+                Chapter.ShipToBundle(item, null);
                 UnityEngine.Object.Destroy(pop);
             }
         }
