@@ -171,7 +171,7 @@ namespace Game.Tests
             bedroom.m_Key = Spot("Key", 1000, "GettouchKey", new[] { "Guide5" }, get: "RENRINEX_RoomItem_DoorKey3");
             bedroom.m_DoorUseKey = Spot("Door", 1200, "SetDoorKey3", new[] { "Guide7", "Guide8" }, use: "RENRINEX_RoomItem_DoorKey3");
             bedroom.m_DoorUseKey.sizeDelta = new Vector2(200, 300);
-            bedroom.m_RoomOpenRun = new[] { SceneMoveTests.Run("", "SayChat1019", "", "", bedroom.m_ScrollViewContent.gameObject) };
+            bedroom.m_RoomOpenRun = new[] { SceneMoveTests.Run("", "SayChat1019", "1019", "", bedroom.m_ScrollViewContent.gameObject) };
             return m;
         }
 
@@ -282,6 +282,8 @@ namespace Game.Tests
             Transform BagItem(string name) { Assert.True(Window_Bag.GetWindow().GetItem(name, out BagItem item), name); return item.transform; }
             try
             {
+                ChapterPlay.Read();
+                Assert.True(DataMgr.IsDo("SayChat1019"));
                 Program.Wait(0.6f);
                 ChapterPlay.Read();
                 Tap(Window_Common.GetWindow().m_TipBtnRt, new Vector2(0, 80));
