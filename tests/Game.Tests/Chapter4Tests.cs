@@ -246,26 +246,83 @@ namespace Game.Tests
                 Program.Click(bed.m_fanSwitch.gameObject);
                 Assert.False(DataMgr.IsDo(M4BedRoom.M5TouchFanSwitchOff));
                 Assert.Equal(21, bed.getTemperature());
-            }, (MissionName.Mission4, root =>
+            }, (MissionName.Mission4, Plugs));
+        }
+
+        /// <summary>The bedroom with its plug lock, opened from the socket: four plugs and four sockets with their right and wrong marks.</summary>
+        static void Plugs(Transform root)
+        {
+            M4BedRoom bed = Bedroom(root);
+            M4PlugLock plugs = Scene.Ui("Plugs", root, typeof(Image)).AddComponent<M4PlugLock>();
+            plugs.m_OpreationName = "M5_Plug";
+            plugs.m_bedRoom = bed;
+            plugs.m_Triggers = new Image[4];
+            plugs.m_plugImage = new Image[4];
+            plugs.m_plugSocketCorrectImage = new Image[4];
+            plugs.m_plugSocketErrorImage = new Image[4];
+            for (int i = 0; i < 4; i++)
             {
-                M4BedRoom bed = Bedroom(root);
-                M4PlugLock plugs = Scene.Ui("Plugs", root, typeof(Image)).AddComponent<M4PlugLock>();
-                plugs.m_OpreationName = "M5_Plug";
-                plugs.m_bedRoom = bed;
-                plugs.m_Triggers = new Image[4];
-                plugs.m_plugImage = new Image[4];
-                plugs.m_plugSocketCorrectImage = new Image[4];
-                plugs.m_plugSocketErrorImage = new Image[4];
-                for (int i = 0; i < 4; i++)
+                plugs.m_Triggers[i] = Scene.Ui("Socket" + i, plugs.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
+                plugs.m_plugSocketCorrectImage[i] = Img("Right", plugs.m_Triggers[i].transform);
+                plugs.m_plugSocketErrorImage[i] = Img("Wrong", plugs.m_Triggers[i].transform);
+                plugs.m_plugSocketCorrectImage[i].color = plugs.m_plugSocketErrorImage[i].color = Color.clear;
+                plugs.m_plugImage[i] = Chapter.Button("Plug" + i, plugs.transform, plugs, "Btn_ChoosePlug", i).GetComponent<Image>();
+            }
+            Chapter.Button("Socket", bed.transform, plugs, "Btn_Open");
+        }
+
+        /// <summary>
+        /// The help button sells the chapter's hints in order for gold: the first, then the next; the plugs put in close the
+        /// first as done (its skip entry), and bought hints come back from their save.
+        /// </summary>
+        [Fact]
+        public void HelpSellsTheHintsInOrderAndThePlugsPutInCloseTheFirst()
+        {
+            string tip = Chapter.Panels + "Depth1/Window_AlreadyBuyTip(Clone)/";
+            string Shown(string path) => GameObject.Find(tip + path)?.GetComponent<Text>().text;
+            TipManager.Instance.ClearDataByMission(4);
+            try
+            {
+                ChapterRun.Play(() =>
                 {
-                    plugs.m_Triggers[i] = Scene.Ui("Socket" + i, plugs.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
-                    plugs.m_plugSocketCorrectImage[i] = Img("Right", plugs.m_Triggers[i].transform);
-                    plugs.m_plugSocketErrorImage[i] = Img("Wrong", plugs.m_Triggers[i].transform);
-                    plugs.m_plugSocketCorrectImage[i].color = plugs.m_plugSocketErrorImage[i].color = Color.clear;
-                    plugs.m_plugImage[i] = Chapter.Button("Plug" + i, plugs.transform, plugs, "Btn_ChoosePlug", i).GetComponent<Image>();
-                }
-                Chapter.Button("Socket", bed.transform, plugs, "Btn_Open");
-            }));
+                    GameDataManager.Gold = 3;
+                    Assert.True(Program.Click(Chapter.Panels + "Depth0/Window_Common(Clone)/Top/BtnHelp"));
+                    Assert.Equal(LanguageManager.GetText("105").Replace("[consume]", "1"), Shown("FirstBuyPanel/Content"));
+                    Assert.True(Program.Click(tip + "FirstBuyPanel/BtnBuy"));
+                    Assert.Equal(2, GameDataManager.Gold);
+                    Assert.Equal(TipManager.Instance.GetTipWord("4_1"), Shown("TipsPanel/TipText"));
+                    Assert.Equal("1", Shown("TipsPanel/BtnNext/NextBuy/Gold"));
+                    Assert.True(Program.Click(tip + "Mask"));
+
+                    M4PlugLock plugs = Part<M4PlugLock>("Plugs");
+                    Tap("MainPanel/Socket");
+                    foreach (var (plug, socket) in new[] { (3, 0), (1, 1), (0, 2), (2, 3) })
+                    {
+                        Program.Click(plugs.m_plugImage[plug].gameObject);
+                        Program.Click(plugs.m_Triggers[socket].gameObject);
+                        Program.Wait(1.1f);
+                    }
+                    Assert.True(TipManager.Instance.GetAlreadyBuyTip("4_1").IsComplete);
+                    ChapterRun.ClosePop();
+
+                    Assert.True(Program.Click(Chapter.Panels + "Depth0/Window_Common(Clone)/Top/BtnHelp"));
+                    Assert.NotNull(GameObject.Find(tip + "TipsPanel/Complete"));
+                    Assert.True(Program.Click(tip + "TipsPanel/BtnNext"));
+                    Assert.Equal(1, GameDataManager.Gold);
+                    Assert.Equal(TipManager.Instance.GetTipWord("4_2"), Shown("TipsPanel/TipText"));
+                    Assert.Null(GameObject.Find(tip + "TipsPanel/BtnNext"));
+                    Assert.True(Program.Click(tip + "Mask"));
+
+                    // Read again from the save, as the next start does: both bought, the first done; opened, nothing is charged.
+                    TipManager.Instance.Init("TipConfig", "Tipsword", "RENRINEX_GameTips");
+                    Assert.True(TipManager.Instance.IsUnLock("4_2") && TipManager.Instance.GetAlreadyBuyTip("4_1").IsComplete);
+                    Assert.True(Program.Click(Chapter.Panels + "Depth0/Window_Common(Clone)/Top/BtnHelp"));
+                    Assert.NotNull(Shown("TipsPanel/TipText"));
+                    Assert.Equal(1, GameDataManager.Gold);
+                    Assert.True(Program.Click(tip + "Mask"));
+                }, (MissionName.Mission4, Plugs));
+            }
+            finally { TipManager.Instance.ClearDataByMission(4); }
         }
 
         /// <summary>

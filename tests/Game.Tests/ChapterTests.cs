@@ -160,42 +160,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HintBoughtFromTheCommonBarCostsItsGoldAndStaysBought()
-        {
-            TipManager.Instance.ClearDataByMission(0);
-            try
-            {
-                InChapter(0, () =>
-                {
-                    string tip = Panels + "Depth1/Window_AlreadyBuyTip(Clone)/";
-                    GameDataManager.Gold = 3;
-                    Assert.True(Program.Click(Panels + "Depth0/Window_Common(Clone)/Top/BtnHelp"));
-                    Assert.Null(GameObject.Find(tip + "TipsPanel"));
-                    Assert.Equal(LanguageManager.GetText("105").Replace("[consume]", "1"), GameObject.Find(tip + "FirstBuyPanel/Content").GetComponent<Text>().text);
-
-                    Assert.True(Program.Click(tip + "FirstBuyPanel/BtnBuy"));
-                    Assert.Equal(2, GameDataManager.Gold);
-                    Assert.Null(GameObject.Find(tip + "FirstBuyPanel"));
-                    Assert.Equal(TipManager.Instance.GetTipWord("0_1"), GameObject.Find(tip + "TipsPanel/TipText").GetComponent<Text>().text);
-                    Assert.True(Program.Click(tip + "Mask"));
-                    Assert.False(Window_AlreadyBuyTip.GetWindow().IsOpen);
-
-                    // Read again from the save, as the next start does.
-                    TipManager.Instance.Init("TipConfig", "Tipsword", "RENRINEX_GameTips");
-                    Assert.True(TipManager.Instance.IsUnLock("0_1"));
-                    Assert.True(Program.Click(Panels + "Depth0/Window_Common(Clone)/Top/BtnHelp"));
-                    Assert.NotNull(GameObject.Find(tip + "TipsPanel/TipText"));
-                    Assert.Equal(2, GameDataManager.Gold);
-                    Program.Click(tip + "Mask");
-                });
-            }
-            finally
-            {
-                TipManager.Instance.ClearDataByMission(0);
-            }
-        }
-
-        [Fact]
         public void SkipPaysItsPriceAfterTheCallbackAndSkipOrHintWithTooLittleGoldShowGoldNotEnough()
         {
             TipManager.Instance.ClearDataByMission(0);
