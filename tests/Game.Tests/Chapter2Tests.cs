@@ -256,7 +256,8 @@ namespace Game.Tests
 
         /// <summary>
         /// Room 3's end: the drink's chat; the bad pill makes the role drunk and kills it, with the badge; otherwise the puzzle
-        /// just ends, and the end tip then passes taps to the living role. The end flag is saved either way and the bed opens chapter 3.
+        /// just ends, and the end tip then passes taps to the living role, which says its room's chat. The end flag is saved
+        /// either way and the bed opens chapter 3.
         /// </summary>
         [Fact]
         public void RoomThreeDrinkEndsThePuzzleAndTheBadPillGivesTheBadge()
@@ -297,7 +298,10 @@ namespace Game.Tests
                 GameObject endTip = room.transform.Find("EndTip").gameObject;
                 Assert.True(endTip.GetComponent<Image>().raycastTarget);
                 Program.Click(endTip);
-                Assert.Equal("当前,点击角色对话,没有完成的条件", Window_Common.GetWindow().m_TestText.text);
+                Assert.True(Chapter.Chatting);
+                Assert.Contains("2_1", Window_Common.GetWindow().m_TestText.text);
+                ChapterPlay.Read();
+                Assert.True(DataMgr.IsDo("2901"));
                 ChapterPlay.NoErrors();
                 ChapterPlay.Leave();
 

@@ -586,16 +586,14 @@ namespace Game.Tests
         [Fact]
         public void RoomRunsWhatIsDueOnEnteringAndItsRoleTalksUntilItDies()
         {
-            var say = new RoleClickSayItem { ID = "3_1", Condition = "Greeted", Room2 = "", Room3 = "1007", Room4 = "", Room5 = "", Room6 = "", Room7 = "", Room8 = "" };
-            GameDataManager.m_RoleClicSay.roleClickSay.Add(say);
-            bool hadBadge = GameDataManager.HaveBadge("3");
+            bool hadBadge = GameDataManager.HaveBadge("4");
             try
             {
                 Chapter.Play(root =>
                 {
                     Chapter.Add<MissionSceneBase>("Hall", root);
-                    NormalRoomBase room = Chapter.Add<NormalRoomBase>("Room3", root);
-                    room.m_OperationName = "Room3Seen";
+                    NormalRoomBase room = Chapter.Add<NormalRoomBase>("Room4", root);
+                    room.m_OperationName = "Room4Seen";
                     GameObject role = Scene.Ui("Role", room.transform, typeof(CanvasGroup));
                     Scene.Ui("TouchRole", role.transform, typeof(Image), typeof(Button));
                     Scene.Ui("RoleBubble", role.transform, typeof(Image), typeof(Button));
@@ -610,43 +608,44 @@ namespace Game.Tests
                     foreach (Transform t in root) t.gameObject.SetActive(false);
                 }, restart =>
                 {
-                    Transform room = MissionManager.Instance.m_MissionNow.transform.Find("Room3");
+                    Transform room = MissionManager.Instance.m_MissionNow.transform.Find("Room4");
                     void Enter(string scene) { MissionManager.Instance.OpenMissionSceneByName(scene); Program.Wait(1.5f); }
 
                     // The first visit: the greeting, then the candle; the second: the note, then the warning.
-                    Enter("Room3");
+                    Enter("Room4");
                     Assert.True(Chapter.Chatting);
                     Assert.False(room.Find("Candle").gameObject.activeSelf);
                     Chapter.ReadChat();
-                    Assert.True(room.Find("Candle").gameObject.activeSelf && DataMgr.IsDo("Greeted") && DataMgr.IsDo("Room3Seen"));
+                    Assert.True(room.Find("Candle").gameObject.activeSelf && DataMgr.IsDo("Greeted") && DataMgr.IsDo("Room4Seen"));
                     Assert.False(DataMgr.IsDo("Warned") || room.Find("Note").gameObject.activeSelf);
                     Enter("Hall");
-                    Enter("Room3");
+                    Enter("Room4");
                     Assert.True(room.Find("Note").gameObject.activeSelf && Chapter.Chatting);
                     Chapter.ReadChat();
                     Assert.True(DataMgr.IsDo("Warned"));
                     Enter("Hall");
-                    Enter("Room3");
+                    Enter("Room4");
                     Assert.False(Chapter.Chatting);
 
                     // With the fuse in, the lamp is lit as the room is entered.
                     Assert.False(room.Find("Lamp").gameObject.activeSelf);
                     DataMgr.SaveDo("FuseIn");
                     Enter("Hall");
-                    MissionManager.Instance.OpenMissionSceneByName("Room3");
+                    MissionManager.Instance.OpenMissionSceneByName("Room4");
                     Program.Wait(0.75f);
                     Assert.True(room.Find("Lamp").gameObject.activeSelf && DataMgr.IsDo("LightsOn"));
                     Program.Wait(1f);
 
-                    // The role says the chapter's line for the room; so does the end tip, which takes taps once the end puzzle is done.
+                    // The role says the chapter's line for the room once the end puzzle is done; so does the end tip, taking taps from then on.
+                    Image endTip = room.Find("EndTip").GetComponent<Image>();
+                    Assert.True(Program.Click(room.Find("Role/TouchRole").gameObject));
+                    Assert.False(endTip.raycastTarget || Chapter.Chatting);
+                    room.GetComponent<NormalRoomBase>().EndPuzzle();
+                    Assert.True(endTip.raycastTarget);
                     Assert.True(Program.Click(room.Find("Role/TouchRole").gameObject));
                     Assert.True(Chapter.Chatting);
                     Assert.Contains("3_1", Window_Common.GetWindow().m_TestText.text);
                     Chapter.ReadChat();
-                    Image endTip = room.Find("EndTip").GetComponent<Image>();
-                    Assert.False(endTip.raycastTarget);
-                    room.GetComponent<NormalRoomBase>().EndPuzzle();
-                    Assert.True(endTip.raycastTarget);
                     Assert.True(Program.Click(endTip.gameObject));
                     Assert.True(Chapter.Chatting);
                     Chapter.ReadChat();
@@ -655,15 +654,15 @@ namespace Game.Tests
                     room.GetComponent<NormalRoomBase>().SetRoleDie(true);
                     Program.Wait(1.6f);
                     Assert.False(room.Find("Role").gameObject.activeSelf);
-                    Assert.True(GameDataManager.HaveBadge("3"));
+                    Assert.True(GameDataManager.HaveBadge("4"));
                     Program.Click(endTip.gameObject);
                     Assert.False(Chapter.Chatting);
 
                     // After a restart the room comes back as it was left.
                     restart();
-                    MissionManager.Instance.OpenMissionSceneByName("Room3");
+                    MissionManager.Instance.OpenMissionSceneByName("Room4");
                     Program.Wait(1.5f);
-                    room = MissionManager.Instance.m_MissionNow.transform.Find("Room3");
+                    room = MissionManager.Instance.m_MissionNow.transform.Find("Room4");
                     Assert.True(room.Find("Candle").gameObject.activeSelf && room.Find("Note").gameObject.activeSelf && room.Find("Lamp").gameObject.activeSelf);
                     Assert.False(room.Find("Role").gameObject.activeSelf || Chapter.Chatting);
                     Assert.True(room.Find("EndTip").GetComponent<Image>().raycastTarget);
@@ -671,10 +670,9 @@ namespace Game.Tests
             }
             finally
             {
-                GameDataManager.m_RoleClicSay.roleClickSay.Remove(say);
                 GameDataManager.SaveSetting("EndPuzzle3", "0");
-                if (!hadBadge) GameDataManager.m_BadgeData.Remove("3");
-                GameDataManager.m_BadgeDataTemp.Remove("3");
+                if (!hadBadge) GameDataManager.m_BadgeData.Remove("4");
+                GameDataManager.m_BadgeDataTemp.Remove("4");
             }
         }
 
