@@ -1,7 +1,9 @@
 // The host example: does the Unity player's part and no more. It points Application at src/ and a save
 // folder, creates the start scene's one GameObject with GameManager, runs frames and reads typed commands.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -55,7 +57,7 @@ public static class Program
     }
 
     /// <summary>A tap on the active object at the path, at its position: pointer down, up and click, as the input module sends them; then one frame.</summary>
-    public static bool Click(string path) => Click(GameObject.Find(path));
+    public static bool Click(string path) => Click(Find(path));
 
     public static bool Click(GameObject go)
     {
@@ -83,7 +85,7 @@ public static class Program
     public static bool Type(string pathAndText)
     {
         string[] parts = pathAndText.Split(' ', 2);
-        GameObject go = GameObject.Find(parts[0]);
+        GameObject go = Find(parts[0]);
         InputField field = go == null ? null : go.GetComponent<InputField>();
         if (field == null) return false;
         field.text = parts.Length > 1 ? parts[1] : "";
@@ -94,20 +96,54 @@ public static class Program
     public static string Tree()
     {
         StringBuilder sb = new StringBuilder();
-        foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
-            Print(root.transform, 0, sb);
+        Print(Roots(), 0, sb);
         return sb.ToString();
     }
 
-    static void Print(Transform t, int depth, StringBuilder sb)
+    static void Print(IEnumerable<Transform> level, int depth, StringBuilder sb)
     {
-        if (!t.gameObject.activeSelf) return;
-        sb.Append(' ', depth * 2).Append(t.name);
-        Text text = t.GetComponent<Text>();
-        if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
-        if (t.GetComponent<Button>() != null) sb.Append(" [button]");
-        sb.AppendLine();
-        for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
+        foreach ((string label, Transform t) in Labelled(level))
+        {
+            sb.Append(' ', depth * 2).Append(label);
+            Text text = t.GetComponent<Text>();
+            if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+            if (t.GetComponent<Button>() != null) sb.Append(" [button]");
+            sb.AppendLine();
+            Print(Children(t), depth + 1, sb);
+        }
+    }
+
+    /// <summary>The active object at a path as the tree prints it: a segment "name#n" is the n-th active child of that name.</summary>
+    public static GameObject Find(string path)
+    {
+        Transform found = null;
+        IEnumerable<Transform> level = Roots();
+        foreach (string segment in path.Trim('/').Split('/'))
+        {
+            found = Labelled(level).FirstOrDefault(c => c.Label == segment).T;
+            if (found == null) return null;
+            level = Children(found);
+        }
+        return found.gameObject;
+    }
+
+    /// <summary>The active ones of one level, each labelled by its name, with "#n" from the second of a name on.</summary>
+    static IEnumerable<(string Label, Transform T)> Labelled(IEnumerable<Transform> level)
+    {
+        Dictionary<string, int> seen = new Dictionary<string, int>();
+        foreach (Transform t in level)
+        {
+            if (!t.gameObject.activeSelf) continue;
+            int n = seen[t.name] = seen.GetValueOrDefault(t.name) + 1;
+            yield return (n == 1 ? t.name : t.name + "#" + n, t);
+        }
+    }
+
+    static IEnumerable<Transform> Roots() => SceneManager.GetActiveScene().GetRootGameObjects().Select(g => g.transform);
+
+    static IEnumerable<Transform> Children(Transform t)
+    {
+        for (int i = 0; i < t.childCount; i++) yield return t.GetChild(i);
     }
 
     public static string FindDataRoot()
