@@ -23,8 +23,8 @@ public class AdManager : MonoBehaviour
     private bool isInterstitialWaitTimeOK = false;
 
     /// <summary>
-    /// Replaced on every ShowRewardAd or ShowRewardAdConfig call and never cleared, so
-    /// ShowRewardAd2 leaves the previous reward callback in place.
+    /// Replaced on every ShowRewardAd or ShowRewardAdConfig call and cleared by ShowRewardAd2,
+    /// so a reward from that call runs no earlier callback.
     /// </summary>
     private Action<bool> OnAdRewarded;  //本次任务成功后的回调函数
     private Action OnAdInterstitialClose;//插页回调
@@ -368,6 +368,7 @@ public class AdManager : MonoBehaviour
     /// </summary>
     public void ShowRewardAd2()
     {
+        OnAdRewarded = null;
         if (m_AdCtr != null)
         {
             m_AdCtr.ShowRewardAd();
