@@ -89,6 +89,7 @@ public class AnalyzeAsset : ScriptableObject
         {
             string _text = "==渠道 [" + platformName + "/" + _channel + "] 缺少 AnalyzeAsset 配置" + "\n" +
                            "请在" + _path + " 添加";
+            Debug.LogWarning(_text);
             return _asset;
         }
 
