@@ -66,7 +66,7 @@ namespace EVVANOR
 
             if (m_AdDic != null && m_AdDic.Count > 0)
             {
-                if (adtype != ADTYPE.A_Auto && IsBannerReady(m_AdDic, adtype).Item1)
+                if (adtype != ADTYPE.A_Auto && adtype != ADTYPE.A_Config && IsBannerReady(m_AdDic, adtype).Item1)
                 {
                     BannerShow(adtype, m_AdDic);
                 }
@@ -180,7 +180,7 @@ namespace EVVANOR
 
             if (m_AdDic != null && m_AdDic.Count > 0)
             {
-                if (adtype != ADTYPE.A_Auto && IsCubeBannerReady(m_AdDic, adtype).Item1)
+                if (adtype != ADTYPE.A_Auto && adtype != ADTYPE.A_Config && IsCubeBannerReady(m_AdDic, adtype).Item1)
                 {
                     CubeBannerShow(adtype, m_AdDic);
                 }
@@ -281,7 +281,7 @@ namespace EVVANOR
         {
             if (m_AdDic != null && m_AdDic.Count > 0)
             {
-                if (adtype != ADTYPE.A_Auto && IsExpressFeedReady(m_AdDic, adtype).Item1)
+                if (adtype != ADTYPE.A_Auto && adtype != ADTYPE.A_Config && IsExpressFeedReady(m_AdDic, adtype).Item1)
                 {
                     ExpressFeedShow(adtype, m_AdDic);
                 }
