@@ -247,7 +247,7 @@ namespace EVVANOR
             ShowInterstitialAd(adList, m_AdDic);
         }
         /// <summary>
-        /// Picks by weight among every ADTYPE that is ready except the given one. It returns A_Auto
+        /// Picks by weight among every ready network ADTYPE (not A_Auto or A_Config) except the given one. It returns A_Auto
         /// when there is none.
         /// </summary>
         private static ADTYPE GetInterstitialOkExclude(ADTYPE adtype, Dictionary<ADTYPE, AdBase> m_AdDic)
@@ -260,7 +260,7 @@ namespace EVVANOR
             {
                 // Parsing each name keeps the loop index usable as the item id.
                 ADTYPE e = (ADTYPE)System.Enum.Parse(typeof(ADTYPE), names[i]);
-                if (IsInterAdReady(e, m_AdDic).Item1 && adtype != e)
+                if (e != ADTYPE.A_Auto && e != ADTYPE.A_Config && IsInterAdReady(e, m_AdDic).Item1 && adtype != e)
                 {
                     numbers.Add(new ItemRandomObject()
                     { item = i, Weight = GetAdLoacWeight(e), name = e.ToString(), adtype = e });
