@@ -182,7 +182,7 @@ namespace EVVANOR
             int findIndex = 0;
             for (int i = 0; i < listLength; i++)
             {
-                if (hit <= list[i].Weight)
+                if (hit < list[i].Weight)
                 {
                     findIndex = i;
                     break;
@@ -209,15 +209,14 @@ namespace EVVANOR
                 weightSum += itest[i].Weight;
             }
             // 随机出一个[0, weightSum) 的随机数
-            UnityEngine.Random.InitState((int)DateTime.Now.Ticks);
-            int n = UnityEngine.Random.Range(0, weightSum);
+            int n = new System.Random(GetRandomSeed()).Next(0, weightSum);
             int m = 0;
             int index = -1;
             // 判断随机数属于哪段区间
             for (int i = 0; i < itest.Count; i++)
             {
                 // 当随机数在n、m之间，返回，否则就更新m再进入下一次比较。
-                if (n < (itest[i].Weight + m) && n > m)
+                if (n < (itest[i].Weight + m) && n >= m)
                 {
                     index = i;
                     break;
@@ -240,8 +239,10 @@ namespace EVVANOR
         private static int GetRandomSeed()
         {
             byte[] bytes = new byte[4];
-            System.Security.Cryptography.RNGCryptoServiceProvider rng = new System.Security.Cryptography.RNGCryptoServiceProvider();
-            rng.GetBytes(bytes);
+            using (System.Security.Cryptography.RNGCryptoServiceProvider rng = new System.Security.Cryptography.RNGCryptoServiceProvider())
+            {
+                rng.GetBytes(bytes);
+            }
             return BitConverter.ToInt32(bytes, 0);
         }
     }
