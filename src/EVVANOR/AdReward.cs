@@ -262,7 +262,7 @@ namespace EVVANOR
             for (int i = 0; i < arrayA.Length; i++)
             {
                 var adtypeA = (ADTYPE)Enum.Parse(typeof(ADTYPE), arrayA[i]);
-                if (IsRewardAdReady(adtypeA, m_AdDic).Item1 && adtype != adtypeA)
+                if (adtypeA != ADTYPE.A_Auto && adtypeA != ADTYPE.A_Config && IsRewardAdReady(adtypeA, m_AdDic).Item1 && adtype != adtypeA)
                 {
                     newList.Add(new ItemRandomObject() { item = i, Weight = GetAdLoacWeight(adtypeA), name = adtypeA.ToString(), adtype = adtypeA });
                 }
