@@ -229,7 +229,10 @@ namespace EVVANOR
             {
                 AdManager.Instance.ShowRewardAd((bool flag) =>
                 {
-                    m_Text.text = "服务器配置广告->发放了奖励";
+                    if (flag)
+                    {
+                        m_Text.text = "服务器配置广告->发放了奖励";
+                    }
                 }, ADTYPE.A_Config);
             }
         }
