@@ -112,7 +112,7 @@ namespace EVVANOR
             // listener.
             if (notifyDic.ContainsKey(name))
             {
-                notifyDic[name].ForEach(listener =>
+                new List<EventStruct>(notifyDic[name]).ForEach(listener =>
                 {
                     listener.action(args);
                 });
