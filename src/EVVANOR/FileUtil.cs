@@ -50,9 +50,12 @@ namespace EVVANOR
         {
             try
             {
-                // Returns true even when the inner write failed, because WriteFileByPath reports
-                // failure by return value and does not throw.
-                WriteFileByPath(Application.persistentDataPath + "//" + FileName, Text);
+                // WriteFileByPath reports failure by return value and does not throw,
+                // so its result is passed on.
+                if (!WriteFileByPath(Application.persistentDataPath + "//" + FileName, Text))
+                {
+                    return false;
+                }
             }
             catch (Exception e)
             {
