@@ -69,7 +69,7 @@ namespace EVVANOR
             isRequestTime = true;
             // Servers are tried in rotation, wrapping back to the first after the last.
             requestIndex = requestIndex >= timeUrl.Length ? 0 : requestIndex;
-            GetTime(timeUrl[requestIndex]);
+            GetTime(timeUrl[requestIndex % timeUrl.Length]);
             requestIndex++;
             isRequestTime = false;
         }
@@ -91,7 +91,7 @@ namespace EVVANOR
                 NtpData[0] = ((LeapIndicator << 6) | (VersionNumber << 3) | Mode);
                 var Addresses = Dns.GetHostEntry(NtpServer).AddressList;
                 var EndPoint = new IPEndPoint(Addresses[0], 123);
-                using (Socket NtpSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
+                using (Socket NtpSocket = new Socket(EndPoint.AddressFamily, SocketType.Dgram, ProtocolType.Udp))
                 {
                     // Connect to NTP server and receive data
                     NtpSocket.Connect(EndPoint);
@@ -171,8 +171,9 @@ namespace EVVANOR
 
         private static void ThreadGetTestTime()
         {
-            GetTime(timeUrl[requestIndex]);
-            requestIndex++;
+            int index = requestIndex % timeUrl.Length;
+            GetTime(timeUrl[index]);
+            requestIndex = index + 1;
             isRequestTime = false;
         }
     }
