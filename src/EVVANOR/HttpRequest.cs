@@ -69,6 +69,7 @@ namespace EVVANOR
                     finishCallBack(false, request);
                 }
             }
+            request.Dispose();
         }
     }
 }
