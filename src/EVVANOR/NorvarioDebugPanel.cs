@@ -61,7 +61,7 @@ namespace EVVANOR
             float scale = Screen.width > Screen.height ? scaley : scalex;
             po.cellSize *= scale;
             po.spacing *= scale;
-            self.transform.Find("DebugPanel/Btn_Close").localScale *= (scale);
+            transform.Find("DebugPanel/Btn_Close").localScale *= (scale);
 
         }
 
