@@ -105,7 +105,7 @@ public static class EVVANOR_Factory
                 if (privacyData != null)
                 {
                     string privacyUrls = "";
-                    if (privacyData.Protocols != null)
+                    if (privacyData.Protocols != null && privacyData.Protocols.Count > 0)
                     {
                         string titlestrs = "";
                         string urlstrs = "";
@@ -156,7 +156,6 @@ public static class EVVANOR_Factory
 
         if (EVVANORSDK.Instance.StartNetWorkCheck == true && Application.internetReachability == NetworkReachability.NotReachable)
         {
-            alertIsShow = true;
             string title = "Network error";
             string content = "Please enable network and try again, indie game development is not easy, please understand and support us!";
             string okString = "Exit";
