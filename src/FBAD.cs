@@ -248,14 +248,13 @@ public class FBAD : IAdInterface
 
         Debug.Log("==Facebook 激励开始加载:" + RewardVideoCodeID);
 
-        rewardedVideoAd = new RewardedVideoAd(RewardVideoCodeID);
         string userId = "sample_user"; //赋值一个用户信息，用来防止欺诈的。
         RewardData rewardData = new RewardData()
         {
             UserId = userId,
             Currency = "sample_user_Reward"
         };
-        RewardedVideoAd rewardVideoAd = new RewardedVideoAd(RewardVideoCodeID, rewardData);
+        rewardedVideoAd = new RewardedVideoAd(RewardVideoCodeID, rewardData);
         rewardedVideoAd.Register(EVVANORSDK.Instance.gameObject);
 
         // A successful load resets didClose, so the destroyed handler judges only the current ad.
@@ -271,6 +270,7 @@ public class FBAD : IAdInterface
         rewardedVideoAd.RewardedVideoAdDidFailWithError = delegate (string error)
         {
             Debug.Log("==Facebook 激励加载失败: " + error);
+            rewardedVideoAd.Dispose();
             // A failed load retries after 30 seconds and keeps retrying with no limit.
             DelayCallAction.Instance.DelayStart(30f,
             delegate ()
@@ -380,6 +380,7 @@ public class FBAD : IAdInterface
         interstitialAd.InterstitialAdDidFailWithError = delegate (string error)
         {
             Debug.Log("== Facebook 插页加载失败: " + error);
+            interstitialAd.Dispose();
             // A failed interstitial load retries after 5 seconds, with no limit.
             DelayCallAction.Instance.DelayStart(5f,
             delegate ()
