@@ -232,8 +232,11 @@ namespace RENRINEX
                 // The transition sprite is chosen by the mission just finished, before LastMission
                 // is raised.
                 Sprite sprite = AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.renrinex_textures, "Transition" + GameDataManager.LastMission);//加载资源
-                m_TransitionImg.sprite = sprite;//赋值转换动画
-                ExtendClass.SetActive(m_TransitionImg, true);//设置为显示
+                if (m_TransitionImg != null)
+                {
+                    m_TransitionImg.sprite = sprite;//赋值转换动画
+                    ExtendClass.SetActive(m_TransitionImg, true);//设置为显示
+                }
 
                 DelayStart(1f, () =>
                 {
