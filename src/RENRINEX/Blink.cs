@@ -18,6 +18,7 @@ namespace RENRINEX
         public Action OnEndAction;         //闪烁结束的回调  
         private bool isStart;
         private bool isRun;
+        private Coroutine blinkRoutine;   //当前正在运行的闪烁协程
         public void StartBlink(Action onEndAction = null)
         {
             isRun = true;
@@ -39,7 +40,7 @@ namespace RENRINEX
             {
                 // Coroutines run on the shared DelayCallAction object, so they keep running even
                 // when this object is inactive.
-                DelayCallAction.Instance.StartCoroutine(BlinkCoroutine());
+                blinkRoutine = DelayCallAction.Instance.StartCoroutine(BlinkCoroutine());
             } 
         }
 
@@ -47,7 +48,7 @@ namespace RENRINEX
         {
             if(isRun)
             {
-                DelayCallAction.Instance.StartCoroutine(BlinkCoroutine());
+                blinkRoutine = DelayCallAction.Instance.StartCoroutine(BlinkCoroutine());
             }
             isStart = true;
         }
@@ -98,7 +99,7 @@ namespace RENRINEX
             else
             {
                 DelayCallAction.Instance.StopCoroutine(BlinkCoroutine());
-                DelayCallAction.Instance.StartCoroutine(BlinkCoroutine());
+                blinkRoutine = DelayCallAction.Instance.StartCoroutine(BlinkCoroutine());
             }
         }
 
@@ -107,7 +108,11 @@ namespace RENRINEX
             Color c = image.color;
             c.a = start_a;
             image.color = c;
-            DelayCallAction.Instance.StopCoroutine(BlinkCoroutine());
+            if (blinkRoutine != null)
+            {
+                DelayCallAction.Instance.StopCoroutine(blinkRoutine);
+                blinkRoutine = null;
+            }
             if (OnEndAction != null)
             {
                 OnEndAction();
