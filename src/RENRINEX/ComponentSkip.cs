@@ -239,11 +239,12 @@ namespace RENRINEX
                 {
                     case SkipType.UICommon:
                     {
-                        // These callbacks open the lock but leave the shared button visible,
-                        // unlike the OnEnable versions.
+                        // These callbacks open the lock and hide the shared button, like the
+                        // OnEnable versions.
                         UIRoot.Instance.ShowSkipBtn(num, m_SkipID,() =>
                         {
                             m_Lock.LockOpen();
+                            UIRoot.Instance.HideSkipBtn();
                         });
                     }
                         break;
@@ -253,6 +254,8 @@ namespace RENRINEX
                             .ShowSkipBtn(num, () =>
                             {
                                 m_Lock.LockOpen();
+                                WindowManager.Instance.GetWindow<Window_Common>(WindowName.Window_Common)
+                                    .HideSkipBtn();
                             });
                     }
                         break;
