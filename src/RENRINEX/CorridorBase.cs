@@ -398,7 +398,7 @@ namespace RENRINEX
 
                     // The time grows with the distance left: 0.0015 s per unit, capped at 2 s.
                     // Example: 1000 units take 1.5 s.
-                    float poor = x - Math.Abs(cX);
+                    float poor = Math.Abs(x - Math.Abs(cX));
                     float time = 0.0015f * poor;
                     time = time > 2 ? 2 : time;
                     if (GameDataManager.IsDubug)
