@@ -305,6 +305,7 @@ namespace RENRINEX
             string m_BagFileName = key + "_Bag";
             FileManager.DeleteFile(m_MissionFileName);
             FileManager.DeleteFile(m_BagFileName);
+            m_MissionSavedDic = null;
         }
 
         #endregion
@@ -498,13 +499,15 @@ namespace RENRINEX
             }
         }
 
+        static Dictionary<string, string> m_MissionSavedDic = null;
+
         /// <summary>
         /// The chapter count comes from the number of MissionName enum members, not from
         /// LastMission.
         /// </summary>
         static void InitAllMisionData()
         {
-            m_MissionAllDic.Clear();
+            m_MissionSavedDic = new Dictionary<string, string>();
             MissionName name = MissionName.Mission0;
             int num = System.Enum.GetNames(name.GetType()).Length;
 
@@ -528,12 +531,7 @@ namespace RENRINEX
                     MissionDic = MissionData.ToDictionary();
                 }
 
-                if (i == num - 1)
-                {
-                    m_MissionDic = MissionDic;
-                }
-
-                Merge(m_MissionAllDic, MissionDic, normalName + i);
+                Merge(m_MissionSavedDic, MissionDic, normalName + i);
             }
         }
 
@@ -609,6 +607,7 @@ namespace RENRINEX
                 string JsonStr = JsonUtility.ToJson(objectData);
 
                 FileManager.WriteFile(m_MissionFileName, JsonStr);
+                m_MissionSavedDic = null;
 
                 NotificationCenter.Instance.DoNotificationCenter(NotificationName.RefreshRoleBubble, null);
             }
@@ -644,6 +643,7 @@ namespace RENRINEX
                 string JsonStr = JsonUtility.ToJson(objectData);
 
                 FileManager.WriteFile(m_MissionFileName, JsonStr);
+                m_MissionSavedDic = null;
             }
         }
 
@@ -679,20 +679,21 @@ namespace RENRINEX
         }
 
         /// <summary>
-        /// Reloads every chapter from disk on each call, using the non-review "RENRINEX_1_Mission"
-        /// names. This also replaces m_MissionDic with the last enum chapter's data.
+        /// Reads every chapter from disk, using the non-review "RENRINEX_1_Mission" names, and
+        /// keeps the result until the next chapter save or clear.
         /// </summary>
         public static bool GetData_Original2(string Key)
         {
             string value;
             string Key2 = Key;
-            if (m_MissionAllDic != null)
+            if (m_MissionAllDic != null && m_MissionSavedDic == null)
             {
-                // The reload runs only when m_MissionAllDic already exists, meaning after Init.
+                // The reload runs only when m_MissionAllDic already exists, meaning after Init,
+                // and only when no loaded copy is held.
                 InitAllMisionData();
             }
 
-            if (m_MissionAllDic != null && m_MissionAllDic.TryGetValue(Key2, out value))
+            if (m_MissionSavedDic != null && m_MissionSavedDic.TryGetValue(Key2, out value))
             {
                 var result = false;
                 if (!string.IsNullOrEmpty(value))
@@ -1335,6 +1336,7 @@ namespace RENRINEX
             {
                 m_SettingDic.Clear();
             }
+            m_MissionSavedDic = null;
 
             TipManager.Instance.Clear();
         }
