@@ -87,7 +87,9 @@ namespace RENRINEX
                 List<RaycastResult> list = new List<RaycastResult>();
                 EventSystem.current.RaycastAll(eventData, list);
                 // Assumes the second raycast hit is the scrollable object under the mask; with
-                // fewer than two hits this index throws.
+                // fewer than two hits there is nothing to forward to.
+                if (list.Count < 2)
+                    return;
                 m_Scroll = list[1].gameObject.GetComponent<ScrollRect>();
                 if (m_Scroll == null)
                     return;
