@@ -77,6 +77,7 @@ namespace RENRINEX
                     finishCallBack(error);
                 }
             }
+            request.Dispose();
 
         }
 
@@ -144,7 +145,7 @@ namespace RENRINEX
                     }
 
 
-                    if (taobaoTime != null)
+                    if (taobaoTime != null && taobaoTime.data != null && taobaoTime.data.t != null && taobaoTime.data.t.Length >= 10)
                     {
                         // Also keeps the first 10 characters of t, so a 13-digit stamp is cut to
                         // the same 10-digit form as the other source.
