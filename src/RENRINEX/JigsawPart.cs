@@ -79,6 +79,8 @@ namespace RENRINEX
                  <= m_MistakeValue 
                  && Mathf.Abs(m_trans.anchoredPosition.y - m_RegionPos.y) <= m_MistakeValue) {
                 DataMgr.SaveDo(m_KeyName + "Complete");
+                DataMgr.SaveDo(m_KeyName + "PosX", m_RegionPos.x.ToString());
+                DataMgr.SaveDo(m_KeyName + "PosY", m_RegionPos.y.ToString());
                 m_Trigger.raycastTarget = false;
                 m_Trigger.rectTransform.DOAnchorPos(m_RegionPos,0.1f);
                 m_Complete = true;

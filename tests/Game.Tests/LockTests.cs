@@ -692,6 +692,7 @@ namespace Game.Tests
             lk = Build("Jigsaw", 0, fields);
             Opened(lk);
             for (int i = 0; i < 3; i++) Assert.True(lk.m_Parts[i].m_Complete && !lk.m_Parts[i].GetComponent<Image>().raycastTarget);
+            for (int i = 0; i < 3; i++) Assert.Equal(Place(i), lk.m_Parts[i].m_trans.anchoredPosition);
             NoExceptions();
         }
 
