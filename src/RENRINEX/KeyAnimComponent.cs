@@ -28,7 +28,7 @@ namespace RENRINEX
 
             Tweener Rotate = m_SourceImage.rectTransform.DORotate(new Vector3(0, 0, 70), 0.5f, RotateMode.LocalAxisAdd);
             m_tweener.Append(Rotate);
-            m_SourceImage.DOFade(0f, 0.1f);
+            fadein = m_SourceImage.DOFade(0f, 0.1f);
             m_tweener.Append(fadein);
 
             m_tweener.OnComplete(() =>

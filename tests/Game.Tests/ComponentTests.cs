@@ -392,8 +392,9 @@ namespace Game.Tests
                 Program.Wait(0.3f);
                 Assert.Equal(1f, anim.m_SourceImage.color.a, 2);
                 Assert.Equal(0, door.m_Value);
-                Program.Wait(0.6f);
+                Program.Wait(0.7f);
                 Assert.Equal(70f, anim.m_SourceImage.transform.localEulerAngles.z, 0);
+                Assert.Equal(0f, anim.m_SourceImage.color.a, 2);
                 Assert.False(anim.m_SourceImage.gameObject.activeSelf);
                 Assert.Equal(1, door.m_Value);
                 Assert.False(UIRoot.Instance.m_GameTouchGo.activeSelf);
