@@ -75,7 +75,8 @@ namespace RENRINEX
         /// </summary>
         protected override void OpenInit()
         {
-            m_SetTrigger.raycastTarget = false;
+            if (m_NeedToSet)
+                m_SetTrigger.raycastTarget = false;
             int row = m_FinishIndex / m_ColDount;
             int col = m_FinishIndex % m_ColDount;
             m_ItemImage.rectTransform.anchoredPosition = new Vector2(col * m_OffsetDis.x, -row * m_OffsetDis.y) + m_RegionPos;

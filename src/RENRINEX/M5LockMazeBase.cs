@@ -68,7 +68,8 @@ namespace RENRINEX
 
         protected override void OpenInit()
         {
-            m_SetTrigger.raycastTarget = false;
+            if (m_NeedToSet)
+                m_SetTrigger.raycastTarget = false;
             int x = m_FinishIndex / m_ColDount;
             int y = m_FinishIndex % m_ColDount;
             m_ItemImage.rectTransform.anchoredPosition = new Vector2(y * m_OffsetDis.x, -x * m_OffsetDis.y) + m_RegionPos;  //图片位置改成方格的中心

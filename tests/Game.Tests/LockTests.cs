@@ -743,6 +743,10 @@ namespace Game.Tests
             Opened(lk);
             Assert.Equal(new Vector2(100, -100), lk.m_ItemImage.rectTransform.anchoredPosition);
             Assert.False(lk.m_SetTrigger.raycastTarget);
+
+            // A maze without a piece to put in (no set trigger) also stands open after a restart.
+            lk = Build<LockMazeBase>("Maze", 4, l => { fields(l); l.m_NeedToSet = false; l.m_SetTrigger = null; });
+            Opened(lk);
             NoExceptions();
         }
 
