@@ -46,12 +46,16 @@ namespace RENRINEX
             for (int i = 0; i < m_Triggers.Length; i++)
             {
                 m_Trans[i] = m_Triggers[i].rectTransform;
-                // With no start positions given, the keys stay at 0 and the triggers are not
-                // rotated. Otherwise m_InitKey needs one entry per trigger.
+                // With no start positions given, the keys return to 0 and the triggers turn back
+                // to zero. Otherwise m_InitKey needs one entry per trigger.
                 if (m_InitKey.Count > 0)
                 {
                     m_Trans[i].DORotate(new Vector3(0, 0, m_Power * m_InitKey[i]), 0.1f);
                     m_MyKey[i] = m_InitKey[i];
+                }
+                else
+                {
+                    m_Trans[i].DORotate(Vector3.zero, 0.1f);
                 }
             }
             base.CloseInit();
