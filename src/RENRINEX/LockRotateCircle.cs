@@ -171,22 +171,22 @@ namespace RENRINEX
         private void CenterRotateKey(int[] hexagonDot)
         {
             // Rotates the values by one along the ring. Values a, b, c at the ring's indices
-            // become b, c, a.
+            // become c, a, b.
             int MidNumber = 0;
-            for (int i = 0; i < hexagonDot.Length; i++)
+            for (int i = hexagonDot.Length - 1; i >= 0; i--)
             {
-                if (i == 0)
+                if (i == hexagonDot.Length - 1)
                 {
                     MidNumber = FirstKey[hexagonDot[i]];
-                    FirstKey[hexagonDot[i]] = FirstKey[hexagonDot[(i + 1)]];
+                    FirstKey[hexagonDot[i]] = FirstKey[hexagonDot[(i - 1)]];
                 }
-                else if (i == hexagonDot.Length - 1)
+                else if (i == 0)
                 {
                     FirstKey[hexagonDot[i]] = MidNumber;
                 }
                 else
                 {
-                    FirstKey[hexagonDot[i]] = FirstKey[hexagonDot[(i + 1)]];
+                    FirstKey[hexagonDot[i]] = FirstKey[hexagonDot[(i - 1)]];
                 }
             }
         }

@@ -438,13 +438,13 @@ namespace Game.Tests
                 // The true key is the start turned once by ring 1; ring 2 comes back after five turns.
                 l.FirstKey = new List<int> { 1, 0, 0, 0, 0, 2, 1, 1, 1, 1, 0, 0, 0, 0, 0, 0 };
                 l.ResetKey = new List<int>(l.FirstKey);
-                l.TrueKey = new List<int> { 0, 0, 0, 0, 1, 2, 1, 1, 1, 1, 0, 0, 0, 0, 0, 0 };
+                l.TrueKey = new List<int> { 0, 1, 0, 0, 0, 2, 1, 1, 1, 1, 0, 0, 0, 0, 0, 0 };
             };
             LockRotateCircle lk = Build("Circle", 3, fields);
             Program.Wait(0.1f);
             Assert.Same(lk.dotSprite[1], lk.dot[0].sprite);
             Tap(lk, 1);
-            Assert.Equal(2, lk.FirstKey[9]);
+            Assert.Equal(2, lk.FirstKey[6]);
             Assert.False(DataMgr.IsDo("LockTestCircle"));
             Tap(lk, 1, 1, 1, 1, 0);
             Assert.Equal(lk.TrueKey, lk.FirstKey);
