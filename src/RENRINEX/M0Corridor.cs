@@ -32,7 +32,8 @@ namespace RENRINEX
                 {
                     m_Arrow.SetActive(true);
                     m_FingerRt.gameObject.SetActive(true);
-                    // Loops without end; it stops only when the object is hidden.
+                    // Loops without end; it is killed before restarting and when the hint is hidden.
+                    m_FingerRt.DOKill();
                     m_FingerRt.DOAnchorPosX(170, 1.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
                 }
             }
@@ -40,6 +41,7 @@ namespace RENRINEX
             {
                 if (m_FingerRt != null)
                 {                 
+                    m_FingerRt.DOKill();
                     m_FingerRt.gameObject.SetActive(false);
                     m_Arrow.SetActive(false);
                 }

@@ -26,6 +26,7 @@ namespace RENRINEX
         {
             base.Open();
             // FastBeyond360 lets the 360 target produce a full spin, looped every 4 s.
+            m_RoateTr.DOKill();
             m_RoateTr.DOLocalRotate(new Vector3(0, 0, 360), 4f, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1);
         }
         public void SwitchRecord()
