@@ -15,6 +15,7 @@ namespace RENRINEX {
         public GameObject m_BackObj;
         public ParticleSystem m_Particle;
         public M1Room3 m_pPanel;
+        private bool m_Playing;
 
         public override void Init()
         {
@@ -44,6 +45,8 @@ namespace RENRINEX {
                 m_pPanel.ShowPanel();
             }
             else {
+                if (m_Playing) return;
+                m_Playing = true;
                 // Both the record and the rocker spin forever; they stop only with their objects.
                 m_image.rectTransform.DORotate(new Vector3(28.398f, 0, 360), 3, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear);
                 m_RockerTr.DORotate(new Vector3(360, 0, 0), 3, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear);
