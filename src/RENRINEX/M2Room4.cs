@@ -16,8 +16,8 @@ namespace RENRINEX {
         public void Btn_ManClick() {
             if (Bag != null && Bag.IsSelect("RENRINEX_Room3Item_LiquorCup"))
             {
-                // The cup is used and the table cup shown after every line of this chat, not just
-                // once.
+                // The cup is used and the table cup shown once, after the first line of this chat.
+                bool cupUsed = false;
                 StartChat("20594",(chatItem)=> {
                     if (chatItem.ChatId == "20596") {
                         // The game result is the lives left; 0 or less picks the failure chat.
@@ -33,6 +33,8 @@ namespace RENRINEX {
                         });
                     }
                  
+                    if (cupUsed) return;
+                    cupUsed = true;
                     m_ClickRoleGo.SetActive(false);
                     //默认使用一次酒
                     Bag.UseItem();
