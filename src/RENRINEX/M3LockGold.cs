@@ -79,6 +79,14 @@ namespace RENRINEX
             {
                 LockOpen();
                 m_Tweener.PlayForward();
+                for (int i = 0; i < m_LeftRt.childCount; i++)
+                {
+                    m_LeftRt.GetChild(i).GetComponent<Image>().raycastTarget = false;
+                }
+                for (int i = 0; i < m_RightRt.childCount; i++)
+                {
+                    m_RightRt.GetChild(i).GetComponent<Image>().raycastTarget = false;
+                }
             }
         }
 
