@@ -290,9 +290,10 @@ namespace RENRINEX
         }
         private void FanStopAction()
         {
-            // The killed sequence gets more tweens appended to it, so this assumes m_fanSeq is not
+            // The running sequence is killed and a new one is built, so this assumes m_fanSeq is not
             // null here.
             m_fanSeq.Kill();
+            m_fanSeq = DOTween.Sequence();
             m_fanSeq.Append(m_fanImage.transform.DORotate(new Vector3(0f, 0f, 180), 0.2f).SetEase(Ease.Linear));
             m_fanSeq.Append(m_fanImage.transform.DORotate(new Vector3(0, 0, 360f), 0.2f).SetEase(Ease.Linear));
             m_fanSeq.Append(m_fanImage.transform.DORotate(new Vector3(0f, 0f, 180), 0.5f).SetEase(Ease.Linear));
