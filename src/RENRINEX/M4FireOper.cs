@@ -95,7 +95,7 @@ namespace RENRINEX
                 }
                 else
                 {
-                    m_EarthTransform.DOLocalRotate(new Vector3(0, 8), 0.7f, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
+                    m_EarthTransform.DOLocalRotate(new Vector3(0, 8), 0.7f, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental);
                 }
             }
         }
