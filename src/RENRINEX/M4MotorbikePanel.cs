@@ -60,6 +60,7 @@ namespace RENRINEX
         {
             // Each gear turns 360 degrees per period: 4, 8, 6 and 5 s; needs at least four
             // entries.
+            for (int i = 0; i < 4; i++) m_GearRectTrs[i].DOKill();
             m_GearRectTrs[0].DORotate(new Vector3(0, 0, 360), 4, RotateMode.LocalAxisAdd).SetLoops(-1).SetEase(Ease.Linear);
             m_GearRectTrs[1].DORotate(new Vector3(0, 0, 360), 8, RotateMode.LocalAxisAdd).SetLoops(-1).SetEase(Ease.Linear);
             m_GearRectTrs[2].DORotate(new Vector3(0, 0, 360), 6, RotateMode.LocalAxisAdd).SetLoops(-1).SetEase(Ease.Linear);
