@@ -97,6 +97,18 @@ namespace RENRINEX
             NeedSelectItem item = null;
             for (int i = 0; i < m_NeedSelectItems.Length; i++)
             {
+                var sel = m_NeedSelectItems[i];
+                if (string.IsNullOrEmpty(sel.m_NeedSelectItemName) || Bag.IsSelect(sel.m_NeedSelectItemName))
+                {
+                    item = sel;
+                }
+            }
+            if (item != null)
+            {
+                return item;
+            }
+            for (int i = 0; i < m_NeedSelectItems.Length; i++)
+            {
                 var os = m_NeedSelectItems[i];
                 if (!string.IsNullOrEmpty(os.m_NeedSelectItemName) && !Bag.IsSelect(os.m_NeedSelectItemName))
                 {
