@@ -160,6 +160,7 @@ namespace RENRINEX
                     y = m_moveIndex[4] % m_ColDount;
                     m_isMoveRight = true;
                     m_NowIndex = x * m_ColDount + y;
+                    DataMgr.SaveDo(m_OpreationName + "Pos", m_NowIndex.ToString());
                     // The sprite changes at 0.4 s, near the end of the 0.5 s slide.
                     CoroutineManager.Instance.DelayStart(0.4f, () =>
                     {

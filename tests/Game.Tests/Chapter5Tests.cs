@@ -103,6 +103,10 @@ namespace Game.Tests
                 Assert.Equal(new Vector2(100, -100), square.anchoredPosition);
                 Assert.Same(maze.m_greenSprite, maze.m_ItemImage.sprite);
                 Assert.False(maze.m_CenterRedGo.activeSelf);
+                ChapterRun.Restart();
+                maze = Part<M5LockMazeBase>("Maze");
+                square = maze.m_ItemImage.rectTransform;
+                Assert.Equal(new Vector2(100, -100), square.anchoredPosition);
                 Move(3); Move(0);
                 Assert.Equal(new Vector2(100, -100), square.anchoredPosition);
                 Move(1);
