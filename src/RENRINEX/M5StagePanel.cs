@@ -127,6 +127,7 @@ namespace RENRINEX
 
 				DelayStart(delayTime, () =>
 				{
+					if (Round != 0) return;
 					m_ProgressbarGo.SetActive(true);
 					PlayCount = 5;
 				    Speed = 120f;

@@ -619,6 +619,20 @@ namespace Game.Tests
                 Assert.False(stage.m_SkipBtn.activeSelf);
                 Assert.False(DataMgr.IsDo("EndPuzzle"));
             }, (MissionName.Mission5, Stage));
+
+            // Skipped while the curtains open, the game is won and no balls come.
+            ChapterRun.Play(() =>
+            {
+                DataMgr.SaveDo("SayChat5014");
+                M5StagePanel stage = Part<M5StagePanel>("Stage");
+                Tap("MainPanel/GoRoom6");
+                Program.Wait(1);
+                ChapterRun.EndChat();
+                stage.Btn_Skip();
+                Program.Wait(2.1f);
+                Assert.True(DataMgr.IsDo("D5LastGameOk"));
+                Assert.False(stage.m_ProgressbarGo.activeSelf);
+            }, (MissionName.Mission5, Stage));
         }
 
         /// <summary>The rope pulled decides the ending: the left one lets the singer live, the right one brings the knife down and gives the badge; then the bed opens chapter 6.</summary>
