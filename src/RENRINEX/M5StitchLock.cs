@@ -20,6 +20,7 @@ namespace RENRINEX
 		private int m_Value;
 		private int sucCount;
 		private int MendCount;
+		private int m_StitchedMask;
 		private float ShootSpeed = 120f;
 
 		private Tweener m_tweener;
@@ -94,6 +95,7 @@ namespace RENRINEX
 					{
 						Debug.Log("游戏失败!");
 						sucCount = 0;
+						m_StitchedMask = 0;
 						MendCount = 0;
 						for (int i = 0; i < m_Lines.Length; i++)
 						{
@@ -111,7 +113,11 @@ namespace RENRINEX
 						str = str.Substring(str.Length - 1, 1);
 						int index = int.Parse(str) - 1;
 						m_Lines[index].Show();
-						sucCount++;
+						if ((m_StitchedMask & (1 << index)) == 0)
+						{
+							m_StitchedMask |= 1 << index;
+							sucCount++;
+						}
 					}
 					else
 					{
@@ -151,6 +157,7 @@ namespace RENRINEX
 		public override void LockReset()
 		{
 			sucCount = 0;
+			m_StitchedMask = 0;
 			MendCount = 0;
 			for (int i = 0; i < m_Lines.Length; i++)
 			{

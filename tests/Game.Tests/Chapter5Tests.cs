@@ -178,6 +178,9 @@ namespace Game.Tests
                 Assert.All(stitch.m_Lines, l => Assert.Equal(0f, l.color.a));
                 Assert.Contains(stitch.m_Bloods, b => b.rectTransform.localScale.x > 0.1f);
                 Program.Wait(0.5f);
+                // One pinhole hit five times sews one line only; the sixth thrust starts over.
+                for (int i = 0; i < 6; i++) Thrust("Pinhole1");
+                Assert.False(DataMgr.IsDo("M5Stitch"));
 
                 for (int i = 1; i <= 4; i++) Thrust("Pinhole" + i);
                 Assert.False(DataMgr.IsDo("M5Stitch"));
