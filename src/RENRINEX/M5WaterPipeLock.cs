@@ -74,9 +74,9 @@ namespace RENRINEX
             {
                 var pipe = m_Pipes[i];
                 Debug.Log(pipe.rotation.eulerAngles.z);
-                // Truncation counts only angles from 0 up to just under 1 as aligned. Pipes
+                // Rounding counts angles within half a degree of 0 or 360 as aligned. Pipes
                 // without a sprite are included in this check too.
-                if ((int)pipe.rotation.eulerAngles.z != 0)
+                if (Mathf.RoundToInt(pipe.rotation.eulerAngles.z) % 360 != 0)
                 {
                     isWin = false;
                     break;
