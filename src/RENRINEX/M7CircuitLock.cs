@@ -71,6 +71,7 @@ namespace RENRINEX
 		{
 			for (int i = 0; i < m_Triggers.Length; i++)
 			{
+				m_MyKey[i] = m_InitMyKey[i];
 				if (m_InitMyKey[i] == 1)
 				{
 					m_Triggers[i].transform.DOLocalRotate(new Vector3(0, 0, 180), 0, RotateMode.Fast);
