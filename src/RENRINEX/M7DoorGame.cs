@@ -118,8 +118,23 @@ namespace RENRINEX
 
         public override void LockOpen()
         {
-            CompleteKey();
+            if (!IsKeyMatched())
+            {
+                CompleteKey();
+            }
             base.LockOpen();
+        }
+
+        private bool IsKeyMatched()
+        {
+            for (int i = 0; i < m_MyKey.Length; i++)
+            {
+                if (m_MyKey[i] != m_Key[i])
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         public override void Close()
@@ -200,6 +215,10 @@ namespace RENRINEX
                     }
                     SetGraphImageRaycast(true);
                     m_isGearAction = false;
+                    if (IsKeyMatched())
+                    {
+                        LockOpen();
+                    }
                     for (int i = 0; i < m_MyKey.Length; i++)
                     {
                         Debug.Log(i + "=" + m_MyKey[i] + " ");
@@ -253,6 +272,10 @@ namespace RENRINEX
                     }
                     SetGraphImageRaycast(true);
                     m_isGearAction = false;
+                    if (IsKeyMatched())
+                    {
+                        LockOpen();
+                    }
                     for (int i = 0; i < m_MyKey.Length; i++)
                     {
                         Debug.Log(i + "=" + m_MyKey[i] + " ");
@@ -288,7 +311,7 @@ namespace RENRINEX
                         }
                         SetGraphImageRaycast(true);
                         m_graphActionImage.raycastTarget = true;
-                        // The win check runs only after a completed slide.
+                        // The win check runs only after a completed move.
                         for (int i = 0; i < m_MyKey.Length; i++)
                         {
                             if (m_MyKey[i] != m_Key[i])
@@ -390,6 +413,16 @@ namespace RENRINEX
 		/// </summary>
 		public override void LockReset()
 		{
+			if (m_isGearAction)
+			{
+				m_graphActionImage.rectTransform.DOKill();
+				for (int i = 0; i < m_graphImage.Length; i++)
+				{
+					m_graphImage[i].transform.SetParent(m_bgImage.transform);
+				}
+				m_isGearAction = false;
+				SetGraphImageRaycast(true);
+			}
 			m_direction = 0;
             var quaternion = Quaternion.identity;
             quaternion.eulerAngles = new Vector3(0, 0, 180);
