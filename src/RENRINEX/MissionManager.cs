@@ -314,7 +314,7 @@ namespace RENRINEX
 
         public void ClosePanel(PanelBase PanelBase, System.Action action = null)
         {
-            for (int i = 0; i < m_PanelCloseStacks.Count; i++)
+            for (int i = m_PanelCloseStacks.Count - 1; i > -1; i--)
             {
                 if (m_PanelCloseStacks[i] == PanelBase)
                 {
@@ -343,7 +343,7 @@ namespace RENRINEX
         }
         public void ClosePanelNoAnim(PanelBase PanelBase)
         {
-            for (int i = 0; i < m_PanelCloseStacks.Count; i++)
+            for (int i = m_PanelCloseStacks.Count - 1; i > -1; i--)
             {
                 if (m_PanelCloseStacks[i] == PanelBase)
                 {
