@@ -131,6 +131,13 @@ namespace RENRINEX
                             for (int i = 0; i < deleteOperationNames.Count; i++)
                             {
                                 DataMgr.SaveString(deleteOperationNames[i], "0");
+                                for (int j = 0; j < m_Items.Length; j++)
+                                {
+                                    if (m_Items[j].m_OperationName == deleteOperationNames[i])
+                                    {
+                                        m_Items[j].isRuned = false;
+                                    }
+                                }
                             }
                         }
                     });
@@ -144,6 +151,15 @@ namespace RENRINEX
         /// </summary>
         private void CheckDo(ChatEndItem endItem, Action action)
         {
+            int pending = 1;
+            Action done = () =>
+            {
+                pending--;
+                if (pending == 0)
+                {
+                    action?.Invoke();
+                }
+            };
             bool isRun = false; 
             for (int i = 0; i < m_Items.Length; i++)
             {
@@ -155,30 +171,38 @@ namespace RENRINEX
                 // prefix.
                 if (m_Items[i].m_EndChatID == endItem.ChatId && !string.IsNullOrEmpty(m_Items[i].m_EndChatID))
                 {
-                    // When several rules match, each one calls the continuation, so it can run
-                    // more than once.
-                    RunAction(m_Items[i], action);
+                    // When several rules match, the continuation runs once after all of them
+                    // finish.
+                    pending++;
+                    RunAction(m_Items[i], done);
                     isRun = true;
                 }
                 else if (m_Items[i].m_AnswerChatID == endItem.AnswerChatID && !string.IsNullOrEmpty(m_Items[i].m_AnswerChatID))
                 {
-                    RunAction(m_Items[i], action);
+                    pending++;
+                    RunAction(m_Items[i], done);
                     isRun = true;
                 }
                 else if (m_Items[i].m_AnswerID == endItem.AnswerID && !string.IsNullOrEmpty(m_Items[i].m_AnswerID))
                 {
-                    RunAction(m_Items[i], action);
+                    pending++;
+                    RunAction(m_Items[i], done);
                     isRun = true;
                 }
                 else if ("L_" + m_Items[i].m_AnswerID == endItem.AnswerID && !string.IsNullOrEmpty(m_Items[i].m_AnswerID))
                 {
-                    RunAction(m_Items[i], action);
+                    pending++;
+                    RunAction(m_Items[i], done);
                     isRun = true;
                 }
             }
             if (!isRun && action != null)
             {
                 action.Invoke();
+            }
+            if (isRun)
+            {
+                done();
             }
         }
 

@@ -347,9 +347,11 @@ namespace Game.Tests
                 {
                     OperChat call = Chapter.Add<OperChat>("Call", root);
                     call.m_ChatID = "T_Call";
-                    call.m_Items = new[] { Rule("SaidYes", "1003", Child("Nod", call, false), Key), Rule("SaidNo", "L_4002", Child("Shake", call, false)) };
+                    call.m_Items = new[] { Rule("SaidYes", "1003", Child("Nod", call, false), Key), Rule("SaidNo", "L_4002", Child("Shake", call, false)), Rule("SaidYesToo", "1003", Child("Thumb", call, false)) };
                     Op<OperationItem>("Phone", root, "PhoneAnswered").m_BeforOperChat = call;
-                    Op<OperationItem>("Redial", root, "Redialled").m_EndOperChat = call;
+                    OperationItem redial = Op<OperationItem>("Redial", root, "Redialled");
+                    redial.m_EndOperChat = call;
+                    redial.m_GetItemNames = new[] { Apple };
                 }, restart =>
                 {
                     string answers = Chapter.Panels + "Depth2/Window_Chat(Clone)/Answer/";
@@ -369,6 +371,7 @@ namespace Game.Tests
                     Program.Wait(0.2f);
                     Assert.True(Chapter.Obj("Call/Nod").activeSelf && DataMgr.GetBool("SaidYes"));
                     Assert.Equal(1, InBag(Key));
+                    Assert.Equal(1, InBag(Apple));
                     Assert.Equal(1, Part<OperationBase>("Redial").m_Value);
 
                     restart();
