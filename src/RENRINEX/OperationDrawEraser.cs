@@ -74,7 +74,7 @@ namespace RENRINEX
 
         public virtual void OnPointerDown(PointerEventData data)
         {
-            if (!IsNeedItemSelect())
+            if (m_Value == 1 || !IsNeedItemSelect())
             {
                 return;
             }
@@ -93,7 +93,7 @@ namespace RENRINEX
         /// </summary>
         public virtual void OnPointerUp(PointerEventData data)
         {
-            if (!m_Bag.IsSelect(m_NeedSelectItem.m_NeedSelectItemName))
+            if (m_Value == 1 || !m_Bag.IsSelect(m_NeedSelectItem.m_NeedSelectItemName))
             {
                 return;
             }
@@ -240,6 +240,15 @@ namespace RENRINEX
                 }
 
                 m_startPos = m_endPos;
+            }
+        }
+
+        protected virtual void OnDestroy()
+        {
+            if (m_nowTex != null)
+            {
+                Destroy(m_nowTex);
+                m_nowTex = null;
             }
         }
 

@@ -453,6 +453,8 @@ namespace Game.Tests
                 Stroke(Chapter.Obj("Sketch"), Vector2.zero, true);
                 Assert.Equal(1, Part<OperationBase>("Sketch").m_Value);
                 Assert.Equal(1, InBag(Apple));
+                Stroke(Chapter.Obj("Sketch"), Vector2.zero, true);
+                Assert.Equal(1, InBag(Apple));
 
                 restart();
                 Assert.False(Part<Image>("Frost").enabled);
