@@ -329,6 +329,11 @@ namespace RENRINEX
             }
 
             CanTouch = true;
+
+            if (callBack != null)
+            {
+                callBack();
+            }
         }
 
         /// <summary>
