@@ -50,12 +50,15 @@ namespace RENRINEX {
 
         public Image m_SetHay;
 
+        private bool m_IsRestoring;
+
         // Use this for initialization
         public override void Init() {
             base.Init();
 
-            // Done items are replayed through CompleteTween, so their chats and callbacks fire
-            // again on every load.
+            // Done items are replayed through CompleteTween on load, without their chats,
+            // callbacks or deletes.
+            m_IsRestoring = true;
             foreach (var item in m_OperationItems) {
                 if (item != null) {
                     if (DataMgr.IsDo(item.m_OperationName)) {
@@ -63,6 +66,7 @@ namespace RENRINEX {
                     }
                 }
             }
+            m_IsRestoring = false;
             CheckAllComplete();
         }
 
@@ -130,19 +134,19 @@ namespace RENRINEX {
             for (int i = 0; i < info.m_ObjActiveFalse.Length; i++) {
                 info.m_ObjActiveFalse[i].SetActive(false);
             }
-            if(!info.m_EndChat.IsNull())
+            if(!m_IsRestoring && !info.m_EndChat.IsNull())
             {
                 Window_Chat.StartChat(info.m_EndChat, null, true);
             }
 
-            if (info.m_CompleteCall != null) {
+            if (!m_IsRestoring && info.m_CompleteCall != null) {
                 if (info.m_CompleteCall.m_CallBackEvent != null) {
                     info.m_CompleteCall.m_CallBackEvent.Invoke();
                 }
             }
 
             // Saving "0" under m_DeleteOperationName marks that operation as undone.
-            if (!string.IsNullOrEmpty(info.m_DeleteOperationName)) {
+            if (!m_IsRestoring && !string.IsNullOrEmpty(info.m_DeleteOperationName)) {
                 DataMgr.SaveDo(info.m_DeleteOperationName, "0");
             }
         }

@@ -227,6 +227,7 @@ namespace Game.Tests
                 machine.m_SetHay = Child("Lever", machine, true).GetComponent<Image>();
                 machine.m_SetHay.raycastTarget = false;
                 machine.m_OperationItems = new[] { Use("MachineKey", Key, "Top1001", Child("KeyIn", machine, false)), Use("MachinePills", Pills, "Top1002", Child("PillsIn", machine, false), Apple) };
+                machine.m_OperationItems[0].m_CompleteCall = Chapter.Calls(Child("Click", machine, false), "SetActive", true);
             }, restart =>
             {
                 Bag.GetItem(Key);
@@ -241,7 +242,7 @@ namespace Game.Tests
 
                 Chapter.Select(Key);
                 Tap("Machine");
-                Assert.True(Chapter.Obj("Machine/KeyIn").activeSelf && DataMgr.IsDo("MachineFull"));
+                Assert.True(Chapter.Obj("Machine/KeyIn").activeSelf && DataMgr.IsDo("MachineFull") && Chapter.Obj("Machine/Click").activeSelf);
                 Assert.True(Part<Image>("Machine/Lever").raycastTarget);
                 Quaternion turned = Chapter.Obj("Machine/Wheel").transform.localRotation;
                 Program.Wait(1f);
@@ -251,6 +252,7 @@ namespace Game.Tests
 
                 restart();
                 Assert.True(Chapter.Obj("Machine/KeyIn").activeSelf && Chapter.Obj("Machine/PillsIn").activeSelf);
+                Assert.False(Chapter.Obj("Machine/Click").activeSelf);
                 Assert.True(Part<Image>("Machine/Lever").raycastTarget);
                 Assert.Equal(new[] { Apple }, GameDataManager.m_BagData.ToArray());
             });
