@@ -54,10 +54,9 @@ namespace RENRINEX
                 r2 += m_Weight[m_SetedPlates[1][i]];
             }
             int GV = l2 - r2;
-            // Restoring applies 3 degrees per unit of imbalance, while taps tween to 2 degrees per
-            // unit, so the loaded tilt differs from the tapped one.
-            m_SeesawTrans.Rotate(new Vector3(0, 0, GV * 3));
-            m_PointerTrans.Rotate(new Vector3(0, 0, GV * 3));
+            // Restoring applies 2 degrees per unit of imbalance, matching the tween used by taps.
+            m_SeesawTrans.Rotate(new Vector3(0, 0, GV * 2));
+            m_PointerTrans.Rotate(new Vector3(0, 0, GV * 2));
 
             if (DataMgr.GetBool("OpenM2Seesaw"))
             {

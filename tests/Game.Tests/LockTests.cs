@@ -969,6 +969,8 @@ namespace Game.Tests
             Put(3, 0);
             Put(1, 1);
             Assert.False(DataMgr.IsDo("OpenM2Seesaw"));
+            seesaw = Place("Seesaw", fields);
+            Assert.Equal(10, Angle(seesaw.m_SeesawTrans));
             Put(2, 1);
             Program.Wait(0.3f);
             Assert.Equal(0, Angle(seesaw.m_SeesawTrans));
