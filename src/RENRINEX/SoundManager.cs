@@ -113,8 +113,8 @@ namespace RENRINEX
         }
 
         /// <summary>
-        /// Effects go through the BGM source via PlayOneShot, so pausing BGM also pauses effects
-        /// already in flight.
+        /// Effects go through the dedicated effect source via PlayOneShot, so pausing BGM does not
+        /// affect effects already in flight.
         /// </summary>
         public void PlayEffect(SoundName SoundName)
         {
@@ -127,7 +127,7 @@ namespace RENRINEX
                 m_ACDic.Add(SoundName, ac);
             }
 
-            m_ASBGM.PlayOneShot(ac);
+            m_ASEffect.PlayOneShot(ac);
 
         }
 
