@@ -61,7 +61,7 @@ namespace RENRINEX
                 catch (System.Exception e)
                 {
                     Debug.LogError("提示配置文件错误!" + e);
-                    return;
+                    data = null;
                 }
             }
             m_TipData = data;
@@ -229,6 +229,10 @@ namespace RENRINEX
                     int.TryParse(bIDValues[1], out bN);
                     if (aM == bM)
                     {
+                        if (aN == bN)
+                        {
+                            return 0;
+                        }
                         if (aN >= bN)
                         {
                             return 1;
