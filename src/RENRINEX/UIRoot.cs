@@ -246,6 +246,7 @@ namespace RENRINEX
 			m_LoadText.DOFade(1.0f, t).SetAutoKill(true);
 			if (t <= 0)
 			{
+				m_LoadingBg.color = Color.black;
 				if (!strText.IsNull())
 				{
 					m_LoadText.text = strText;
@@ -378,11 +379,11 @@ namespace RENRINEX
 
 		public void ShowRightBottomText(string str)
 		{
-			// Completing the previous looping fade stops it being left running alongside the new
+			// Killing the previous looping fade stops it being left running alongside the new
 			// one.
 			if (m_TextFadeTweener != null)
 			{
-				m_TextFadeTweener.Complete();
+				m_TextFadeTweener.Kill();
 			}
 			m_RightBottomText.gameObject.SetActive(true);
 			m_RightBottomText.SetText("SYS1074");
@@ -439,7 +440,7 @@ namespace RENRINEX
 
 		public void DoShakeLoop()
 		{
-			// Infinite loops never reach OnComplete on their own; StopShake completes it and
+			// Infinite loops never reach OnComplete on their own; StopShake kills it and
 			// resets the position itself.
 			shakeTweener = m_RegionResolutionTran.DOShakeAnchorPos(0.5f, new Vector2(8f, 0f), 50, 180, false, false).SetEase(Ease.Linear).
 				SetLoops(-1).SetAutoKill(true)
@@ -454,7 +455,7 @@ namespace RENRINEX
 			// StopShake requires an active DoShakeLoop, since shakeTweener is used without a null
 			// check.
 			shakeTweener.Pause();
-			shakeTweener.Complete();
+			shakeTweener.Kill();
 			shakeTweener = null;
 			m_RegionResolutionTran.anchoredPosition = Vector2.zero;
 		}
@@ -466,11 +467,11 @@ namespace RENRINEX
 			canClose = false;
 			m_GameTextObj.SetActive(true);
 			m_GameText.color = Color.clear;
-			// The new text is set only after the 1s fade-in, and the panel ignores close taps
-			// until then.
+			// The new text is set before the 1s fade-in, and the panel ignores close taps
+			// until the fade-in ends.
+			m_GameText.text = str;
 			m_GameText.DOFade(1, 1).SetAutoKill().OnComplete(() =>
 			{
-				m_GameText.text = str;
 				canClose = true;
 			});
 		}
