@@ -944,7 +944,7 @@ namespace RENRINEX
                 // Each interval matches the tween started just before it, so the steps run one
                 // after another: icons move, light grows, panel shrinks, result appears, and input
                 // is unlocked.
-                seq.AppendInterval(moveTime / 2);
+                seq.AppendInterval(moveTime);
                 seq.AppendCallback(() => {
                     m_compoundLightImage.rectTransform.DOScale(new Vector3(2,2,2), 0.5f);
                     m_compoundLightImage.rectTransform.DORotate(new Vector3(0, 0, 360), 5, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1);
