@@ -45,6 +45,7 @@ public class Window_CW : WindowBase
         base.Close();
         // Closing stops the countdown refresh in Update.
         isOpenEndTimeLockAd = false;
+        IsClickMaskClose = true;
     }
 
     /// <summary>
