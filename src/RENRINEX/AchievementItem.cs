@@ -99,9 +99,10 @@ namespace RENRINEX
                 if (AdManager.Instance.IsRewardAdOk(ADTYPE.A_Auto))
                 {
                     // The unlock runs inside the ad callback, so nothing changes until the ad
-                    // reports back; the flag value is not checked.
+                    // reports back, and only when the flag reports success.
                     AdManager.Instance.ShowRewardAd((flag) =>
                     {
+                        if (!flag) { return; }
                         m_DesText.SetText(m_Data.Des);
                         m_TipGo.SetActive(false);
                         AchievementMgr.Instance.SaveData(m_Data.AchievementID, 1, -1);

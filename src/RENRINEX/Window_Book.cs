@@ -173,6 +173,7 @@ namespace RENRINEX
                 if (AdManager.Instance.IsRewardAdOk(EVVANOR.ADTYPE.A_Auto))
                 {
                     AdManager.Instance.ShowRewardAd((flag) => {
+                        if (!flag) { return; }
                         m_TipGo.SetActive(false);
                         m_WatchBtn.SetActive(true);
                         GameDataManager.SaveBook(bookName[cIndex], 1);

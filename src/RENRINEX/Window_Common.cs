@@ -412,12 +412,13 @@ public class Window_Common : WindowBase
     void LoakAdAddGold()
     {
         // The count drops before the ad result is known, and the reward callback gives the coin
-        // whatever isSuc reports.
+        // only when isSuc reports success.
         GameDataManager.FreeAdCount -= 1;
         AdManager.Instance.ShowRewardAdConfig((isSuc) =>
         {
             GameAnalysis.Event_Video("免费金币");
             GameAnalysis.Umeng_Event("Encourage_video_advertising_display");
+            if (isSuc)
             {
                 GameDataManager.Gold += 1;
                 string text = LanguageManager.GetText("110").Replace("[num]", "1");

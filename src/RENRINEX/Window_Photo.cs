@@ -149,6 +149,7 @@ namespace RENRINEX
                     AdManager.Instance.ShowRewardAd(
                         (bool flag) =>
                     {
+                        if (!flag) { return; }
                         m_TipGo.SetActive(false);
                         m_WatchBtn.SetActive(true);
                         GameDataManager.SavePhoto(photoName[cIndex], 1);
