@@ -81,6 +81,7 @@ namespace RENRINEX
                 return;
             }
             m_BadgeImg.sprite = spr;
+            m_BadgeImg.SetNativeSize();
             SoundManager.Instance.PlayEffect(SoundName.GetBadge);
           m_anim.transform.localScale = Vector3.zero;
             // Taps are ignored until the intro animation finishes and the prompt starts fading in.
