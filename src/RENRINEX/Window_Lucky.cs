@@ -120,10 +120,11 @@ namespace RENRINEX
 
         public void SetType(int type)
         {
+            m_Type = type;
             for (int i = 0; i < m_LuckyText.Length; i++)
             {
                 string str = m_LuckyText[i].text;
-                str = str.Replace("金币", "碧玉");
+                str = type == 1 ? str.Replace("金币", "碧玉") : str.Replace("碧玉", "金币");
                 m_LuckyText[i].text = str;
             }
         }
