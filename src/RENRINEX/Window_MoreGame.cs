@@ -108,11 +108,11 @@ namespace RENRINEX
         {
             SoundManager.PlayClick();
 			CancelInvoke("NextGame");
-			m_Index = index;
+			m_Index = index - 1;
 			m_BgImage2.DOKill();
 			m_BgImage1.DOKill();
 			m_CursorTran.DOKill();
-			string AB_SpriteName = "game"+(m_Index);
+			string AB_SpriteName = "game"+(index);
 			ChangeImageSprite("commtex", m_BgImage1, AB_SpriteName);
 			m_BgImage1.SetAlpha(0);
 			m_BgImage2.DOFade(0,0.5f);
@@ -122,7 +122,7 @@ namespace RENRINEX
 			});
 			// Unlike ItemMove this treats index 1 as the top row: index 1 gives 222.53, index 3
 			// gives 94.53.
-			float size = 222.5263f - (m_Index - 1) * 64;
+			float size = 222.5263f - (index - 1) * 64;
 			
 			m_CursorTran.DOAnchorPosY(size,0.5f);
         }
