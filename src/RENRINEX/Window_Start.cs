@@ -295,13 +295,13 @@ namespace RENRINEX
 
         public void Btn_NextMission()
         {
-            FileManager.DeleteFile("1_Mission");
+            FileManager.DeleteFile("RENRINEX_1_Mission" + GameDataManager.LastMission);
             Btn_StartGame();
         }
 
         public void Btn_BackMission()
         {
-            FileManager.DeleteFile("1_Mission");
+            FileManager.DeleteFile("RENRINEX_1_Mission" + GameDataManager.LastMission);
             Btn_StartGame();
         }
 
