@@ -144,6 +144,9 @@ public class _2dxFX_CompressionFX : MonoBehaviour
 		}
 		if (ForceMaterial == null) {
 			ActiveChange = true;
+			if (tempMaterial != null) {
+				DestroyImmediate (tempMaterial);
+			}
 			tempMaterial = new Material (Shader.Find (shader));
 			tempMaterial.hideFlags = HideFlags.None;
 			if (CanvasSpriteRenderer != null) {
