@@ -14,7 +14,7 @@ namespace EVVANOR
         {
             //检测加载是否完成
             bool isLoadOk = false;
-            string kobe = "";
+            string returnStr = "";
             if (m_AdDic != null && m_AdDic.Count > 0)
             {
                 foreach (var item in m_AdDic)
@@ -23,7 +23,7 @@ namespace EVVANOR
                     if (ad != null && ad.IsBannerReady(ADTYPE.A_Auto))
                     {
                         isLoadOk = true;
-                        kobe += ad.adType.ToString() + ",";
+                        returnStr += ad.adType.ToString() + ",";
                     }
                 }
                 // A_Auto and A_Config both mean "any network", so only a concrete type narrows the
@@ -41,7 +41,7 @@ namespace EVVANOR
             }
 
             // With a null or empty dictionary this is (false, "").
-            return (isLoadOk, kobe);
+            return (isLoadOk, returnStr);
         }
         /// <summary>
         /// Re-checks readiness right before showing, so a network picked from the candidate list is
@@ -134,7 +134,7 @@ namespace EVVANOR
         {
             //检测加载是否完成
             bool isLoadOk = false;
-            string kobe = "";
+            string returnStr = "";
             if (m_AdDic != null && m_AdDic.Count > 0)
             {
                 foreach (var item in m_AdDic)
@@ -143,7 +143,7 @@ namespace EVVANOR
                     if (ad != null && ad.IsCubeReady(ADTYPE.A_Auto))
                     {
                         isLoadOk = true;
-                        kobe += ad.adType.ToString() + ",";
+                        returnStr += ad.adType.ToString() + ",";
                     }
                 }
                 if (adtype != ADTYPE.A_Auto && ADTYPE.A_Config != adtype)
@@ -157,7 +157,7 @@ namespace EVVANOR
                 }
             }
 
-            return (isLoadOk, kobe);
+            return (isLoadOk, returnStr);
         }
         private static bool CubeBannerShow(ADTYPE adtype, Dictionary<ADTYPE, AdBase> m_AdDic)
         {
@@ -237,7 +237,7 @@ namespace EVVANOR
         {
             //检测加载是否完成
             bool isLoadOk = false;
-            string kobe = "";
+            string returnStr = "";
             if (m_AdDic != null && m_AdDic.Count > 0)
             {
                 foreach (var item in m_AdDic)
@@ -246,7 +246,7 @@ namespace EVVANOR
                     if (ad != null && ad.IsExpressFeedReady(ADTYPE.A_Auto))
                     {                        
                         isLoadOk = true;
-                        kobe += ad.adType.ToString() + ",";
+                        returnStr += ad.adType.ToString() + ",";
                     }
                 }
                 if (adtype != ADTYPE.A_Auto && ADTYPE.A_Config != adtype)
@@ -261,7 +261,7 @@ namespace EVVANOR
                 }
             }
 
-            return (isLoadOk, kobe);
+            return (isLoadOk, returnStr);
         }
         private static bool ExpressFeedShow(ADTYPE adtype, Dictionary<ADTYPE, AdBase> m_AdDic)
         {

@@ -15,7 +15,7 @@ namespace EVVANOR
         {
             //检测加载是否完成
             bool isLoadOk = false;
-            string kobe = "";
+            string returnStr = "";
             // Nothing counts as ready until more than 5 time units from Tools.GetNowTimeStamp have
             // passed since the last play. If it is seconds, a play at t=100 blocks readiness
             // through t=105.
@@ -29,7 +29,7 @@ namespace EVVANOR
                     if (ad != null && (ad.IsFullScreenVideoAdReady() || ad.IsInterAdReady(ADTYPE.A_Auto)))
                     {
                         isLoadOk = true;
-                        kobe += ad.adType.ToString() + ",";
+                        returnStr += ad.adType.ToString() + ",";
                     }
                 }
                 if (adtype != ADTYPE.A_Auto && ADTYPE.A_Config != adtype)
@@ -44,7 +44,7 @@ namespace EVVANOR
 
 
 
-            return (isLoadOk, kobe);
+            return (isLoadOk, returnStr);
         }
 
         //获取第一个显示成功的广告,如果都没有，返回空引用
@@ -188,7 +188,7 @@ namespace EVVANOR
             // same network triggers the switch.
             int OneAdPlayMaxCount = AdRandomCtr.oneAdPlayMaxCountInterstitialAd + 1;
 
-            string kobe = "";
+            string strlog = "";
             List<ItemRandomObject> numbers = new List<ItemRandomObject>();
             for (int i = 0; i < all.Count; i++)
             {
@@ -202,7 +202,7 @@ namespace EVVANOR
             if (numbers.Count > 0)
             {
                 ItemRandomObject select = AdRandomCtr.GetItemRandom3(numbers);
-                kobe += "随机命中:" + select.adtype.ToString();
+                strlog += "随机命中:" + select.adtype.ToString();
                 if (lookCount.type == select.adtype)
                 {
                     lookCount.count++;
@@ -212,7 +212,7 @@ namespace EVVANOR
                     lookCount.type = select.adtype;
                     lookCount.count = 1;
                 }
-                kobe += "  插页广告类型:" + lookCount.type.ToString() + " 播放次数: " + lookCount.count;
+                strlog += "  插页广告类型:" + lookCount.type.ToString() + " 播放次数: " + lookCount.count;
                 if (numbers.Count == 1)
                 {
                     if (lookCount.count >= OneAdPlayMaxCount)//排除不能显示的那个广告【防止无限循环】
@@ -241,8 +241,8 @@ namespace EVVANOR
                     }
                 }
             }
-            kobe += "   即将播放插页广告: " + adList.ToString();
-            Debug.Log(kobe);
+            strlog += "   即将播放插页广告: " + adList.ToString();
+            Debug.Log(strlog);
             // ShowInterstitialAd falls back to any ready network if adList is not ready.
             ShowInterstitialAd(adList, m_AdDic);
         }
