@@ -263,7 +263,7 @@ namespace EVVANOR
                 if (e != ADTYPE.A_Auto && e != ADTYPE.A_Config && IsInterAdReady(e, m_AdDic).Item1 && adtype != e)
                 {
                     numbers.Add(new ItemRandomObject()
-                    { item = i, Weight = GetAdLoacWeight(e), name = e.ToString(), adtype = e });
+                    { item = i, Weight = GetAdLocalWeight(e), name = e.ToString(), adtype = e });
                 }
             }
             if (numbers.Count > 0)
@@ -280,7 +280,7 @@ namespace EVVANOR
         /// Fixed fallback weights: Admob 50, TTAd and GDT 30, all others 10. Admob therefore wins
         /// about 50 out of 120 draws when all five are ready.
         /// </summary>
-        private static int GetAdLoacWeight(ADTYPE adtype)
+        private static int GetAdLocalWeight(ADTYPE adtype)
         {
             if (adtype == ADTYPE.A_TTAd)
             {

@@ -264,7 +264,7 @@ namespace EVVANOR
                 var adtypeA = (ADTYPE)Enum.Parse(typeof(ADTYPE), arrayA[i]);
                 if (adtypeA != ADTYPE.A_Auto && adtypeA != ADTYPE.A_Config && IsRewardAdReady(adtypeA, m_AdDic).Item1 && adtype != adtypeA)
                 {
-                    newList.Add(new ItemRandomObject() { item = i, Weight = GetAdLoacWeight(adtypeA), name = adtypeA.ToString(), adtype = adtypeA });
+                    newList.Add(new ItemRandomObject() { item = i, Weight = GetAdLocalWeight(adtypeA), name = adtypeA.ToString(), adtype = adtypeA });
                 }
             }
 
@@ -284,7 +284,7 @@ namespace EVVANOR
         /// Fixed fallback weights, used only when the streak limit is hit; any unlisted type gets
         /// 10.
         /// </summary>
-        private static int GetAdLoacWeight(ADTYPE adtype)
+        private static int GetAdLocalWeight(ADTYPE adtype)
         {
             if (adtype == ADTYPE.A_TTAd)
             {
