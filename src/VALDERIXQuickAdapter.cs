@@ -60,9 +60,9 @@ public class VALDERIXQuickAdapter : NativeInterface, IAdInterface
         if (Adapter == null)
         {
             var adapterObject = new GameObject("VALDERIXQuickAdapter");
-            var _scipt = adapterObject.AddComponent<VALDERIXQuickAdapter>();
-            NativeInterface.Instance = _scipt;
-            Adapter = _scipt;
+            var adapter = adapterObject.AddComponent<VALDERIXQuickAdapter>();
+            NativeInterface.Instance = adapter;
+            Adapter = adapter;
             GameObject.DontDestroyOnLoad(adapterObject);
         }
 

@@ -201,35 +201,35 @@ namespace EVVANOR
         /// 算法3
         /// 根据随机数在比例中选择对应区间 效率更高
         /// </summary>
-        public static ItemRandomObject GetItemRandom3(List<ItemRandomObject> itest)
+        public static ItemRandomObject GetItemRandom3(List<ItemRandomObject> list)
         {
             int weightSum = 0;
-            for (int i = 0; i < itest.Count; i++)
+            for (int i = 0; i < list.Count; i++)
             {
-                weightSum += itest[i].Weight;
+                weightSum += list[i].Weight;
             }
             // 随机出一个[0, weightSum) 的随机数
             int n = new System.Random(GetRandomSeed()).Next(0, weightSum);
             int m = 0;
             int index = -1;
             // 判断随机数属于哪段区间
-            for (int i = 0; i < itest.Count; i++)
+            for (int i = 0; i < list.Count; i++)
             {
                 // 当随机数在n、m之间，返回，否则就更新m再进入下一次比较。
-                if (n < (itest[i].Weight + m) && n >= m)
+                if (n < (list[i].Weight + m) && n >= m)
                 {
                     index = i;
                     break;
                 }
-                m += itest[i].Weight;
+                m += list[i].Weight;
             }
 
             // When no interval matched, one item is chosen by a random shuffle instead.
             if (index == -1)
             {
-                return Tools.RandomSortList(itest)[0];
+                return Tools.RandomSortList(list)[0];
             }
-            return itest[index];
+            return list[index];
         }
 
         /// <summary>

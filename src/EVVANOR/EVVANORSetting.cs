@@ -25,12 +25,12 @@ namespace EVVANOR
             {
                 return m_channel;
             }
-            TextAsset ass = Resources.Load<TextAsset>("EVVANOR/EVVANORSetting");
+            TextAsset asset = Resources.Load<TextAsset>("EVVANOR/EVVANORSetting");
             try
             {
-                // ?? covers a null parse result. A missing asset leaves ass null, so ass.text
+                // ?? covers a null parse result. A missing asset leaves asset null, so asset.text
                 // throws and the catch installs defaults.
-                m_channel = JsonUtility.FromJson<EVVANORSetting>(ass.text) ?? new EVVANORSetting();
+                m_channel = JsonUtility.FromJson<EVVANORSetting>(asset.text) ?? new EVVANORSetting();
             }
             catch (System.Exception)
             {

@@ -53,14 +53,14 @@ namespace EVVANOR
             // Runs only after btns exists, because AddBtn writes into that dictionary and would
             // throw on null if called before Start.
             m_initAction?.Invoke();
-            GridLayoutGroup po = transform.Find("DebugPanel/BtnGroup").GetComponent<GridLayoutGroup>();
+            GridLayoutGroup grid = transform.Find("DebugPanel/BtnGroup").GetComponent<GridLayoutGroup>();
             float scalex = Screen.width / 1136.0f;
             float scaley = Screen.height / 640.0f;
             // Uses the shorter side's ratio: a 2272x1080 landscape screen gives 1080/640 = 1.6875,
             // and a 1080x2340 portrait screen gives 1080/1136, about 0.95.
             float scale = Screen.width > Screen.height ? scaley : scalex;
-            po.cellSize *= scale;
-            po.spacing *= scale;
+            grid.cellSize *= scale;
+            grid.spacing *= scale;
             transform.Find("DebugPanel/Btn_Close").localScale *= (scale);
 
         }
