@@ -346,12 +346,12 @@ namespace RENRINEX
                 var nName = m_DeleteItems[i].m_ItemName;
                 if (!string.IsNullOrEmpty(nName))
                 {
-                    var bld = true;
+                    var allDone = true;
                     for (var j = 0; j < m_DeleteItems[i].m_OperationCompletes.Length; j++)
                     {
                         if (m_DeleteItems[i].m_OperationCompletes[j].m_Value <= 0)
                         {
-                            bld = false;
+                            allDone = false;
                             break;
                         }
                     }
@@ -360,7 +360,7 @@ namespace RENRINEX
                     {
                         if (m_DeleteItems[i].m_LockCompletes[j].m_Value <= 0)
                         {
-                            bld = false;
+                            allDone = false;
                             break;
                         }
                     }
@@ -369,12 +369,12 @@ namespace RENRINEX
                     {
                         if (!DataMgr.IsDo(m_DeleteItems[i].m_KeyCompletes[j]))
                         {
-                            bld = false;
+                            allDone = false;
                             break;
                         }
                     }
 
-                    if (bld)
+                    if (allDone)
                     {
                         Bag.DeleteItem(nName);
                     }

@@ -109,13 +109,13 @@ namespace RENRINEX
                 }
             }
 
-            var bld = false;
+            var reached = false;
             if (m_DrawType == DrawType.Draw)
             {
                 //绘制 Alpha不断增大 只要判定总和大于覆盖率
                 if (count / m_maxAlpha > m_CompleteRate)
                 {
-                    bld = true;
+                    reached = true;
                 }
             }
             else
@@ -123,11 +123,11 @@ namespace RENRINEX
                 //擦除 Alpha不断减少 只要判定总和小于覆盖率
                 if (count / m_maxAlpha < 1 - m_CompleteRate)
                 {
-                    bld = true;
+                    reached = true;
                 }
             }
 
-            if (bld)
+            if (reached)
             {
                 // The bag changes are CompleteEnd's, through GetDeleteItem.
                 m_Value = 1;
