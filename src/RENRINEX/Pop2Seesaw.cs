@@ -42,7 +42,7 @@ namespace RENRINEX
                     m_PlateImages[i].Visiable(true);
                 }
             }
-            // Example: left holds plates 0 and 3 (1+7=8), right holds 1 and 2 (3+5=8), so GV is 0
+            // Example: left holds plates 0 and 3 (1+7=8), right holds 1 and 2 (3+5=8), so weightDiff is 0
             // and the seesaw is level.
             int l2 = 0; int r2 = 0;
             for (int i = 0; i < m_SetedPlates[0].Count; i++)
@@ -53,10 +53,10 @@ namespace RENRINEX
             {
                 r2 += m_Weight[m_SetedPlates[1][i]];
             }
-            int GV = l2 - r2;
+            int weightDiff = l2 - r2;
             // Restoring applies 2 degrees per unit of imbalance, matching the tween used by taps.
-            m_SeesawTrans.Rotate(new Vector3(0, 0, GV * 2));
-            m_PointerTrans.Rotate(new Vector3(0, 0, GV * 2));
+            m_SeesawTrans.Rotate(new Vector3(0, 0, weightDiff * 2));
+            m_PointerTrans.Rotate(new Vector3(0, 0, weightDiff * 2));
 
             if (DataMgr.GetBool("OpenM2Seesaw"))
             {
@@ -103,13 +103,13 @@ namespace RENRINEX
                     {
                         r += m_Weight[m_SetedPlates[1][i]];
                     }
-                    int GV = l - r;
-                    m_SeesawTrans.DORotate(new Vector3(0, 0, GV * 2), 0.25f);
-                    m_PointerTrans.DORotate(new Vector3(0, 0, GV * 2), 0.25f);
+                    int weightDiff = l - r;
+                    m_SeesawTrans.DORotate(new Vector3(0, 0, weightDiff * 2), 0.25f);
+                    m_PointerTrans.DORotate(new Vector3(0, 0, weightDiff * 2), 0.25f);
 
                     // Equal totals solve the puzzle; both sides empty also gives zero but cannot
                     // happen after a plate is added.
-                    if (GV == 0)
+                    if (weightDiff == 0)
                     {
                         WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag).GetItem(GameDataManager.GetItemInfo("M2Key"));
                         DataMgr.SaveDo("OpenM2Seesaw");
@@ -153,10 +153,10 @@ namespace RENRINEX
             {
                 r += m_Weight[m_SetedPlates[1][i]];
             }
-            int GV = l - r;
+            int weightDiff = l - r;
 
-            m_SeesawTrans.DORotate(new Vector3(0, 0, GV * 2), 0.25f);
-            m_PointerTrans.DORotate(new Vector3(0, 0, GV * 2), 0.25f);
+            m_SeesawTrans.DORotate(new Vector3(0, 0, weightDiff * 2), 0.25f);
+            m_PointerTrans.DORotate(new Vector3(0, 0, weightDiff * 2), 0.25f);
         }
     }
 }
