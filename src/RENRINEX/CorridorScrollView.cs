@@ -10,7 +10,7 @@ namespace RENRINEX
         public RectTransform m_ScrollContent;//ScrollRect.Content
         public RectTransform m_FgGroup;
         private Transform m_Finger;
-        private Transform m_Aworr;
+        private Transform m_Arrow;
 
         public override void Init()
         {
@@ -19,7 +19,7 @@ namespace RENRINEX
             m_ScrollContent = scrollRect.content;
             m_FgGroup = transform.Find("Viewport/FgGroup") as RectTransform;
             m_Finger = transform.Find("Viewport/Finger");
-            m_Aworr = transform.Find("Viewport/Aworr");
+            m_Arrow = transform.Find("Viewport/Aworr");
         }
 
         public void OnValueChanged(Vector2 vec2)
@@ -37,7 +37,7 @@ namespace RENRINEX
             {
                 //关闭手指提示
                 m_Finger.gameObject.SetActive(false);
-                m_Aworr.gameObject.SetActive(false);
+                m_Arrow.gameObject.SetActive(false);
 
                 DataMgr.SaveDo("ShowFingerRt");
             }
