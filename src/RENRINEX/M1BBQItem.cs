@@ -51,7 +51,7 @@ namespace RENRINEX
                     clickTime -= Time.deltaTime;
                     if (clickTime < 0)
                     {
-                        Failde();
+                        Failed();
                     }
                 }
                 else
@@ -100,7 +100,7 @@ namespace RENRINEX
             }
         }
 
-        private void Failde()
+        private void Failed()
         {
             gameStart = false;
             // The minigame flag is saved as not done, so it has to be replayed.

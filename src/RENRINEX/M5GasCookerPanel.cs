@@ -2,7 +2,7 @@
  * Runs a stove timing game. Turning the fire switch cycles RotateCount through 1, 2, 3 and 0, and
  * levels 1 to 3 start the marker sliding right at rising speed. A bottom-ball press or a rope pull
  * counts as a hit only if the marker overlaps CircleBox and its type equals the pressed index, and
- * the hits must spell Key one digit at a time. A wrong or late hit calls Fial, which resets the
+ * the hits must spell Key one digit at a time. A wrong or late hit calls Fail, which resets the
  * switch, progress and marker, while a full match opens the lock.
  */
 using UnityEngine;
@@ -39,7 +39,7 @@ namespace RENRINEX
         public void Btn_FireSwitch()
         {
             // Ignored while the switch is turning or a round is running, which is why
-            // ChenkCollision clears isStartGame before calling it.
+            // CheckCollision clears isStartGame before calling it.
             if (isRotate || isStartGame)
             {
                 return;
@@ -59,7 +59,7 @@ namespace RENRINEX
                 if (RotateCount == 1)
                 {
                     // Only level 1 loads the first expected ball; later levels keep the ball
-                    // ChenkCollision already set.
+                    // CheckCollision already set.
                     int ball = int.Parse(Key.Substring(0,1)); 
                     m_BallImage.sprite = m_BallSprs[ball];
                     m5CookeItem.type = ball;
@@ -109,7 +109,7 @@ namespace RENRINEX
                 m5CookeItemRt.anchoredPosition = new Vector2(Speed * Time.deltaTime + m5CookeItemRt.anchoredPosition.x, 3);
                 if (m5CookeItemRt.anchoredPosition.x > 315)
                 {
-                    Fial();
+                    Fail();
                 }
             }
         }
@@ -118,7 +118,7 @@ namespace RENRINEX
         {
             if (isStartGame)
             {
-                ChenkCollision(index);
+                CheckCollision(index);
             }
         }
 
@@ -136,7 +136,7 @@ namespace RENRINEX
                 // itself is checked at once.
                 m_Rope.DOAnchorPosY(136, 0.25f).SetLoops(2, LoopType.Yoyo).OnComplete(delegate { isPull = false; });
                 m_PotCover.DOAnchorPosY(500, 0.25f).SetLoops(2, LoopType.Yoyo);
-                ChenkCollision(3);
+                CheckCollision(3);
             }
         }
 
@@ -146,7 +146,7 @@ namespace RENRINEX
             isStartGame = false;
         }
 
-        private void ChenkCollision(int index)
+        private void CheckCollision(int index)
         {
             if (m5CookeItem.isCollision && m5CookeItem.type == index)
             {
@@ -160,7 +160,7 @@ namespace RENRINEX
                     }
                     else
                     {
-                        Fial();
+                        Fail();
                     }
                    
                 }
@@ -182,11 +182,11 @@ namespace RENRINEX
             }
             else
             {
-                Fial();
+                Fail();
             }
         }
 
-        private void Fial()
+        private void Fail()
         {
             isStartGame = false;
             // MyKey, the marker and the ball image are reset only when this 1 s effect ends.

@@ -253,12 +253,12 @@ namespace RENRINEX
 
 			if (index == 0)
 			{
-				ChenkCollision();
+				CheckCollision();
 				m_AnimDrum1.PlayAnim(null);
 			}
 			else if (index == 1)
 			{
-				ChenkCollision();
+				CheckCollision();
 				m_AnimDrum2.PlayAnim(null);
 			}
 
@@ -323,7 +323,7 @@ namespace RENRINEX
 		/// <summary>
 		/// 检测是否有碰撞的
 		/// </summary>
-		void ChenkCollision()
+		void CheckCollision()
 		{
 			var ballItemLs = new List<M5CookeItem>();
 			for (int i = 0; i < m_BallList.Count; i++)

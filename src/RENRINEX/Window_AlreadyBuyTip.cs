@@ -333,7 +333,7 @@ namespace RENRINEX
                 }
 
                 // Only calls UpdateTotalGold, which has no body.
-                RefreshToalGold();
+                RefreshTotalGold();
             }
             else
             {
@@ -570,7 +570,7 @@ namespace RENRINEX
                     SaveTipData(info.ID);
                     NowUnlockImage(info.ID);
 
-                    RefreshToalGold();
+                    RefreshTotalGold();
 
                     var tmp = CheckBuy();
                     if (tmp != null)
@@ -730,7 +730,7 @@ namespace RENRINEX
         /// <summary>
         /// 刷新下面的文本中的数值
         /// </summary>
-        private void RefreshToalGold()
+        private void RefreshTotalGold()
         {
             UpdateTotalGold();
         }
@@ -817,7 +817,7 @@ namespace RENRINEX
 
                     
                     ShowTyep();
-                    RefreshToalGold();
+                    RefreshTotalGold();
                 }
                 else
                 {
