@@ -459,7 +459,7 @@ namespace RENRINEX
         public static void SetAlpha(this Image obj, int value)
         {
             Color c = obj.color;
-            c.a = (float)(value / 255f);
+            c.a = value / 255f;
             if (value == 0)
             {
                 c.a = 0f;

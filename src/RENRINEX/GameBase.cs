@@ -310,7 +310,7 @@ namespace RENRINEX
         {
             // The loop counts down from the last child to zero; with no children it starts at -1
             // and does nothing.
-            for (int i = (int)(transform.childCount - 1); i > -1; i--)
+            for (int i = transform.childCount - 1; i > -1; i--)
             {
                 Destroy(transform.GetChild(i).gameObject);
             }
@@ -319,7 +319,7 @@ namespace RENRINEX
         //删除当前父节点下的所有Item
         public void RemoveAllChild(Transform transf)
         {
-            for (int i = (int)(transf.childCount - 1); i > -1; i--)
+            for (int i = transf.childCount - 1; i > -1; i--)
             {
                 Destroy(transf.GetChild(i).gameObject);
             }

@@ -17,9 +17,6 @@ namespace RENRINEX
         /// </summary>
         public void ShowBadge(int index = 2)
         {
-            // Copied into a local for the nested callback.
-            int inti = index;
-
             Window_GetBadge.OpenWindow().ShowBadge(index, () =>
              {
                  // After the badge, chat "C" + (index - 1) plays, then the scene goes to the
@@ -27,7 +24,7 @@ namespace RENRINEX
                  // gives C7.
                  if (GameDataManager.LastMission != 8)
                  {
-                     string chatid = "C" + (inti - 1);
+                     string chatid = "C" + (index - 1);
                      StartChat1(chatid, () =>
                      {
                          MissionManager.Instance.NowOpenScene.Btn_GoCorridor();

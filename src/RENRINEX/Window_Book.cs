@@ -221,8 +221,7 @@ namespace RENRINEX
         /// </summary>
         public static Window_Book OpenWindow()
         {
-            Window_Book window = WindowManager.Instance.OpenWindow<Window_Book>(WindowName.Window_Book);
-            return window;
+            return WindowManager.Instance.OpenWindow<Window_Book>(WindowName.Window_Book);
         }
         #endregion
     }

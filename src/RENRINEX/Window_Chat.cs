@@ -578,8 +578,7 @@ namespace RENRINEX
         /// </summary>
         public static Window_Chat OpenWindow()
         {
-            Window_Chat window = WindowManager.Instance.OpenWindow<Window_Chat>(WindowName.Window_Chat);
-            return window;
+            return WindowManager.Instance.OpenWindow<Window_Chat>(WindowName.Window_Chat);
         }
         #endregion
 
