@@ -393,13 +393,12 @@ namespace RENRINEX
                         x = x + 150;
                     }
 
-                    Vector2 sz = scrollRect.content.sizeDelta;
                     float cX = scrollRect.content.anchoredPosition.x;
 
                     // The time grows with the distance left: 0.0015 s per unit, capped at 2 s.
                     // Example: 1000 units take 1.5 s.
-                    float poor = Math.Abs(x - Math.Abs(cX));
-                    float time = 0.0015f * poor;
+                    float distance = Math.Abs(x - Math.Abs(cX));
+                    float time = 0.0015f * distance;
                     time = time > 2 ? 2 : time;
                     if (GameDataManager.IsDubug)
                     {
@@ -424,11 +423,10 @@ namespace RENRINEX
                         // Scrolls to the last slot, one width short of the full content.
                         float x = (scrollRect.content.sizeDelta.x - width);
 
-                        Vector2 sz = scrollRect.content.sizeDelta;
                         float cX = scrollRect.content.anchoredPosition.x;
 
-                        float poor = x - Math.Abs(cX);
-                        float time = 0.0015f * poor;
+                        float distance = x - Math.Abs(cX);
+                        float time = 0.0015f * distance;
 
                         scrollRect.content.DOAnchorPosX(-x, time).SetEase(Ease.InOutSine)
                         .OnComplete(() =>
