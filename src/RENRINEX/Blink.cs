@@ -25,7 +25,7 @@ namespace RENRINEX
             OnEndAction = onEndAction;
             countTime = 0;
             // A blink count of zero divides by zero here and gives an infinite slice.
-            slice = (float)(duration / blinks);
+            slice = duration / blinks;
             // Uses the Image first and falls back to a Text; with neither present, the read of the
             // alpha fails.
             image = this.gameObject.GetComponent<Image>();
