@@ -106,11 +106,11 @@ namespace RENRINEX
         {
             if (GameDataManager.IsDubug)
             {
-                Transform tranDuf = transform.Find("DugGoNextMission");//开发者工具 进入下一章            
-                if (tranDuf != null)
+                Transform debugNextMission = transform.Find("DugGoNextMission");//开发者工具 进入下一章            
+                if (debugNextMission != null)
                 {
-                    tranDuf.GetComponent<Button>().onClick.AddListener(Btn_BedClick);
-                    tranDuf.gameObject.SetActive(true);
+                    debugNextMission.GetComponent<Button>().onClick.AddListener(Btn_BedClick);
+                    debugNextMission.gameObject.SetActive(true);
                 }
             }
         }
