@@ -312,14 +312,10 @@ namespace RENRINEX
                         SetGraphImageRaycast(true);
                         m_graphActionImage.raycastTarget = true;
                         // The win check runs only after a completed move.
-                        for (int i = 0; i < m_MyKey.Length; i++)
+                        if (IsKeyMatched())
                         {
-                            if (m_MyKey[i] != m_Key[i])
-                            {
-                                return ;
-                            }
+                            LockOpen();
                         }
-                        LockOpen();
                     });
             }
         }
