@@ -155,10 +155,13 @@ namespace RENRINEX
             }
 
             // Completion and rewind hooks make the object reversible: forward finishes it,
-            // backwards undoes it.
+            // backwards undoes it. A saved finish completed by Init does not finish it again.
             m_Tweener.OnComplete(() =>
             {
-                CompleteTween();
+                if (m_Value == 0)
+                {
+                    CompleteTween();
+                }
             });
 
             m_Tweener.OnRewind(() =>
@@ -188,12 +191,20 @@ namespace RENRINEX
                 return;
             }
 
-            // Second click on a finished object: returns the item, clears the flag and plays back;
-            // the rewind handler runs when it reaches the start.
+            // Second click on a finished object: returns the items it took, takes back the ones it
+            // gave, clears the flag and plays back; the rewind handler runs when it reaches the start.
             if (m_Value == 1)
             {
                 //是动画已经执行过了 
-                GetDeleteItem();
+                for (var i = 0; i < m_DeleteItemNames.Length; i++)
+                {
+                    Bag.GetItem(m_DeleteItemNames[i]);
+                }
+
+                for (var i = 0; i < m_GetItemNames.Length; i++)
+                {
+                    Bag.DeleteItem(m_GetItemNames[i]);
+                }
                 m_Value = 0;
                 m_Tweener.PlayBackwards();
             }

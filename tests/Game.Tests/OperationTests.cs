@@ -474,11 +474,14 @@ namespace Game.Tests
                 curtain.m_NeedSelectItem.m_NeedSelectItemName = Pills;
                 curtain.m_NeedSelectItem.m_FailedTopTextId = "Top1002";
                 curtain.m_ObjActiveTrue = new[] { Child("View", curtain, false) };
+                curtain.m_GetItemNames = new[] { Key };
+                curtain.m_DeleteItemNames = new[] { Apple };
                 curtain.m_AnimInfos = new[] { new AnimationInfo { m_AnimType = AnimType.Move, m_Trans = (RectTransform)Child("Cloth", curtain, true).transform, m_Value = new Vector3(200, 0, 0), m_Time = 1 } };
             }, restart =>
             {
                 RectTransform cloth = Part<RectTransform>("Curtain/Cloth");
                 Bag.GetItem(Pills);
+                Bag.GetItem(Apple);
                 Assert.Equal(Tip("Top1002"), Tap("Curtain"));
                 Program.Wait(1f);
                 Assert.Equal(0f, cloth.anchoredPosition.x);
@@ -490,18 +493,24 @@ namespace Game.Tests
                 Assert.Equal(200f, cloth.anchoredPosition.x, 1);
                 Assert.True(Chapter.Obj("Curtain/View").activeSelf);
                 Assert.Equal(1, Part<OperationBase>("Curtain").m_Value);
+                Assert.Equal((1, 0), (InBag(Key), InBag(Apple)));
 
+                // Undone, it gives back the apple it took and takes back the key it gave.
+                Chapter.Select(Pills);
                 Tap("Curtain");
                 Assert.Equal(0, Part<OperationBase>("Curtain").m_Value);
                 Program.Wait(1.1f);
                 Assert.Equal(0f, cloth.anchoredPosition.x, 1);
                 Assert.False(Chapter.Obj("Curtain/View").activeSelf);
+                Assert.Equal((0, 1), (InBag(Key), InBag(Apple)));
 
+                Chapter.Select(Pills);
                 Tap("Curtain");
                 Program.Wait(1.1f);
                 restart();
                 Assert.Equal(200f, Part<RectTransform>("Curtain/Cloth").anchoredPosition.x, 1);
                 Assert.True(Chapter.Obj("Curtain/View").activeSelf);
+                Assert.Equal((1, 0), (InBag(Key), InBag(Apple)));
             });
         }
 
