@@ -121,9 +121,12 @@ namespace RENRINEX
             m_NowSelectItem = null;
             for (int i = 0; i < items.Count; i++)
             {
+                // Turns off raycasts so the solved board no longer takes clicks.
+                items[i].GetComponent<Image>().raycastTarget = false;
 
-                // Swaps change items while this loop reads it, so a tile can be visited twice or
-                // skipped. The result depends on the starting order.
+                // A tile swapped into this slot is read again, until the slot holds its own tile
+                // or one without a slot.
+                M6LockSwapItem tile = items[i];
                 if (items[i].index == 1)
                 {
                     M6LockSwapItem item1 = items[i];
@@ -150,9 +153,10 @@ namespace RENRINEX
                     SkipRest(item1, item2);
                 }
 
-
-                // Turns off raycasts so the solved board no longer takes clicks.
-                items[i].GetComponent<Image>().raycastTarget = false;
+                if (items[i] != tile)
+                {
+                    i--;
+                }
             }
 
             ShowDot();
