@@ -303,9 +303,10 @@ namespace RENRINEX
             }
             else
             {
-                // Input stays blocked until CompleteTween runs.
+                // Input stays blocked until CompleteTween runs. Restart also plays a sequence that
+                // has already completed, whose end would not come again.
                 CanTouch = false;
-                m_Tweener.PlayForward();
+                m_Tweener.Restart();
             }
         }
 

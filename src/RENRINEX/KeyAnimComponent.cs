@@ -43,12 +43,12 @@ namespace RENRINEX
 
 
         /// <summary>
-        /// Plays with no empty-step check; InitSequence must have run first.
+        /// Plays from the start with no empty-step check; InitSequence must have run first.
         /// </summary>
         public override void PlayTweener()
         {
             CanTouch = false;
-            m_tweener.PlayForward();
+            m_tweener.Restart();
         }
 
 

@@ -366,6 +366,13 @@ namespace Game.Tests
                 Assert.Equal(1, drawer.m_Value);
                 Assert.False(UIRoot.Instance.m_GameTouchGo.activeSelf);
 
+                // Undone by another operation, it plays and completes again.
+                DataMgr.SaveDo("DrawerSlid", "0");
+                drawer.DoCompleteTween();
+                Program.Wait(1.6f);
+                Assert.Equal(1, drawer.m_Value);
+                Assert.False(UIRoot.Instance.m_GameTouchGo.activeSelf);
+
                 // Built again after a restart, it stands at its end at once.
                 UnityEngine.Object.Destroy(drawer.gameObject);
                 Chapter.Reload(3);
@@ -396,6 +403,13 @@ namespace Game.Tests
                 Assert.Equal(70f, anim.m_SourceImage.transform.localEulerAngles.z, 0);
                 Assert.Equal(0f, anim.m_SourceImage.color.a, 2);
                 Assert.False(anim.m_SourceImage.gameObject.activeSelf);
+                Assert.Equal(1, door.m_Value);
+                Assert.False(UIRoot.Instance.m_GameTouchGo.activeSelf);
+
+                // Undone by another operation, it plays and completes again.
+                DataMgr.SaveDo("DoorUnlocked", "0");
+                door.DoCompleteTween();
+                Program.Wait(1f);
                 Assert.Equal(1, door.m_Value);
                 Assert.False(UIRoot.Instance.m_GameTouchGo.activeSelf);
             });
