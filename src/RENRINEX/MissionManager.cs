@@ -321,7 +321,7 @@ namespace RENRINEX
                     m_PanelCloseStacks.RemoveAt(i);
                 }
             }
-            // The action runs only in the fade branch.
+            // The action runs once the panel has closed, behind the fade or at once.
             if (PanelBase.m_IsDrakOpenClose[1])
             {
                 UIRoot.Instance.ShowBlack(delayTime, () =>
@@ -339,6 +339,11 @@ namespace RENRINEX
             else
             {
                 PanelBase.Close();
+                //执行回调
+                if (action != null)
+                {
+                    action();
+                }
             }
         }
         public void ClosePanelNoAnim(PanelBase PanelBase)

@@ -366,6 +366,12 @@ namespace Game.Tests
                     Assert.False(drawer.IsOpen || drawer.gameObject.activeSelf);
                     MissionManager.Instance.ClosePanel();
 
+                    // Closed with a follow-up, a panel without a fade runs it at once.
+                    bool followed = false;
+                    drawer.Btn_Open();
+                    drawer.Btn_Close(() => followed = true);
+                    Assert.True(followed && !drawer.IsOpen);
+
                     // Opened by name, a panel replaces the stacked ones; an unknown name changes nothing.
                     drawer.Btn_Open();
                     MissionManager.Instance.OpenPanelByName("Closet");
