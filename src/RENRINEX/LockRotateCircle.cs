@@ -191,7 +191,7 @@ namespace RENRINEX
             }
         }
 
-        public void LockReset()
+        public override void LockReset()
         {
             // 重置关卡
             for (int i = 0; i < dot.Length; i++)

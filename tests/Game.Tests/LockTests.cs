@@ -446,6 +446,10 @@ namespace Game.Tests
             Tap(lk, 1);
             Assert.Equal(2, lk.FirstKey[6]);
             Assert.False(DataMgr.IsDo("LockTestCircle"));
+            // The reset button resets it through its LockBase.
+            ((LockBase)lk).LockReset();
+            Assert.Equal(lk.ResetKey, lk.FirstKey);
+            Tap(lk, 1);
             Tap(lk, 1, 1, 1, 1, 0);
             Assert.Equal(lk.TrueKey, lk.FirstKey);
             Assert.True(DataMgr.IsDo("LockTestCircle"));
