@@ -112,9 +112,9 @@ namespace RENRINEX
                           m_Trigger.raycastTarget = true;
                       });  
                     CalculateMinMax();
-                    // The key uses m_RowCount as the row stride; on the default 3x3 grid, row 1
-                    // and column 2 give 5.
-                    key = m_NowColIndex + m_NowRowIndex * m_RowCount;
+                    // The key counts cells row by row; on the default 3x3 grid, row 1 and column
+                    // 2 give 5.
+                    key = m_NowColIndex + m_NowRowIndex * m_ColCount;
                     m_Lock.AddMyKey(key,tweener);
                  }
             }
@@ -144,7 +144,7 @@ namespace RENRINEX
                             m_Trigger.raycastTarget = true;
                         });
                     CalculateMinMax();
-                    key = m_NowColIndex + m_NowRowIndex * m_RowCount;
+                    key = m_NowColIndex + m_NowRowIndex * m_ColCount;
                     m_Lock.AddMyKey(key, tweener);
                 }
             }

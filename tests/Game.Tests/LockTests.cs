@@ -792,6 +792,12 @@ namespace Game.Tests
             lk = Build("Rocker", 0, fields);
             Opened(lk);
             Assert.False(lk.m_Rocker.GetComponent<Image>().raycastTarget);
+
+            // On four columns and two rows, the cell right of the start (row 1, column 1) is 6.
+            lk = Build<LockRockerBase>("Rocker4x2", 0, l => { fields(l); l.m_Key = "6"; l.m_Rocker.m_ColCount = 4; l.m_Rocker.m_RowCount = 2; });
+            lever = lk.m_Rocker;
+            Push(100, 0);
+            Assert.True(DataMgr.IsDo("LockTestRocker4x2"));
             NoExceptions();
         }
 
