@@ -58,8 +58,8 @@ namespace RENRINEX
         protected Sequence m_Tweener;
 
         /// <summary>
-        /// Shared position counter used by the Insert callbacks; it is never reset, so callbacks
-        /// line up with steps only on the first run.
+        /// Shared position counter raised by the Insert callbacks; it is never reset, so the
+        /// Move steps call back by their own index instead.
         /// </summary>
         private int index;//记录动画播放位置
 
@@ -197,12 +197,13 @@ namespace RENRINEX
 
                         // Only Move attaches OnComplete to the inner tween; the other cases attach
                         // it to the sequence that Insert returns, which replaces the handler set
-                        // earlier.
+                        // earlier. The step's own index: its tween completes again on every play.
+                        int step = i;
                         m_Tweener.Insert(m_AnimInfos[i].m_Delay, m_AnimInfos[i].m_Trans.DOAnchorPos(m_AnimInfos[i].m_Value, m_AnimInfos[i].m_Time).OnComplete(() =>
                         {
-                            if (m_AnimInfos[index].m_CallBack != null)
+                            if (m_AnimInfos[step].m_CallBack != null)
                             {
-                                m_AnimInfos[index].m_CallBack.m_CallBackEvent.Invoke();
+                                m_AnimInfos[step].m_CallBack.m_CallBackEvent.Invoke();
                             }
                             index++;
                             Debug.Log("Tweener Move OnComplete");

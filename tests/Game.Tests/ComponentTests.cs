@@ -330,11 +330,12 @@ namespace Game.Tests
         {
             InScene(root =>
             {
-                AnimationComponent Build()
+                AnimationComponent Build(int type = 0)
                 {
                     OperationBase drawer = Sleeping<OperationBase>("Drawer", root, typeof(Image));
                     drawer.m_OperationName = "DrawerSlid";
                     AnimationComponent anim = drawer.gameObject.AddComponent<AnimationComponent>();
+                    anim.m_SequenceType = type;
                     RectTransform slide = (RectTransform)Scene.Ui("Slide", drawer.transform).transform;
                     Image glow = Scene.Ui("Glow", drawer.transform, typeof(Image)).GetComponent<Image>();
                     anim.m_AnimInfos = new[]
@@ -379,6 +380,18 @@ namespace Game.Tests
                 anim = Build();
                 Assert.Equal(100f, ((RectTransform)anim.transform.Find("Slide")).anchoredPosition.x, 0);
                 Assert.Equal(0.5f, anim.transform.Find("Glow").GetComponent<Image>().color.a, 2);
+
+                // On a timeline, the move step calls back on every play.
+                UnityEngine.Object.Destroy(anim.gameObject);
+                anim = Build(1);
+                for (int play = 0; play < 2; play++)
+                {
+                    DataMgr.SaveDo("DrawerSlid", "0");
+                    anim.transform.Find("Glow").gameObject.SetActive(true);
+                    anim.GetComponent<OperationBase>().DoCompleteTween();
+                    Program.Wait(1.1f);
+                    Assert.False(anim.transform.Find("Glow").gameObject.activeSelf);
+                }
             });
         }
 
